@@ -1,0 +1,22 @@
+using System;
+using Miracle.Expressions.Compiler.Parts;
+using Miracle.Expressions.Functions.Utils;
+using Miracle.Expressions.Types;
+
+namespace Miracle.Expressions.Functions.Globals
+{
+    class FullJoin : BaseJoin
+    {
+
+        /// <summary>
+        /// The join behavior comes from the base class; this type selects FULL.
+        /// </summary>
+        protected override JoinType Type
+        {
+            get
+            {
+                return JoinType.FULL;
+            }
+        }
+    }
+}

@@ -1,0 +1,212 @@
+using System;
+using System.Threading.Tasks;
+
+using Toasts.Forms.Plugin.Abstractions;
+
+using Xamarin.Forms;
+using ServiceClient = BraraTor.MMPServiceClient.BraraTorClient;
+
+using BraraTor;
+using BraraTor.Data;
+using BraraTor.UI;
+using BraraTor.UI.Elements;
+using BraraTor.Data.Bindings;
+using BraraTor.UI.Utils;
+using BraraTor.MMPServiceClient;
+using BraraTor.Error;
+using XLabs.Ioc;
+using BraraTor.Localization;
+using BraraTor.Data.DO;
+
+namespace BraraTor.BL
+{
+	public partial class AppController
+	{
+        #region PRIVATE METHODS
+        /// <summary>
+        /// Saves the page as a draft behind a loader. PageModified is cleared only when the save
+        /// returns without throwing, so a failed save leaves the page marked modified and the
+        /// exception propagates.
+        /// </summary>
+        private async Task PrepareDefaultActionAsync(ActionArgs args,
+                                                     TriggerDO trigger,
+                                                     PageContext context)
+        {
+            try
+            {
+                var dialogs = Resolver.Resolve<IDialogs>();
+
+                dialogs.ShowLoader("Please Wait", "Saving Draft", -1);
+
+                await SaveOrSubmitDataAction(args, trigger, context, true, false);
+
+                UIUtils.ShowToast("Saved", "Draft saved Successfully",
+                                  ToastNotificationType.Success, 1500);
+
+                context.PageModified = false;
+            }
+            finally
+            {
+                // Runs on success and on failure, so the loader never stays up after the save
+                // ends.
+                Resolver.Resolve<IDialogs>().HideLoader();
+            }
+        }
+        #endregion PRIVATE METHODS
+
+        #region PUBLIC METHODS
+        /// <summary>
+        /// Returns true only on success; every failure is rethrown instead of being reported as
+        /// false.
+        /// </summary>
+        public async Task<bool> LogIn(ActionArgs actionArgs,
+                                      TriggerDO trigger,
+                                      PageContext context)
+        {
+            IDialogs dialogs = Resolver.Resolve<IDialogs>();
+            // Stays true for failures before the reachability check and on the online path, which
+            // lets the catch block remove saved credentials; only the offline path clears it.
+            bool isPushTokenDeviceRegistered = true;
+
+            try
+            {
+                string dialogTitle = trigger.GetParam<string>("LoaderTitle",
+                                                              "Log In");
+
+                string dialogMessage = trigger.GetParam<string>("LoaderMessage",
+                                                                Strings.loader_submitlogin);
+
+                dialogs.ShowLoader(dialogTitle, dialogMessage, -1);
+
+                PendingSubmissionDO pending = new PendingSubmissionDO(null, 
+                                                                      null, 
+                                                                      context,
+                                                                      actionArgs.Control,
+                                                                      actionArgs.Action,
+                                                                      trigger,
+                                                                      null,
+                                                                      null,
+                                                                      context.Controls);
+
+                var dataSource = await pending.ReBuildSubmitDataSource(false, true);
+
+                if (Transport.Reachability.IsServerReachable())
+                {
+                    var userInfo = await GetServiceClient().LoginAsync(dataSource);
+
+                    await RegisterDeviceForPush(true);
+                }
+                else
+                {
+                    isPushTokenDeviceRegistered = false;
+
+                    string savedUserName;
+                    string savedPassword;
+
+                    // Offline login needs a stored user name and password that match the entered
+                    // values; anything else throws.
+                    GetUserNameAndPasswordByTag(context, 
+                                                out savedUserName, 
+                                                out savedPassword);
+
+                    if(!string.IsNullOrEmpty(savedUserName) && 
+                       !string.IsNullOrEmpty(savedPassword))
+                    {
+                        WebViewCredentialsDO cred =
+                            GetHTTPAuthCredentialsByUserName(savedUserName);
+
+                        // The stored user name is compared with the entered one lowercased, while
+                        // the password must match exactly.
+                        if(cred != null &&
+                           cred.UserName == savedUserName.ToLower() &&
+                           cred.Password == savedPassword)
+                        {
+                            await PerformPostLoginTasksForSavedUser(cred);
+                        }
+                        else
+                        {
+                            throw new NotConnectedException(
+                                "You must be connected to the internet in order to log in");
+                        }
+                    }
+                    else
+                    {
+                        throw new NotConnectedException(
+                                "You must be connected to the internet in order to log in");
+                    }
+                }
+
+                // Both the online and offline paths end here, so app login runs only after
+                // credentials were accepted.
+                await LoginToApp(actionArgs, trigger, context);
+            }
+            catch(Exception)
+            {
+                // The UI call is posted to the main thread, whatever thread this catch runs on
+                // after the awaits above.
+                Device.BeginInvokeOnMainThread(() =>
+                                               { 
+                                                   dialogs.HideLoader(); 
+                                               });
+
+                if(isPushTokenDeviceRegistered)
+                {
+                    string savedUserName;
+                    string savedPassword;
+
+                    GetUserNameAndPasswordByTag(context,
+                                                out savedUserName,
+                                                out savedPassword);
+
+                    if(!string.IsNullOrEmpty(savedUserName) &&
+                       !string.IsNullOrEmpty(savedPassword))
+                    {
+                        WebViewCredentialsDO cred = 
+                            GetHTTPAuthCredentialsByUserName(savedUserName);
+
+                        if(cred != null && 
+                           cred.UserName == savedUserName.ToLower() &&
+                           cred.Password == savedPassword)
+                        {
+                            // Blocks until the credentials are deleted, so they are gone before
+                            // the exception is rethrown.
+                            Task.Run(async () =>
+                                 {
+                                     await db.DeleteHTTPAuthCredentials(cred);
+                                 }).Wait();
+                        }
+                    }
+                }
+
+                // Rethrows the original exception with its stack trace intact.
+                throw;
+            }
+
+            return true;
+        }
+
+        private async Task PerformLogoutAction(TriggerDO trigger,
+                                               PageContext context)
+        {
+            IDialogs dialogs = Resolver.Resolve<IDialogs>();
+            var dialogTitle = trigger.GetParam<string>("LoaderTitle",
+                                                        Strings.loader_logoutwait_title);
+            var dialogMessage = trigger.GetParam<string>("LoaderMessage", 
+                                                        Strings.loader_logoutwait_msg);
+
+            dialogs.ShowLoader(dialogTitle, dialogMessage, -1);
+
+            await LogoutApp(trigger.TargetPage);
+
+            // The lambda is async, so this method returns before the start page is rebuilt and
+            // set.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                dialogs.HideLoader();
+
+                SetMainPage(await LaunchApp(true, false, false, trigger.TargetPage));
+            });
+        }
+        #endregion PUBLIC METHODS
+    }
+}

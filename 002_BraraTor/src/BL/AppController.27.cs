@@ -1,0 +1,116 @@
+using BraraTor.BL.ForceUpdateExceptions;
+using BraraTor.BL.Sync;
+using BraraTor.Data.Bindings;
+using BraraTor.Data.DAO;
+using BraraTor.Data.DO;
+using BraraTor.Enumerators;
+using BraraTor.Expressions;
+using BraraTor.Expressions.Model.Functions;
+using BraraTor.MMPServiceClient;
+using BraraTor.Localization;
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using XLabs.Ioc;
+using BraraTor.Serialization;
+using BraraTor.Messaging;
+using BraraTor.UI.Pages.Base;
+using BraraTor.UI.Pages;
+using BraraTor.UI.Utils;
+using BraraTor.Collections;
+using BraraTor.Logging;
+using Microsoft.AppCenter.Crashes;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.AppleSpecific;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using BraraTor.Data.StorageProviders;
+using BraraTor.UI.Common;
+
+namespace BraraTor.BL {
+    public partial class AppController {
+        public async Task<SyncEntityStatus> ForceUpdate ( ForceUpdateFlags forceUpdateFlags , Action<float , string> UpdateProgress , Action retryaction , ForceUpdatePage updatePage )
+        {
+            SyncEntityStatus syncEntityStatus = new SyncEntityStatus ();
+            // Anonymous users skip submission and updates and get an empty status.
+            if ( loggedInUser.IsAnonymous == false ) {
+                string errorMessage = "";
+
+                try {
+                    // Awaiting the ContinueWith waits only until the async lambda reaches its
+                    // first await, so the update steps can still be running, and can still fail,
+                    // after this method returns.
+                    await SubmitPendingDOs ( null , -1 , false , UpdateProgress , true ).ContinueWith ( async t => {
+                        try {
+                            // Reading Result rethrows a failed submission wrapped in an
+                            // AggregateException, which is why the handler below prefers the inner
+                            // exception's message.
+                            syncEntityStatus = t.Result;
+
+                            switch ( forceUpdateFlags ) {
+                                case ForceUpdateFlags.LoginRequired:
+                                    // UpdateLogin reports through callbacks, so its logout and
+                                    // relaunch are marshalled to the main thread.
+                                    UpdateLogin ( UpdateProgress , exception => Device.BeginInvokeOnMainThread ( async () => {
+                                        await Logout ( true );
+                                    } ) , ( success , userInfo ) => Device.BeginInvokeOnMainThread ( async () => {
+                                        await UIUtils.ShowToastAsync ( "Update" , "Force login completed" , Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Success , 2000 );
+                                        // The app is rebuilt from a fresh launch, and the
+                                        // resulting page replaces the update page as the root.
+                                        Page page = await LaunchApp ( false , false , true );
+                                        SetMainPage ( page );
+                                    } ) );
+                                    break;
+
+                                case ForceUpdateFlags.AppMetadataUpdateRequired:
+                                    // The continuation runs whether UpdateGeneral succeeds or
+                                    // faults, so the success toast and relaunch follow in both
+                                    // cases.
+                                    await UpdateGeneral ( UpdateProgress ).ContinueWith ( a => Device.BeginInvokeOnMainThread ( async () => {
+                                        await UIUtils.ShowToastAsync ( "Update" , "Force app update completed" , Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Success , 2000 );
+                                        Page page = await LaunchApp ( false , false , true );
+                                        SetMainPage ( page );
+                                    } ) );
+                                    break;
+
+                                case ForceUpdateFlags.AppandLoginMetadataUpdateRequired:
+                                    // Login data is refreshed only after the metadata update has
+                                    // finished, whatever its outcome. A failure here logs out with
+                                    // false, whereas the login-only path passes true.
+                                    await UpdateGeneral ( UpdateProgress ).ContinueWith ( a => UpdateLogin ( UpdateProgress , async exception => {
+                                        await Logout ( false );
+                                    } , ( success , userInfo ) => Device.BeginInvokeOnMainThread ( async () => {
+                                        await UIUtils.ShowToastAsync ( "Update" , "Force app update and login completed" , Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Success , 2000 );
+                                        Page page = await LaunchApp ( false , false , true );
+                                        SetMainPage ( page );
+                                    } ) ) );
+                                    break;
+                            }
+                        } catch ( System.Exception exception ) {
+                            errorMessage = exception.Message;
+                            if ( exception.InnerException != null ) {
+                                errorMessage = exception.InnerException.Message;
+                            }
+                            // Without a retry action the error is not shown, and the caller
+                            // receives only the returned status.
+                            if ( retryaction != null ) {
+                                updatePage.ShowRetry ( errorMessage , retryaction );
+                            }
+                        }
+                    } );
+                } catch ( System.Exception exception ) {
+                    errorMessage = exception.Message;
+                    if ( retryaction != null ) {
+                        updatePage.ShowRetry ( errorMessage , retryaction );
+                    }
+                }
+
+                // This flag is cleared as soon as the submission step completes, which can be
+                // before the update steps inside the continuation have finished.
+                isForceUpdatePageOpen = false;
+            }
+
+            return syncEntityStatus;
+        }
+    }
+}

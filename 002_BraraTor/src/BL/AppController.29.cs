@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Net.Sockets;
+using System.Runtime.Serialization.Json;
+using System.ServiceModel.Channels;
+using System.Threading.Tasks;
+using BraraTor.Cache;
+using BraraTor.Config;
+using BraraTor.Data.DO;
+using BraraTor.Data.Models;
+using BraraTor.Expressions;
+using BraraTor.Logging;
+using BraraTor.MMPServiceClient;
+using BraraTor.Operation;
+using BraraTor.Services;
+using BraraTor.Transport;
+using BraraTor.Utilities;
+using XLabs.Ioc;
+using AppMetaData = BraraTor.MMPServiceClient.AppMetaData;
+using PageMode = BraraTor.Data.Models.PageMode;
+using BraraTor.Profiling;
+using System.Net.NetworkInformation;
+using System.Net.Http;
+
+namespace BraraTor.BL
+{
+  public partial class AppController
+  {
+    public async Task<MMPTaskResult> ApproveTaskOnServer(TaskDO taskDO)
+    {
+      try
+      {
+        // Refuses without calling the server. The result carries the task's own ID and status with
+        // "Failed". taskDO.AppID must have a value, or reading .Value throws.
+        if (!IsLoggedIn(false)) return new MMPTaskResult { appID = taskDO.AppID.Value, error = new Exception("Authentication error"), statusResult = "Failed", taskID = taskDO.ID, taskStatus = taskDO.Status };
+        var serverResult = await GetServiceClient().ApproveTaskAsync(loggedInUser, new ApproveTaskRequest(this.AppID, taskDO.ID, loggedInUser.LoginID, loggedInUser != null ? loggedInUser.Token : ""));
+        var result = new MMPTaskResult { appID = serverResult.appID, error = serverResult.error, statusResult = serverResult.statusResult, taskID = serverResult.taskID, taskStatus = serverResult.taskStatus };
+        return result;
+      }
+      catch (Exception ex)
+      {
+        log.warn("Error occured in ApproveTaskOnServer", ex);
+        // Exceptions are not rethrown. The caller receives them in the error field of a "Failed"
+        // result.
+        return new MMPTaskResult { appID = taskDO.AppID.Value, error = ex, statusResult = "Failed", taskID = taskDO.ID, taskStatus = taskDO.Status };
+      }
+    }
+
+    public async Task<MMPTaskResult> RejectTaskOnServer(TaskDO taskDO)
+    {
+      try
+      {
+        if (!IsLoggedIn(false)) return new MMPTaskResult { appID = taskDO.AppID.Value, error = new Exception("Authentication error"), statusResult = "Failed", taskID = taskDO.ID, taskStatus = taskDO.Status };
+        var serverResult = await GetServiceClient().RejectTaskAsync(loggedInUser, new RejectTaskRequest(this.AppID, taskDO.ID, loggedInUser.LoginID, loggedInUser != null ? loggedInUser.Token : ""));
+        var result = new MMPTaskResult { appID = serverResult.appID, error = serverResult.error, statusResult = serverResult.statusResult, taskID = serverResult.taskID, taskStatus = serverResult.taskStatus };
+        return result;
+      }
+      catch (Exception ex)
+      {
+        log.warn("Error occured in RejectTaskOnServer", ex);
+        return new MMPTaskResult { appID = taskDO.AppID.Value, error = ex, statusResult = "Failed", taskID = taskDO.ID, taskStatus = taskDO.Status };
+      }
+    }
+
+    public async Task<bool> LoadCategoriesFromServer(string key = null, bool added = true, bool updated = true)
+    {
+      try
+      {
+        if (!string.IsNullOrEmpty(key))
+        {
+          // When no timestamp is stored under this key, the sync starts from the app metadata's
+          // LastUpdated value, so a first sync pulls everything changed since the app was saved.
+          var result = await GetServiceClient().GetUpdatedCategoriesAsync(loggedInUser, new GetUpdatedCategoriesRequest(appID, (loggedInUser != null ? loggedInUser.Token : ""), ((GetLastUpdatedTime(key) == DateTime.MinValue) ? metaData.LastUpdated : GetLastUpdatedTime(key)), added, updated));
+          // Removal runs before the adds and updates, so entries the server still lists are kept
+          // and only missing categories are dropped.
+          RemoveCategories(result.AllCategoryIDs);
+          this.UpdateCategories(result.CategoryAdded);
+          this.UpdateCategories(result.CategoryUpdated);
+          this.UpdateCategoryPages(result.CategoryPagesAdded);
+          this.UpdateCategoryPages(result.CategoryPagesUpdated);
+          await this.UpdateAssets(result.AssetsAdded);
+          await this.UpdateAssets(result.AssetsUpdated);
+          // The metadata is saved before the new timestamp is stored. If saving throws, the old
+          // timestamp stays and the next call asks for the same changes again.
+          await filedb.SaveApp(metaData);
+          // The stored value is the server's timestamp, not the device clock, so later requests
+          // compare against server time.
+          await SetLastUpdatedTime(key, result.Timestamp);
+          return true;
+        }
+        // Without a key there is nowhere to record progress, so nothing is fetched and false is
+        // returned.
+        return false;
+      }
+      catch (Exception ex)
+      {
+        log.warn("Error occured in LoadCategoriesFromServer", ex);
+        return false;
+      }
+    }
+
+    public async Task<bool> LoadCategoryPagesFromServer(int appID, string loginToken, int categoryID, string key = null, bool added = true, bool updated = true)
+    {
+      try
+      {
+        if (!string.IsNullOrEmpty(key))
+        {
+          // Takes appID and loginToken from the caller rather than from the logged-in user. The
+          // start time falls back the same way as in LoadCategoriesFromServer.
+          var result = await GetServiceClient().GetUpdatedPagesAsync(loggedInUser, new GetUpdatedPagesRequest(appID, loginToken, ((GetLastUpdatedTime(key) == DateTime.MinValue) ? metaData.LastUpdated : GetLastUpdatedTime(key)), categoryID, added, updated));
+          // Removal is limited to categoryID, so pages in other categories are left as they are.
+          RemoveCategoryPages(result.AllCategoryPageIDs, categoryID);
+          this.UpdateCategoryPages(result.CategoryPagesAdded);
+          this.UpdateCategoryPages(result.CategoryPagesUpdated);
+          this.UpdateAppPages(result.AppPagesAdded);
+          this.UpdateAppPages(result.AppPagesUpdated);
+          this.UpdatePages(result.PagesAdded);
+          this.UpdatePages(result.PagesUpdated);
+          await this.UpdateAssets(result.AssetsAdded);
+          await this.UpdateAssets(result.AssetsUpdated);
+          await filedb.SaveApp(metaData);
+          await SetLastUpdatedTime(key, result.Timestamp);
+          return true;
+        }
+        return false;
+      }
+      catch (Exception ex)
+      {
+        log.warn("Error occured in LoadCategoryPagesFromServer", ex);
+        return false;
+      }
+    }
+
+    public async Task<bool> CheckAppUpdateOnServer()
+    {
+      var serviceClient = GetServiceClient();
+      // int.Parse throws on a non-numeric configured appId. That happens outside the try block, so
+      // the exception reaches the caller.
+      var request = new CheckAppUpdatesRequest(int.Parse(LocalConfig.Current.appId), loggedInUser != null ? loggedInUser.Token : "", LocalConfig.Current.MetadataUpdateTimestamp, LocalConfig.Current.EntitiesUpdateTimestamp, LocalConfig.Current.PagesUpdateTimestamp, LocalConfig.Current.AssetsUpdateTimestamp, LocalConfig.Current.NotificationsUpdateTimestamp);
+      try
+      {
+        var result = await serviceClient.CheckAppUpdateAsync(loggedInUser, request);
+        // The stored timestamps and flags change only when the server allows auto-updates.
+        // Otherwise the next check sends the same timestamps again.
+        LocalConfig.Current.AutoUpdateEnabled = result.AllowAutoUpdates;
+        if (LocalConfig.Current.AutoUpdateEnabled)
+        {
+          LocalConfig.Current.MetadataUpdateTimestamp = result.metaDataLastUpdatedOn;
+          LocalConfig.Current.EntitiesUpdateTimestamp = result.connectorsLastUpdatedOn;
+          LocalConfig.Current.PagesUpdateTimestamp = result.pagesLastUpdatedOn;
+          LocalConfig.Current.AssetsUpdateTimestamp = result.assetsLastUpdatedOn;
+          LocalConfig.Current.NotificationsUpdateTimestamp = result.notificationsLastUpdatedOn;
+          LocalConfig.Current.MetadataUpdated = result.metaDataUpdated;
+          LocalConfig.Current.EntitiesUpdated = result.connectorsUpdated;
+          LocalConfig.Current.PagesUpdated = result.pagesUpdated;
+          LocalConfig.Current.AssetsUpdated = result.assetsUpdated;
+          LocalConfig.Current.NotificationsUpdated = result.notificationsUpdated;
+        }
+        // The return value reflects the server's flags even when auto-update is off and nothing
+        // was stored locally.
+        return result.metaDataUpdated || result.notificationsUpdated || result.pagesUpdated || result.assetsUpdated || result.connectorsUpdated;
+      }
+      catch (Exception)
+      {
+        throw;
+      }
+    }
+
+    /// <summary>
+    /// Merges by AppPageID. Existing entries get only Order and StartPageMode, and new entries are
+    /// created from the server model.
+    /// </summary>
+    private void UpdateAppPages(List<AppPage> pages)
+    {
+      if (pages == null || pages.Count == 0) return;
+      if (metaData.AppPages == null) metaData.AppPages = new List<AppPageDO>();
+      foreach (var page in pages)
+      {
+        var oldAppPage = metaData.AppPages.Find(t => t.AppPageID == page.AppPageID);
+        if (oldAppPage != null)
+        {
+          oldAppPage.Order = page.Order;
+          oldAppPage.StartPageMode = page.StartPageMode;
+        }
+        else
+        {
+          var appPageDO = page.CreateAppPageDO();
+          metaData.AppPages.Add(appPageDO);
+          // The list is re-sorted only after an insert, so an Order change on an existing entry
+          // does not reorder the list.
+          metaData.AppPages = metaData.AppPages.OrderBy(t => t.Order).ToList();
+        }
+      }
+    }
+
+    /// <summary>
+    /// Merges by PageID. Existing PageDOs are filled in place, so any other references to them see
+    /// the new values.
+    /// </summary>
+    private void UpdatePages(List<Page> pages)
+    {
+      if (pages == null || pages.Count == 0) return;
+      if (metaData.Pages == null) metaData.Pages = new List<PageDO>();
+      foreach (var page in pages)
+      {
+        var oldPage = metaData.Pages.Find(t => t.PageID == page.PageID);
+        if (oldPage != null)
+          page.PopulatePageDO(oldPage);
+        else
+        {
+          var pageDO = page.CreatePageDO();
+          metaData.Pages.Add(pageDO);
+        }
+      }
+    }
+  }
+}
