@@ -1,4 +1,3 @@
-using Miracle.Expressions.Functions.Linq;
 using System;
 using System.Collections.Generic;
 

@@ -7,7 +7,7 @@ namespace Miracle.Expressions.Types
     /// <summary>
     /// Static facade that forwards every call to whichever mapper is registered at call time.
     /// </summary>
-    public class TypeMapper
+    public static class TypeMapper
     {
         /// <summary>
         /// Creates a default value value for not set or null values
@@ -30,7 +30,7 @@ namespace Miracle.Expressions.Types
             return TypeMapperRegistry.CurrentTypeMapper.NullToType(targetType);
         }
 
-        public static T ToType<T>(object item)
+        public static T ToType<T>(this object item)
         {
             return TypeMapperRegistry.CurrentTypeMapper.ToType<T>(item);
         }
@@ -40,12 +40,12 @@ namespace Miracle.Expressions.Types
             return TypeMapperRegistry.CurrentTypeMapper.ToType<T>(item, out success);
         }
 
-        public static object ToType(object item, Type targetType)
+        public static object ToType(this object item, Type targetType)
         {
             return TypeMapperRegistry.CurrentTypeMapper.ToType(item, targetType);
         }
 
-        public static object ToType(object item, Type targetType, out bool success)
+        public static object ToType(this object item, Type targetType, out bool success)
         {
             return TypeMapperRegistry.CurrentTypeMapper.ToType(item, targetType, out success);
         }

@@ -45,6 +45,11 @@ namespace Miracle.Expressions.Compiler.Parts
             return Resolve(expressionData, out resolved, (GroupDataContext)null, evaluateAllContexts, setValue);
         }
 
+        public object Resolve(ExpressionData expressionData, out bool resolved)
+        {
+            return Resolve(expressionData, out resolved, (GroupDataContext)null);
+        }
+
         public T Resolve<T>(ExpressionData expressionData, out bool resolved, bool evaluateAllContexts = true, object setValue = null)
         {
             return Resolve<T>(expressionData, out resolved, (GroupDataContext)null, evaluateAllContexts, setValue);

@@ -68,7 +68,7 @@ namespace Miracle.Expressions.Compiler.Parts
                 foreach (var expression in this.cases.Keys)
                 {
                     bool caseResolved;
-                    var caseExpressionValue = expression.Resolve(expressionData, out caseResolved, null);
+                    var caseExpressionValue = expression.Resolve(expressionData, out caseResolved, (GroupDataContext)null);
                     if (caseResolved && caseExpressionValue != null && Utils.Compare(caseExpressionValue, value, '='))
                     {
                         key = expression;
@@ -88,7 +88,7 @@ namespace Miracle.Expressions.Compiler.Parts
 
             if (valueExpression != null)
             {
-                return valueExpression.Resolve(expressionData, out resolved, null);
+                return valueExpression.Resolve(expressionData, out resolved, (GroupDataContext)null);
             }
             else
             {

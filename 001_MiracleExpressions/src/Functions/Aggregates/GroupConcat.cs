@@ -15,7 +15,7 @@ namespace Miracle.Expressions.Functions.Aggregates
             if (parameters != null && parameters.Count>0 )
             {
                 bool resolved_l;
-                linkString = string.Format("{0}",parameters[0].Resolve(expressionData,out resolved_l,null, true));
+                linkString = string.Format("{0}",parameters[0].Resolve(expressionData,out resolved_l,(GroupDataContext)null, true));
             }
             resolved = true;
             // The first item yields just itself, so no leading separator appears. Example: ","

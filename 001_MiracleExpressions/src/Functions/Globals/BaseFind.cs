@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Miracle.Expressions.Compiler.Parts;
-using Miracle.Expressions.Functions.Utils;
 
 namespace Miracle.Expressions.Functions.Globals
 {

@@ -1,12 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Miracle.Expressions.Compiler;
 using Miracle.Expressions.Compiler.Parts;
 using Miracle.Expressions.Error;
-using Miracle.Expressions.Functions.Utils;
-using Miracle.Expressions.Tokenizer;
 using Miracle.Expressions.Types;
 
 namespace Miracle.Expressions.Functions.Globals

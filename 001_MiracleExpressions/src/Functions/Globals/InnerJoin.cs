@@ -1,6 +1,5 @@
 using System;
 using Miracle.Expressions.Compiler.Parts;
-using Miracle.Expressions.Functions.Utils;
 using Miracle.Expressions.Types;
 
 namespace Miracle.Expressions.Functions.Globals

@@ -14,7 +14,7 @@ namespace BraraTor.Data.Bindings.Expressions.Compiler
     /// Static helpers shared by the expression compiler. The two caches are static, so every lookup
     /// for a given Type shares one entry for the life of the process.
     /// </summary>
-    class Utils
+    static class Utils
     {
         static Dictionary<Type, PropertyInfo> indexerCache = new Dictionary<Type, PropertyInfo>();
         static Dictionary<Type, Dictionary<string, PropertyInfo>> propertiesCache = new Dictionary<Type, Dictionary<string, PropertyInfo>>();
@@ -25,7 +25,7 @@ namespace BraraTor.Data.Bindings.Expressions.Compiler
         /// Only the built-in numeric primitives count here. Char, Boolean and enums are not
         /// numeric, so they never reach the arithmetic paths.
         /// </summary>
-        internal static bool IsNumericType(object v)
+        internal static bool IsNumericType(this object v)
         {
             return (v is sbyte || v is Int32 || v is Int16 || v is Int64 || v is Byte ||
               v is UInt32 || v is UInt16 || v is UInt64 || v is Single || v is Double ||
@@ -36,7 +36,7 @@ namespace BraraTor.Data.Bindings.Expressions.Compiler
         /// This decides whether Compare may fall back to ToBiggerTypeOperation. DateTime and
         /// TimeSpan qualify because that method has explicit branches for them.
         /// </summary>
-        internal static bool SupportsOperators(object v)
+        internal static bool SupportsOperators(this object v)
         {
             return IsNumericType(v) || v is DateTime || v is TimeSpan;
         }
