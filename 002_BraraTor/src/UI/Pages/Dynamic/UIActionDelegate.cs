@@ -1,4 +1,4 @@
-using Miracle.CodeGenerator.Action;
+using BraraTor.UI;
 using System.Threading.Tasks;
 
 namespace BraraTor.UI.Pages.Dynamic

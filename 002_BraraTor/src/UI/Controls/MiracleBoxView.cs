@@ -1,0 +1,28 @@
+using BraraTor.Data;
+using BraraTor.Data.DO;
+using BraraTor.UI.Utils;
+using Xamarin.Forms;
+
+namespace BraraTor.UI.Controls
+{
+    /// <summary>
+    /// Plain coloured box of a form.
+    /// </summary>
+    public class MiracleBoxView : BoxView, IMiracleBindableObject
+    {
+        public int? ID { get; set; }
+
+        public ControlDO Control { get; set; }
+
+        public bool IsHidden { get; set; }
+
+        public bool IsPdfVisible { get; set; }
+
+        public bool IsPdfVisiblePropertyChanged { get; set; }
+
+        public BindableProperty GetBindableProperty(string property)
+        {
+            return UIUtils.GetBindableProperty(GetType(), property, "Color");
+        }
+    }
+}
