@@ -2,7 +2,6 @@ using BraraTor.BL;
 using BraraTor.Data;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.Models;
-using BraraTor.Data.Models.Capabilities;
 using BraraTor.Error;
 using BraraTor.Localization;
 using BraraTor.UI.Pages;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Net.Http;
 using Xamarin.Forms;
 using Plugin.Geolocator.Abstractions;
-using Miracle.Utilities;
 using Toasts.Forms.Plugin.Abstractions;
 
 namespace BraraTor
@@ -165,7 +164,7 @@ namespace BraraTor
             /// Ritorna il size formattato
             /// </summary>
             /// <param name="bytes">Size in Bytes</param>
-            public static String FormatBytes(long bytes)
+            public static String FormatBytes(this long bytes)
             {
                 string[] Suffix = { "B", "KB", "MB", "GB", "TB" };
                 int i;

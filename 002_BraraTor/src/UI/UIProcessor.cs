@@ -4,20 +4,17 @@ using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
 using BraraTor.Diagnostics;
 using BraraTor.Logging;
-using BraraTor.Network;
-using Miracle.Expressions.Model;
 using BraraTor.UI.Pages;
 using BraraTor.UI.Pages.Base;
 using BraraTor.UI.Pages.Dynamic;
 using BraraTor.UI.Pages.Models;
-using BraraTor.Utils;
+using BraraTor.UI.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using TNetworking.Constants;
-using TNetworking.Types;
+using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using XLabs.Ioc;
 using BraraTor.Error;
@@ -314,6 +311,25 @@ namespace BraraTor.UI
 				noAppDataPage.OnNewApp += AppController.GetInstance().LoadNewAppFromServer;
 				return noAppDataPage;
 			}
+		}
+
+		/// <summary>
+		/// Shows the page as the app's main page; a null page shows nothing.
+		/// </summary>
+		public async Task NavigateTo(Page page)
+		{
+			if (page != null)
+			{
+				await AppController.GetInstance().ShowNavigationPage(page, true);
+			}
+		}
+
+		/// <summary>
+		/// Shows a message to the user for the given number of seconds.
+		/// </summary>
+		public async Task DisplayAlert(string title, string message, int seconds)
+		{
+			await UIUtils.ShowToastAsync(title, message, ToastNotificationType.Error, seconds * 1000);
 		}
 
 		/// <summary>

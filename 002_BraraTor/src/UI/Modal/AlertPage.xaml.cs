@@ -10,6 +10,7 @@ using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages.Animations;
 using BraraTor.Data;
 using BraraTor.UI.Utils;
+using App = Xamarin.Forms.Application;
 
 namespace BraraTor.UI.Modal
 {

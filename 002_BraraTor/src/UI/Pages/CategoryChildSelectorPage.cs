@@ -10,7 +10,6 @@ using BraraTor.BL;
 using BraraTor.Config;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
-using BraraTor.Data.Util;
 using BraraTor.Logging;
 using BraraTor.Security;
 using BraraTor.Transport;

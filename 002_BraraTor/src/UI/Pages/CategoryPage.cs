@@ -6,12 +6,7 @@ using System.Threading.Tasks;
 using Microsoft.AppCenter.Analytics;
 using Miracle.Expressions;
 using BraraTor.BL;
-using BraraTor.BL.Actions;
-using BraraTor.BL.Requests;
-using BraraTor.BL.Responses;
 using BraraTor.Config;
-using BraraTor.DL.Requests;
-using BraraTor.DL.Requests.Submission;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.Bindings.Converters;
 using BraraTor.Data.DO;
@@ -27,9 +22,7 @@ using BraraTor.UI.Utils;
 using XLabs.Ioc;
 
 using Xamarin.Forms;
-using BraraTor.Utils;
 using BraraTor.Data;
-using BraraTor.BL.Actions.Login;
 
 namespace BraraTor.UI.Pages
 {

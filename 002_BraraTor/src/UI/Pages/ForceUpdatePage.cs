@@ -4,7 +4,6 @@ using BraraTor.Localization;
 using BraraTor.MMPServiceClient;
 using BraraTor.Transport;
 using BraraTor.BL;
-using BraraTor.Utils;
 using BraraTor.Logging;
 using BraraTor.UI.Controls;
 using System.Threading.Tasks;

@@ -413,7 +413,7 @@ namespace BraraTor.UI.Pages
         /// Marshals the update to the UI thread so it can be called from a background loader; the
         /// message is set before the value.
         /// </summary>
-        public void updateProgress(float progress, string message)
+        public void UpdateProgress(float progress, string message)
         {
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -421,6 +421,17 @@ namespace BraraTor.UI.Pages
                 progressModel.Progress = progress;
             });
         }
+        /// <summary>
+        /// Turns to the status page and shows the progress again, as when a load starts anew.
+        /// </summary>
+        public void ChangeLoaderPage(bool showLoader)
+        {
+            progressModel.IsShowRetry = false;
+            progressModel.IsShowProgress = showLoader;
+            if (showLoader && Children.Count > 0)
+                CurrentPage = Children[Children.Count - 1];
+        }
+
         /// <summary>
         /// Switches the status area from progress to retry. A null onRerty hides the retry button,
         /// and a null onGoBack hides the go-back button.

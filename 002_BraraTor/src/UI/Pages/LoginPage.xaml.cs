@@ -2,12 +2,12 @@ using System;
 using Xamarin.Forms;
 
 using BraraTor.Localization;
-using BraraTor.Error.Crash;
 using Microsoft.AppCenter.Analytics;
 using BraraTor.BL;
 using BraraTor.Common;
 using BraraTor.UI.Utils;
 using Xamarin.Forms.Xaml;
+using App = Xamarin.Forms.Application;
 
 namespace BraraTor.UI.Pages
 {
@@ -51,7 +51,7 @@ namespace BraraTor.UI.Pages
             try {
                 // The analytics event is recorded only after the login trigger completes without
                 // throwing.
-                await DataBindingHandler.RunTriggerActionAppController("PageLogin", "EvLogin", new Data.Bindings.ActionArgs(this.btnLogin, this.BindingContext));
+                await DataBindingHandler.RunTriggerActionAppController("PageLogin", "EvLogin", new ActionArgs { UIControl = this.btnLogin, PageContext = this.BindingContext as Data.Bindings.PageContext });
 
                  Analytics.TrackEvent(GlobalConsts.ANALYTIC_LOGIN_BTN_CLICK);
             } catch (Exception x) {

@@ -8,16 +8,12 @@ using BraraTor.Data;
 using BraraTor.Data.DO;
 using BraraTor.Localization;
 using BraraTor.Logging;
-using BraraTor.UI.CustomRenderers.Helpers;
 using BraraTor.UI.Controls;
 using Xamarin.Forms;
 using BraraTor.UI.Controls.Base;
-using Miracle.Extensions;
-using BraraTor.Core.Interfaces;
 using BraraTor.UI.Pages.Base;
 using BraraTor.UI.Utils;
 using BraraTor.BL;
-using BraraTor.Core.Managers;
 using BraraTor.Data.Bindings.Converters;
 
 namespace BraraTor.UI.Pages

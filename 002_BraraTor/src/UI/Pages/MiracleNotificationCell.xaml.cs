@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using BraraTor.UI.Controls;
 using BraraTor.UI.Controls.Base;
 using BraraTor.UI.Utils;
-using BraraTor.Security.Bindings;
-using BraraTor.Toasts;
 using BraraTor.Data;
 using XLabs.Ioc;
 
@@ -156,9 +154,8 @@ namespace BraraTor.UI.Pages
             titleLabel.SetBinding(Label.TextColorProperty, new Binding("TitleColor"));
             messageLabel.SetBinding(Label.TextProperty, new Binding("Message"));
             image.SetBinding(Image.SourceProperty, new Binding("Icon"));
-            // The delete button only acts through the bound Delete command; with no such property
-            // on the context, tapping does nothing.
-            removebutton.SetBinding(Button.CommandProperty, new Binding("Delete"));
+            // The delete button acts through the row's Cancel command.
+            removebutton.SetBinding(Button.CommandProperty, new Binding("Cancel"));
             // Background is bound on the whole cell layout so the highlight covers the separator
             // row too.
             View.SetBinding(VisualElement.BackgroundColorProperty, new Binding("CellBackgroundColor"));

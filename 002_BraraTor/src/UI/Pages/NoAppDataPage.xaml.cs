@@ -3,9 +3,7 @@ using BraraTor.UI.Controls;
 using BraraTor.UI.Pages.Base;
 using BraraTor.UI.Utils;
 using XLabs.Ioc;
-using BraraTor.Data.Settings;
 using BraraTor.Data;
-using BraraTor.Toasts;
 
 namespace BraraTor.UI.Pages
 {

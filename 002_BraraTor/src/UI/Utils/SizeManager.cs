@@ -1,4 +1,3 @@
-using BraraTor.Converters;
 using BraraTor.Platform;
 using XLabs.Ioc;
 

@@ -13,7 +13,7 @@ namespace BraraTor.UI.Pages
     /// Update screen with two panels: progress and retry. Only one of them is visible at a time,
     /// and the progress panel shows first.
     /// </summary>
-    public class AppShellUpdatePage : MiracleContentPage
+    public class LoadingPage : MiracleContentPage
     {
         private MiracleProgressBar progressBar;
         private MiracleLabel progressLabel;
@@ -29,7 +29,7 @@ namespace BraraTor.UI.Pages
         private string defaultFontName;
         private string defaultBoldFontName;
 
-        public AppShellUpdatePage()
+        public LoadingPage()
         {
             backgroundColor = T.IntroBackgroundColor;
             textColor = T.AccentTextColor;
