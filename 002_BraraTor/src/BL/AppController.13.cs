@@ -37,8 +37,8 @@ namespace BraraTor.BL
 		/// as a draft. Returns false when an immediate send reports failure; in that case the
 		/// entity data created for it is deleted in the finally block.
 		/// </summary>
-		async public Task<bool> SaveOrSubmitDataAction(PageContext context, ActionArgs actionArgs,
-			                             TriggerDO trigger, bool saveAsDraft,
+		async public Task<bool> SaveOrSubmitDataAction(ActionArgs actionArgs, TriggerDO trigger,
+			                             PageContext context, bool saveAsDraft,
 			                             bool submitLater = false, 
 			                             Action<string, float> OnProgressUpdate = null, 
 			                             bool retainSubmission = false)

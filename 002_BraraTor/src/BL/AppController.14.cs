@@ -118,7 +118,7 @@ namespace BraraTor.BL
 			else
 			{
 				//We go to home page, as else we might go into an endless blank login page trigger loop as login page would be missing
-				await ShowCategoryPageAction(actionArgs, trigger, context);
+				SetMainPage(GetCategoryPage());
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace BraraTor.BL
 		/// </summary>
 		private async Task ShowAppLoginAfterLogoutAction(ActionArgs actionArgs, TriggerDO trigger, PageContext context)
 		{
-			await ExtractUserParamsIfRequired(actionArgs, trigger, context);
+			await SetUserInfoAction(actionArgs, trigger, context);
 
 			dataContext.SetLogin(loggedInUser);
 

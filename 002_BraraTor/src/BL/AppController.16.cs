@@ -111,7 +111,7 @@ namespace BraraTor.BL
 
             string displayType = trigger.GetParam<string>("Mode", "Default");
 
-            await ExtractUserParamsIfRequired(args, trigger, context);
+            await SetUserInfoAction(args, trigger, context);
 
             // ResetNavigation is read only for Mode "Main"; any other mode never clears the stack.
             bool resetNavigation = displayType == "Main"

@@ -109,7 +109,7 @@ namespace BraraTor.BL
         {
             // The local record is changed only after the server reports success; on any other
             // status the task is left untouched and the result is passed back to the page.
-            MMPTaskResult result = await MarkTaskAsComplete(task);
+            MMPTaskResult result = await CompleteTaskOnServer(task);
             if (result.statusResult.ToLower() == "success")
             {
                 task.Status = "Complete";
@@ -124,7 +124,7 @@ namespace BraraTor.BL
 
         private async Task<MMPTaskResult> TaskPage_OnApproveTask(TaskDO task)
         {
-            MMPTaskResult result = await MarkTaskAsApproved(task);
+            MMPTaskResult result = await ApproveTaskOnServer(task);
             if (result.statusResult.ToLower() == "success")
             {
                 task.Status = "Approved";
@@ -138,7 +138,7 @@ namespace BraraTor.BL
 
         private async Task<MMPTaskResult> TaskPage_OnRejectTask(TaskDO task)
         {
-            MMPTaskResult result = await MarkTaskAsRejected(task);
+            MMPTaskResult result = await RejectTaskOnServer(task);
             if (result.statusResult.ToLower() == "success")
             {
                 task.Status = "Rejected";

@@ -345,7 +345,7 @@ namespace BraraTor.BL
 			{
 				navigating = true;
 
-				await SaveDraft(null, null, (e as PageEventArgs).Context);
+				await PrepareDefaultActionAsync(null, null, (e as PageEventArgs).Context);
 			}
 			catch (Exception ex)
 			{

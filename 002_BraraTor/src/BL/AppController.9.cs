@@ -44,7 +44,7 @@ namespace BraraTor.BL
 		/// context when it has a status list. A failure shows an error toast. Exceptions from the
 		/// loop are caught here and shown as a generic error toast, so callers never see them.
 		/// </summary>
-		public async Task HandleControlAction(ActionEventArgs args)
+		public async Task HandleControlAction(ActionArgs args)
 		{
 			using (InsightsFacade.TrackTime("HandleControlAction", new Dictionary<string, string>
 			{
@@ -211,7 +211,7 @@ namespace BraraTor.BL
 									// task types pass through untouched and count as success.
 									if (taskDO.TaskType == "Normal")
 									{
-										MMPTaskResult mMPTaskResult = await MarkTaskAsComplete(taskDO);
+										MMPTaskResult mMPTaskResult = await CompleteTaskOnServer(taskDO);
 										// The task is saved locally with its new status and time
 										// only when the server reports "success", in any letter
 										// case. A refused request shows a toast, but it does not
@@ -236,7 +236,7 @@ namespace BraraTor.BL
 										break;
 									}
 									TaskDO taskDO2 = interfaceType.In.SelectedItem as TaskDO;
-									MMPTaskResult mMPTaskResult2 = await MarkTaskAsApproved(taskDO2);
+									MMPTaskResult mMPTaskResult2 = await ApproveTaskOnServer(taskDO2);
 									if (mMPTaskResult2.statusResult.ToLower() == "success")
 									{
 										taskDO2.Status = "Approved";
@@ -256,7 +256,7 @@ namespace BraraTor.BL
 										break;
 									}
 									TaskDO taskDO3 = interfaceType.In.SelectedItem as TaskDO;
-									MMPTaskResult mMPTaskResult3 = await MarkTaskAsRejected(taskDO3);
+									MMPTaskResult mMPTaskResult3 = await RejectTaskOnServer(taskDO3);
 									if (mMPTaskResult3.statusResult.ToLower() == "success")
 									{
 										taskDO3.Status = "Rejected";
@@ -282,7 +282,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await SaveDraft(args, trigger, interfaceType);
+										await PrepareDefaultActionAsync(args, trigger, interfaceType);
 									}
 									catch (Exception ex25)
 									{
@@ -332,7 +332,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await LoginAction(args, trigger, interfaceType);
+										triggerStatus.Result = await LogIn(args, trigger, interfaceType);
 									}
 									catch (Exception ex23)
 									{
@@ -374,7 +374,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await UpdateProfileAction(args, trigger, interfaceType);
+										triggerStatus.Result = await REST_UpdateProfile(trigger, interfaceType, args);
 									}
 									catch (Exception ex24)
 									{
@@ -449,7 +449,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await RegisterAction(args, trigger, interfaceType);
+										triggerStatus.Result = await REST_Register(interfaceType, args, trigger);
 									}
 									catch (Exception ex28)
 									{
@@ -480,7 +480,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await ForgotPasswordAction(args, trigger, interfaceType);
+										triggerStatus.Result = await ExecForgotPassword(args, trigger, interfaceType);
 									}
 									catch (Exception ex17)
 									{
@@ -518,7 +518,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await ChangePasswordAction(args, trigger, interfaceType);
+										triggerStatus.Result = await REST_ChangePassword(interfaceType, args, trigger);
 									}
 									catch (Exception ex27)
 									{
@@ -543,7 +543,7 @@ namespace BraraTor.BL
 								{
 									try
 									{
-										triggerStatus.Result = await EmailAction(args, trigger, interfaceType);
+										triggerStatus.Result = await ProcessSubmitAction(args, interfaceType);
 									}
 									catch (Exception ex14)
 									{
@@ -569,7 +569,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await ShowCategoryPageAction(args, trigger, interfaceType);
+										SetMainPage(GetCategoryPage());
 									}
 									catch (Exception ex5)
 									{
@@ -627,7 +627,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await ShowDraftsAction(args, trigger, interfaceType);
+										await ShowPendingSubmissionsPageAsync();
 									}
 									catch (Exception ex12)
 									{
@@ -656,7 +656,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await ShowSyncAction(args, trigger, interfaceType);
+										await ShowSyncPage();
 									}
 									catch (Exception ex6)
 									{
@@ -709,7 +709,7 @@ namespace BraraTor.BL
 								case "showlogin":
 									try
 									{
-										await ShowLoginPageAction(args, trigger, interfaceType);
+										await ShowAppLoginAction(args, trigger, interfaceType);
 									}
 									catch (Exception ex13)
 									{
@@ -734,7 +734,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await SetVariablesAction(args, trigger, interfaceType);
+										await SaveVariableActionAsync(args, trigger, interfaceType);
 									}
 									catch (Exception ex29)
 									{
@@ -758,7 +758,7 @@ namespace BraraTor.BL
 								case "navigatepage":
 									try
 									{
-										await NavigateAction(args, trigger, interfaceType);
+										await DisplayPageAction(interfaceType, trigger, args);
 									}
 									catch (Exception ex33)
 									{
@@ -779,7 +779,7 @@ namespace BraraTor.BL
 								{
 									try
 									{
-										triggerStatus.Result = await ToastAction(args, trigger, interfaceType);
+										triggerStatus.Result = await ShowToastAction(args, trigger, interfaceType);
 									}
 									catch (Exception ex)
 									{
@@ -799,7 +799,7 @@ namespace BraraTor.BL
 								case "prompt":
 									try
 									{
-										await PromptAction(args, trigger, interfaceType);
+										await showPrompt(trigger, args);
 									}
 									catch (Exception ex2)
 									{
@@ -819,7 +819,7 @@ namespace BraraTor.BL
 								{
 									try
 									{
-										triggerStatus.Result = await ConfirmAction(args, trigger, interfaceType);
+										triggerStatus.Result = await showConfirm(trigger, args);
 									}
 									catch (Exception ex16)
 									{
@@ -844,7 +844,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await LogoutAction(args, trigger, interfaceType);
+										await PerformLogoutAction(trigger, interfaceType);
 									}
 									catch (Exception ex30)
 									{
@@ -868,7 +868,7 @@ namespace BraraTor.BL
 								case "close":
 									try
 									{
-										await CloseAction(args, trigger, interfaceType);
+										await HandleChangedPage(interfaceType);
 									}
 									catch (Exception ex34)
 									{
@@ -893,13 +893,13 @@ namespace BraraTor.BL
 										// into a rounded percent, for example 0.456 becomes "46%
 										// downloaded".
 										Resolver.Resolve<IDialogs>().ShowLoader("Downloading...", $"{0}% downloaded", 0f);
-										string filePath = await DownloadDocumentAction(args, trigger, interfaceType, delegate(float progress)
+										string filePath = await CurrentPageSelectedItemFilePath(delegate(float progress)
 										{
 											Device.BeginInvokeOnMainThread(delegate
 											{
 												Resolver.Resolve<IDialogs>().ShowLoader("Downloading...", $"{Math.Round(progress * 100f)}% downloaded", progress);
 											});
-										});
+										}, interfaceType, trigger);
 										Resolver.Resolve<IDialogs>().ShowLoader("Please Wait", "Opening document", -1f);
 										// The loader is changed to an "Opening document" message
 										// before the viewer is resolved. It is hidden only after
@@ -931,7 +931,7 @@ namespace BraraTor.BL
 										// of the loop when the trigger is a long operation, or on
 										// failure.
 										Resolver.Resolve<IDialogs>().ShowLoader("Please Wait", "Loading Data...", -1f);
-										triggerStatus.Result = await CallServiceAction(trigger);
+										triggerStatus.Result = await CallServiceAction(args, trigger, interfaceType);
 									}
 									catch (Exception ex18)
 									{
@@ -958,7 +958,7 @@ namespace BraraTor.BL
 										// and 1 once it ends. The failure path also reports 1, so
 										// the app-level progress never stays half done.
 										OnAppLevelProgressUpdate(null, 0.5f);
-										triggerStatus.Result = await GetDataAction(args, trigger, interfaceType);
+										triggerStatus.Result = await loadDataFromExternal(interfaceType, trigger, args, null);
 										OnAppLevelProgressUpdate(null, 1f);
 									}
 									catch (Exception ex15)
@@ -1038,7 +1038,7 @@ namespace BraraTor.BL
 									bool useBackup2 = false;
 									try
 									{
-										triggerStatus.Result = await UploadDocumentAction(args, trigger, interfaceType);
+										triggerStatus.Result = await UploadMMPFile(args, interfaceType, trigger);
 										await Resolver.Resolve<IDialogs>().Prompt("Success", Strings.upload_success, "Ok");
 									}
 									catch (Exception ex20)
@@ -1081,7 +1081,7 @@ namespace BraraTor.BL
 								case "createtask":
 									try
 									{
-										CreateTaskAction(args, trigger, interfaceType);
+										createTaskWithProgress(trigger, args);
 									}
 									catch (Exception ex11)
 									{
