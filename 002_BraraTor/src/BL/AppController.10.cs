@@ -138,7 +138,7 @@ namespace BraraTor.BL
 
                 // Both the online and offline paths end here, so app login runs only after
                 // credentials were accepted.
-                await LoginToApp(actionArgs, trigger, context);
+                await ShowAppLoginAfterLogoutAction(actionArgs, trigger, context);
             }
             catch(Exception)
             {
@@ -208,5 +208,84 @@ namespace BraraTor.BL
             });
         }
         #endregion PUBLIC METHODS
+
+        private void InitializeAppProgressBar()
+        {
+            if (InitializeProgressBar != null)
+            {
+                InitializeProgressBar(this, null);
+            }
+        }
+
+        private void SetMainPage(Page page)
+        {
+            using (InsightsFacade.TrackTime("ShowPage"))
+            {
+                if (page is NavigationPage)
+                {
+                    navigation = page.Navigation;
+                }
+                else
+                {
+                    navigation = null;
+                }
+
+                // The category appearing handler is attached to a new category page and removed
+                // from the outgoing one, so handlers do not pile up.
+                if (page is CategoryPage)
+                {
+                    page.Appearing += CategoryPage_Appearing;
+                }
+                else if (App.MainPage is CategoryPage)
+                {
+                    App.MainPage.Appearing -= CategoryPage_Appearing;
+                }
+
+                App.SetMainPage(page);
+
+                InitializeAppProgressBar();
+            }
+        }
+
+        /// <summary>
+        /// Gets the client
+        /// </summary>
+        private ServiceClientProxy GetServiceClient()
+        {
+            var client = ServiceClientFactory.getClient(this.PerformPostLoginTasks);
+
+            return client;
+        }
+
+		public WebViewCredentialsDO GetHTTPAuthCredentialsByUserName(string userName = null)
+		{
+			if (this.loggedInUser != null) {
+				return Task.Run<WebViewCredentialsDO> (async () => {        
+					return await WebViewCredentialsDO.GetHttpAuthCredentialByUserName(userName);
+				}).Result;
+			} else {
+				return null;
+			}
+		}
+
+		static void GetUserNameAndPasswordByTag(PageContext context, out string username, out string password){
+			username = string.Empty;
+			password = string.Empty;
+
+			foreach (ControlDO controlDO in context.ControlDOs.Values) {
+				if(!string.IsNullOrEmpty(controlDO.Tag)){
+					if (controlDO.Tag == "userid") {
+						if (context.Controls [controlDO.Identifier] is MiracleEntry) {
+							username = (context.Controls [controlDO.Identifier] as MiracleEntry).Text;
+						}
+					}
+					if (controlDO.Tag == "password") {
+						if (context.Controls [controlDO.Identifier] is MiracleEntry) {
+							password = (context.Controls [controlDO.Identifier] as MiracleEntry).Text;
+						}
+					}
+				}
+			}
+		}
     }
 }

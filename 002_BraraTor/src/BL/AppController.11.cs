@@ -223,7 +223,7 @@ namespace BraraTor.BL
                     if (result.status == 0)
                     {
                         // registration successful, log in and proceed to main page
-                        await this.LoginToApp(actionArgs, trigger, context);
+                        await this.ShowAppLoginAfterLogoutAction(actionArgs, trigger, context);
                     }
 
                     return result;
@@ -323,7 +323,7 @@ namespace BraraTor.BL
 
                     if (result.status == 0)
                     {
-                        await this.LoginToApp(actionArgs, trigger, context);
+                        await this.ShowAppLoginAfterLogoutAction(actionArgs, trigger, context);
                     }
 
                     return result;
@@ -349,5 +349,38 @@ namespace BraraTor.BL
             }
         }
 
+
+        private async void LoadAppSettingsData(AppMetaDataDO newMetaData, SettingsPage settingsPage)
+        {
+            Invoke(() => { settingsPage.OnData = () => metaData; });
+
+            metaData = newMetaData;
+
+            if (loggedInUser != null)
+            {
+                LoginUserDO loginUser = new LoginUserDO { username = loggedInUser.username, password = loggedInUser.password, AppUserId = loggedInUser.AppUserId, appID = loggedInUser.appID };
+
+                await ProcessLogin(loginUser);
+            }
+
+            if (settingsPage != null)
+            {
+                await settingsPage.DisplayAlert("Success", "Meta application configuration sync completed successfully! The application will be reloaded.", "OK");
+
+                settingsPage.MetaData = metaData;
+            }
+        }
+
+		public async Task SaveHTTPAuthCredentials(string username, string password, string url = null)
+		{
+			await Task.Run (async () => {
+				// with this the login page will be created with old password
+				try {
+					await WebViewCredentialsDO.AddHttpAuthCredentialInfo(username, password, url);
+				} catch (Exception e) {
+					log.error ("SaveHTTPAuthCredentials:" + e.Message);
+				}
+			});
+		}
     }
 }

@@ -66,7 +66,7 @@ namespace BraraTor.BL
                     // loader stays up until the finally block hides it.
                     if (result.status == IAPCLF.ForgotPasswordStatus.Ok)
                     {
-                        await LoginToApp(actionArgs, trigger, context);
+                        await ShowAppLoginAfterLogoutAction(actionArgs, trigger, context);
                     }
                     else 
                     {

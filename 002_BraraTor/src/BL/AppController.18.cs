@@ -45,7 +45,7 @@ namespace BraraTor.BL
 		/// failure is rethrown once the pending record has been deleted or saved with its error
 		/// details.
 		/// </summary>
-		public async Task<bool> SubmitDataAsync(PendingSubmissionDO submissionDO, bool deleteOnCompletion = true, bool retainSubmission = false, Action<string, float> OnProgressUpdate = null, bool ignoreForceUpdateError = false)
+		public async Task<bool> SubmitData(PendingSubmissionDO submissionDO, bool isBackground = false, bool deleteOnCompletion = true, Action<string, float> OnProgressUpdate = null, bool retainSubmission = false, bool ignoreForceUpdateError = false)
 		{
 			// Tracking calls in this method are wrapped so that a local logging failure can never
 			// stop or fail the submission.
@@ -701,6 +701,146 @@ namespace BraraTor.BL
 				throw exception;
 			}
 			return (true);
+		}
+
+        /// <summary>
+        /// Generate formatted stack trace for the provided exception
+        /// </summary>
+        /// <param name="ex">Exception for which stack trace to be generated</param>
+        /// <returns>formatted string containing stack trace for the exception</returns>
+        private string GenerateStackTrace(Exception ex)
+        {
+            StringBuilder sb = new StringBuilder();
+
+            sb.AppendLine(ex.StackTrace);
+
+            if (ex.InnerException != null)
+            {
+                sb.AppendLine("Inner Exception message : " + ex.InnerException.Message);
+                sb.AppendLine("Inner Exception Stacktrace : " + ex.InnerException.StackTrace);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Handling guids
+        /// </summary>
+        /// <param name="submitEntityResult"></param>
+        private void UpdateClientEntities(SubmitEntityResult submitEntityResult)
+        {
+            // UpdateClientEntities applies the server result ids to local rows. Each row is
+            // matched by "guid", or by "ID" when the result has no guid. The primary key is set to
+            // the parsed result id, which throws if resultId is not an integer.
+            if (submitEntityResult.entityResult != null)
+            {
+                foreach (EntityResult entityResult in submitEntityResult.entityResult)
+                {
+                    // Every result is matched against the entity id of the whole result, not a
+                    // per-result id.
+                    AppEntityDO appEntity = metaData.AppEntities
+                               .Where(e => e.ID == submitEntityResult.entityId).FirstOrDefault();
+
+                    if (appEntity != null)
+                    {
+                        AppEntityDataDO appEntityData = null;
+                        if (entityResult.guid != null)
+                        {
+                            appEntityData = appEntity.Data
+                            .Where(e => (e.Data.ContainsKey("guid") && e.Data["guid"].ToString().Equals(entityResult.guid))).FirstOrDefault();
+                        }
+                        else
+                        {
+                            appEntityData = appEntity.Data
+                               .Where(e => (e.Data.ContainsKey("ID") && e.Data["ID"].ToString().Equals(entityResult.resultId))).FirstOrDefault();
+                        }
+                        if (appEntityData != null)
+                        {
+                            AppEntityFieldDO field = appEntity.Fields.Where(x => x.IsPrimaryKey).FirstOrDefault();
+
+                            if (field != null)
+                            {
+                                appEntityData.Data[field.GetFieldNameWithoutBrackets()] = int.Parse(entityResult.resultId);
+                                // The old state of the row is cloned into the delete set before it
+                                // is rebuilt. The rebuilt row is then added to the save set, so
+                                // the local store swaps old for new.
+                                deleteEntityDO.Data.Add(appEntity.Data.FirstOrDefault(f => f.ID == appEntityData.ID).Clone());
+                                appEntityData.RebuildData(loggedInUser, appEntity, appEntityData.Data);
+                                saveEntityDO.Data.Add(appEntity.Data.FirstOrDefault(f => f.ID == appEntityData.ID));
+                                var append = appEntity;
+                                BeginInvokeOnMainThread(() => { dataContext.SetEntityData(append, append.Data); });
+                            }
+                            // Child rows that pointed at the parent's guid through a foreign key
+                            // field are switched to the parent's ParentRefField value, which now
+                            // holds the server key.
+                            List<AppEntityDO> childAppEntities = metaData.AppEntities.Where(e => e.ParentEntityID == appEntityData.EntityID).ToList();
+                            if (childAppEntities != null && childAppEntities.Count > 0)
+                            {
+                                foreach (AppEntityDO childEntity in childAppEntities)
+                                {
+                                    List<AppEntityDataDO> childAppEntityDataList = null;
+                                    if (appEntityData.Data.ContainsKey("guid"))
+                                    {
+                                        // When a guid foreign key field exists, a child matches on
+                                        // either that field or the normal foreign key field. Blank
+                                        // values never match.
+                                        if (childEntity.EntityForeignKeyGuidField != null)
+                                        {
+                                            childAppEntityDataList = (from e in childEntity.Data
+                                                                      where (e.Data.ContainsKey(childEntity.EntityForeignKeyGuidField) && !string.IsNullOrWhiteSpace(Convert.ToString(e.Data[childEntity.EntityForeignKeyGuidField])) && e.Data[childEntity.EntityForeignKeyGuidField].ToString().Equals(appEntityData.Data["guid"].ToString()))
+                                                                      || (e.Data.ContainsKey(childEntity.EntityForeignKeyField) && !string.IsNullOrWhiteSpace(Convert.ToString(e.Data[childEntity.EntityForeignKeyField])) && e.Data[childEntity.EntityForeignKeyField].ToString().Equals(appEntityData.Data["guid"].ToString()))
+                                                                      select e).ToList();
+                                        }
+                                        else if (childEntity.EntityForeignKeyField != null)
+                                        {
+                                            childAppEntityDataList = (from e in childEntity.Data
+                                                                      where (e.Data.ContainsKey(childEntity.EntityForeignKeyField) && !string.IsNullOrWhiteSpace(Convert.ToString(e.Data[childEntity.EntityForeignKeyField])) && e.Data[childEntity.EntityForeignKeyField].ToString().Equals(appEntityData.Data["guid"].ToString()))
+                                                                      select e).ToList();
+                                        }
+                                    }
+
+                                    if (childAppEntityDataList != null && childAppEntityDataList.Count > 0)
+                                    {
+                                        foreach (AppEntityDataDO childAppEntityData in childAppEntityDataList)
+                                        {
+                                            childAppEntityData.Data[childEntity.EntityForeignKeyField] = appEntityData.Data[childEntity.ParentRefField];
+                                            childAppEntityData.RebuildData(loggedInUser, childEntity, childAppEntityData.Data);
+                                        }
+                                        // The loop variable is copied before it goes into the
+                                        // lambda, so the main-thread call sees this child entity.
+                                        var x1 = childEntity;
+                                        BeginInvokeOnMainThread(() => { dataContext.SetEntityData(x1, x1.Data); });
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            // Sub-entity results are processed recursively in the same way.
+            if (submitEntityResult.subEntities != null && submitEntityResult.subEntities.Count > 0)
+            {
+                foreach (var subEntity in submitEntityResult.subEntities)
+                {
+                    UpdateClientEntities(subEntity);
+                }
+            }
+        }
+
+        private string UnWrapExceptionMessage(Exception ex)
+        {
+            // A server fault reports its full message. Any other exception reports only its
+            // top-level message.
+            if (ex is ServerFaultException)
+            {
+                return (ex as ServerFaultException).FullMessage;
+            }
+            return ex.Message;
+        }
+
+		private bool IsConnectionFailure(Exception ex)
+		{
+			var isOfflineException = new Func<Exception, bool> (exSub => exSub is BraraTor.Error.NetworkException || exSub.Message.ToLower().Contains("connectfailure") || exSub.Message.ToLower().Contains("network"));
+			return isOfflineException (ex) || (ex.InnerException != null && isOfflineException (ex.InnerException));
 		}
 	}
 }

@@ -237,5 +237,28 @@ namespace BraraTor.BL
             // return a boolean indicating the result of the synchronization
             return result;
         }
+
+        private async Task<bool> UpdateEntity(AppEntityDO entity, View label = null)
+        {
+
+            var entities = new List<AppEntityDO>() { entity };
+
+            return (await SyncEntityAndSubmissions(entity, (float progress, string status) =>
+            {
+                if (label != null)
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        switch (label.GetType().Name)
+                        {
+                            case "Label":
+                                (label as Label).Text = $"{(progress * 100).ToString("f1")}% - {status}";
+                                break;
+                            case "Image":
+                                break;
+                        }
+                    });
+
+            })).Exists(status => status == SyncEntityStatus.Success);
+        }
     }
 }

@@ -333,5 +333,127 @@ namespace BraraTor.BL
             // through its handlers.
             await page.Navigation.PushAsync(metaDataUpdatePage);
         }
+
+        private async Task SaveClickHandler(Page obj, Dictionary<string, View> controls)
+        {
+            await AppSettings.SaveSettings(metaData, controls);
+            await obj.DisplayAlert("Success", "Meta application configuration saved successfully! The application will be reloaded.", "OK");
+
+            (obj as ContentPage).IsEnabled = false;
+            obj.IsBusy = true;
+
+            InitRegExParser();
+
+            Page page = null;
+
+            if (loggedInUser != null)
+                page = AppPages.CategoryPage;
+            else
+                if (AppPages.LoginPage != null)
+                    page = AppPages.LoginPage;
+                else
+                    page = AppPages.CategoryPage;
+
+            metaData.AppMenu = new AppMenu();
+            metaData.AppMenu.PageId = metaData.LoginPage.ID;
+
+            await PrepareAndShowPage(page.Id, null);
+        }
+
+        private async Task ClearApplication()
+        {
+            ClearLocals();
+
+            if (this.dataContext != null && this.dataContext.Settings != null)
+            {
+                this.dataContext.Settings.ClearSetting(this.metaData.App.AppGUID, BraraTor.Data.Bindings.DataContext.Control_Setting_EntitySortPreferences);
+
+                this.dataContext.ClearApplication();
+                this.dataContext = null;
+            }
+
+            if (AppPages != null)
+                AppPages.ClearAppPages();
+
+            LocalConfig.Clear();
+        }
+
+        private void ClearLocals()
+        {
+            if (pageCache != null)
+                pageCache.Clear();
+
+            if (metaData != null)
+            {
+                if (metaData.AppPages != null)
+                    foreach (AppPageDO appPage in metaData.AppPages)
+                    {
+                        if (appPage.Children != null)
+                        {
+                            foreach (PageDO page in appPage.Children)
+                            {
+                                if (page.LocallyAvailable == true)
+                                {
+                                    try
+                                    {
+                                        filedb.DeletePage(page);
+                                    }
+                                    catch (Exception e)
+                                    {
+                                        log.error(String.Format("Error occured while delete application page: {0}", page.PageName, e));
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                if (metaData.Assets != null)
+                    foreach (AssetDO asset in metaData.Assets)
+                    {
+                        try
+                        {
+                            AssetManager.DeleteAsset(metaData, asset);
+                        }
+                        catch (Exception e)
+                        {
+                            log.error(String.Format("Error occured while delete asset: {0}", asset.AssetName, e));
+                        }
+                    }
+
+                foreach (AppEntityDO entity in metaData.AppEntities)
+                {
+                    if (entity.RequiresLogin == true)
+                    {
+                        // clear
+                        entity.Data = null;
+                    }
+
+                    dataContext.ClearEntityData(entity);
+
+                }
+
+                dataContext = BraraTor.Data.Bindings.DataContext.GetInstance(true);
+            }
+
+            try
+            {
+                filedb.DeleteApp(metaData);
+            }
+            catch (Exception e)
+            {
+                log.error(String.Format("Error occured while delete application file: {0}", metaData.App.AppName, e));
+            }
+
+
+            metaData = null;
+            bkpMeta = null;
+            appID = !String.IsNullOrEmpty(AppShellConfig.Settings.Id) ? Convert.ToInt32(AppShellConfig.Settings.Id) : 0;
+            appCode = AppShellConfig.Settings.Code;
+            loggedInUser = null;
+            navigation = null;
+
+            LocalConfig.Current.appId = AppShellConfig.Settings.Id;
+            LocalConfig.Current.appCode = AppShellConfig.Settings.Code;
+        }
     }
 }

@@ -151,5 +151,25 @@ namespace BraraTor.BL
             return result;
         }
         #endregion
+
+        public PageDO FindPage(int PageID)
+        {
+            // Inner break leaves only the inner loop, so a later match in another app page
+            // overrides an earlier one. Returns null when no page matches.
+            PageDO page = null;
+            foreach (AppPageDO appPage in metaData.AppPages)
+            {
+                foreach (PageDO child in appPage.Children)
+                {
+                    if (child.PageID == PageID)
+                    {
+                        page = child;
+                        break;
+                    }
+                }
+            }
+
+            return page;
+        }
     }
 }

@@ -221,5 +221,25 @@ namespace BraraTor.BL
 			}
 			return null;
 		}
+
+        public List<PageMetaDataView> GetLocallyAvailablePages(AppMetaDataDO appMetaDataDO)
+        {
+            List<PageMetaDataView> pageSelectionList = new List<PageMetaDataView>();
+            foreach (AppPageDO appPage in appMetaDataDO.AppPages)
+            {
+                foreach (PageDO page in appPage.Children)
+                {
+                    if (page.LocallyAvailable)
+                    {
+                        PageMetaDataView view = new PageMetaDataView(page);
+                        if (!pageSelectionList.Contains(view))
+                        {
+                            pageSelectionList.Add(view);
+                        }
+                    }
+                }
+            }
+            return pageSelectionList;
+        }
 	}
 }

@@ -390,5 +390,135 @@ namespace BraraTor.BL
             }
 		}
         #endregion
+
+        private async Task<AppMetaDataDO> UpdatePagesFromServer(int categoryID, string key)
+        {
+            try
+            {
+                var mmpTasks = categoryID > 0 ? (await MMPClient.TasksList(metaData.App.AppGUID, loggedInUser.AppUserId, key)).Items : null;
+
+                var newMetaData = (await App.GetCategoryMetaData(metaData.basicMetaData.BasicUserID, loggedInUser.password, false)).Item2;
+
+                if (newMetaData != null && newMetaData.AppPages != null)
+                {
+                    foreach (AppPageDO page in metaData.AppPages)
+                    {
+                        bool foundIdentifyingData = false;
+                        bool foundIdentifyingEntity = false;
+
+                        var appUserPartGUIDs = new Dictionary<PageDO, string>();
+
+                        if (page.Children != null)
+                        {
+                            foreach (PageDO child in page.Children)
+                            {
+                                var client = new FObjectRESTClient(null);
+
+                                if (child.EntityID != null && child.IdentifierID != null && child.IdentifierID != null)
+                                {
+                                    var identifyingEntity = metaData.AppEntities
+                                        .Where(ae => ae.ID == (int) child.IdentifierID)
+                                        .FirstOrDefault();
+
+                                    if (identifyingEntity != null)
+                                    {
+                                        foundIdentifyingEntity = true;
+
+                                        string appUserPartGUID = null;
+
+                                        var response = await AppDataDO.GetData(client, loggedInUser, 
+                                            (int) child.IdentifierID, 
+                                            this.metaData.App.AppGUID,
+                                            null, null);
+
+                                        FObjectRESTException exception = response.Item2;
+
+                                        if (exception == null && response.Item1 != null)
+                                        {
+                                            var datas = (JsonStringDO<FObjectCollection>) response.Item1;
+
+                                            if (datas != null && datas.json != null && datas.json.Count > 0)
+                                            {
+                                                appUserPartGUID = (string) datas.json[0][0];
+                                            }
+                                        }
+
+                                        appUserPartGUIDs.Add(child, appUserPartGUID);
+                                    }
+                                }
+                                else
+                                {
+                                    appUserPartGUIDs.Add(child, null);
+                                }
+
+                                var requestPage = new FRestRequest(
+                                    "/api/application/" + metaData.App.AppGUID + "/appdata/",
+                                    RestSharp.Portable.HttpMethod.Get);
+                                requestPage.AddParameter("password", loggedInUser.password);
+                                requestPage.AddParameter("AppUserId", loggedInUser.AppUserId);
+                                requestPage.AddParameter("filterEntityId", child.IdentifyingDataEntityID);
+
+                                var result = (await client.Execute<AppDataDO>(requestPage));
+
+                                FObjectRESTException nestedException = result.Item2;
+
+                                if (nestedException == null && result.Item1 != null)
+                                {
+                                    var appData = (AppDataObjectDO)(result.Item1[0]);
+                                    var childEntity = metaData.AppEntities
+                                                .Where(ae => ae.ID == (int) child.EntityID)
+                                                .FirstOrDefault();
+
+                                    if (childEntity != null && appData.json != null)
+                                    {
+                                        foundIdentifyingData = true;
+                                        childEntity.AppDataOnlyBoundToIdentifyingData = appData.Data;
+                                    }
+                                }
+                            }
+
+                            if (foundIdentifyingData == false && foundIdentifyingEntity == true)
+                            {
+                                metaData.AppMenu = new AppMenu();
+                                metaData.AppMenu.PageId = -2;
+                            }
+                            else
+                            {
+
+                                foreach (var appUserPartGUIDKeyValue in appUserPartGUIDs)
+                                {
+                                    if (appUserPartGUIDs[appUserPartGUIDKeyValue.Key] != null)
+                                    {
+                                        appUserPartGUIDKeyValue.Key.appUserPartGUID = appUserPartGUIDs[appUserPartGUIDKeyValue.Key];
+                                    }
+
+                                    //update each page per page
+                                    this.UpdatePageFromServer(appUserPartGUIDKeyValue.Key);
+                                }
+                            }
+                        }
+                    }
+
+                    //merging new meta data after each iteration will
+                    //remove previously added identifier data
+                    var freshMeta = await filedb.LoadMeta(metaData.App.ID);
+
+                    metaData.AppMenu = freshMeta.AppMenu;
+
+                    //replacing the staled data with fresh tasks!
+                    if (mmpTasks != null && metaData.TaskListCategoryID > 0)
+                        metaData.AppCategories.Where(c => c.ID == metaData.TaskListCategoryID)
+                            .FirstOrDefault().MMPTasks = mmpTasks;
+                    else
+                        metaData.AppCategories = freshMeta.AppCategories;
+
+                    return freshMeta;
+                }
+
+                return null;
+
+            }
+            catch { return null; }
+        }
     }
 }

@@ -112,5 +112,61 @@ namespace BraraTor.BL {
 
             return syncEntityStatus;
         }
+
+        public void UpdateLogin(Action<float, string> progressUpdate, Action<Exception> FailHandler, Action<bool, MMPServiceClient.LoginUserInfo> SuccessHandler)
+        {
+            // Anonymous or logged-out users succeed at once with null user info. A caller must
+            // handle that null.
+            if (LoggedInUser.IsAnonymous || !loggedInUser.IsLoggedIn)
+            {
+                SuccessHandler(true, null);
+                return;
+            }
+            if (Reachability.IsServerReachable())
+            {
+                IrisClient client;
+                try
+                {
+                    client = GetServiceClient();
+
+                    ConnectorSubmitDataSource loginData = client.ReadLoginDetails(loggedInUser.LoginDetails);
+                    MMPServiceClient.LoginUserInfo userInfo = null;
+                    // The refresh runs without being awaited. Success or failure is reported later
+                    // on the UI scheduler, so callers return before the handlers run.
+                    Task.Run(async () =>
+                    {
+                        try
+                        {
+                            userInfo = await client.UpdateLoginDataAsync(loginData, progressUpdate);
+                        }
+                        catch (Exception ex)
+                        {
+                            throw new AuthenticationException(Strings.authentication_error, ex);
+                        }
+                    })
+                        .ContinueWith((task) =>
+                        {
+                            if (task.IsFaulted)
+                            {
+                                FailHandler(task.Exception.InnerException);
+                            }
+                            else
+                            {
+                                SuccessHandler(true, userInfo);
+                            }
+                        }, uiTaskScheduler);
+                }
+                catch (Exception ex)
+                {
+                    FailHandler(new AuthenticationException(Strings.authentication_error, ex));
+                }
+            }
+            else
+            {
+                // Throws to the caller instead of calling FailHandler when the server cannot be
+                // reached.
+                throw new NotConnectedException("You must be connected to the internet in order to update your profile");
+            }
+        }
     }
 }

@@ -350,5 +350,27 @@ namespace BraraTor.BL
                 };
             }
         }
+
+        public DateTime GetLastUpdatedTime(string key)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(key) && loggedInUser != null && loggedInUser.Variables != null && loggedInUser.Variables.ContainsKey("LastUpdatedTimes"))
+                {
+                    Dictionary<string, object> lastUpdatedTimes = loggedInUser.Variables["LastUpdatedTimes"];
+
+                    if (lastUpdatedTimes.ContainsKey(key))
+                    {
+                        return (DateTime)lastUpdatedTimes[key];
+                    }
+                }
+
+                return DateTime.MinValue;
+            }
+            catch (Exception)
+            {
+                return DateTime.MinValue;
+            }
+        }
     }
 }

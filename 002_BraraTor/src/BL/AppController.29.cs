@@ -215,5 +215,183 @@ namespace BraraTor.BL
         }
       }
     }
+
+        private void RemoveCategories(List<int> allCategoriesIds)
+        {
+            try
+            {
+                if (allCategoriesIds != null)
+                {
+                    List<AppCategoryDO> removeItems = new List<AppCategoryDO>();
+                    foreach (AppCategoryDO category in metaData.AppCategories)
+                    {
+                        if (!allCategoriesIds.Contains(category.ID))
+                            removeItems.Add(category);
+                    }
+
+                    foreach (AppCategoryDO delCategory in removeItems)
+                    {
+                        metaData.AppCategories.Remove(delCategory);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occured while deleting categories from server", ex);
+            }
+        }
+
+        private void UpdateCategories(List<AppCategory> categories)
+        {
+            try
+            {
+                if (categories != null)
+                {
+                    foreach (AppCategory category in categories)
+                    {
+                        AppCategoryDO existingCategory = metaData.AppCategories.FirstOrDefault(x => x.ID == category.ID);
+                        if (existingCategory != null)
+                        {
+                            int index = metaData.AppCategories.IndexOf(existingCategory);
+                            ObservableCollection<AppCategoryPageDO> pages = metaData.AppCategories[index].Pages;
+                            metaData.AppCategories[index] = new AppCategoryDO(category);
+                            metaData.AppCategories[index].Pages = pages;
+                        }
+                        else
+                        {
+                            metaData.AppCategories.Add(new AppCategoryDO(category));
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occured while updating categories from server", ex);
+            }
+        }
+
+        private void RemoveCategoryPages(List<int> allCategoryPageIDs, int categoryId)
+        {
+            try
+            {
+
+                if (allCategoryPageIDs != null)
+                {
+                    var category = metaData.AppCategories.FirstOrDefault(x => x.ID == categoryId);
+
+                    if (category != null)
+                    {
+                        if (category.Pages == null)
+                        {
+                            category.Pages = new ObservableCollection<AppCategoryPageDO>();
+                        }
+
+                        var pagesToRemove = new List<AppCategoryPageDO>();
+
+                        foreach (var page in category.Pages)
+                        {
+                            if (!allCategoryPageIDs.Contains(page.PageID))
+                            {
+                                pagesToRemove.Add(page);
+                            }
+                        }
+
+                        foreach (var page in pagesToRemove)
+                        {
+                            category.Pages.Remove(page);
+                        }
+
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occured while deleting category pages from server", ex);
+            }
+        }
+
+        private void UpdateCategoryPages(List<CategoryPage> categories)
+        {
+            try
+            {
+                if (categories != null)
+                {
+                    foreach (var category in categories)
+                    {
+                        var catDO = metaData.AppCategories.FirstOrDefault(x => x.ID == category.categoryID);
+
+                        if (catDO != null)
+                        {
+                            if (catDO.Pages == null)
+                            {
+                                catDO.Pages = new ObservableCollection<AppCategoryPageDO>();
+                            }
+
+                            var pageDO = catDO.Pages.FirstOrDefault(x => x.ID == category.ID);
+
+                            if (pageDO != null)
+                            {
+                                var indexOfCatg = metaData.AppCategories.IndexOf(catDO);
+                                var indexOfPage = catDO.Pages.IndexOf(pageDO);
+
+                                metaData.AppCategories[indexOfCatg].Pages[indexOfPage] = new AppCategoryPageDO(category);
+
+                            }
+                            else
+                            {
+                                catDO.Pages.Add(new AppCategoryPageDO(category));
+                            }
+                        }
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occured while updating category pages from server", ex);
+            }
+        }
+
+        private async Task UpdateAssets(List<Asset> assets)
+        {
+            if (assets != null)
+            {
+                foreach (var ast in assets)
+                {
+
+                    if (ast != null)
+                    {
+                        try
+                        {
+                            var asset = new AssetDO(ast);
+                            var assetDO = metaData.Assets.FirstOrDefault(x => x.AssetName == asset.AssetName);
+
+                            if (assetDO != null)
+                            {
+                                // we add FileLocked to deirmine that the file is downloading or not
+                                asset.FileLocked = assetDO.FileLocked;
+                                asset.AttemptsToDownload = assetDO.AttemptsToDownload;
+                                asset.PlaceAssetToLast = assetDO.PlaceAssetToLast;
+                                asset.ID = assetDO.ID;
+                                var indexOfAsset = metaData.Assets.IndexOf(assetDO);
+
+                                var imageSource = Helpers.SetImageSource(asset.AssetName);
+                                metaData.Assets[indexOfAsset] = asset;
+                                await FileService.VerifyFileExist(imageSource, forceDownload: true);
+                            }
+                            else
+                            {
+                                metaData.Assets.Add(asset);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            log.warn("Error occured while updating assets from server", ex);
+                            Console.WriteLine(ex);
+                        }
+                    }
+                }
+            }
+        }
   }
 }

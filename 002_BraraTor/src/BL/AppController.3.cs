@@ -351,5 +351,90 @@ namespace BraraTor.BL {
 			}
 			return isReplaced;
 		}
+
+        /// <summary>
+        /// Walks one node of the nested submission tree and swaps a temporary guid for the server
+        /// primary key of the matching row in entity. A node whose value is not a list is left
+        /// unchanged. Returns true if a swap happened here or anywhere below.
+        /// </summary>
+        private bool NavigateSubmissionData2(KeyValuePair<int, object> keyValue, AppEntityDO entity)
+        {
+            bool found = false;
+            object value = keyValue.Value;
+            if (value is List<KeyValuePair<int, object>>)
+            {
+                List<KeyValuePair<int, object>> list = value as List<KeyValuePair<int, object>>;
+                bool foundGuid = false;
+                string pkID = "";
+                // Only the last matching leaf in this list is remembered, so if several leaves
+                // match, only that one is replaced.
+                KeyValuePair<int, object> removeKeyValue = new KeyValuePair<int, object>();
+                foreach (KeyValuePair<int, object> item in list)
+                {
+                    if (item.Value is string)
+                    {
+                        // Leaf strings are treated as guids and looked up in the entity's local
+                        // rows by their "guid" field. The cast throws if a row's "guid" value is
+                        // not a string.
+                        AppEntityDataDO entityData = entity.Data.Where(x => x.Data.ContainsKey("guid") && ((string)(x.Data["guid"])) == ((string)item.Value)).FirstOrDefault();
+                        // The swap happens only when the row exists and its primary key field has
+                        // a non-null value. Otherwise the guid leaf stays in place.
+                        if (entityData != null && entity.GetPrimaryKey() != null && entityData.Data != null && entityData.Data.ContainsKey(entity.GetPrimaryKey()) && entityData.Data[entity.GetPrimaryKey()] != null)
+                        {
+                            pkID = entityData.Data[entity.GetPrimaryKey()].ToString();
+                            foundGuid = true;
+                            removeKeyValue = item;
+                            found = true;
+                        }
+                    }
+                    else
+                    {
+                        // Non-string leaves are searched recursively, so nested lists at any depth
+                        // are rewritten in place.
+                        bool child = NavigateSubmissionData2(item, entity);
+                        if (!found)
+                            found = child;
+                    }
+                }
+                // Removal waits until the loop has finished, because changing the list during the
+                // foreach would make the enumerator throw.
+                if (foundGuid == true)
+                {
+                    list.Remove(removeKeyValue);
+                    // The new pair keeps the key of the removed leaf, so the field index is
+                    // preserved. The entry moves to the end of the list, so order is not kept.
+                    if (pkID != "")
+                        list.Add(new KeyValuePair<int, object>(removeKeyValue.Key, pkID));
+                }
+            }
+            return found;
+        }
+
+        internal static ExpressionData BuildExpressionData(string expression, ActionArgs args, bool monitor = false)
+        {
+
+            // The nearest binding context among the control and its ancestors is added as an extra
+            // context, unless it is already present. List views also add the row data, which is
+            // pushed last.
+            Element root = args.UIControl;
+            object diagContext = null;
+            while (root != null)
+            {
+                if (root.BindingContext != null)
+                {
+                    diagContext = root.BindingContext;
+                    break;
+                }
+                root = root.Parent;
+            }
+            ExpressionData data = new ExpressionData(expression, (MiracleBindingContext)args.PageContext,
+                (MiracleBindingContext)args.PageContext.Global, false, true);
+            data.MonitorExpression = monitor;
+            if (diagContext != null && !data.Contexts.Contains(diagContext))
+                data.Contexts.Push(diagContext);
+            if (args.UIControl is MiracleListView && args.Data != null)
+                data.Contexts.Push(args.Data);
+            return data;
+        }
 	}
 }

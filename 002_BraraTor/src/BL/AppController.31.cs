@@ -250,5 +250,35 @@ namespace BraraTor.BL
             }
             return false;
         }
+
+        public DateTime GetLastSyncTime(AppEntityDO entity)
+        {
+            if (loggedInUser == null || loggedInUser.Variables == null || !loggedInUser.Variables.ContainsKey("SyncTimes"))
+            {
+                if (!entity.RequiresLogin)
+                {
+                    return entity.LastSyncTime;
+                }
+            }
+
+            if (loggedInUser != null && loggedInUser.Variables != null && loggedInUser.Variables.ContainsKey("SyncTimes"))
+            {
+                Dictionary<string, object> syncTimes = loggedInUser.Variables["SyncTimes"];
+
+                if (syncTimes.ContainsKey(entity.Name))
+                {
+                    return (DateTime)syncTimes[entity.Name];
+                }
+
+                if (entity.LastSyncTime != DateTime.MinValue && !entity.RequiresLogin)
+                {
+                    syncTimes.Add(entity.Name, entity.LastSyncTime);
+                    loggedInUser.Variables["SyncTimes"] = syncTimes;
+                    return entity.LastSyncTime;
+                }
+            }
+
+            return DateTime.MinValue;
+        }
     }
 }

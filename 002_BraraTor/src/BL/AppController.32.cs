@@ -421,5 +421,17 @@ namespace BraraTor.BL
             return response;
 
         }
+
+        private int GetHash(string value)
+        {
+            int hash = 0;
+
+            foreach (byte b in Encoding.UTF8.GetBytes(value.ToCharArray()))
+            {
+                hash += b;
+            }
+
+            return hash;
+        }
     }
 }

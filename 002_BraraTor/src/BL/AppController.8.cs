@@ -86,9 +86,6 @@ namespace BraraTor.BL
 			SetMainPage(page);
 		}
 
-		static bool initializing = false;
-		static bool backgroundServiceRunning = false;
-		static object backgroundServiceRunningObject = backgroundServiceRunning;
 
 		/// <summary>
 		/// Runs the whole submission on a worker thread; every UI call inside goes back through

@@ -1145,5 +1145,198 @@ namespace BraraTor.BL
 				}
 			}
 		}
+
+        /// <summary>
+        /// Passes only the progress on to subscribers; the message is not forwarded.
+        /// </summary>
+        private void OnAppLevelProgressUpdate(string message, float progress)
+        {
+            if (OnProgressUpdate != null)
+                OnProgressUpdate(this, new BraraTor.UI.Pages.Models.AppProgressUpdateEventArgs(progress));
+
+        }
+
+        private string GetTriggerName(string triggerName)
+        {
+            string text = string.Empty;
+            switch (triggerName)
+            {
+                case "downloadservice":
+                    text = Strings.loader_downloadservice;
+                    break;
+                case "emailpdf":
+                    text = Strings.loader_emailpdf;
+                    break;
+                case "submitdata":
+                    text = Strings.loader_submitdata;
+                    break;
+                case "submitlogin":
+                    text = Strings.loader_submitlogin;
+                    break;
+                case "uploadservice":
+                    text = Strings.loader_uploadservice;
+                    break;
+                case "getdata":
+                    text = Strings.loader_getdata;
+                    break;
+                case "registeruser":
+                    text = Strings.loader_register;
+                    break;
+                case "forgotpassword":
+                    text = Strings.loader_forgotpassword;
+                    break;
+                case "changepassword":
+                    text = Strings.loader_changepassword;
+                    break;
+                default:
+                    break;
+            }
+
+            // "submitlogin" always gives null, so no loader text is shown for login. Unknown
+            // triggers give an empty string.
+            if (triggerName != "submitlogin")
+                return text;
+            else
+                return null;
+        }
+
+		public string ValidateControls(PageContext page){
+			StringBuilder strbuilder = new StringBuilder ();
+			foreach (KeyValuePair<string,View> control in page.Controls) {
+				View view = control.Value;
+				ControlDO controlDO = null;
+				try{
+				controlDO = page.ControlDOs.Where(p=>p.Key == control.Key).First().Value;
+				}catch{
+				}
+				this.ValidateControl(view,strbuilder, controlDO, page);
+			}
+			foreach (KeyValuePair<string,List<View>> repeater in page.RepeatedControls) {
+				for (int i = 0; i < repeater.Value.Count; i++) {
+					View view = repeater.Value [i];
+					ControlDO controlDO = null;
+					try{
+					PageContext childPageContext = view.BindingContext as PageContext;
+					if (childPageContext != null) {
+						controlDO = childPageContext.ControlDOs.Where(p=>p.Key == repeater.Key).First().Value;
+					}
+					}catch{
+					}
+					this.ValidateControl (view, strbuilder, controlDO, page, i + 1);
+				}
+			}
+			if (string.IsNullOrEmpty (strbuilder.ToString ())) {
+				return null;
+			} else {
+				return string.Format ("Please enter valid value(s) for : {0} ", strbuilder.ToString ().TrimEnd(' ').TrimEnd(','));
+			}
+		}
+
+		public void ValidateControl (View view, StringBuilder message, ControlDO controlDO, PageContext page, int controlIndex = -1) {
+			if (view is IMiracleEditableControl && view is IMiracleBindableObject) {
+				IMiracleEditableControl editable = (IMiracleEditableControl)view;
+				
+				if (ShouldValidate (view)) {
+					if (editable.IsRequired && !editable.Validate()) {
+
+						string controlTitle = string.IsNullOrEmpty (editable.Title) ? controlDO.Identifier : editable.Title;
+                        if(controlTitle.Length > ValidationMessageLength) {
+							message.Append(controlTitle.Substring(0,ValidationMessageLength)).Append(", ");
+							message.Append("...");
+						} else {
+							message.Append(controlTitle).Append(", ");
+
+						}
+						if (controlIndex > -1) {
+							message.Append(" ").Append(controlIndex);
+						}
+						editable.ValidationErrorIndicator = "*";
+						editable.IsValidationFailed = true;
+						return;
+					} else {
+						if (controlDO != null) {
+							object currentValue = editable.GetValue();
+							if (currentValue != null && controlDO.Validations != null) {
+								foreach (ValidationDO validation in controlDO.Validations) {
+									try {
+										if (!string.IsNullOrEmpty (validation.Value)) {
+											bool hasValidationError = false;
+											switch ((MMPServiceClient.ValidationType)validation.Type) {
+											case MMPServiceClient.ValidationType.Length:
+												if (currentValue.ToString ().Length.ToString () != validation.Value) {
+													hasValidationError = true;
+												}
+												break;
+											case MMPServiceClient.ValidationType.Regex:
+												if (!Regex.IsMatch (currentValue.ToString (), validation.Value)) {
+													hasValidationError = true;
+												}
+												break;
+											case MMPServiceClient.ValidationType.Range:
+												string[] range = validation.Value.Split (new char[] { ',' });
+												if (range != null && range.Count () == 2) {
+													if (currentValue.ToString ().Length < Convert.ToInt32 (range[0].Trim()) || currentValue.ToString ().Length > Convert.ToInt32 (range[1].Trim())) {
+														hasValidationError = true;
+													}
+												}
+												break;
+											case MMPServiceClient.ValidationType.MinLength:
+												if (currentValue.ToString ().Length < Convert.ToInt32 (validation.Value)) {
+													hasValidationError = true;
+												}
+												break;
+											case MMPServiceClient.ValidationType.MaxLength:
+												if (currentValue.ToString ().Length > Convert.ToInt32 (validation.Value)) {
+													hasValidationError = true;
+												}
+												break;
+											case MMPServiceClient.ValidationType.Dependency:
+												int controlID = Convert.ToInt32 (validation.Value);
+												View dependencyView = page.Controls.Where (p => p.Value is IMiracleBindableObject && ((IMiracleBindableObject)p.Value).Control.ID == controlID).First ().Value;
+												if (dependencyView is IMiracleEditableControl) {
+													if (((IMiracleEditableControl)dependencyView).GetValue () == null) {
+														hasValidationError = true;
+													}
+												}
+												break;
+											}
+											
+											if (hasValidationError) {
+												message.Append (editable.Title);
+												if (controlIndex > -1) {
+													message.Append (" ").Append (controlIndex);
+												}
+												message.Append (" - ").Append (validation.ErrorMessage);
+                                                message.AppendLine("");
+												editable.ValidationErrorIndicator = "*";
+												editable.IsValidationFailed = true;
+											}
+										}
+									} catch (Exception e) {
+										log.warn("Error occured during validation. Control: " + editable.Title + ", ValidationType: " + validation.Type.ToString() + ", ValidationValue: " + validation.Value, e);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		private bool ShouldValidate(Element element) {
+			while(element != null && element is IMiracleBindableObject) {
+				IMiracleBindableObject bindableObj = element as IMiracleBindableObject;
+				if(!bindableObj.IsVisible && !bindableObj.IsHidden)
+					return false;
+				element = element.Parent;
+			}
+			return true;
+		}
+
+		private void ToggleButton(ActionArgs actionArgs, bool bEnable){
+			if (actionArgs.UIControl is MiracleButton) {
+				((MiracleButton)actionArgs.UIControl).IsEnabled = bEnable;
+			}
+		}
 	}
 }

@@ -26,55 +26,6 @@ namespace BraraTor.BL
 {
 	public partial class AppController
 	{
-		#region private fields
-
-		private bool navigating;
-		private bool isExceptionRaiseForceLogout = false;
-		private AppEntityDO saveEntityDO;
-		private AppEntityDO deleteEntityDO;
-
-		private UIProcessor uiProcessor;
-
-		public INavigation navigation;
-
-		public EventHandler OnProgressUpdate;
-		public EventHandler InitializeProgressBar;
-		const int MAX_PARALLEL_DOWNLOADS = 12;
-		#endregion
-
-		#region public properties
-		public bool isForceUpdatePageOpen = false;
-
-		private static AppController instance;
-		private IAppManager manager;
-		private ObneTix db;
-		private MiracleFileDatabase filedb;
-		private AppMetaDataDO metaData;
-		private AppMetaDataDO bkpMeta;
-		private LoginUserDO loggedInUser;
-
-		private TaskScheduler uiTaskScheduler;
-
-		private Logger log;
-
-		private bool initialized = false;
-
-		private int appID = -1;
-
-		private const string DOCUMENT_NAME = "Document_{0}_{1}.{2}";
-		public const int MAX_FATAL_RETRIES = 3;
-
-		#endregion
-
-		bool submittingData = false;
-
-		private const string EKey = "\u0019.\u0012W*04/k\u000E6d ŷ\u0005';}e#.>/#s\0(\u0003;a#62n=:$#\u0008;\u0011Qq,[\u001E*c([\u0006\u0010*-Ŭ\u0014UV\u0006B(0&AE)9)W<++\u001B!\u0001W\u0019>P!\u000E7Vz\0F⁉Ť\u000CxH;\u000B*\u0012(U08<cW#:U\u0011\u0016\u0011\u001E<,&\u000CQL#RG8& \u0019,/&qIU";
-		private const string Salt = "";
-		private const string IKey = "";
-
-        bool notificationClicked = false;
-
-		public const bool TEST_MODE = false;
 
 		private async Task HandleControlAction(ActionArgs args)
 		{
@@ -251,128 +202,7 @@ namespace BraraTor.BL
             }
 		}
 
-		public string ValidateControls(PageContext page){
-			StringBuilder strbuilder = new StringBuilder ();
-			foreach (KeyValuePair<string,View> control in page.Controls) {
-				View view = control.Value;
-				ControlDO controlDO = null;
-				try{
-				controlDO = page.ControlDOs.Where(p=>p.Key == control.Key).First().Value;
-				}catch{
-				}
-				this.ValidateControl(view,strbuilder, controlDO, page);
-			}
-			foreach (KeyValuePair<string,List<View>> repeater in page.RepeatedControls) {
-				for (int i = 0; i < repeater.Value.Count; i++) {
-					View view = repeater.Value [i];
-					ControlDO controlDO = null;
-					try{
-					PageContext childPageContext = view.BindingContext as PageContext;
-					if (childPageContext != null) {
-						controlDO = childPageContext.ControlDOs.Where(p=>p.Key == repeater.Key).First().Value;
-					}
-					}catch{
-					}
-					this.ValidateControl (view, strbuilder, controlDO, page, i + 1);
-				}
-			}
-			if (string.IsNullOrEmpty (strbuilder.ToString ())) {
-				return null;
-			} else {
-				return string.Format ("Please enter valid value(s) for : {0} ", strbuilder.ToString ().TrimEnd(' ').TrimEnd(','));
-			}
-		}
 
-		public void ValidateControl (View view, StringBuilder message, ControlDO controlDO, PageContext page, int controlIndex = -1) {
-			if (view is IMiracleEditableControl && view is IMiracleBindableObject) {
-				IMiracleEditableControl editable = (IMiracleEditableControl)view;
-				
-				if (ShouldValidate (view)) {
-					if (editable.IsRequired && !editable.Validate()) {
-
-						string controlTitle = string.IsNullOrEmpty (editable.Title) ? controlDO.Identifier : editable.Title;
-                        if(controlTitle.Length > ValidationMessageLength) {
-							message.Append(controlTitle.Substring(0,ValidationMessageLength)).Append(", ");
-							message.Append("...");
-						} else {
-							message.Append(controlTitle).Append(", ");
-
-						}
-						if (controlIndex > -1) {
-							message.Append(" ").Append(controlIndex);
-						}
-						editable.ValidationErrorIndicator = "*";
-						editable.IsValidationFailed = true;
-						return;
-					} else {
-						if (controlDO != null) {
-							object currentValue = editable.GetValue();
-							if (currentValue != null && controlDO.Validations != null) {
-								foreach (ValidationDO validation in controlDO.Validations) {
-									try {
-										if (!string.IsNullOrEmpty (validation.Value)) {
-											bool hasValidationError = false;
-											switch ((MMPServiceClient.ValidationType)validation.Type) {
-											case MMPServiceClient.ValidationType.Length:
-												if (currentValue.ToString ().Length.ToString () != validation.Value) {
-													hasValidationError = true;
-												}
-												break;
-											case MMPServiceClient.ValidationType.Regex:
-												if (!Regex.IsMatch (currentValue.ToString (), validation.Value)) {
-													hasValidationError = true;
-												}
-												break;
-											case MMPServiceClient.ValidationType.Range:
-												string[] range = validation.Value.Split (new char[] { ',' });
-												if (range != null && range.Count () == 2) {
-													if (currentValue.ToString ().Length < Convert.ToInt32 (range[0].Trim()) || currentValue.ToString ().Length > Convert.ToInt32 (range[1].Trim())) {
-														hasValidationError = true;
-													}
-												}
-												break;
-											case MMPServiceClient.ValidationType.MinLength:
-												if (currentValue.ToString ().Length < Convert.ToInt32 (validation.Value)) {
-													hasValidationError = true;
-												}
-												break;
-											case MMPServiceClient.ValidationType.MaxLength:
-												if (currentValue.ToString ().Length > Convert.ToInt32 (validation.Value)) {
-													hasValidationError = true;
-												}
-												break;
-											case MMPServiceClient.ValidationType.Dependency:
-												int controlID = Convert.ToInt32 (validation.Value);
-												View dependencyView = page.Controls.Where (p => p.Value is IMiracleBindableObject && ((IMiracleBindableObject)p.Value).Control.ID == controlID).First ().Value;
-												if (dependencyView is IMiracleEditableControl) {
-													if (((IMiracleEditableControl)dependencyView).GetValue () == null) {
-														hasValidationError = true;
-													}
-												}
-												break;
-											}
-											
-											if (hasValidationError) {
-												message.Append (editable.Title);
-												if (controlIndex > -1) {
-													message.Append (" ").Append (controlIndex);
-												}
-												message.Append (" - ").Append (validation.ErrorMessage);
-                                                message.AppendLine("");
-												editable.ValidationErrorIndicator = "*";
-												editable.IsValidationFailed = true;
-											}
-										}
-									} catch (Exception e) {
-										log.warn("Error occured during validation. Control: " + editable.Title + ", ValidationType: " + validation.Type.ToString() + ", ValidationValue: " + validation.Value, e);
-									}
-								}
-							}
-						}
-					}
-				}
-			}
-		}
 
 		public async Task SaveDraft (ActionArgs args, TriggerDO trigger, PageContext context){
             log.info("Save Draft: SubmitData start");
@@ -420,61 +250,11 @@ namespace BraraTor.BL
 			}
 		}
 
-		private bool ShouldValidate(Element element) {
-			while(element != null && element is IMiracleBindableObject) {
-				IMiracleBindableObject bindableObj = element as IMiracleBindableObject;
-				if(!bindableObj.IsVisible && !bindableObj.IsHidden)
-					return false;
-				element = element.Parent;
-			}
-			return true;
-		}
 
-		private bool IsConnectionFailure(Exception ex)
-		{
-			var isOfflineException = new Func<Exception, bool> (exSub => exSub is BraraTor.Error.NetworkException || exSub.Message.ToLower().Contains("connectfailure") || exSub.Message.ToLower().Contains("network"));
-			return isOfflineException (ex) || (ex.InnerException != null && isOfflineException (ex.InnerException));
-		}
 
-		private void ToggleButton(ActionArgs actionArgs, bool bEnable){
-			if (actionArgs.UIControl is MiracleButton) {
-				((MiracleButton)actionArgs.UIControl).IsEnabled = bEnable;
-			}
-		}
 
-		public async Task SaveHTTPAuthCredentials(string username, string password, string url = null)
-		{
-			await Task.Run (async () => {
-				// with this the login page will be created with old password
-				try {
-					await WebViewCredentialsDO.AddHttpAuthCredentialInfo(username, password, url);
-				} catch (Exception e) {
-					log.error ("SaveHTTPAuthCredentials:" + e.Message);
-				}
-			});
-		}
 
-		public WebViewCredentialsDO GetHTTPAuthCredentials(string url = null)
-		{
-			if (this.loggedInUser != null) {
-				return Task.Run<WebViewCredentialsDO> (async () => {        
-					return await WebViewCredentialsDO.GetHttpAuthCredential (url);
-				}).Result;
-			} else {
-				return null;
-			}
-		}
 
-		public WebViewCredentialsDO GetHTTPAuthCredentialsByUserName(string userName = null)
-		{
-			if (this.loggedInUser != null) {
-				return Task.Run<WebViewCredentialsDO> (async () => {        
-					return await WebViewCredentialsDO.GetHttpAuthCredentialByUserName(userName);
-				}).Result;
-			} else {
-				return null;
-			}
-		}
 
 		private async Task<bool> LoginAction (ActionArgs actionArgs, TriggerDO trigger, PageContext context){
 			string username = string.Empty; 
@@ -551,25 +331,6 @@ namespace BraraTor.BL
 			return false;
 		}
 
-		static void GetUserNameAndPasswordByTag(PageContext context, out string username, out string password){
-			username = string.Empty;
-			password = string.Empty;
-
-			foreach (ControlDO controlDO in context.ControlDOs.Values) {
-				if(!string.IsNullOrEmpty(controlDO.Tag)){
-					if (controlDO.Tag == "userid") {
-						if (context.Controls [controlDO.Identifier] is MiracleEntry) {
-							username = (context.Controls [controlDO.Identifier] as MiracleEntry).Text;
-						}
-					}
-					if (controlDO.Tag == "password") {
-						if (context.Controls [controlDO.Identifier] is MiracleEntry) {
-							password = (context.Controls [controlDO.Identifier] as MiracleEntry).Text;
-						}
-					}
-				}
-			}
-		}
 
 		private async Task LoginToApp (ActionArgs actionArgs, TriggerDO trigger, PageContext context) {
 			if (context != null && !string.IsNullOrEmpty (this.metaData.Info.IDPServer)) {
