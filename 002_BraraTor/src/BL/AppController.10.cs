@@ -4,12 +4,10 @@ using System.Threading.Tasks;
 using Toasts.Forms.Plugin.Abstractions;
 
 using Xamarin.Forms;
-using ServiceClient = BraraTor.MMPServiceClient.BraraTorClient;
 
 using BraraTor;
 using BraraTor.Data;
 using BraraTor.UI;
-using BraraTor.UI.Elements;
 using BraraTor.Data.Bindings;
 using BraraTor.UI.Utils;
 using BraraTor.MMPServiceClient;

@@ -1,8 +1,5 @@
-using BraraTor.Application.DB;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
-using BraraTor.Data.DO.List;
-using BraraTor.Expressions;
 using BraraTor.Localization;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
@@ -10,14 +7,10 @@ using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.UI.Controls;
 using BraraTor.UI.Pages;
-using BraraTor.UI.Views.Items;
-using BraraTor.Utils;
-using BraraTor.Utils.Tasks;
 
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
-using BraraTor.Utils.Queue;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Plugin.Media;
@@ -36,8 +29,6 @@ using XLabs.Ioc;
 using XLabs.Serialization;
 using Xamarin.Forms;
 using System.Net.NetworkInformation;
-using BraraTor.Utils.Threading.Tasks;
-using BraraTor.Data.Misc;
 
 using Miracle.Expressions;
 

@@ -9,18 +9,14 @@ using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using System.Runtime.CompilerServices;
 using Plugin.Media.Abstractions;
-using TCA = Miracle.Expressions.TokenConfigurationAssembler;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
-using BraraTor.Data.Processing;
 using BraraTor.UI;
-using BraraTor.Common;
 using BraraTor.Transport;
 using BraraTor.Localization;
 using IAPCLF = BraraTor.MMPServiceClient;
 using Miracle;
 using BraraTor.Logging;
-using BraraTor.App;
 using BraraTor.Data;
 using BraraTor.UI.Utils;
 

@@ -8,36 +8,21 @@ using BraraTor.MMPServiceClient;
 using BraraTor.Transport;
 using Xamarin.Forms;
 using System.Text.RegularExpressions;
-using BraraTor.Sync;
 using BraraTor.UI;
-using BraraTor.Exeptions;
-using BraraTor.Data.DataAccess;
-using BraraTor.Data.Utils;
 using XLabs.Ioc;
-using BraraTor.UI.Interfaces;
-using BraraTor.Data.Bindings.Serialization;
 using Miracle.Expressions;
 using BraraTor.Data;
 using BraraTor.Error;
-using BraraTor.UI.Configuration;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
-using MiracleEvents;
 using Newtonsoft.Json;
 using BraraTor.Diagnostics;
 using Xamarin.Forms.Xaml;
 using BraraTor.UI.Utils;
-using BraraTor.UI.Triggers;
-using BraraTor.UI.Forms;
-using BraraTor.BL.TriggerActions;
 using BraraTor.UI.Controls;
-using BraraTor.Data.DataAccess.ViewModels;
-using BraraTor.Data.DataAccess.Interfaces;
-using BraraTor.UI.Triggers.Misc;
 using Toasts.Forms.Plugin.Abstractions;
 using Plugin.Geolocator;
-using BraraTor.UI.Tools;
 
 namespace BraraTor.BL
 {

@@ -14,7 +14,6 @@ using BraraTor.Error;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.Models;
 using BraraTor.Data.DO;
-using BraraTor.Error.Crash;
 
 namespace BraraTor.BL
 {

@@ -5,32 +5,22 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Toasts.Forms.Plugin.Abstractions;
-using Quariro.Expressions;
 using BraraTor.Data.DO;
 using BraraTor.Error;
-using BraraTor.Helper;
 using BraraTor.Localization;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
-using BraraTor.Notification;
 using BraraTor.Security;
 using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.UI.Pages;
-using BraraTor.UI.Pages.Railway;
-using BraraTor.UI.Views;
 using Xamarin.Forms;
-using EntityType = BraraTor.Data.DO.EntityType;
-using NotificationType = BraraTor.UI.Pages.NotificationType;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 using System.Linq.Expressions;
-using BraraTor.UI.Extensions;
 using XLabs.Ioc;
 using Microsoft.AppCenter.Crashes;
 using Plugin.Geolocator;
-using BraraTor.Device;
-using BraraTor.Helper.EventsCallbacks;
 #endregion
 
 namespace BraraTor.BL

@@ -3,34 +3,21 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using BraraTor.Cach;
-using BraraTor.Cloud;
-using BraraTor.Control.MCS;
-using BraraTor.Cryptography;
 using BraraTor.Data;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
 using BraraTor.Error;
-using BraraTor.Services.Push;
 using BraraTor.UI;
-using BraraTor.UI.Helpers;
-using BraraTor.Utilities.Serializers;
-using BraraTor.Identity;
-using BraraTor.UI.Notifications;
 using BraraTor.UI.Pages;
-using BraraTor.UI.Renderers;
 using BraraTor.UI.Utils;
 using BraraTor.Localization;
 using BraraTor.Logging;
-using BraraTor.Data.Types.Signature;
-using BraraTor.Actions;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using XLabs.Ioc;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.Geolocator;
-using BraraTor.UI.Managers;
 using BraraTor.UI.Controls;
 using BraraTor.Services;
 using Miracle.Expressions;
@@ -40,7 +27,6 @@ using System.ServiceModel;
 
 using Microsoft.AppCenter.Crashes;
 using System.Net.Http;
-using BraraTor.Proxies;
 namespace BraraTor.BL
 {
     public partial class AppController

@@ -9,23 +9,15 @@ using Xamarin.Forms;
 
 using XLabs.Ioc;
 
-using com.miracle.Expressions;
-using com.miracle.fileserver;
-using com.miracle.security;
 
 using BraraTor.Data;
-using BraraTor.Data.DAL;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Utils;
-using BraraTor.Data.Expressions;
 using BraraTor.Services;
 using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.Error;
-using BraraTor.Util;
-using BraraTor.Util.Serialization;
 using BraraTor.UI.Pages;
-using BraraTor.UI.PageHandlers;
 using BraraTor.UI.Utils;
 using Toasts.Forms.Plugin.Abstractions;
 using BraraTor.Logging;

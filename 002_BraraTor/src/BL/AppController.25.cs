@@ -2,7 +2,6 @@ using System;
 using BraraTor.UI.Pages;
 using BraraTor.Data.DO;
 using BraraTor.Transport;
-using BouncyCastleEncryption;
 using Xamarin.Forms;
 using Plugin.Geolocator;
 using XLabs.Ioc;
@@ -13,10 +12,6 @@ using BraraTor.Error;
 using System.Runtime.CompilerServices;
 using Toasts.Forms.Plugin.Abstractions;
 using BraraTor.Logging;
-using BraraTor.Sound;
-using BraraTor.BL.SociaLogin;
-using BraraTor.Login;
-using BraraTor.BL.CustomNotifications;
 
 namespace BraraTor.BL
 {

@@ -1,31 +1,20 @@
-using BraraTor.BL.ForceUpdateExceptions;
-using BraraTor.BL.Sync;
 using BraraTor.Data.Bindings;
-using BraraTor.Data.DAO;
 using BraraTor.Data.DO;
-using BraraTor.Enumerators;
-using BraraTor.Expressions;
-using BraraTor.Expressions.Model.Functions;
 using BraraTor.MMPServiceClient;
 using BraraTor.Localization;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using XLabs.Ioc;
-using BraraTor.Serialization;
-using BraraTor.Messaging;
 using BraraTor.UI.Pages.Base;
 using BraraTor.UI.Pages;
 using BraraTor.UI.Utils;
-using BraraTor.Collections;
 using BraraTor.Logging;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AppleSpecific;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using BraraTor.Data.StorageProviders;
-using BraraTor.UI.Common;
 
 namespace BraraTor.BL {
     public partial class AppController {

@@ -12,7 +12,6 @@ using BraraTor.Telephony;
 using BraraTor.UI;
 using Newtonsoft.Json;
 using XLabs.Ioc;
-using Application  = BraraTor.Data.Bindings.Application;
 
 namespace BraraTor.BL {
 	public partial class AppController {

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using BraraTor.Collections;
 using BraraTor.Data;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Enums;
 using BraraTor.Error;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
-using BraraTor.MWS;
 using BraraTor.Transport;
 using Newtonsoft.Json;
 using XLabs.Ioc;
@@ -17,9 +15,6 @@ using XLabs.Serialization;
 
 using BraraTor.Config;
 using BraraTor.Localization;
-using BraraTor.Collections.Serialization;
-using Miracle.DataStore.Error;
-using Miracle.Services;
 using System.Collections.ObjectModel;
 
 #if __IOS__

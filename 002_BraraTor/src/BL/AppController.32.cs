@@ -12,23 +12,17 @@ using Toasts.Forms.Plugin.Abstractions;
 using XLabs.Ioc;
 using XLabs.Serialization;
 
-using BraraTor.Data.DL;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Utils;
 using BraraTor.Data.Models;
 using BraraTor.Data;
-using BraraTor.UI.CustomControls;
-using BraraTor.UI.CustomControls.Toasts.Forms.Plugin.SnackBar;
 using BraraTor.Transport;
-using MMP.FileUtil;
 using BraraTor.MMPServiceClient;
 using BraraTor.Config;
 using BraraTor.Error;
 
-using BraraTor.Calculations;
 using BraraTor.Logging;
 using BraraTor.Localization;
-using Miracle.Bindings;
 
 using Xamarin.Forms.Internals;
 using Plugin.Geolocator;

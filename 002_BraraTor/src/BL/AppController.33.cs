@@ -15,8 +15,6 @@ using BraraTor.Data.Bindings;
 using BraraTor.Data.Bindings.Converters;
 using BraraTor.UI.Utils;
 using BraraTor.Logging;
-using BraraTor.Util;
-using BraraTor.UI.Popups;
 
 // Plugins
 using XLabs.Ioc;
@@ -24,20 +22,14 @@ using Plugin.Media.Abstractions;
 
 // Xamarin
 using Xamarin.Forms;
-using BraraTor.Contracts;
 using BraraTor.Error;
 using System.Net.Http;
-using BraraTor.Util.Exceptions;
 using BraraTor.Transport;
 using Toasts.Forms.Plugin.Abstractions;
 using BraraTor.Config;
-using BraraTor.Transport.MC;
 using BraraTor.UI.Pages.Models;
 using BraraTor.UI.Controls;
 using BraraTor.Data;
-using BraraTor.Contracts.DE;
-using BraraTor.UI.Pages.Models.Controls;
-using Settings = BraraTor.Data.Settings;
 
 namespace BraraTor.BL
 {

@@ -1,9 +1,5 @@
-using GeoFencing;
-using BraraTor.BL.MiracleTask;
-using BraraTor.Data.DAO;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Enums;
-using BraraTor.Data.VO;
 using BraraTor.Error;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;

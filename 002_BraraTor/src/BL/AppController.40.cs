@@ -1,5 +1,4 @@
 using Miracle;
-using BraraTor.Bootstrap;
 using BraraTor.Config;
 using BraraTor.Data;
 using BraraTor.Data.DO;
@@ -8,10 +7,6 @@ using BraraTor.Logging;
 using BraraTor.Platform;
 using BraraTor.Transport;
 using BraraTor.UI.Controls;
-using BraraTor.UX;
-using BraraTor.UX.Controls.HybridWebView;
-using BraraTor.UX.Controls.Splashscreen;
-using BraraTor.Visitor;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Plugin.Media;

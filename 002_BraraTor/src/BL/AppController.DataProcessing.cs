@@ -7,7 +7,6 @@ using BraraTor.Data;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.Models;
 using BraraTor.Data.DO;
-using BraraTor.Data.DTO;
 using BraraTor.Error;
 using BraraTor.UI;
 using BraraTor.UI.Controls;
@@ -17,14 +16,11 @@ using BraraTor.UI.Utils;
 
 using Miracle.Expressions;
 using Miracle.Collections;
-using Miracle.Extensions;
 
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Diagnostics;
 using Plugin.Geolocator;
-using BraraTor.Error.Crash;
-using static BraraTor.Transport.ServiceClientProxy;
 using Toasts.Forms.Plugin.Abstractions;
 using BraraTor.Transport;
 using XLabs.Ioc;

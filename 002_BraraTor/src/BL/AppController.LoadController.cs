@@ -15,21 +15,13 @@ using BraraTor.UI.Pages;
 using BraraTor.Error;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Utils;
-using BraraTor.Data.DBAccess;
 using BraraTor.UI.Controls;
 
 using BraraTor.Transport;
-using BraraTor.Data.DTO;
 using BraraTor.Localization;
 using BraraTor.UI.Utils;
-using StageConstants = BraraTor.Localization.Localization.LocalizationCode;
-using FormConstants = BraraTor.Data.DO.PageDO.FormControlIDs;
-using BraraTor.Data.DO.Expressions;
 
-using BraraTor.Components.Security;
-using BraraTor.Transport.Messages;
 using BraraTor.Logging;
-using Miracle_MS;
 
 namespace BraraTor.BL
 {
