@@ -4,6 +4,10 @@ using System.Threading.Tasks;
 using Toasts.Forms.Plugin.Abstractions;
 
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+using BraraTor.UI.Pages;
+using CategoryPage = BraraTor.UI.Pages.CategoryPage;
 
 using BraraTor;
 using BraraTor.Data;

@@ -15,8 +15,6 @@ using System.Threading.Tasks;
 using Toasts.Forms.Plugin.Abstractions;
 using XLabs.Ioc;
 using Xamarin.Forms;
-using TeeChartPCL;
-using DataSeries = TeeChartPCL.DataSeries;
 using BraraTor.Error;
 using Org.BouncyCastle.Asn1.Cms;
 

@@ -15,6 +15,7 @@ using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.UI.Pages;
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 using System.Linq.Expressions;

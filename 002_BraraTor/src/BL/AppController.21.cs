@@ -12,6 +12,8 @@ using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
+using Action = System.Action;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -14,6 +14,7 @@ using BraraTor.Localization;
 using BraraTor.Logging;
 using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
 using XLabs.Ioc;
 using Plugin.Media;
 using Plugin.Media.Abstractions;

@@ -5,6 +5,7 @@ using BraraTor.Transport;
 using Xamarin.Forms;
 using Plugin.Geolocator;
 using XLabs.Ioc;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using BraraTor.UI.Utils;
 using BraraTor.UI;

@@ -19,6 +19,7 @@ using BraraTor.UI.Utils;
 using Toasts.Forms.Plugin.Abstractions;
 using XLabs.Ioc;
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
 using Miracle.Collections;
 using System.Net.Http;
 

@@ -5,6 +5,8 @@ using BraraTor.Localization;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
+using Action = System.Action;
 using XLabs.Ioc;
 using BraraTor.UI.Pages.Base;
 using BraraTor.UI.Pages;
@@ -12,7 +14,6 @@ using BraraTor.UI.Utils;
 using BraraTor.Logging;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AppleSpecific;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 

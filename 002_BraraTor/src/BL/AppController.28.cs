@@ -17,7 +17,6 @@ using BraraTor.Localization;
 using System.ServiceModel;
 using Toasts.Forms.Plugin.Abstractions;
 using BraraTor.Data.Models;
-using TeeChart;
 using Miracle.Expressions;
 using Miracle.Collections;
 using System.Xml.Serialization;

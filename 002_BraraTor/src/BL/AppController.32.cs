@@ -8,6 +8,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 
 using Xamarin.Forms;
+using Action = System.Action;
 using Toasts.Forms.Plugin.Abstractions;
 using XLabs.Ioc;
 using XLabs.Serialization;

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
 using BraraTor.UI.Pages.Base;
 using Miracle.Expressions;
 using BraraTor.UI.Controls;

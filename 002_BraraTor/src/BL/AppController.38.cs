@@ -3,9 +3,7 @@ using System.Linq;
 using System.Net.Http;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using System.ServiceModel.Http;
 using System.Net.Http.Headers;
-using System.Net.Http.Formatting;
 
 using BraraTor.Data.DO;
 using BraraTor.UI.Pages;
@@ -18,7 +16,6 @@ using System.Collections.ObjectModel;
 using Miracle.Expressions;
 using System.Linq.Expressions;
 using System.Collections.Generic;
-using XLabs.Platform.Services.Geolocation;
 using Plugin.Media.Abstractions;
 using BraraTor.Data.Models;
 using Microsoft.AppCenter.Crashes;

@@ -14,7 +14,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Json;
 using System.Linq;
 using System.Runtime.Serialization.Json;
 using System.Threading.Tasks;

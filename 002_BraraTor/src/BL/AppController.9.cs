@@ -18,6 +18,7 @@ using Plugin.Permissions;
 using SQLite.Net;
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;

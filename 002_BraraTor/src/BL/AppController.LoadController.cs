@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.IO;
@@ -28,7 +29,7 @@ namespace BraraTor.BL
 	/// <summary>
 	/// This is the partial Load part of the AppController
 	/// </summary>
-	public partial class AppController : IDisposable
+	public partial class AppController
     {
 		/// <summary>
 		/// Restores the stored user for this app. The AppCenter identify call only runs when that
