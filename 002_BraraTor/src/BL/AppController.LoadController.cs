@@ -23,6 +23,19 @@ using BraraTor.Localization;
 using BraraTor.UI.Utils;
 
 using BraraTor.Logging;
+using BraraTor.UI;
+using BraraTor.UI.Pages.Models;
+using BraraTor.Data;
+using BraraTor.Data.Bindings;
+using BraraTor.Data.Models;
+using BraraTor.MMPServiceClient;
+using BraraTor.Platform;
+using XLabs.Ioc;
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+using Page = Xamarin.Forms.Page;
+using Action = System.Action;
 
 namespace BraraTor.BL
 {
