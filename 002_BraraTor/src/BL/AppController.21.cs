@@ -29,7 +29,7 @@ namespace BraraTor.BL
 	{
 		public Task LoadAppFromServer(IntroPage appIntro, bool forceLoad = true)
 		{
-			return LoadAppFromServer(appIntro.UpdateProgress, (errorMessage) =>
+			return LoadAppFromServer(appIntro.updateProgress, (errorMessage) =>
 			{
 				Action retry = null;
 				Action changeApp = null;
