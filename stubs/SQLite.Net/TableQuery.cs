@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using System.Threading.Tasks;
 
 namespace SQLite.Net
 {
@@ -65,18 +64,6 @@ namespace SQLite.Net
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
-        }
-    }
-}
-
-namespace SQLite.Net.Async
-{
-    public static class TableQueryExtensions
-    {
-        // runs the query on the thread pool
-        public static Task<List<T>> ToListAsync<T>(this TableQuery<T> query)
-        {
-            return Task.Run(() => query.ToList());
         }
     }
 }
