@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using BraraTor.MMPServiceClient;
 using XLabs;
-using Quariro;
 using XLabs.Serialization;
 using System.Diagnostics.CodeAnalysis;
 
