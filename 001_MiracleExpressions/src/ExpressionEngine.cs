@@ -11,8 +11,8 @@ using System.Reflection;
 namespace Miracle.Expressions
 {
     /// <summary>
-    /// All Eval overloads are static. Compiled expressions are cached by text in a static
-    /// dictionary shared by every caller.
+    /// All Eval overloads are static. Compiled expressions are cached by text and legacy mode in a
+    /// static dictionary shared by every caller.
     /// </summary>
     public class ExpressionEngine
     {
@@ -23,7 +23,7 @@ namespace Miracle.Expressions
         private static Dictionary<Type, IEnumerable<PropertyInfo>> propertyCache = new Dictionary<Type, IEnumerable<PropertyInfo>>();
         private static List<object> boundedObjects = new List<object>();
 
-        private static Dictionary<string, ExpressionPart> expressionCache = new Dictionary<string, ExpressionPart>();
+        private static Dictionary<(string, bool), ExpressionPart> expressionCache = new Dictionary<(string, bool), ExpressionPart>();
 
         /// <summary>
         /// Lazily created shared instance; the public constructor still allows other instances.
@@ -100,16 +100,23 @@ namespace Miracle.Expressions
         /// <returns>The value of the evaluated expression</returns>
         public static object Eval(object context, ExpressionData data, Type targetType, object setValue = null)
         {
-            if (context != null && !data.Contexts.Contains(context))
+            bool pushed = context != null && !data.Contexts.Contains(context);
+            if (pushed)
                 data.Contexts.Push(context);
             data.ResultCache.Clear();
-            object result = ValueFor(context, data, (targetType != null && data.ConvertType ? targetType : typeof(object)), setValue);
-            return result;
+            try
+            {
+                return ValueFor(context, data, (targetType != null && data.ConvertType ? targetType : typeof(object)), setValue);
+            }
+            finally
+            {
+                if (pushed) data.Contexts.Pop();
+            }
         }
 
         /// <summary>
-        /// The cache key is the Expression text after any legacy rewrite. LegacyMode is not part of
-        /// the key, so the first compile of a given text is reused for later calls.
+        /// The cache key is the Expression text after any legacy rewrite, together with LegacyMode,
+        /// since the same text compiles differently in the two modes.
         /// </summary>
         private static object ValueFor(object subject, ExpressionData data, Type targetType, object setValue = null)
         {
@@ -118,18 +125,19 @@ namespace Miracle.Expressions
             {
                 ExpressionPart miracleExpression;
 
-                if (expressionCache.ContainsKey(data.Expression))
+                var key = (data.Expression, data.LegacyMode);
+                if (expressionCache.ContainsKey(key))
                 {
-                    miracleExpression = expressionCache[data.Expression];
+                    miracleExpression = expressionCache[key];
                 }
                 else
                 {
                     miracleExpression = ExpressionCompiler.Compile(data.Expression, new ExpressionCompiler.CompileFlags() { LegacyMode = data.LegacyMode });
-                    expressionCache[data.Expression] = miracleExpression;
+                    expressionCache[key] = miracleExpression;
                 }
 
                 bool resolved;
-                object result = miracleExpression.Resolve(data, out resolved, targetType);
+                object result = miracleExpression.Resolve(data, out resolved, targetType, true, setValue);
 
                 return result;
 

@@ -45,6 +45,7 @@ namespace Miracle.Collections
         /// <summary>
         /// Each toX accessor is a plain cast of the boxed value, so it throws InvalidCastException
         /// unless Data holds exactly that type, and NullReferenceException on null for value types.
+        /// The 16 and 32 bit integers unbox the long or ulong that IntegerItem and UIntegerItem hold.
         /// </summary>
         public byte[] toByteArray()
         {
@@ -64,12 +65,12 @@ namespace Miracle.Collections
         }
 
         /// <summary>
-        /// Expects a boxed long, as IntegerItem stores; the value is truncated to 16 bits, so
-        /// 65535L comes back as 65535 and 65536L as 0.
+        /// Expects a boxed ulong, as UIntegerItem stores; the value is truncated to 16 bits, so
+        /// 65535 comes back as 65535 and 65536 as 0.
         /// </summary>
         public ushort toUInt16()
         {
-            return (ushort) (short) (long) Data;
+            return (ushort) (ulong) Data;
         }
 
         /// <summary>
@@ -81,16 +82,16 @@ namespace Miracle.Collections
         }
 
         /// <summary>
-        /// A boxed long or ulong fails here; only a boxed uint unboxes.
+        /// Expects a boxed ulong, as UIntegerItem stores.
         /// </summary>
         public uint toUInt32()
         {
-            return (uint)Data;
+            return (uint)(ulong)Data;
         }
 
         public int toInt32()
         {
-            return (int)Data;
+            return (int)(long)Data;
         }
 
         public ulong toUInt64()

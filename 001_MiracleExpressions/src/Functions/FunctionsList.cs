@@ -35,6 +35,8 @@ namespace Miracle.Expressions.Functions
             {"OrderBy", new OrderBy()},
 
             {"Switch", new Switch()},
+            {"Eval", new Eval()},
+            {"Split", new Split()},
 
             {"IsDate", new IsDate()},
             {"IsToday", new IsToday()},

@@ -38,11 +38,11 @@ namespace Miracle.Expressions.Compiler.Parts
         }
 
         /// <summary>
-        /// targetType is passed in but not applied; the raw resolved value is returned.
+        /// Resolves the value, then converts it to targetType with TypeMapper.
         /// </summary>
         public object Resolve(ExpressionData expressionData, out bool resolved, Type targetType, bool evaluateAllContexts = true, object setValue = null)
         {
-            return Resolve(expressionData, out resolved, (GroupDataContext)null, evaluateAllContexts, setValue);
+            return Resolve(expressionData, out resolved, targetType, (GroupDataContext)null, evaluateAllContexts, setValue);
         }
 
         public object Resolve(ExpressionData expressionData, out bool resolved)

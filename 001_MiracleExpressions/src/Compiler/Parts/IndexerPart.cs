@@ -59,9 +59,7 @@ namespace Miracle.Expressions.Compiler.Parts
                 {
                     foreach (var context in expressionData.Contexts)
                     {
-                        // The setValue passed to Resolve is not forwarded here, so this path only
-                        // reads.
-                        var val = CallIndexer(context, index, out resolved, null);
+                        var val = CallIndexer(context, index, out resolved, setValue);
 
                         if (resolved || !evaluateAllContexts)
                         {
@@ -351,8 +349,8 @@ namespace Miracle.Expressions.Compiler.Parts
                                 // The value is converted to the indexer's property type and the
                                 // index to its first parameter type before the set.
                                 IndexerProperty.SetValue(context,
+                                    setValue.ToType(IndexerProperty.PropertyType),
                                     new[] {
-                                        setValue.ToType(IndexerProperty.PropertyType),
                                         index.ToType(this.IndexerProperty.GetIndexParameters()[0].ParameterType)
                                     });
                             }

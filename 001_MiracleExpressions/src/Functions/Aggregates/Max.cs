@@ -6,8 +6,8 @@ using IComparable = System.IComparable;
 namespace Miracle.Expressions.Functions.Aggregates
 {
     /// <summary>
-    /// Tracks the largest comparable item; a null or non-comparable item resets the result to that
-    /// item.
+    /// Tracks the largest comparable item; a non-comparable item resets the result to that item,
+    /// and a null item leaves it unchanged.
     /// </summary>
     class Max : AggregateFunction
     {
@@ -26,7 +26,7 @@ namespace Miracle.Expressions.Functions.Aggregates
                 }                    
             }
             else
-                return current;
+                return current ?? running;
         }
     }
 }

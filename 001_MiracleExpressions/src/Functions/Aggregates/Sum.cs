@@ -25,9 +25,8 @@ namespace Miracle.Expressions.Functions.Aggregates
                 }
                 if (current is byte)
                 {
-                    // Byte and short additions widen to int, so later casts of running back to
-                    // byte or short can throw.
-                    return ((byte)current) + (running!=null? (byte)running : 0);
+                    // Byte and short additions widen to int, so the running total is an int.
+                    return ((byte)current) + (running!=null? (int)running : 0);
                 }
                 if (current is int)
                 {
@@ -35,7 +34,7 @@ namespace Miracle.Expressions.Functions.Aggregates
                 }
                 if (current is short)
                 {
-                    return ((short)current) + (running!=null? (short)running : 0);
+                    return ((short)current) + (running!=null? (int)running : 0);
                 }
                 if (current is long)
                 {

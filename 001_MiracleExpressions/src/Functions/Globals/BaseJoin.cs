@@ -135,6 +135,7 @@ namespace Miracle.Expressions.Functions.Globals {
                             int leftIndex = 0;
 
                             JoinContext jc = new JoinContext();
+                            HashSet<int> matchedRights = new HashSet<int>();
 
                             foreach (object left in leftItems) {
                                 List<JoinContext> rights = new List<JoinContext>();
@@ -145,13 +146,13 @@ namespace Miracle.Expressions.Functions.Globals {
 
                                     subData.Contexts.Push(jc);
 
-                                    bool runConditionSun = false;
-                                    // With no predicate, runConditionSun stays false, so no pair
-                                    // is added at line 134. Only a resolved predicate that returns
-                                    // true yields matches.
+                                    // With no predicate every pair matches; otherwise only a
+                                    // resolved predicate that returns true yields a match.
+                                    bool runConditionSun = predicate == null;
                                     bool conditional = predicate == null || (bool)predicate.Resolve<bool>(subData, out runConditionSun, running);
 
                                     if (runConditionSun && conditional) {
+                                        matchedRights.Add(rightIndex);
                                         // A copy is stored because jc is overwritten on the next
                                         // iteration.
                                         rights.Add(new JoinContext {
@@ -170,9 +171,9 @@ namespace Miracle.Expressions.Functions.Globals {
                                     }
                                 } else {
                                     // Only outer joins keep an unmatched outer item, padded with
-                                    // null on the missing side. FULL adds nothing here, so it
-                                    // behaves like INNER.
+                                    // null on the missing side.
                                     switch (type) {
+                                        case JoinType.FULL:
                                         case JoinType.LEFT:
                                         case JoinType.RIGHT:
 
@@ -185,6 +186,14 @@ namespace Miracle.Expressions.Functions.Globals {
                                 }
 
                                 leftIndex++;
+                            }
+
+                            // FULL also keeps the right items that matched no left item.
+                            if (type == JoinType.FULL) {
+                                int index = 0;
+                                foreach (object right in rightItems) {
+                                    if (!matchedRights.Contains(index++)) result.Add(new JoinContext { item2 = right });
+                                }
                             }
 
                             resolved = true;

@@ -32,9 +32,7 @@ namespace Miracle.Expressions.Functions.Globals {
             if (parameters.Count > 1) {
                 bool subResolved = false;
                 object v = parameters[0].Resolve(expressionData, out subResolved);
-                // The resolved flag of the trim argument replaces the one from the first argument,
-                // so the check on line 783 tests the trim argument's resolution.
-                bool trimmed = parameters.Count > 2 ? parameters[2].Resolve<bool>(expressionData, out subResolved) : false;
+                bool trimmed = parameters.Count > 2 ? parameters[2].Resolve<bool>(expressionData, out _) : false;
 
                 if (subResolved && v != null && (!(trimmed && v is string) || !string.IsNullOrEmpty(v as string))) return v;
                 return parameters[1].Resolve(expressionData, out subResolved);

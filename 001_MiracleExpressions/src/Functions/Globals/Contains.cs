@@ -38,9 +38,9 @@ namespace Miracle.Expressions.Functions.Globals
                 {
                     // In the two-parameter form the context value is ignored entirely.
                     value = param;
-                    param =  parameters[1].Resolve<object>(expressionData, out resolvedLocal, running);
+                    param =  parameters[1].Resolve<object>(expressionData, out bool paramResolved, running);
+                    resolvedLocal &= paramResolved;
                 }
-                // Only the last Resolve call decides this flag.
                 if (resolvedLocal)
                 {
                     // A char is matched as a one-character string.

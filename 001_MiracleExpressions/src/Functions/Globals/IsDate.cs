@@ -22,9 +22,10 @@ namespace Miracle.Expressions.Functions.Globals
             {
                 // The first parameter is trimmed, so a null result from Resolve would throw here.
                 dataStamp = parameters.Count > 0 ? parameters[0].Resolve<string>(expressionData, out resolved, running, true).Trim() : DateTime.Now.ToString();
-                // exactDay defaults to true; resolving it overwrites resolved from the first
-                // parameter.
-                if (parameters.Count > 1) exactDay = parameters[1].Resolve<bool>(expressionData, out resolved, running, true);
+                // exactDay defaults to true; both parameters must resolve.
+                bool exactResolved = true;
+                if (parameters.Count > 1) exactDay = parameters[1].Resolve<bool>(expressionData, out exactResolved, running, true);
+                resolved &= exactResolved;
             } else {
                 resolved = false;
             }

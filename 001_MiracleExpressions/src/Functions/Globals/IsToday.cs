@@ -10,10 +10,10 @@ namespace Miracle.Expressions.Functions.Globals
     class IsToday : Function
     {
         /// <summary>
-        /// MaxParameters is 0, yet an optional exactDay parameter is read if one is present.
+        /// An optional exactDay parameter; false matches day and month only.
         /// </summary>
         public override int MinParameters { get { return 0; } }
-        public override int MaxParameters { get { return 0; } }
+        public override int MaxParameters { get { return 1; } }
 
         internal override object Invoke(ExpressionData expressionData, List<ExpressionPart> parameters, out bool resolved, GroupDataContext running = null) {
             var param = expressionData.Contexts.Peek();

@@ -42,7 +42,7 @@ namespace Miracle.Expressions.Functions.Globals
                     // Option letters: m multiline, i ignore case, w ignore pattern whitespace, s
                     // singleline, r right to left, e explicit capture. Other letters are ignored,
                     // so "ix" acts as "i".
-                    var param = parameters[1].Resolve<string>(expressionData, out resolvedLocal, running);
+                    var param = parameters[1].Resolve<string>(expressionData, out _, running);
                     if (param.Contains('m')) regexOptions |= RegexOptions.Multiline;
                     if (param.Contains('i')) regexOptions |= RegexOptions.IgnoreCase;
                     if (param.Contains('w')) regexOptions |= RegexOptions.IgnorePatternWhitespace;
@@ -50,8 +50,7 @@ namespace Miracle.Expressions.Functions.Globals
                     if (param.Contains('r')) regexOptions |= RegexOptions.RightToLeft;
                     if (param.Contains('e')) regexOptions |= RegexOptions.ExplicitCapture;
                 }
-                // Resolution is judged from the options parameter when present, otherwise from the
-                // pattern.
+                // Resolution is judged from the pattern.
                 if (resolvedLocal && value != null && pattren != null)
                 {
                     resolved = true;

@@ -34,7 +34,7 @@ namespace Miracle.Expressions.Functions.Globals {
             List<ExpressionPart> parts = new List<ExpressionPart>();
             foreach (string param in paramList) {
                 var p = new SortParameterPart();
-                var what = param.Split(' ');
+                var what = param.Trim().Split(' ');
 
                 if (what.Length > 1) {
                     p.Ascending = what[1].Trim().StartsWith("asc", StringComparison.OrdinalIgnoreCase);

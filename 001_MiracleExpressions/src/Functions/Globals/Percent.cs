@@ -6,7 +6,8 @@ using Miracle.Expressions.Types;
 namespace Miracle.Expressions.Functions.Globals
 {
     /// <summary>
-    /// Returns the context value as a percentage of the first parameter, rounded to 2 decimals.
+    /// Returns the context value as a percentage of the first parameter, rounded to the decimals
+    /// given by the second parameter (2 by default).
     /// </summary>
     class Percent : Function
     {
@@ -16,6 +17,7 @@ namespace Miracle.Expressions.Functions.Globals
         internal override object Invoke(ExpressionData expressionData, List<ExpressionPart> parameters, out bool resolved, GroupDataContext running = null) {
             object param = expressionData.Contexts.Peek();
             int decimals = 2;
+            if (parameters.Count > 1) decimals = parameters[1].Resolve<int>(expressionData, out _, running, true);
             if (parameters.Count > 0) {
                 double percentageOf = parameters[0].Resolve<double>(expressionData, out resolved, running, true);
                 if (resolved && param != null) {

@@ -35,15 +35,13 @@ namespace Miracle.Expressions.Functions.Globals
                 string value = current as string;
 
                 string pattren = parameters[0].Resolve<string>(expressionData, out resolvedLocal, running);
-                // This overwrites the pattern's resolution flag, so only the last parameter
-                // resolved decides success.
-                string replace = parameters[1].Resolve<string>(expressionData, out resolvedLocal, running);
+                string replace = parameters[1].Resolve<string>(expressionData, out bool replaceResolved, running);
                 RegexOptions regexOptions = RegexOptions.None;
                 if (parameters.Count > 2)
                 {
                     // Uses the same option letters as Matches: m, i, w, s, r, e; unknown letters
                     // have no effect.
-                    var param = parameters[2].Resolve<string>(expressionData, out resolvedLocal, running);
+                    var param = parameters[2].Resolve<string>(expressionData, out _, running);
                     if (param.Contains('m')) regexOptions |= RegexOptions.Multiline;
                     if (param.Contains('i')) regexOptions |= RegexOptions.IgnoreCase;
                     if (param.Contains('w')) regexOptions |= RegexOptions.IgnorePatternWhitespace;
@@ -51,7 +49,7 @@ namespace Miracle.Expressions.Functions.Globals
                     if (param.Contains('r')) regexOptions |= RegexOptions.RightToLeft;
                     if (param.Contains('e')) regexOptions |= RegexOptions.ExplicitCapture;
                 }
-                if (resolvedLocal && value != null && pattren != null)
+                if (resolvedLocal && replaceResolved && value != null && pattren != null)
                 {
                     resolved = true;
                     if (regexOptions != RegexOptions.None)

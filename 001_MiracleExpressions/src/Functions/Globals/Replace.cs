@@ -31,11 +31,9 @@ namespace Miracle.Expressions.Functions.Globals
             {
                 if(parameters.Count >= 2)
                 {
-                    string param1 = parameters[0].Resolve<string>(expressionData,out resolved, running);
+                    string param1 = parameters[0].Resolve<string>(expressionData,out bool resolved1, running);
                     string param2 = parameters[1].Resolve<string>(expressionData,out resolved, running);
-                    // Only the second Resolve sets resolved, so an unresolved first parameter can
-                    // still reach string.Replace.
-                    if(resolved)
+                    if(resolved1 && resolved)
                         return (current as string).Replace(param1,param2);
                 }
             }

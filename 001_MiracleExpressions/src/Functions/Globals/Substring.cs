@@ -38,9 +38,9 @@ namespace Miracle.Expressions.Functions.Globals
                 }
                 else if(parameters.Count >= 2)
                 {
-                    int param1 = parameters[0].Resolve<int>(expressionData,out resolved, running);
+                    int param1 = parameters[0].Resolve<int>(expressionData,out bool resolved1, running);
                     int param2 = parameters[1].Resolve<int>(expressionData,out resolved, running);
-                    if(resolved)
+                    if(resolved1 && resolved)
                     {
                         string cstr = current as string;
                         // An out-of-range start or length returns the whole string unchanged

@@ -32,9 +32,10 @@ namespace Miracle.Expressions.Functions.Globals {
             resolved = true;
             string mode = "auto";
             if (parameters.Count > 0) value = parameters[0].Resolve(expressionData, out resolved);
-            if (parameters.Count > 1) mode = parameters[1].Resolve<string>(expressionData, out resolved);
+            bool modeResolved = true;
+            if (parameters.Count > 1) mode = parameters[1].Resolve<string>(expressionData, out modeResolved);
 
-            if (resolved && value != null) {
+            if (resolved && modeResolved && value != null) {
                 String token = value.ToString();
 
                 switch (mode) {

@@ -64,10 +64,11 @@ namespace BraraTor.Data.Bindings.Expressions.Compiler
         /// <summary>
         /// Applies op after widening both operands to one type. The first branch whose type test
         /// matches picks that type, in the order Decimal, Double, Single, Int64, Int32, Int16,
-        /// SByte, UInt64, UInt32, UInt16, Byte. Signed types win over unsigned ones, so Int32
-        /// combined with UInt32 is computed as Int32. The op codes are '+', '-', '*', '/', '%', '^'
-        /// (XOR), '=', '!' (not equal), '&gt;' and '&lt;'. Any other op, or any pair of types that
-        /// matches no branch (a DateTime with a number, for example), falls through to null.
+        /// SByte, UInt64, UInt32, UInt16, Byte. Signed types win over unsigned ones, except that a
+        /// UInt32 with a narrower or signed type is computed as Int64, which holds both. The op
+        /// codes are '+', '-', '*', '/', '%', '^' (XOR), '=', '!' (not equal), '&gt;' and '&lt;'.
+        /// Any other op, or any pair of types that matches no branch (a DateTime with a number, for
+        /// example), falls through to null.
         /// Callers treat null as "no result".
         /// </summary>
         internal static object ToBiggerTypeOperation(object v1, object v2, char op)
@@ -118,7 +119,7 @@ namespace BraraTor.Data.Bindings.Expressions.Compiler
 
             // From here on the types are integers, so '/' truncates toward zero and dividing by
             // zero throws instead of giving infinity or NaN.
-            if (v1 is Int64 || v2 is Int64) switch (op)
+            if (v1 is Int64 || v2 is Int64 || ((v1 is UInt32) != (v2 is UInt32) && !(v1 is UInt64 || v2 is UInt64))) switch (op)
                 {
                     case '+': return v1.ToType<Int64>() + v2.ToType<Int64>();
                     case '-': return v1.ToType<Int64>() - v2.ToType<Int64>();
@@ -330,6 +331,13 @@ namespace BraraTor.Data.Bindings.Expressions.Compiler
             for (; i < path.Length; i++)
             {
                 char c = path[i];
+
+                // Inside a string or char literal only its closing quote counts.
+                if ((balanceInq == 1 && c != '"') || (balanceInd == 1 && c != '\''))
+                {
+                    currentPart.Append(c);
+                    continue;
+                }
 
                 // The nesting total is taken before c updates any counter. This way an opening
                 // bracket or quote still counts as top level for the delimiter test on this same
