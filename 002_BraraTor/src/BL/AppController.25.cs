@@ -2,10 +2,10 @@ using System;
 using BraraTor.UI.Pages;
 using BraraTor.Data.DO;
 using BraraTor.Transport;
-using BouncyCastleEncryption;
 using Xamarin.Forms;
 using Plugin.Geolocator;
 using XLabs.Ioc;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using BraraTor.UI.Utils;
 using BraraTor.UI;
@@ -13,10 +13,6 @@ using BraraTor.Error;
 using System.Runtime.CompilerServices;
 using Toasts.Forms.Plugin.Abstractions;
 using BraraTor.Logging;
-using BraraTor.Sound;
-using BraraTor.BL.SociaLogin;
-using BraraTor.Login;
-using BraraTor.BL.CustomNotifications;
 
 namespace BraraTor.BL
 {
@@ -221,5 +217,25 @@ namespace BraraTor.BL
 			}
 			return null;
 		}
+
+        public List<PageMetaDataView> GetLocallyAvailablePages(AppMetaDataDO appMetaDataDO)
+        {
+            List<PageMetaDataView> pageSelectionList = new List<PageMetaDataView>();
+            foreach (AppPageDO appPage in appMetaDataDO.AppPages)
+            {
+                foreach (PageDO page in appPage.Children)
+                {
+                    if (page.LocallyAvailable)
+                    {
+                        PageMetaDataView view = new PageMetaDataView(page);
+                        if (!pageSelectionList.Contains(view))
+                        {
+                            pageSelectionList.Add(view);
+                        }
+                    }
+                }
+            }
+            return pageSelectionList;
+        }
 	}
 }
