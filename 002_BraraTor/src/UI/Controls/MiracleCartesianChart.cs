@@ -32,7 +32,6 @@ namespace BraraTor.UI.Controls
             for (int i = 0; i < list.Length; i++)
             {
                 series[i] = NewSeries(list[i].Type);
-                series[i].Title = list[i].Title;
                 if (DataSource == null)
                     continue;
                 foreach (object item in DataSource)

@@ -83,10 +83,7 @@ namespace BraraTor.UI.Controls
                 Children.Add(buttons);
 
             if (CameraButton != null)
-                CameraButton.Clicked += (sender, e) => ReceivePhoto(media => media.TakePhotoAsync(new StoreCameraMediaOptions
-                {
-                    DefaultCamera = "front".Equals(PreferredCamera, StringComparison.OrdinalIgnoreCase) ? CameraDevice.Front : CameraDevice.Rear
-                }));
+                CameraButton.Clicked += (sender, e) => ReceivePhoto(media => media.TakePhotoAsync(new StoreCameraMediaOptions()));
             if (GalleryButton != null)
                 GalleryButton.Clicked += (sender, e) => ReceivePhoto(media => media.PickPhotoAsync());
             if (RemoveButton != null)

@@ -34,9 +34,9 @@ namespace BraraTor.UI.Pages
 
 		public event Func<string, Task<bool>> OnCategoryUpdate;
 
-		public event Func<AppCategoryDO, Page, Task> OnCategoryClicked;
+		public event Func<AppCategoryDO, Xamarin.Forms.Page, Task> OnCategoryClicked;
 
-		public event Func<Page, string, Task> OnToolbarItemClicked;
+		public event Func<Xamarin.Forms.Page, string, Task> OnToolbarItemClicked;
 
 		public event Func<AppEntityDO, ObservableCollection<PendingSubmissionDO>, Task> OnShowPendingSubmissions;
 

@@ -38,7 +38,7 @@ namespace BraraTor.UI.Pages
         /// <summary>
         /// Triggered when on click the notification
         /// </summary>
-        public event Action<PushNotificationDO, Page> OnNotificationClicked;
+        public event Action<PushNotificationDO, Xamarin.Forms.Page> OnNotificationClicked;
         /// <summary>
         /// Delegate to handle an option chosen on a notification
         /// </summary>
