@@ -210,6 +210,28 @@ namespace BraraTor
             }
 
             /// <summary>
+            /// Esegue l'azione sul thread principale; il task finisce quando l'azione è eseguita
+            /// </summary>
+            /// <param name="current">Pagina</param>
+            /// <param name="action">Azione</param>
+            public static Task BeginInvokeOnMainThread(this Page current, Action action)
+            {
+                return Device.InvokeOnMainThreadAsync(action);
+            }
+
+            /// <summary>
+            /// Lega la proprietà al percorso del binding context e ritorna l'elemento
+            /// </summary>
+            /// <param name="element">Elemento</param>
+            /// <param name="property">Proprietà</param>
+            /// <param name="path">Percorso</param>
+            public static T Bind<T>(this T element, BindableProperty property, string path) where T : BindableObject
+            {
+                element.SetBinding(property, path);
+                return element;
+            }
+
+            /// <summary>
             /// Mostra un toast
             /// </summary>
             /// <param name="current">Pagina</param>

@@ -19,6 +19,7 @@ using BraraTor.UI.Controls;
 using MiracleButton = BraraTor.UI.Controls.MiracleButton;
 using MiracleEntry = BraraTor.UI.Controls.MiracleEntry;
 using BraraTor.MMPServiceClient;
+using LayoutOptions = Xamarin.Forms.LayoutOptions;
 using BraraTor.UI.Pages.Base;
 using BraraTor.UI.Controls.Custom.Cell;
 

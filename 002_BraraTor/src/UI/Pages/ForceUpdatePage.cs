@@ -1,7 +1,7 @@
 using System;
 using Xamarin.Forms;
 using BraraTor.Localization;
-using BraraTor.MMPServiceClient;
+using BraraTor.Data.DO.Enums;
 using BraraTor.Transport;
 using BraraTor.BL;
 using BraraTor.Logging;

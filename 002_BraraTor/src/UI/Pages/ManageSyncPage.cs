@@ -78,7 +78,7 @@ namespace BraraTor.UI.Pages
                         FontTypeFace = T.DefaultBoldFontName,
                         VerticalOptions = LayoutOptions.End,
                         HorizontalOptions = LayoutOptions.Start,
-                        Font = FontManager.FontByDevice(13, FontTypeface: T.DefaultBoldFontName)
+                        Font = FontManager.FontByDevice(13, T.DefaultBoldFontName)
                     };
                     // Both the icon and this label are hidden for rows that are not Syncable, so
                     // the sync time is never shown without its button.
@@ -90,7 +90,7 @@ namespace BraraTor.UI.Pages
                         FontTypeFace = T.DefaultBoldFontName,
                         VerticalOptions = LayoutOptions.End,
                         HorizontalOptions = LayoutOptions.Start,
-                        Font = FontManager.FontByDevice(13, FontTypeface: T.DefaultBoldFontName)
+                        Font = FontManager.FontByDevice(13, T.DefaultBoldFontName)
                     };
                     pendingLabel.SetBinding(VisualElement.IsVisibleProperty, "SupportsPending");
                     // Strings.pending_queue is used as the format string, so it must contain a {0}
@@ -104,7 +104,7 @@ namespace BraraTor.UI.Pages
                         VerticalOptions = LayoutOptions.End,
                         HorizontalOptions = LayoutOptions.Start,
                         IsVisible = false,
-                        Font = FontManager.FontByDevice(13, FontTypeface: T.DefaultBoldFontName)
+                        Font = FontManager.FontByDevice(13, T.DefaultBoldFontName)
                     };
 
                     var syncButton = new MiracleButton {
@@ -157,7 +157,7 @@ namespace BraraTor.UI.Pages
                                                 Children =
                                                 {
                                                     new MiracleLabel {
-                                                        Font = FontManager.FontByDevice(16, FontTypeface: T.DefaultBoldFontName),
+                                                        Font = FontManager.FontByDevice(16, T.DefaultBoldFontName),
                                                         FontTypeFace = T.DefaultBoldFontName,
                                                         TextColor = textColor,
                                                         VerticalOptions = LayoutOptions.Center,

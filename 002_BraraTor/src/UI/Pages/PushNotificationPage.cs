@@ -11,7 +11,6 @@ using BraraTor.UI.Pages.Base;
 using BraraTor.UI.Utils;
 using BraraTor.Logging;
 using BraraTor.Data.Bindings;
-using BraraTor.MMPServiceClient;
 using Toasts.Forms.Plugin.Abstractions;
 using XLabs.Ioc;
 
