@@ -13,10 +13,19 @@ namespace BraraTor.UI.Controls
         public static readonly BindableProperty FontProperty =
             BindableProperty.Create("Font", typeof(Font), typeof(MiracleEditor), Font.Default);
 
+        public static readonly BindableProperty HorizontalTextAlignmentProperty =
+            BindableProperty.Create("HorizontalTextAlignment", typeof(TextAlignment), typeof(MiracleEditor), TextAlignment.Start);
+
         public Font Font
         {
             get { return (Font)GetValue(FontProperty); }
             set { SetValue(FontProperty, value); }
+        }
+
+        public TextAlignment HorizontalTextAlignment
+        {
+            get { return (TextAlignment)GetValue(HorizontalTextAlignmentProperty); }
+            set { SetValue(HorizontalTextAlignmentProperty, value); }
         }
 
         public Color PlaceholderTextColor
