@@ -413,7 +413,7 @@ namespace BraraTor.UI.Pages
         /// Marshals the update to the UI thread so it can be called from a background loader; the
         /// message is set before the value.
         /// </summary>
-        public void UpdateProgress(float progress, string message)
+        public void updateProgress(float progress, string message)
         {
             Device.BeginInvokeOnMainThread(() =>
             {
