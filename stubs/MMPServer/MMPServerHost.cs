@@ -70,7 +70,8 @@ namespace MMPServer
         static MMPServerHost Start(WebApplicationBuilder builder, string dataFolder)
         {
             var store = MMPStore.Load(dataFolder);
-            builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            // Faults are answers, not errors: only what breaks a request is logged.
+            builder.Logging.SetMinimumLevel(LogLevel.Warning).AddFilter("SoapCore", LogLevel.Critical);
             builder.Services.AddSoapCore();
             builder.Services.AddSingleton<IMMPService>(new MMPService(store));
             var app = builder.Build();

@@ -486,7 +486,8 @@ namespace MMPServer
 
         /// <summary>
         /// Only the assignee changes an open task of the given type; a refusal is a "Failed" result
-        /// whose error carries the reason (the client shows both messages).
+        /// whose error carries the reason. (An inner exception cannot go: the DataContractSerializer
+        /// does not know System.Exception inside an exception's data.)
         /// </summary>
         MMPTaskModifiedResult ChangeTask(int appID, int taskID, string loginToken, string taskType, string status)
         {
@@ -508,7 +509,7 @@ namespace MMPServer
                         taskID = taskID,
                         taskStatus = task?.Status,
                         statusResult = "Failed",
-                        error = new Exception("Task not changed", new Exception(refusal))
+                        error = new Exception(refusal)
                     };
                 }
                 task.Status = status;
