@@ -2,12 +2,10 @@ using Microsoft.AppCenter.Crashes;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
 using BraraTor.Data.Models;
-using BraraTor.DB;
 using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.UI.Controls;
 using BraraTor.UI.Pages;
-using BraraTor.Utility;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -109,7 +107,7 @@ namespace BraraTor.BL
         {
             // The local record is changed only after the server reports success; on any other
             // status the task is left untouched and the result is passed back to the page.
-            MMPTaskResult result = await MarkTaskAsComplete(task);
+            MMPTaskResult result = await CompleteTaskOnServer(task);
             if (result.statusResult.ToLower() == "success")
             {
                 task.Status = "Complete";
@@ -124,7 +122,7 @@ namespace BraraTor.BL
 
         private async Task<MMPTaskResult> TaskPage_OnApproveTask(TaskDO task)
         {
-            MMPTaskResult result = await MarkTaskAsApproved(task);
+            MMPTaskResult result = await ApproveTaskOnServer(task);
             if (result.statusResult.ToLower() == "success")
             {
                 task.Status = "Approved";
@@ -138,7 +136,7 @@ namespace BraraTor.BL
 
         private async Task<MMPTaskResult> TaskPage_OnRejectTask(TaskDO task)
         {
-            MMPTaskResult result = await MarkTaskAsRejected(task);
+            MMPTaskResult result = await RejectTaskOnServer(task);
             if (result.statusResult.ToLower() == "success")
             {
                 task.Status = "Rejected";
@@ -151,5 +149,25 @@ namespace BraraTor.BL
             return result;
         }
         #endregion
+
+        public PageDO FindPage(int PageID)
+        {
+            // Inner break leaves only the inner loop, so a later match in another app page
+            // overrides an earlier one. Returns null when no page matches.
+            PageDO page = null;
+            foreach (AppPageDO appPage in metaData.AppPages)
+            {
+                foreach (PageDO child in appPage.Children)
+                {
+                    if (child.PageID == PageID)
+                    {
+                        page = child;
+                        break;
+                    }
+                }
+            }
+
+            return page;
+        }
     }
 }

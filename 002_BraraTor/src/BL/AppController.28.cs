@@ -1,11 +1,8 @@
-using BraraTor.Auth;
-using BraraTor.Crash;
 using BraraTor.Data;
 using BraraTor.Data.DO;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
 using BraraTor.Transport;
-using BraraTor.Utilities;
 using System;
 using XLabs;
 using XLabs.Serialization;
@@ -15,15 +12,11 @@ using System.Globalization;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
-using BraraTor.DB;
 using Xamarin.Forms;
 using BraraTor.Localization;
-using BraraTor.Helpers;
 using System.ServiceModel;
 using Toasts.Forms.Plugin.Abstractions;
 using BraraTor.Data.Models;
-using MiracleExpressions;
-using TeeChart;
 using Miracle.Expressions;
 using Miracle.Collections;
 using System.Xml.Serialization;
@@ -348,6 +341,28 @@ namespace BraraTor.BL
                     taskID = taskDO.ID,
                     taskStatus = taskDO.Status
                 };
+            }
+        }
+
+        public DateTime GetLastUpdatedTime(string key)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(key) && loggedInUser != null && loggedInUser.Variables != null && loggedInUser.Variables.ContainsKey("LastUpdatedTimes"))
+                {
+                    Dictionary<string, object> lastUpdatedTimes = loggedInUser.Variables["LastUpdatedTimes"];
+
+                    if (lastUpdatedTimes.ContainsKey(key))
+                    {
+                        return (DateTime)lastUpdatedTimes[key];
+                    }
+                }
+
+                return DateTime.MinValue;
+            }
+            catch (Exception)
+            {
+                return DateTime.MinValue;
             }
         }
     }

@@ -2,11 +2,9 @@ using Miracle.Expressions;
 using BraraTor.Data;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
-using BraraTor.Data.Events;
 using BraraTor.Error;
 using BraraTor.MMPServiceClient;
 using BraraTor.Transport;
-using BraraTor.Views;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -249,6 +247,36 @@ namespace BraraTor.BL
                 }
             }
             return false;
+        }
+
+        public DateTime GetLastSyncTime(AppEntityDO entity)
+        {
+            if (loggedInUser == null || loggedInUser.Variables == null || !loggedInUser.Variables.ContainsKey("SyncTimes"))
+            {
+                if (!entity.RequiresLogin)
+                {
+                    return entity.LastSyncTime;
+                }
+            }
+
+            if (loggedInUser != null && loggedInUser.Variables != null && loggedInUser.Variables.ContainsKey("SyncTimes"))
+            {
+                Dictionary<string, object> syncTimes = loggedInUser.Variables["SyncTimes"];
+
+                if (syncTimes.ContainsKey(entity.Name))
+                {
+                    return (DateTime)syncTimes[entity.Name];
+                }
+
+                if (entity.LastSyncTime != DateTime.MinValue && !entity.RequiresLogin)
+                {
+                    syncTimes.Add(entity.Name, entity.LastSyncTime);
+                    loggedInUser.Variables["SyncTimes"] = syncTimes;
+                    return entity.LastSyncTime;
+                }
+            }
+
+            return DateTime.MinValue;
         }
     }
 }

@@ -1,5 +1,4 @@
 using Miracle;
-using BraraTor.Bootstrap;
 using BraraTor.Config;
 using BraraTor.Data;
 using BraraTor.Data.DO;
@@ -8,10 +7,6 @@ using BraraTor.Logging;
 using BraraTor.Platform;
 using BraraTor.Transport;
 using BraraTor.UI.Controls;
-using BraraTor.UX;
-using BraraTor.UX.Controls.HybridWebView;
-using BraraTor.UX.Controls.Splashscreen;
-using BraraTor.Visitor;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Plugin.Media;
@@ -19,7 +14,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Json;
 using System.Linq;
 using System.Runtime.Serialization.Json;
 using System.Threading.Tasks;
@@ -216,5 +210,35 @@ namespace BraraTor.BL
 		{
 			await PrepareAndShowPage(submissionDO.PageID, null, submissionDO, false, false, false);
 		}
+
+        private async Task<bool> LoadAppNotificationFromServer()
+        {
+
+            try
+            {
+                log.info("Started AppController.LoadAppNotificationFromServer");
+                if (IsNetworkAvailable())
+                {
+                    var client = GetServiceClient();
+                    string latestUpdate = GetNotificationMaxUpdate(client, NotificationType.Latest);
+
+                    UpdateNotifications(latestUpdate, client, NotificationType.Latest);
+                    log.info("Completed AppController.LoadAppNotificationFromServer");
+                    return true;
+
+                }
+                else
+                {
+                    log.info("Sync resulted in no ntework available state and hence no notifications were downloaded and updated");
+                    return false;
+                }
+            }
+            catch (Exception ex)
+            {
+                log.error("Error occurred while loading latest notifications from server.DetailsMessage: " + ex.Message);
+                log.info("Completed AppController.LoadAppNotificationFromServer");
+                return true; //set to true always
+            }
+        }
 	}
 }
