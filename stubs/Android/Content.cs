@@ -383,29 +383,42 @@ namespace Android.Content.Res
     public sealed class Resources : Java.Lang.Object
     {
         static Resources app, system;
+        readonly Assembly assembly;
         readonly Dictionary<int, KeyValuePair<string, string>> names = new Dictionary<int, KeyValuePair<string, string>>();
         readonly Dictionary<string, string> values = new Dictionary<string, string>();
 
         Resources(Assembly assembly)
         {
+            this.assembly = assembly;
             if (assembly == null)
                 return;
             var resource = assembly.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
             foreach (var type in resource?.GetNestedTypes() ?? new Type[0])
                 foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.IsLiteral && f.FieldType == typeof(int)))
-                    names[(int)field.GetRawConstantValue()] = new KeyValuePair<string, string>(type.Name.ToLowerInvariant(), field.Name);
+                    names[(int)field.GetRawConstantValue()] = new KeyValuePair<string, string>(TypeName(type.Name), field.Name);
             foreach (var name in assembly.GetManifestResourceNames().Where(n => n.StartsWith("Resources/values")))
                 using (var stream = assembly.GetManifestResourceStream(name))
                     foreach (var element in XDocument.Load(stream).Root.Elements())
                         values[element.Name.LocalName + "/" + (string)element.Attribute("name")] = Unescape(element.Value);
         }
 
-        internal static Resources App => app ?? (app = new Resources(Application.Context.GetType().Assembly));
+        /// <summary>The resources of the assembly that holds the app's Application class.</summary>
+        internal static Resources App
+        {
+            get
+            {
+                var assembly = Application.Context.GetType().Assembly;
+                return app?.assembly == assembly ? app : (app = new Resources(assembly));
+            }
+        }
 
         /// <summary>The framework's resources: here only the display.</summary>
         public static Resources System => system ?? (system = new Resources(null));
 
         public DisplayMetrics DisplayMetrics => DisplayMetrics.Screen;
+
+        /// <summary>The resource type that a nested class of Resource names ("Boolean" holds the bools).</summary>
+        static string TypeName(string designerName) => designerName == "Boolean" ? "bool" : designerName == "Dimension" ? "dimen" : designerName.ToLowerInvariant();
 
         static string Unescape(string value)
         {

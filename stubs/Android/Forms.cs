@@ -272,7 +272,8 @@ namespace Xamarin.Forms.Platform.Android
 
         static void Added(object sender, ElementEventArgs e)
         {
-            Enable(e.Element);
+            if (e.Element is VisualElement visual)
+                visual.IsPlatformEnabled = true;
             Host.Post(Refresh);
         }
 

@@ -504,6 +504,13 @@ namespace Android.Widget
         public Button(Context context) : base(context) { Background = new StateListDrawable(); }
     }
 
+    public class CheckBox : Button
+    {
+        public CheckBox(Context context) : base(context) { }
+
+        public bool Checked { get; set; }
+    }
+
     public class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
