@@ -290,5 +290,20 @@ namespace BraraTor.MMPServiceClient
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CreateTask = 33,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Toast = 34,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Prompt = 35,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Confirm = 36,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ApproveTask = 37,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RejectTask = 38,
     }
 }
