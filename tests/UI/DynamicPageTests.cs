@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using BraraTor.BL;
+using BraraTor.Data;
+using BraraTor.Data.Bindings;
+using BraraTor.Data.DO;
+using BraraTor.UI;
+using BraraTor.UI.Controls;
+using BraraTor.UI.Pages.Dynamic;
+using Xamarin.Forms;
+using XLabs.Ioc;
+using Xunit;
+
+namespace BraraTor.Tests.UI
+{
+    /// <summary>
+    /// A form page of metadata rendered by MiracleDynamicContentPage, on the Android stand-in's
+    /// Xamarin.Forms platform.
+    /// </summary>
+    public class DynamicPageTests
+    {
+        readonly PageContext context;
+        readonly MiracleDynamicContentPage page;
+
+        public DynamicPageTests()
+        {
+            Forms.Init(new Android.App.Application(), null);
+            Resolver.SetResolver(new SimpleContainer().GetResolver());
+
+            context = new PageContext(DataContext.GetInstance(false))
+            {
+                AppID = 1,
+                Actions = new Dictionary<int, List<ActionDO>>(),
+                ControlDOs = new Dictionary<string, ControlDO>(),
+                Controls = new Dictionary<string, View>(System.StringComparer.CurrentCultureIgnoreCase),
+                RepeatedControls = new Dictionary<string, List<View>>()
+            };
+            context.Var["customer"] = "Ada";
+
+            var pageDO = new PageDO
+            {
+                PageID = 10,
+                PageTitle = "Visit",
+                PageLayouts = new List<PageLayoutDO>
+                {
+                    new PageLayoutDO
+                    {
+                        PageControls = new List<ControlDO>
+                        {
+                            Control(new LabelControlDO { Text = "Visit report" }, 1, "lblTitle"),
+                            Control(new TextBoxControlDO(), 2, "txtCustomer", bindings: new BindingDO { ApplicableAttribute = "Text", Value = "Var.customer" }),
+                            Control(new TextBoxControlDO(), 3, "txtNotes", required: true),
+                            Control(new ButtonControlDO { Text = "Save" }, 4, "btnSave", action: new ActionDO { ID = 40, ActionName = "Save", ActionType = "click", Triggers = new ObservableCollection<TriggerDO>() })
+                        }
+                    }
+                }
+            };
+            context.PageDO = pageDO;
+            page = new MiracleDynamicContentPage(new AppMetaDataDO(), pageDO, null, context);
+        }
+
+        static ControlDO Control(ControlDO control, int id, string identifier, bool required = false, BindingDO bindings = null, ActionDO action = null)
+        {
+            control.ID = id;
+            control.Identifier = identifier;
+            control.Visible = true;
+            control.Enabled = true;
+            control.Required = required;
+            control.Bindings = bindings == null ? new List<BindingDO>() : new List<BindingDO> { bindings };
+            control.Actions = action == null ? new List<ActionDO>() : new List<ActionDO> { action };
+            return control;
+        }
+
+        [Fact]
+        public void ControlsRenderAsViewsWithTheirIdentifiersAndBoundValues()
+        {
+            Assert.Equal(new[] { "lblTitle", "txtCustomer", "txtNotes", "btnSave" }, context.Controls.Keys);
+            Assert.All(context.Controls, c => Assert.Equal(c.Key, c.Value.AutomationId));
+            Assert.Equal("Visit report", ((MiracleLabel)context.Controls["lblTitle"]).Text);
+            Assert.Equal("Ada", ((MiracleEntry)context.Controls["txtCustomer"]).Text);
+            Assert.Equal("Save", ((MiracleButton)context.Controls["btnSave"]).Text);
+            Assert.Same(page, context.UIPage);
+        }
+
+        [Fact]
+        public void AnEmptyRequiredFieldFailsValidationAndIsMarked()
+        {
+            var notes = (MiracleEntry)context.Controls["txtNotes"];
+
+            Assert.NotNull(AppController.GetInstance().ValidateControls(context));
+            Assert.True(notes.IsValidationFailed);
+            Assert.Equal("*", notes.ValidationErrorIndicator);
+            Assert.False(((MiracleEntry)context.Controls["txtCustomer"]).IsValidationFailed);
+
+            notes.IsValidationFailed = false;
+            notes.Text = "Met the customer";
+            Assert.Null(AppController.GetInstance().ValidateControls(context));
+            Assert.False(notes.IsValidationFailed);
+        }
+
+        [Fact]
+        public async Task AButtonClickReachesTheActionHandlerOnlyWhileThePageIsShown()
+        {
+            var actions = new List<ActionArgs>();
+            page.UIAction += args => { actions.Add(args); return Task.CompletedTask; };
+            var button = (MiracleButton)context.Controls["btnSave"];
+
+            button.PerformClick();
+            page.SendAppearing();
+            button.PerformClick();
+            page.SendDisappearing();
+            button.PerformClick();
+            await Task.Yield();
+
+            var clicked = Assert.Single(actions);
+            Assert.Equal(40, clicked.Action.ID);
+            Assert.Same(button, clicked.UIControl);
+            Assert.Same(context, clicked.PageContext);
+        }
+    }
+}
