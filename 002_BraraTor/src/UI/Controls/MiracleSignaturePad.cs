@@ -22,6 +22,18 @@ namespace BraraTor.UI.Controls
         /// </summary>
         public class SignatureData : FileData
         {
+            public SignatureData()
+            {
+            }
+
+            public SignatureData(FileData file)
+            {
+                FileName = file.FileName;
+                UniqueFileName = file.UniqueFileName;
+                FileType = file.FileType;
+                FilePath = file.FilePath;
+                FileSize = file.FileSize;
+            }
         }
 
         public static readonly BindableProperty SignatureProperty =
@@ -131,14 +143,7 @@ namespace BraraTor.UI.Controls
         public void SetValue(object value)
         {
             var file = value as FileData;
-            Signature = file == null ? null : file as SignatureData ?? new SignatureData
-            {
-                FileName = file.FileName,
-                UniqueFileName = file.UniqueFileName,
-                FileType = file.FileType,
-                FilePath = file.FilePath,
-                FileSize = file.FileSize
-            };
+            Signature = file == null ? null : file as SignatureData ?? new SignatureData(file);
         }
     }
 }
