@@ -90,13 +90,13 @@ namespace BraraTor.UI.Pages
                 Children = { btnRemoveAll, listView.emptyView, listView }
             };
 
-            UpdateData();
+            LoadNotificationsForPage();
         }
 
         /// <summary>
         /// Builds one row per notification; the remove button shows only while there are rows.
         /// </summary>
-        private void UpdateData()
+        public void LoadNotificationsForPage()
         {
             var views = notifications.Select(notification =>
             {
@@ -128,7 +128,7 @@ namespace BraraTor.UI.Pages
                 log.warn("Error removing notifications", ex);
                 await UIUtils.ShowToastAsync("Failure", "Failed to remove notifications", ToastNotificationType.Warning, 3000);
             }
-            UpdateData();
+            LoadNotificationsForPage();
         }
 
         private async Task NotificationView_OnRemoveNotificationInstance(NotificationView item)
@@ -149,7 +149,7 @@ namespace BraraTor.UI.Pages
                 log.warn("Error removing notification", ex);
                 await UIUtils.ShowToastAsync("Failure", "Failed to remove notification", ToastNotificationType.Warning, 3000);
             }
-            UpdateData();
+            LoadNotificationsForPage();
         }
     }
 }
