@@ -71,6 +71,9 @@ namespace Android.App
 
         public ActionBar ActionBar => actionBar;
 
+        /// <summary>Focus does not move in the stand-in: no view holds it.</summary>
+        public View CurrentFocus => null;
+
         internal int Theme { get; private set; }
 
         public void SetTheme(int resid) => Theme = resid;

@@ -21,6 +21,7 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public const string ConnectivityService = "connectivity";
+        public const string InputMethodService = "input_method";
         public const string NotificationService = "notification";
         public const string TelephonyService = "phone";
         public const string WindowService = "window";
@@ -53,6 +54,7 @@ namespace Android.Content
                 case ConnectivityService: return new Android.Net.ConnectivityManager();
                 case TelephonyService: return new Android.Telephony.TelephonyManager();
                 case WindowService: return new Android.Views.WindowManager();
+                case InputMethodService: return new Android.Views.InputMethods.InputMethodManager();
                 default: return null;
             }
         }
@@ -82,6 +84,28 @@ namespace Android.Content
         public void UnregisterReceiver(BroadcastReceiver receiver)
         {
             lock (receivers) receivers.RemoveAll(r => r.Key == receiver);
+        }
+
+        /// <summary>Hands the intent to the receivers registered for its action, one after another on the UI
+        /// thread; each sees the result that the one before it set, as in an ordered broadcast.</summary>
+        public void SendOrderedBroadcast(Intent intent, string receiverPermission)
+        {
+            Host.Post(() =>
+            {
+                List<BroadcastReceiver> targets;
+                lock (receivers) targets = receivers.Where(r => r.Value.Action == intent.Action).Select(r => r.Key).ToList();
+                var code = Result.Ok;
+                string data = null;
+                Bundle extras = null;
+                foreach (var receiver in targets)
+                {
+                    receiver.SetResult(code, data, extras);
+                    receiver.OnReceive(this, intent);
+                    code = receiver.ResultCode;
+                    data = receiver.ResultData;
+                    extras = receiver.ResultExtras;
+                }
+            });
         }
     }
 

@@ -278,6 +278,8 @@ namespace Android.Graphics
         public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
 
         public void DrawColor(Color color) { }
+
+        public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
     }
 }
 

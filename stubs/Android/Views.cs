@@ -1,6 +1,6 @@
-// Stands in for the Android host: Mono.Android's Android.Views and Android.Widget. Plain: views hold their
-// properties and children and raise their events; nothing is measured from pixels or drawn (a view measures to
-// what its spec allows, a text view to its text at its text size).
+// Stands in for the Android host: Mono.Android's Android.Views, Android.Views.InputMethods and Android.Widget.
+// Plain: views hold their properties and children and raise their events; nothing is measured from pixels or
+// drawn (a view measures to what its spec allows, a text view to its text at its text size); no soft keyboard.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -151,6 +151,9 @@ namespace Android.Views
         public Drawable Background { get; set; }
 
         public IViewParent Parent { get; internal set; }
+
+        /// <summary>The stand-in's windows have no tokens.</summary>
+        public Android.OS.IBinder WindowToken => null;
 
         public int Width => width;
 
@@ -658,5 +661,22 @@ namespace Android.Widget
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
 
         public void Show() => Host.Toasted(text);
+    }
+}
+
+namespace Android.Views.InputMethods
+{
+    [Flags]
+    public enum HideSoftInputFlags
+    {
+        None = 0,
+        ImplicitOnly = 1,
+        NotAlways = 2,
+    }
+
+    public sealed class InputMethodManager : Java.Lang.Object
+    {
+        /// <summary>No soft keyboard is shown here, so there is none to hide.</summary>
+        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) => false;
     }
 }

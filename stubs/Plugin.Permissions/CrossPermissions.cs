@@ -1,5 +1,6 @@
-// Stands in for Plugin.Permissions: a permission is granted when this machine has what it guards. There is storage;
-// there is no camera, so the camera permission is disabled. Answers come at once, as no person is asked.
+// Stands in for Plugin.Permissions: a permission is granted when this machine has what it guards. There is storage,
+// and a contacts store (the Android stand-in's content provider); there is no camera and no phone, so those
+// permissions are disabled. Answers come at once, as no person is asked.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -13,7 +14,7 @@ namespace Plugin.Permissions
 
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
         {
-            return Task.FromResult(permission == Permission.Storage ? PermissionStatus.Granted : PermissionStatus.Disabled);
+            return Task.FromResult(permission == Permission.Storage || permission == Permission.Contacts ? PermissionStatus.Granted : PermissionStatus.Disabled);
         }
 
         // no permission has been denied before, so no rationale is due
@@ -39,6 +40,8 @@ namespace Plugin.Permissions.Abstractions
     public enum Permission
     {
         Camera,
+        Contacts,
+        Phone,
         Storage
     }
 

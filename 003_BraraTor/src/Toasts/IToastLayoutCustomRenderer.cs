@@ -6,7 +6,6 @@ using Android.Graphics.Drawables;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Java.Lang.Reflect;
 using Toasts.Forms.Plugin.Abstractions;
 using static Android.Views.ViewGroup;
 using static Android.Widget.RelativeLayout;

@@ -9,7 +9,6 @@ using BraraTor.Droid.BL;
 using BraraTor.BL;
 using BraraTor.Logging;
 using Miracle;
-using BraraTor.Interface;
 
 namespace BraraTor.Droid
 {

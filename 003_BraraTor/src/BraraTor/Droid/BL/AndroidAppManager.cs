@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using BraraTor.BL;
+using BraraTor.Data;
 using BraraTor.Droid.UI;
 using Plugin.CurrentActivity;
 using Xamarin.Forms;
@@ -55,6 +56,16 @@ namespace BraraTor.Droid.BL
 				currentPage = new WeakReference<Page>(value);
 			}
         }
+
+		public BraraTorDevice Device
+		{
+			get { return BraraTorDevice.GetInstance(); }
+		}
+
+		public MiracleFileDatabase FileDatabase
+		{
+			get { return MiracleFileDatabase.GetInstance(); }
+		}
 
 		/// <summary>
 		/// Created on first call and shared afterwards; the constructor is private.

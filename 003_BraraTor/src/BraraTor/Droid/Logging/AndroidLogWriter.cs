@@ -12,23 +12,23 @@ namespace BraraTor.Droid.Logging
             // exception part when ex is null.
             switch (level)
             {
-                case Logger.LogLevel.Fatal:
+                case Logger.LogLevel.CRITICAL:
                     Android.Util.Log.Wtf(loggerName, $"{level}: {message} - {ex}");
                     break;
-                case Logger.LogLevel.Error:
+                case Logger.LogLevel.ERROR:
                     Android.Util.Log.Error(loggerName, $"{level}: {message} - {ex}");
                     break;
-                case Logger.LogLevel.Warn:
+                case Logger.LogLevel.WARN:
                     Android.Util.Log.Warn(loggerName, $"{level}: {message} - {ex}");
                     break;
-                case Logger.LogLevel.Info:
+                case Logger.LogLevel.INFO:
                     Android.Util.Log.Info(loggerName, $"{level}: {message} - {ex}");
                     break;
-                case Logger.LogLevel.Debug:
+                case Logger.LogLevel.DEBUG:
                     Android.Util.Log.Debug(loggerName, $"{level}: {message} - {ex}");
                     break;
-                // Trace and any unknown level are dropped and never reach logcat.
-                case Logger.LogLevel.Trace:
+                // LOCAL and any unknown level are dropped and never reach logcat.
+                case Logger.LogLevel.LOCAL:
                 default:
                     break;
             }

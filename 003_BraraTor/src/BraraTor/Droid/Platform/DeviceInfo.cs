@@ -44,7 +44,7 @@ namespace BraraTor.Droid.Platform
                 {
                     // Blocking on .Result may deadlock if the first read of DeviceId happens on
                     // the UI thread while the permission prompt needs that thread.
-                    var hasPermission = DevicePermissionManager.getInstance().GetPermissionAsync(Permission.Phone, "Need Phone Permission", "Please enable phone permissions").Result;
+                    var hasPermission = DevicePermissionManager.getInstance().GetPermissionAsync(Plugin.Permissions.Abstractions.Permission.Phone, "Need Phone Permission", "Please enable phone permissions").Result;
                     if (hasPermission)
                     {
                         // SDK 26 and later use GetImei; older versions use GetDeviceId.

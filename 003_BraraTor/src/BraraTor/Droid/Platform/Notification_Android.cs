@@ -4,11 +4,9 @@ using Android.Content;
 using Android.OS;
 using Android.Support.V4.App;
 using BraraTor.Data;
-using BraraTor.Data.Helpers;
 using BraraTor.Data.Models;
 using BraraTor.Localization;
 using BraraTor.Logging;
-using Org.Json;
 using Xamarin.Forms;
 using XLabs.Ioc;
 

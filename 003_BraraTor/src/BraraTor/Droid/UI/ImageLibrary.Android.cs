@@ -1,7 +1,6 @@
 using System.IO;
 using Android.Graphics;
 using Android.Media;
-using BraraTor.Data.Extentions;
 using BraraTor.UI;
 
 namespace BraraTor.Droid.UI

@@ -2,7 +2,6 @@ using System;
 using Android.App;
 using Android.Util;
 using Firebase.Iid;
-using Java.Interop;
 using BraraTor.BL;
 using BraraTor.Data.Models;
 using XLabs.Ioc;

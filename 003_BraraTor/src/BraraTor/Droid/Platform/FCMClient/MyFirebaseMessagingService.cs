@@ -5,8 +5,6 @@ using Android.OS;
 using Android.Support.V4.App;
 using Android.Util;
 using Firebase.Messaging;
-using Miracle.Android;
-using BraraTor.Data.Helpers;
 using BraraTor.Data.Models;
 using Newtonsoft.Json;
 

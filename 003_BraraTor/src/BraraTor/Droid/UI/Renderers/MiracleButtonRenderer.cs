@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(BraraTor.UI.Controls.MiracleButton), typeof(BraraTor.Droid.UI.Renderers.MiracleButtonRenderer))]
 namespace BraraTor.Droid.UI.Renderers
 {
     using System;

@@ -5,8 +5,8 @@ using BraraTor.Droid;
 using BraraTor.Droid.UI.Renderers;
 using XLabs.Forms.Controls;
 using Xamarin.Forms;
-using Color = BraraTor.Lib.Color;
 
+[assembly: ExportRenderer(typeof(XLabs.Forms.Controls.CheckBox), typeof(BraraTor.Droid.UI.Renderers.MiracleCheckBoxRenderer))]
 namespace BraraTor.Droid.UI.Renderers{
     /// <summary>
     /// Subclasses the XLabs checkbox renderer and currently only forwards property changes to the

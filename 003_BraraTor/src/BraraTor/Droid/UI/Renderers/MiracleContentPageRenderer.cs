@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(BraraTor.UI.Pages.Base.MiracleContentPage), typeof(BraraTor.Droid.UI.Renderers.MiracleContentPageRenderer))]
 namespace BraraTor.Droid.UI.Renderers
 {
     using System.ComponentModel;

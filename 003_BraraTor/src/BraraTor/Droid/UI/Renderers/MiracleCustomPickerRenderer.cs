@@ -10,7 +10,6 @@ using Android.Runtime;
 using Android.Text;
 using Android.Util;
 using Android.Views;
-using Android.Views.InputMethods;
 using Android.Widget;
 
 using Xamarin.Forms;
@@ -21,7 +20,6 @@ using Color = Xamarin.Forms.Color;
 using Picker = Xamarin.Forms.Picker;
 using ARect = Android.Graphics.Rect;
 using Rectangle = Xamarin.Forms.Rectangle;
-using Android.Support.V7.Widget.Helper;
 using BraraTor.UI.Controls;
 
 namespace BraraTor.Droid.UI.Renderers {

@@ -6,6 +6,7 @@ using BraraTor.UI.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(MiracleDatePicker), typeof(BraraTor.Droid.UI.Renderers.MiracleDatePickerRenderer))]
 namespace BraraTor.Droid.UI.Renderers {
     /// <summary>
     /// Android renderer for MiracleDatePicker: shows blank text while the date is the minimum

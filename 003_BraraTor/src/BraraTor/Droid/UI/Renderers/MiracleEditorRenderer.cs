@@ -10,6 +10,7 @@ using BraraTor.UI.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(MiracleEditor), typeof(BraraTor.Droid.UI.Renderers.MiracleEditorRenderer))]
 namespace BraraTor.Droid.UI.Renderers {
     /// <summary>
     /// Android renderer for MiracleEditor: applies font, colours and alignment, and grows the

@@ -18,7 +18,6 @@ using BraraTor.Droid.Data;
 using BraraTor.UI.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using Color = BraraTor.Lib.Color;
 using Stream = System.IO.Stream;
 using View = Android.Views.View;
 using Button = Android.Widget.Button;
@@ -27,6 +26,7 @@ using Bitmap = Android.Graphics.Bitmap;
 using Android.App;
 using System.Linq;
 
+[assembly: ExportRenderer(typeof(MiracleImagePicker), typeof(BraraTor.Droid.UI.Renderers.MiracleImagePickerRenderer))]
 namespace BraraTor.Droid.UI.Renderers{
     /// <summary>
     /// Lets the user draw notes over the element's photo in a dialog. On save the strokes are
@@ -184,14 +184,14 @@ namespace BraraTor.Droid.UI.Renderers{
                         // updated from this background task.
                         Task.Run(()=>{
                             var isPng=Element.Value.FilePath.Contains(".png");
-                            var sourcePath = fileSystem.GetFilePath(Element.Value.FilePath, isPrivate: false, inRewritebleFormat: true);
+                            var sourcePath = fileSystem.GetFilePath(Element.Value.FilePath, isPublic: false, absolute: true);
                             var annotationImagePath=Element.GetAnnotatedImageName();
                             
                             using (var bmp = BitmapFactory.DecodeFile(sourcePath)){
                                 // The strokes are rendered at the photo's full pixel size, not the
                                 // on-screen size, so the overlay lines up when merged.
-                                using (Stream contentStream = GetImageStream(ImageFormatType.PNG, bmp.Width, bmp.Height)){
-                                    using (Stream writeStream = fileSystem.OpenWrite (annotationImagePath, isPrivate: false)){                                        
+                                using (Stream contentStream = GetImageStream(ImageFormatType.Png, bmp.Width, bmp.Height)){
+                                    using (Stream writeStream = fileSystem.OpenWrite (annotationImagePath, isPublic: false)){                                        
                                         contentStream.CopyTo (writeStream);
                                         contentStream.Flush ();
                                         // Clearing inside the write block means the pad is empty
@@ -201,7 +201,7 @@ namespace BraraTor.Droid.UI.Renderers{
                                     }
                                 }
 
-                                var disPath = fileSystem.GetFilePath (annotationImagePath, isPrivate: false, inRewritebleFormat: true);
+                                var disPath = fileSystem.GetFilePath (annotationImagePath, isPublic: false, absolute: true);
                                 // The png check looks for ".png" anywhere in the path, not only at
                                 // the end, and is passed through to the merge.
                                 var mergedImagePath=ImageUtils.MergeImages(sourcePath, disPath, (float)bmp.Width, (float)bmp.Height, isPng);
@@ -221,7 +221,7 @@ namespace BraraTor.Droid.UI.Renderers{
                         preview.SetImageBitmap (null);
                     }
                     
-                    using (var sourceImage = BitmapFactory.DecodeFile (fileSystem.GetFilePath (Element.Value.FilePath, isPrivate: false, inRewritebleFormat: true))) {
+                    using (var sourceImage = BitmapFactory.DecodeFile (fileSystem.GetFilePath (Element.Value.FilePath, isPublic: false, absolute: true))) {
                         var height = Height;
                         var width = Width;                        
 
@@ -273,7 +273,7 @@ namespace BraraTor.Droid.UI.Renderers{
 
                 //Override on orientation changed
                 if(Element!=null && Element.Value!=null && Element.Value.FilePath!=null){
-                    using (var sourceImage = BitmapFactory.DecodeFile (fileSystem.GetFilePath (Element.Value.FilePath, isPrivate: false, inRewritebleFormat: true))) {
+                    using (var sourceImage = BitmapFactory.DecodeFile (fileSystem.GetFilePath (Element.Value.FilePath, isPublic: false, absolute: true))) {
                         if(sourceImage!=null){                    
                             PrepareControls(sourceImage, contentWidth, contentHeight, childHeight);
                         }
@@ -484,7 +484,7 @@ namespace BraraTor.Droid.UI.Renderers{
         {
             using(var bitmap = (height>-1 && width>-1) ? signaturePad.GetImage (new SizeF(width,height), shouldCrop, true) : signaturePad.GetImage (shouldCrop, true)){
                 var stream=new MemoryStream();
-                var imgType=imgFormat==ImageFormatType.PNG ? Bitmap.CompressFormat.Png : Bitmap.CompressFormat.Jpeg;
+                var imgType=imgFormat==ImageFormatType.Png ? Bitmap.CompressFormat.Png : Bitmap.CompressFormat.Jpeg;
                 bitmap.Compress (imgType, 100, stream);
                 //Reset stream position for reading 
                 stream.Position=0;

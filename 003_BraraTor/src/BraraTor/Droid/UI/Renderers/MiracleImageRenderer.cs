@@ -4,6 +4,7 @@ using BraraTor.UI.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(MiracleImage), typeof(BraraTor.Droid.UI.Renderers.MiracleImageRenderer))]
 namespace BraraTor.Droid.UI.Renderers {
 	/// <summary>
 	/// Image renderer that fades a clickable MiracleImage to half opacity and back when it is

@@ -9,6 +9,7 @@ using BraraTor.Logging;
 using BraraTor.UI.Controls;
 using System.ComponentModel;
 
+[assembly: ExportRenderer(typeof(MiracleLabel), typeof(BraraTor.Droid.UI.Renderers.MiracleLabelRenderer))]
 namespace BraraTor.Droid.UI.Renderers {
 	/// <summary>
 	/// Label renderer that applies the app's own typefaces named by MiracleLabel.FontTypeFace.

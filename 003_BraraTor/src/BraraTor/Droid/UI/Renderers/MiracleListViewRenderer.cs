@@ -14,6 +14,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ListView = Xamarin.Forms.ListView;
 
+[assembly: ExportRenderer(typeof(ListView), typeof(BraraTor.Droid.UI.Renderers.MiracleListViewRenderer))]
 namespace BraraTor.Droid.UI.Renderers{
     /// <summary>
     /// Gives every list the same press and selected highlight from the app theme, instead of the

@@ -11,6 +11,7 @@ using Xamarin.Forms;
 using Android.Util;
 using BraraTor.UI;
 
+[assembly: ExportRenderer(typeof(MiracleNavigationPage), typeof(BraraTor.Droid.UI.Renderers.MiracleNavigationPageRenderer))]
 namespace BraraTor.Droid.UI.Renderers{
     /// <summary>
     /// Copies the navigation bar colours onto the page and tints the listed toolbar icon drawables

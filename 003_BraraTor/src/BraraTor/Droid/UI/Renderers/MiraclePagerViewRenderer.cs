@@ -19,6 +19,7 @@ using BraraTor.UI.Controls;
 using BraraTor.Droid.UI.Renderers.Support.PagerView;
 using BraraTor.Droid.UI.Renderers.Support;
 
+[assembly: ExportRenderer(typeof(MiraclePagerView), typeof(BraraTor.Droid.UI.Renderers.MiraclePagerViewRenderer))]
 namespace BraraTor.Droid.UI.Renderers {
 	/// <summary>
 	/// Renders a MiraclePagerView as a vertical LinearLayout: a selector row on top and a native
@@ -374,7 +375,7 @@ namespace BraraTor.Droid.UI.Renderers {
 				renderedViews = new RendererdView [views.Count];
 
 				for (int i = 0; i < views.Count; i++) {
-					var renderer = Platform.CreateRendererWithContext (views [i], context);
+					var renderer = Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext (views [i], context);
 					var view     = renderer.View;
 
 					renderedViews [i] = new RendererdView {

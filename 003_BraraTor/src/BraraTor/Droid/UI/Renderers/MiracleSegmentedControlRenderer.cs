@@ -18,6 +18,7 @@ using View = Android.Views.View;
 using Color = Xamarin.Forms.Color;
 
 [assembly: ExportRenderer(typeof(BraraTor.UI.Controls.MiracleSegmentedControl), typeof(MiracleSegmentedControlRenderer))]
+[assembly: ExportRenderer(typeof(BraraTor.UI.Controls.MiracleStackLayout), typeof(MiracleStackLayoutRenderer))]
 namespace BraraTor.Droid.UI.Renderers
 {
     /// <summary>
@@ -689,8 +690,7 @@ namespace BraraTor.Droid.UI.Renderers
     }
 
     /// <summary>
-    /// Preserve keeps every member when the linker runs. This class carries no ExportRenderer
-    /// attribute in this file.
+    /// Preserve keeps every member when the linker runs.
     /// </summary>
     [global::Android.Runtime.Preserve(AllMembers = true)]
     class MiracleStackLayoutRenderer : VisualElementRenderer<StackLayout>
@@ -713,7 +713,7 @@ namespace BraraTor.Droid.UI.Renderers
             }
             catch (Exception e)
             {
-                BraraTor.Logging.Logger.GetInstance("MiracleStackLayoutRenderer_Android").log(BraraTor.Logging.Logger.LogLevel.Error, "Error in disposing StackLayout", e);
+                BraraTor.Logging.Logger.GetInstance("MiracleStackLayoutRenderer_Android").log(BraraTor.Logging.Logger.LogLevel.ERROR, "Error in disposing StackLayout", e);
             }
 
             Cleanup();

@@ -16,7 +16,6 @@ using Android.Content;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using Android.Views.InputMethods;
 using System.IO;
 using Android.Runtime;
 using BraraTor.Droid.Data;
@@ -24,6 +23,7 @@ using Button = Android.Widget.Button;
 using Color = Xamarin.Forms.Color;
 using PointF = System.Drawing.PointF;
 
+[assembly: ExportRenderer(typeof(MiracleSignaturePad), typeof(BraraTor.Droid.UI.Renderers.MiracleSignaturePadRenderer))]
 namespace BraraTor.Droid.UI.Renderers
 {
     /// <summary>

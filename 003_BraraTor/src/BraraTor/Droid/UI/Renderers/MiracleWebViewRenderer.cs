@@ -383,7 +383,7 @@ namespace BraraTor.Droid.UI.Renderers
                     var image = await handlerIcon.LoadImageAsync(element.OpenExternalIcon, context);
 
                     var openExternalIcon = new BitmapDrawable(image);
-                    openExternalIcon.Bounds = new Rect(0, 0, 30, 30);
+                    openExternalIcon.Bounds = new Android.Graphics.Rect(0, 0, 30, 30);
                     topBar.SetCompoundDrawables(openExternalIcon, null, null, null);
                 }
 

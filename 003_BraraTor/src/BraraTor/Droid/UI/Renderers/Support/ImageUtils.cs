@@ -1,3 +1,4 @@
+using System.IO;
 using System.Threading.Tasks;
 using Android.Graphics;
 using BraraTor.UI.Enums;
@@ -30,10 +31,10 @@ namespace BraraTor.Droid.UI.Renderers.Support
                 float oRatio = oHeight / oWidth;
                 float newRatio = newHeight / newWidth;
 
-                // The divisor sets the crop position: Left gives 0 (start edge), Bottom gives 2
-                // (half the excess on each side, centred), and any other value gives 1 (the whole
-                // excess, far edge).
-                int cropAt = _align == Alignment.Left ? 0 : _align == Alignment.Bottom ? 2 : 1;
+                // The divisor sets the crop position: Start gives 0 (start edge), Center gives 2
+                // (half the excess on each side, centred), and End gives 1 (the whole excess, far
+                // edge).
+                int cropAt = _align == Alignment.Start ? 0 : _align == Alignment.Center ? 2 : 1;
                 bool switchImage = false;
 
                 if (newRatio > oRatio)
@@ -88,7 +89,7 @@ namespace BraraTor.Droid.UI.Renderers.Support
                 float oRatio = oHeight / oWidth;
                 float newRatio = newHeight / newWidth;
 
-                int moveAt = _align == Alignment.Left ? 0 : _align == Alignment.Bottom ? 2 : 1;
+                int moveAt = _align == Alignment.Start ? 0 : _align == Alignment.Center ? 2 : 1;
                 bool switchImage = false;
 
                 // Example: a 200x400 source padded to 1:1 gives a 400x400 canvas; with the divisor
@@ -129,6 +130,21 @@ namespace BraraTor.Droid.UI.Renderers.Support
                     return image2;
                 }
             });
+        }
+
+        /// <summary>
+        /// Draws the overlay image over the source image into a new file beside the overlay, named
+        /// after it with "_merged", and returns its path.
+        /// </summary>
+        public static string MergeImages(string sourcePath, string overlayPath, float width, float height, bool png)
+        {
+            var mergedPath = Path.Combine(Path.GetDirectoryName(overlayPath), Path.GetFileNameWithoutExtension(overlayPath) + "_merged" + (png ? ".png" : ".jpg"));
+            using (var merged = new ImageLibrary().MergeImages(sourcePath, overlayPath, width, height, png))
+            using (var file = File.Create(mergedPath))
+            {
+                merged.CopyTo(file);
+            }
+            return mergedPath;
         }
     }
 }
