@@ -11,7 +11,7 @@ using Android.Views;
 using Android.Widget;
 using BraraTor.Data;
 using BraraTor.UI.Controls.Custom.SignaturePad;
-using BraraTor.Droid.UI.Renderers.SignaturePad;
+using SignaturePadView = BraraTor.Droid.UI.Renderers.SignaturePad.SignaturePadView;
 using BraraTor.Logging;
 using BraraTor.UI.Controls;
 using BraraTor.Droid.Data;
