@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AImageSourceHandler = Xamarin.Forms.Platform.Android.FileImageSourceHandler;
@@ -31,15 +30,8 @@ namespace BraraTor.Droid.UI.Renderers
         }
 
         /// <summary>
-        /// Empties the list.
-        /// </summary>
-        public static void RemoveAll<T>(this List<T> list)
-        {
-            list.Clear();
-        }
-
-        /// <summary>
-        /// Sets every slot of the array to its default; the array keeps its length.
+        /// An array cannot shrink, so every slot is set to its default; the array keeps its
+        /// length. Lists are emptied by BraraTor.CollectionExtensions.RemoveAll.
         /// </summary>
         public static void RemoveAll<T>(this T[] array)
         {

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Threading.Tasks;
 using Android.Graphics;
 using BraraTor.UI.Enums;
@@ -130,21 +129,6 @@ namespace BraraTor.Droid.UI.Renderers.Support
                     return image2;
                 }
             });
-        }
-
-        /// <summary>
-        /// Draws the overlay image over the source image into a new file beside the overlay, named
-        /// after it with "_merged", and returns its path.
-        /// </summary>
-        public static string MergeImages(string sourcePath, string overlayPath, float width, float height, bool png)
-        {
-            var mergedPath = Path.Combine(Path.GetDirectoryName(overlayPath), Path.GetFileNameWithoutExtension(overlayPath) + "_merged" + (png ? ".png" : ".jpg"));
-            using (var merged = new ImageLibrary().MergeImages(sourcePath, overlayPath, width, height, png))
-            using (var file = File.Create(mergedPath))
-            {
-                merged.CopyTo(file);
-            }
-            return mergedPath;
         }
     }
 }
