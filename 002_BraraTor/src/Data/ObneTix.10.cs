@@ -102,7 +102,7 @@ namespace BraraTor.Data
         /// be lowercase to match. A null userName throws. A taskID of 0 or less returns all of the
         /// user's tasks for the app, newest ModifiedOn first.
         /// </summary>
-        public async Task<ObservableCollection<TaskDO>> GetAllTasks(int appID, string userName, int taskID)
+        public async Task<ObservableCollection<TaskDO>> LoadTaskInstances(int appID, string userName, int taskID = -1)
         {
             return await Task.Run(() =>
             {
@@ -168,7 +168,7 @@ namespace BraraTor.Data
 
         // search user
 
-        public async Task<ObservableCollection<SearchUserDO>> GetSearchUsers(int appID)
+        public async Task<ObservableCollection<SearchUserDO>> LoadSearchUsersInstances(int appID)
         {
             return await Task.Run(() =>
             {

@@ -17,6 +17,12 @@ namespace BraraTor.Data
         private SQLiteConnectionWrapper database;
         private bool forceResync = false;
 
+        public static ObneTix Instance
+        {
+            get { return ObneTixHolder.instance; }
+            private set { ObneTixHolder.instance = value; }
+        }
+
         private ObneTix()
             : base("ObneTix.db3", AppShellConfig.Settings.VersionCode)
         { 
@@ -164,6 +170,60 @@ namespace BraraTor.Data
                 database.CreateTable(typeof(PushNotificationDO));
                 database.CreateTable(typeof(TaskDO));
                 database.CreateTable(typeof(SearchUserDO));
+                database.CreateTable(typeof(AppMetaDataDO));
+                database.CreateTable(typeof(AppInfoDO));
+                database.CreateTable(typeof(AppSettingDO));
+                database.CreateTable(typeof(DataSourceDO));
+                database.CreateTable(typeof(AppEntityDO));
+                database.CreateTable(typeof(AppEntityFieldDO));
+                database.CreateTable(typeof(AssetDO));
+                database.CreateTable(typeof(AssetVariantDO));
+                database.CreateTable(typeof(AppCategoryDO));
+                database.CreateTable(typeof(AppCategoryPageDO));
+                database.CreateTable(typeof(PermissionDO));
+                database.CreateTable(typeof(ContentPageDO));
+                database.CreateTable(typeof(NavigationPageDO));
+                database.CreateTable(typeof(TabbedPageDO));
+                database.CreateTable(typeof(CarouselPageDO));
+                database.CreateTable(typeof(MasterDetailPageDO));
+                database.CreateTable(typeof(PageDO));
+                database.CreateTable(typeof(PageConnectorDO));
+                database.CreateTable(typeof(ActionDO));
+                database.CreateTable(typeof(TriggerDO));
+                database.CreateTable(typeof(BindingDO));
+                database.CreateTable(typeof(ValidationDO));
+                database.CreateTable(typeof(MappingDO));
+                database.CreateTable(typeof(PageLayoutDO));
+                database.CreateTable(typeof(ButtonControlDO));
+                database.CreateTable(typeof(DatePickerControlDO));
+                database.CreateTable(typeof(ImageControlDO));
+                database.CreateTable(typeof(LabelControlDO));
+                database.CreateTable(typeof(ListViewControlDO));
+                database.CreateTable(typeof(PickerControlDO));
+                database.CreateTable(typeof(SliderControlDO));
+                database.CreateTable(typeof(StepperControlDO));
+                database.CreateTable(typeof(SignatureControlDO));
+                database.CreateTable(typeof(SwitchControlDO));
+                database.CreateTable(typeof(TimePickerControlDO));
+                database.CreateTable(typeof(TextBoxControlDO));
+                database.CreateTable(typeof(WebViewControlDO));
+                database.CreateTable(typeof(SeparatorControlDO));
+                database.CreateTable(typeof(PieChartControlDO));
+                database.CreateTable(typeof(DonutChartControlDO));
+                database.CreateTable(typeof(CartesianChartControlDO));
+                database.CreateTable(typeof(ImagePickerControlDO));
+                database.CreateTable(typeof(BarcodeScannerControlDO));
+                database.CreateTable(typeof(GeoLocatorControlDO));
+                database.CreateTable(typeof(UploaderControlDO));
+                database.CreateTable(typeof(BoxViewControlDO));
+                database.CreateTable(typeof(RepeaterControlDO));
+                database.CreateTable(typeof(SegmentedControlDO));
+                database.CreateTable(typeof(PagerViewDO));
+                database.CreateTable(typeof(AutocompleteControlDO));
+                database.CreateTable(typeof(DateTimePickerControlDO));
+                database.CreateTable(typeof(PageSubformDO));
+                database.CreateTable(typeof(TaskControlDO));
+                database.CreateTable(typeof(UserControlDO));
             }
             catch (Exception ex)
             {
@@ -176,35 +236,7 @@ namespace BraraTor.Data
 
 
      
-        public async Task SaveUser(LoginUserDO loginUser)
-        {
-            database.InsertOrReplace(loginUser);
-            foreach (LoginUserRoleDO role in loginUser.Roles)
-            {
-                database.InsertOrReplace(role);
-            }
-        }
 
-
-        public async Task<LoginUserDO> LoadExistingUser(Int32 appID, string loginID)
-        {
-            // Roles are looked up by UserID equal to the login ID, not by app, so the same login
-            // under two apps shares its role rows.
-            var user = database.Table<LoginUserDO>().Where(p => p.AppID == appID && p.LoginID == loginID).FirstOrDefault();            
-            // Throws when no user matches, because user is dereferenced without a null check.
-            user.Roles = database.Table<LoginUserRoleDO>().Where(p => p.UserID == loginID).ToList();
-            return user; 
-        } 
-
-
-        public async Task DeleteLoggedInUser(LoginUserDO loginUser)
-        {
-            database.Delete(loginUser);
-            foreach (LoginUserRoleDO role in loginUser.Roles)
-            {                
-                database.Delete(role);
-            }
-        }
 
 
         public async Task DeleteEntityData(LoginUserDO loginUser, AppEntityDO entityDO)
@@ -300,51 +332,10 @@ namespace BraraTor.Data
 
 
 
-        /// <summary>
-        /// This overload takes a PushNotificationDO but checks existence through
-        /// LoadAppNotificationInstance.
-        /// </summary>
-        public async Task<bool> SaveAppNotificationInstance(PushNotificationDO instanceDO, bool overwrite = true)
-        {
-            // Existence is checked first so a caller can pass overwrite false to keep an already
-            // stored message; the result is true only for a newly inserted one.
-            bool messageExists = await this.LoadAppNotificationInstance(instanceDO.ID);
-            if (messageExists && overwrite)
-            {
-                database.Update(instanceDO);
-            }
-            else if (!messageExists)
-            {
-                database.InsertOrReplace(instanceDO); 
-            }
-            // True means the message was new; false means it already existed, whether or not it
-            // was overwritten.
-            return !messageExists;
-        }
-
-
-        public async Task<bool> SaveAppNotificationInstance(AppNotificationInstanceDO instanceDO, bool overwrite = true)
-        {
-            bool messageExists = await this.LoadAppNotificationInstance(instanceDO.ID);
-            if (messageExists && overwrite)
-            {
-                database.Update(instanceDO);
-            }
-            else if (!messageExists)
-            {
-                database.InsertOrReplace(instanceDO);
-            }
-            return !messageExists;
-        }
-
-        public async Task SaveAppNotification(AppNotificationDataDO notificationDO)
-        {
-            database.InsertOrReplace(notificationDO);            
-        }
 
         public async Task<bool> SavePushNotificationInstance(PushNotificationDO instanceDO, bool overwrite = true)
         {
-            bool messageExists = await this.LoadPushNotificationInstance(instanceDO.ID);
+            bool messageExists = database.Find<PushNotificationDO>(instanceDO.ID) != null;
             if (messageExists && overwrite)
             {
                 database.Update(instanceDO);
@@ -356,63 +347,10 @@ namespace BraraTor.Data
             return !messageExists;
         }
 
-        public async Task SavePushNotification(PushNotificationDO notificationDO)
-        { 
-      
-            // TopicID is forced to 0 when null so the push row is stored with a value instead of
-            // null.
-            if (notificationDO.Push.TopicID == null)
-                notificationDO.Push.TopicID = 0;
-      
-
-            // A push without a template gets an empty one so the template row can always be saved;
-            // title and subtitle are copied into it only when the push does not just open the app.
-            if (notificationDO.Push.Template == null)
-            {
-                notificationDO.Push.Template = new PushDataDO();
-                if (!notificationDO.OpenAppOnPush)
-                {
-                    if (notificationDO.Push.Title != null)
-                        notificationDO.Push.Template.Title = notificationDO.Push.Title;
-
-                    if (notificationDO.Push.SubTitle != null)
-                        notificationDO.Push.Template.SubTitle = notificationDO.Push.SubTitle;
-                }
-            }
-
-            // Template, push and notification are written child first, each replacing any row with
-            // the same key.
-            database.InsertOrReplace(notificationDO.Push.Template);
-            database.InsertOrReplace(notificationDO.Push);
-            database.InsertOrReplace(notificationDO);
-        }   
-
         public async Task<LoginUserDO> GetCurrentUser(int appID)
         {
-            return database.Table<LoginUserDO>().Where(p=> p.AppID == appID).FirstOrDefault();
-        }
-
-        public async Task<LoginUserDO> GetAnonymousUser()
-        {
-            return database.Table<LoginUserDO>().Where(p => p.IsAnonymousUser).FirstOrDefault();
-        }
-
-        public async Task<LoginUserDO> GetLoggedInUserForApp(int appID)
-        {
-            var loggedInUser = database.Table<LoginUserDO>().Where(p => p.AppID == appID && p.IsLoggedInUser).FirstOrDefault();
-            if(loggedInUser != null)
-            {
-                // We have a user logged in, but its session is expired.  Return null user, log off the app.
-                if (loggedInUser.SessionExpired )
-                {
-                    return null;
-                }
-
-
-                loggedInUser.Roles = database.Table<LoginUserRoleDO>().Where(p => p.UserID == loggedInUser.LoginID).ToList();           
-                return loggedInUser;
-            }
-            return null;
+            string strAppID = appID.ToString();
+            return database.Table<LoginUserDO>().Where(p=> p.AppID == strAppID).FirstOrDefault();
         }
 
         
@@ -422,56 +360,6 @@ namespace BraraTor.Data
             return database.Table<AppEntityDO>().Where(p => p.ID == entity.ID).FirstOrDefault(); 
         }
 
-        public async Task<ObservableCollection<PushNotificationDO>> LoadAppPushNotificationInstances(int appID, Int32 notificationID = -1)
-        {
-            ObservableCollection<PushNotificationDO> dataCollection = new ObservableCollection<PushNotificationDO>();
-            IEnumerable<PushNotificationDO> instances = null;
-
-            // A negative notificationID means no filter on ID; results are newest first by
-            // SentMillisec.
-            instances = database.Table<PushNotificationDO>().Where(p => p.AppID == appID && (notificationID < 0 || p.ID == notificationID)).OrderByDescending(t => t.SentMillisec);
-
-            foreach (PushNotificationDO instanceDO in instances)
-            {
-                instanceDO.Push = database.Table<PushDataDO>().Where(p => p.ID == instanceDO.PushID).FirstOrDefault();
-                // The notification link is optional; when it is null, Notification is left unset.
-                if (instanceDO.AppNotificationDataId != null)
-                {
-                    instanceDO.Notification = database.Table<AppNotificationDataDO>().Where(p => p.AppID == instanceDO.AppID && p.ID == instanceDO.AppNotificationDataId).FirstOrDefault();
-                }
-                dataCollection.Add(instanceDO);
-            }
-            
-            return dataCollection;
-        }
-
-
-        public async Task<PushNotificationDO> LoadPushNotification(int appID, Int32 notificationID)
-        {
-            PushNotificationDO notificationDO;
-
-            notificationDO = database.Table<PushNotificationDO>().Where(p => p.AppID == appID && p.ID == notificationID).FirstOrDefault();
-
-
-            return notificationDO;
-        }
-
-        public async Task<ObservableCollection<AppNotificationInstanceDO>> LoadAppNotificationInstances(string loginID, int appID, Int32 notificationID = -1)
-        {
-            ObservableCollection<AppNotificationInstanceDO> dataCollection = new ObservableCollection<AppNotificationInstanceDO>();
-            IEnumerable<AppNotificationInstanceDO> instances = null; 
-            
-            // A negative notificationID returns every instance for the app, newest first; loginID
-            // does not filter the results.
-            instances = database.Table<AppNotificationInstanceDO>().Where(p => p.AppID == appID && (notificationID < 0 || p.ID == notificationID)).OrderByDescending(t => t.SentMillisec);
-            
-            foreach (AppNotificationInstanceDO instanceDO in instances)
-            {
-                instanceDO.Notification = LoadAppNotification(instanceDO.AppID, instanceDO.AppNotificationDataID);
-                dataCollection.Add(instanceDO);
-            }            
-            return dataCollection;
-        }
 
         private AppNotificationDataDO LoadAppNotification(Int32 appID, Int32 notificationID)
         {
@@ -517,53 +405,6 @@ namespace BraraTor.Data
             }
         }
 
-        public async Task<ObservableCollection<AppEntityDataDO>> LoadEntityData(LoginUserDO loggedInUser, AppEntityDO entity)
-        {
-            ObservableCollection<AppEntityDataDO> dataCollection = new ObservableCollection<AppEntityDataDO>();
-
-            // Data is set to an empty collection when null; the rows read here are returned, not
-            // added to it.
-            if (entity.Data == null)
-                entity.Data = new ObservableCollection<AppEntityDataDO>();
-
-            List<AppEntityDataDO> records = GetEntityDataRecords(loggedInUser, entity);
-                  
-
-            foreach (AppEntityDataDO row in records)
-            {
-                if (entity.EntityDO!=null)
-                {
-                    // The field list is read again for each row; all rows get the same fields,
-                    // sorted by Name.
-                    row.Fields = database.Table<FieldDO>().Where(p => p.PageControlID == entity.EntityDO.ID).OrderBy(f => f.Name).ToList();                     
-                }
-                dataCollection.Add(row);
-            }
-            
-            return dataCollection;           
-        }
-
-
-        public async Task<AppEntityDataDO> LoadEntityData(LoginUserDO loggedInUser, AppEntityDO entity, string primaryKey)
-        {
-            AppEntityDataDO result = null;
-
-            var records = GetEntityDataRecords(loggedInUser, entity, primaryKey);
-
-
-            // Only the first matching row is returned; null when no row has that key.
-            if (records.Count > 0)
-            {
-                result = records[0];
-                if (entity.EntityDO != null)
-                {
-                    result.Fields = database.Table<FieldDO>().Where(p => p.PageControlID == entity.EntityDO.ID).OrderBy(f => f.Name).ToList();                     
-                }
-            }
-            
-
-            return result;
-        }
 
 
         private List<AppEntityDataDO> GetEntityDataRecords(LoginUserDO loggedInUser, AppEntityDO entity, String primaryKey = null)
@@ -637,37 +478,6 @@ namespace BraraTor.Data
         }
 
 
-        public async Task SaveAppToDB(AppMetaDataDO metaData, bool deep = true)
-        {
-            // With deep false only the application row is written; assets, categories and entities
-            // are left as stored.
-            if (deep)
-            {
-                foreach (AssetDO asset in metaData.Assets)
-                {
-                    SaveAssets(asset);
-                }
-            }
-
-            database.InsertOrReplace(metaData.Application);
-            if (deep)
-            {
-                foreach (AppCategoryDO entity in metaData.Application.Categories)
-                {
-                    SaveCategories(entity);
-                }
-                foreach (AppEntityDO entity in metaData.Application.Entities)
-                {
-                    database.InsertOrReplace(entity);
-                    // The entity's EntityDO is stored alongside it only when it is present.
-                    if (entity.EntityDO != null)
-                    {
-                        database.InsertOrReplace(entity.EntityDO);
-                    }
-                }
-            }
-        }
-
 
         private void SaveAssets(AssetDO asset)
         {
@@ -700,16 +510,6 @@ namespace BraraTor.Data
                     database.InsertOrReplace(tp);
                 }
             }
-        }
-
-        public async Task SaveAppSetting(AppSettingDO appSetting)
-        {
-            database.InsertOrReplace(appSetting);
-        }
-
-        public async Task SaveAppSettingData(AppSettingDataDO data)
-        {
-            database.InsertOrReplace(data);
         }
 
     }

@@ -13,6 +13,8 @@ namespace BraraTor.Data
 {
     public partial class ObneTix : LocalDatabase
     {
+        private ObservableCollection<AppSettingDO> m_AppSettings = new ObservableCollection<AppSettingDO>();
+
         /// <summary>
         /// Runs on a worker thread and rebuilds the shared m_AppSettings collection for one app, so
         /// callers should await it before reading that collection.
@@ -366,100 +368,6 @@ namespace BraraTor.Data
                     database.InsertOrReplace(mapping);
                 }
             }
-        }
-
-        /// <summary>
-        /// Reads the app from the local database first. When no row exists, it falls back to
-        /// LoadApp, and it returns null only if that also gives nothing.
-        /// </summary>
-        public async Task<AppMetaDataDO> LoadAppFromDB(int appID, bool isBackground = false, LoginUserDO loggedInUser = null)
-        {
-            AppMetaDataDO md = new Data.DO.AppMetaDataDO();
-            md.App = database.Query<AppDO>("SELECT * from AppDO where AppID=" + appID).FirstOrDefault();
-
-            if (md.App == null)
-            {
-                //DEFAULT: Get app from the web service (android, ios... default app)
-                md.App = LoadApp(appID);
-
-                if (md.App == null)
-                {
-                    return null;
-                }
-
-                // Entities are loaded before the login page is marked, because LoadAppEntities
-                // assigns md.LoginPage.
-                await LoadAppEntities(md);
-
-                if (md.LoginPage != null)
-                {
-                    // The login page is flagged, and its AppPageID is set from its PageID, so it
-                    // can be told apart from ordinary app pages.
-                    md.LoginPage.IsLogin = true;
-                    md.LoginPage.AppPageID = md.LoginPage.PageID;
-                }
-
-                AppLoaded(md);
-            }
-            else
-            {
-                // A locally stored app is authenticated by device when no user is given, and by
-                // user ID otherwise. Either way the check is whether a matching UserLookupDO row
-                // exists.
-                md.App.LoggedInUser = loggedInUser;
-
-                //DEFAULT: Get app from DB
-                if (loggedInUser == null)
-                {
-                    // The IDs are copied into locals so the query predicate compares against plain
-                    // values.
-                    int deviceID = md.App.DeviceID;
-                    md.App.Authenticated = database.Table<UserLookupDO>().Where(p => p.AppID == appID && p.DeviceID == deviceID).FirstOrDefault() != null;
-                }
-                else
-                {
-                    md.LoggedInUser = loggedInUser;
-                    int loggedInUserID = md.LoggedInUser.LoginID;
-                    md.App.Authenticated = database.Table<UserLookupDO>().Where(p => p.AppID == appID && p.UserID == loggedInUserID).FirstOrDefault() != null;
-                }
-
-                if (md.App != null)
-                {
-                    await LoadAppEntities(md);
-
-                    AppLoaded(md);
-                }
-                else return null;
-            }
-
-            return md;
-        }
-
-        /// <summary>
-        /// Assets are loaded before pages because LoadAppPages loads the variants of md.Assets.
-        /// InitializePageInheritance runs last, once every page is in place.
-        /// </summary>
-        private async Task LoadAppEntities(AppMetaDataDO md)
-        {
-            //Load Language
-            md.Language = database.Table<LanguageDO>().FirstOrDefault(p => p.ID == md.App.AppDefaultLanguageID);
-
-            //Load Device
-            md.Device = database.Table<DeviceDO>().FirstOrDefault(p => p.ID == md.App.DeviceID);
-
-            // A device that is missing locally is fetched through LoadDevice.
-            if (md.Device == null)
-            {
-                md.Device = LoadDevice(md.App.DeviceID);
-            }
-
-            //Load App assets
-            LoadAppAssets(md);
-
-            //Load App pages
-            LoadAppPages(md);
-
-            md.InitializePageInheritance();
         }
 
         private void LoadAppAssets(AppMetaDataDO md)

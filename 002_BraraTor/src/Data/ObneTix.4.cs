@@ -185,135 +185,15 @@ namespace BraraTor.Data
                 control.Mappings.Add(mapping);
         }
 
-        public async Task SavePendingSubmission(BraraTor.Data.DO.PendingSubmissionDO submissionDO, bool serialize = true)
-        {
-            // A zero LoggedId is rejected because loading and clearing filter by the login's ID,
-            // and a row without one would never be found again.
-            if (submissionDO.LoggedId == 0)
-                throw new Exception("Saving pending submissions must be associate with a loggedId");
-            // Pass false only when the collections were already serialized into the stored fields;
-            // otherwise stale serialized data is written.
-            if (serialize)
-            {
-                submissionDO.SerializeCollections();
-            }
-            await InsertOrUpdate(submissionDO);
-        }
-
-        public async Task DeletePendingSubmission(BraraTor.Data.DO.PendingSubmissionDO submissionDO)
-        {
-            await database.DeleteAsync(submissionDO);
-        }
-
         public async Task DeleteNotificationInstance(PushNotificationDO notificationInstance)
         {
-            await database.DeleteAsync(notificationInstance);
+            await Task.Run(() => database.Delete(notificationInstance));
         }
 
         public async Task DeleteNotificationInstance(AppNotificationInstanceDO notificationInstance)
         {
-            await database.DeleteAsync(notificationInstance);
+            await Task.Run(() => database.Delete(notificationInstance));
         }
 
-        public async Task ClearPastSubmittedPendingSubmissions(LoginUserDO login, bool drafts = false)
-        {
-            var instances = database.Table<BraraTor.Data.DO.PendingSubmissionDO>().Where(x => x.LoggedId == login.ID).ToList();
-            var submissionGuids = instances.Select(x => x.Guid).ToList();
-            var existingSubmissions = database.Table<PageSubmissionDO>().Where(x => submissionGuids.Contains(x.SubmissionToken)).ToList();
-            // FormType "D" selects drafts and "P" pending submissions; only page submissions whose
-            // token matches a pending row of this login are removed, and the pending rows
-            // themselves stay.
-            var deleteSmissions = existingSubmissions.Where(x => x.FormType == (drafts ? "D" : "P")).ToList();
-
-            if (deleteSmissions.Count > 0)
-            {
-                // All deletes run in one transaction, so a failure removes none of the matched
-                // submissions; this work runs synchronously despite the async signature.
-                database.RunInTransaction(() =>
-                {
-                    foreach (var item in deleteSmissions)
-                    {
-                        // If two page submissions share a token, this looks up the first match
-                        // each time, so only that one is deleted, possibly more than once.
-                        this.database.Delete(existingSubmissions.FirstOrDefault(x => x.SubmissionToken == item.SubmissionToken));
-                    }
-                });
-            }
-        }
-
-        public async Task<Dictionary<string, ObservableCollection<BraraTor.Data.DO.PendingSubmissionDO>>> LoadPendingSubmissions(LoginUserDO login, IEnumerable<AppEntityDO> entities, Dictionary<string, ObservableCollection<BraraTor.Data.DO.PendingSubmissionDO>> result = null, bool drafts = false)
-        {
-            // A caller may pass its own dictionary so that bound ObservableCollections are
-            // refreshed in place instead of being replaced.
-            if (result == null)
-                result = new Dictionary<string, ObservableCollection<BraraTor.Data.DO.PendingSubmissionDO>>();
-
-            // Drafts and pending submissions share a table and are told apart only by IsDraft;
-            // rows belonging to other logins are never loaded.
-            var instances = database.Table<BraraTor.Data.DO.PendingSubmissionDO>().Where(x => x.LoggedId == login.ID && x.IsDraft == drafts).ToList();
-            foreach (var entity in entities)
-            {
-                if (!result.ContainsKey(entity.Key))
-                    result.Add(entity.Key, new ObservableCollection<BraraTor.Data.DO.PendingSubmissionDO>());
-
-                // The collection is cleared before refilling, so the existing-instance branch
-                // below never finds a match in this pass; every stored row is rebuilt from
-                // DataSerialized or deleted.
-                result[entity.Key].Clear();
-
-                foreach (var instance in instances)
-                {
-                    // Matching is by Guid within one entity's collection; every entity key
-                    // receives the same set of instances, since nothing here filters by entity.
-                    BraraTor.Data.DO.PendingSubmissionDO existingInstance = (BraraTor.Data.DO.PendingSubmissionDO)result[entity.Key].FirstOrDefault(x => x.Guid == instance.Guid);
-                    if (existingInstance != null)
-                    {
-                        existingInstance.UpdatePushinInfo(instance);
-                    }
-                    else if (instance.DataSerialized != null && instance.DataSerialized.Length > 0)
-                    {
-                        var json = Encoding.UTF8.GetString(instance.DataSerialized, 0, instance.DataSerialized.Length);
-                        try
-                        {
-                            var dataModel = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<int, dynamic>>(json, JsonSettings.SerializerSettings);
-                            if (dataModel != null)
-                            {
-                                // A new object is built for the result rather than reusing the
-                                // stored row, so only the fields copied below carry over;
-                                // EntityKey is set to the current entity, not read from the row.
-                                var submission = new PendingSubmissionDO() { LoggedId = login.ID, EntityKey = entity.Key, Name = instance.Name };
-                                submission.DataModel = dataModel;
-                                // When no stored input text exists, one is built by joining each
-                                // data model value's T2 member with newlines; this relies on every
-                                // value carrying T2, and a missing member throws at runtime and
-                                // lands in the catch that deletes the row.
-                                submission.UserInputData = instance.UserInputData ?? string.Join(Environment.NewLine, dataModel.Values.Select(x => x.T2));
-                                submission.ID = instance.ID;
-                                submission.Guid = instance.Guid;
-                                submission.ItemCountMessage = instance.ItemCountMessage;
-                                submission.PendingSubmitTime = instance.PendingSubmitTime;
-                                submission.StateGuid = instance.StateGuid;
-                                result[entity.Key].Add(submission);
-                            }
-                            else //corrupted
-                            {
-                                // A payload that deserializes to null is treated as corrupted and
-                                // its row is deleted, so it will not appear in later loads either.
-                                database.Delete(instance);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            // A row whose JSON fails to parse is deleted from the store, not kept
-                            // for a later retry; the exception text only goes to debug output.
-                            database.Delete(instance);
-                            Debug.WriteLine(ex.Message);
-                        }
-                    }
-                }
-            }
-
-            return result;
-        }
     }
 }

@@ -40,7 +40,7 @@ namespace BraraTor.Data
         /// Deletes all pending submissions.
         /// </summary>
         /// <returns></returns>
-        public override async Task DeleteAll()
+        public async Task DeleteAll()
         {
             await Task.Run(() =>
             {
@@ -67,123 +67,6 @@ namespace BraraTor.Data
             });
         }
 
-        private async Task LoadToDictionary(LoginUserDO login, string entityName, int entityID, Dictionary<string, ObservableCollection<PendingSubmissionDO>> result, bool drafts)
-        {
-            // AppID is nullable and is read with Value, so a login without an AppID throws here.
-            // Submissions store AppID as a string, so it is compared as text.
-            string appID = login.AppID.Value.ToString();
-
-            List<PendingSubmissionDO> pendings;
-
-            // An entityID of -1 or lower loads every submission for the app.
-            if (entityID > -1)
-                pendings = await database.Table<PendingSubmissionDO>().Where(s => s.AppID == appID && s.EntityID == entityID).ToListAsync();
-            else
-                pendings = await database.Table<PendingSubmissionDO>().Where(s => s.AppID == appID).ToListAsync();
-
-            // These are the keys of UpdateEntity submissions, newest key first. They give the
-            // group numbers used below when drafts is false.
-            var keys = from p in pendings
-                       where (p as PendingSubmissionDO).SubmissionType == SubmissionType.UpdateEntity
-                       orderby (p as PendingSubmissionDO).Key descending
-                       select (p as PendingSubmissionDO).Key;
-
-            // Drafts keep only UpdateEntity submissions and are grouped by EntityID. Non-drafts
-            // are grouped by the position of their key in the keys list. A key that is not in that
-            // list gets -1, so all non-UpdateEntity submissions share one group. For example,
-            // UpdateEntity keys 9 and 4 give groups "0" and "1", and a Create submission falls
-            // into "-1".
-            var records =
-                from p in pendings
-                where p.EntityName == entityName && p.Drafted == drafts && (drafts ? p.SubmissionType == SubmissionType.UpdateEntity : true)
-                group p by drafts ? p.EntityID : keys.ToList().IndexOf(p.Key) into groupPendings
-                select groupPendings;
-
-            foreach (var group in records)
-            {
-                var c = new ObservableCollection<PendingSubmissionDO>(group);
-
-                // Dictionary.Add throws if result already holds a key with the same text. A result
-                // that is filled twice, or already has a group key, fails here.
-                result.Add(group.Key.ToString(), c as ObservableCollection<PendingSubmissionDO>);
-            }
-        }
-
-        /// <summary>
-        /// An entityID of -1 returns submissions for every entity. Results are always limited to
-        /// this login's app, user and drafted flag.
-        /// </summary>
-        public async Task<List<PendingSubmissionDO>> LoadPendingSubmissions(LoginUserDO login, SubmissionType _type, int entityID = -1, bool drafts = false)
-        {
-            List<PendingSubmissionDO> list = null;
-            try
-            {
-                string appID = login.AppID.Value.ToString();
-                List<PendingSubmissionDO> instances = null;
-
-
-                if (entityID == -1)
-                {
-                    instances = await database.Table<PendingSubmissionDO>()
-                    .Where(p => p.AppID == appID && p.AppUserID == login.AppUserID && p.Drafted == drafts)
-                    .ToListAsync();
-                }
-                else
-                {
-                    instances = await database.Table<PendingSubmissionDO>()
-                    .Where(p => p.AppID == appID && p.AppUserID == login.AppUserID && p.EntityID == entityID && p.Drafted == drafts)
-                    .ToListAsync();
-                }
-
-                list = instances.ToList();
-
-            }
-            catch (Exception ex)
-            {
-                // The error is logged and then raised again to the caller.
-                log.error(ex.Message, ex);
-                throw ex;
-            }
-
-            return list;
-        }
-
-        /// <summary>
-        /// An entityID of -1 returns every entity's submissions for this login and drafted flag.
-        /// </summary>
-        public async Task<List<PendingSubmissionDO>> LoadPendingSubmissions(LoginUserDO login, int _type = -1, int entityID = -1, bool drafts = false)
-        {
-            List<PendingSubmissionDO> list = null;
-            try
-            {
-                string appID = login.AppID.Value.ToString();
-                List<PendingSubmissionDO> instances = null;
-
-
-                if (entityID == -1)
-                {
-                    instances = await database.Table<PendingSubmissionDO>()
-                    .Where(p => p.AppID == appID && p.AppUserID == login.AppUserID && p.Drafted == drafts)
-                    .ToListAsync();
-                }
-                else
-                {
-                    instances = await database.Table<PendingSubmissionDO>()
-                    .Where(p => p.AppID == appID && p.AppUserID == login.AppUserID && p.EntityID == entityID && p.Drafted == drafts)
-                    .ToListAsync();
-                }
-
-                list = instances.ToList();
-            }
-            catch (Exception ex)
-            {
-                log.error(ex.Message, ex);
-                throw ex;
-            }
-
-            return list;
-        }
-
         public async Task SaveTask(TaskDO taskDO)
         {
             await Task.Run(() =>
@@ -192,27 +75,6 @@ namespace BraraTor.Data
             });
         }
 
-
-        /// <summary>
-        /// Tasks store AppID as an int and match the user by LoginID. With the default taskID of
-        /// -1, all tasks for the user are returned.
-        /// </summary>
-        public async Task<ObservableCollection<TaskDO>> LoadTaskInstances(int appID, string userName, int taskID = -1)
-        {
-
-            if (taskID == -1)
-            {
-                return new ObservableCollection<TaskDO>(await database.Table<TaskDO>().Where(p => p.AppID == appID && p.LoginID == userName).ToListAsync());
-            }
-            else
-            {
-                ObservableCollection<TaskDO> list = new ObservableCollection<TaskDO>(await database.Table<TaskDO>().Where(p => p.AppID == appID && p.LoginID == userName).ToListAsync());
-                // The taskID filter runs in memory after all of the user's tasks are loaded.
-                List<TaskDO> selectList = list.Where(p => p.TaskID == taskID).ToList<TaskDO>();
-
-                return new ObservableCollection<TaskDO>(selectList);
-            }
-        }
 
         public async Task DeleteTaskInstance(TaskDO taskDO)
         {
@@ -231,11 +93,6 @@ namespace BraraTor.Data
             });
         }
 
-        public async Task<ObservableCollection<SearchUserDO>> LoadSearchUsersInstances(int appID)
-        {
-            return new ObservableCollection<SearchUserDO>(await database.Table<SearchUserDO>().Where(p => p.AppID == appID).ToListAsync());
-        }
-
 
         #region "Login"
 
@@ -244,7 +101,7 @@ namespace BraraTor.Data
         /// </summary>
         /// <param name="loginUser"></param>
         /// <returns></returns>
-        public async Task SaveLoginData(LoginUserDO loginUser)
+        public async Task SaveUser(LoginUserDO loginUser)
         {
             // A null loginUser is ignored.
             await Task.Run(() =>
@@ -283,7 +140,7 @@ namespace BraraTor.Data
         /// The int appID is turned into text because login rows store AppID as a string. Returns
         /// null when no row matches. If several rows match, the first one is used.
         /// </summary>
-        public async Task<LoginUserDO> LoadLoginlData(int appID, string loginID)
+        public async Task<LoginUserDO> LoadExistingUser(int appID, string loginID)
         {
             return await Task.Run(() =>
                     {

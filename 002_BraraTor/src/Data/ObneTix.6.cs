@@ -6,7 +6,7 @@ using BraraTor.Data.DO;
 
 namespace BraraTor.Data
 {
-    public class ObneTix : LocalDatabase
+    public partial class ObneTix : LocalDatabase
     {
         /// <summary>
         /// Save App Notification Instance
@@ -92,7 +92,7 @@ namespace BraraTor.Data
             });
         }
 
-        public async Task<System.Collections.ObjectModel.ObservableCollection<AppNotificationInstanceDO>> LoadAppNotificationInstances(int appID, string loginID, int notificationID)
+        public async Task<System.Collections.ObjectModel.ObservableCollection<AppNotificationInstanceDO>> LoadAppNotificationInstances(string loginID, int appID, int notificationID)
         {
             return await System.Threading.Tasks.Task.Run(() =>
             {
@@ -121,7 +121,7 @@ namespace BraraTor.Data
         /// <param name="appID"></param>
         /// <param name="notificationID"></param>
         /// <returns></returns>
-        public async Task<ObservableCollection<PushNotificationDO>> LoadPushNotifications(int appID, int notificationID)
+        public async Task<ObservableCollection<PushNotificationDO>> LoadAppPushNotificationInstances(int appID, int notificationID)
         {
             return await System.Threading.Tasks.Task.Run(() =>
             {

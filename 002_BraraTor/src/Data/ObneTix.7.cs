@@ -14,7 +14,7 @@ namespace BraraTor.Data
     /// <summary>
     /// Represents a container for application information.
     /// </summary>
-    public class ObneTix : LocalDatabase
+    public partial class ObneTix : LocalDatabase
     {
 
         #region LocalDatabase Overrride
@@ -83,38 +83,6 @@ namespace BraraTor.Data
             });
         }
 
-        /// <summary>
-        /// Gets the notifications.
-        /// </summary>
-        /// <returns>The notifications.</returns>
-        /// <param name="appID">App I.</param>
-        /// <param name="loginID">Login I.</param>
-        /// <param name="notificationID">Notification I.</param>
-        public async Task<ObservableCollection<AppNotificationInstanceDO>> GetNotifications(int appID, string? loginID, int notificationID)
-        {
-            if (string.IsNullOrEmpty(loginID))
-            {
-                // Empty and null are treated as one "no user" case, so an empty login matches rows
-                // stored with a null LoginID instead of rows stored with an empty string.
-                loginID = null;
-            }
-
-            return await Task.Run(()=>{
-
-                // Newest instances come first, because of the descending sort on InstanceDate.
-                var select = from p in this.database.Table<AppNotificationInstanceDO>()
-                             where
-                                    p.AppID == appID
-                                    && p.LoginID == loginID
-                                    && p.NotificationID == notificationID
-                             orderby p.InstanceDate descending
-                             select p;
-
-                return new ObservableCollection<AppNotificationInstanceDO>(select.ToList());
-            });
-           
-        }
-
 
         public async Task<ObservableCollection<AppNotificationDataDO>> GetAppNotificationData(int appID) 
         {
@@ -141,7 +109,7 @@ namespace BraraTor.Data
         /// <returns>The entity data.</returns>
         /// <param name="loggedInUser">Logged in user.</param>
         /// <param name="entity">Entity.</param>
-        public async Task<ObservableCollection<AppEntityDataDO>> GetEntityData(LoginUserDO loggedInUser,AppEntityDO entity)
+        public async Task<ObservableCollection<AppEntityDataDO>> LoadEntityData(LoginUserDO loggedInUser,AppEntityDO entity)
         {
             return await Task.Run(()=>{
                 // A null primary key asks for every record the user can see, not one record.

@@ -82,7 +82,7 @@ namespace BraraTor.Data
         }
         
 
-        public async Task<Dictionary<string, ObservableCollection<PendingSubmissionDO>>> LoadLocal(LoginUserDO login, IEnumerable<AppEntityDO> entities, Dictionary<string, ObservableCollection<PendingSubmissionDO>> result, bool drafts)            
+        public async Task<Dictionary<string, ObservableCollection<PendingSubmissionDO>>> LoadPendingSubmissions(LoginUserDO login, IEnumerable<AppEntityDO> entities, Dictionary<string, ObservableCollection<PendingSubmissionDO>> result = null, bool drafts = false)            
         {
             return await Task.Run(async () =>
             {                
@@ -94,19 +94,19 @@ namespace BraraTor.Data
 
                 foreach (var e in entities)
                 {
-                    await LoadToDictionary(login, e.Name, e.ID, result, drafts);
+                    await LoadPendingSubmissions(result, e.Name, login, e.ID, drafts);
                 }
 
                 // The catch-all group uses ID 0 and is loaded after every entity, so it is always
                 // present in the result.
-                await LoadToDictionary(login, "Miscellaneous", 0, result, drafts);
+                await LoadPendingSubmissions(result, "Miscellaneous", login, 0, drafts);
 
                 return result;
             });
             
         }
 
-        async Task LoadData(LoginUserDO login, bool drafts)
+        public async Task ClearPastSubmittedPendingSubmissions(LoginUserDO login, bool drafts = false)
         {
             await Task.Run(() =>
             {

@@ -395,6 +395,10 @@ namespace BraraTor.Data {
 		private QuariroDBInfo dbInfo;
 		private SQLiteConnectionWrapper connection;
 
+		protected static T GetInstanceInternal<T>() where T : LocalDatabase {
+			return (T)System.Activator.CreateInstance(typeof(T), true);
+		}
+
 		protected abstract void OnCreate(SQLiteConnectionWrapper connection);
 
 		protected abstract void OnUpgrade(SQLiteConnectionWrapper connection, int fromVersion, int toVersion);
