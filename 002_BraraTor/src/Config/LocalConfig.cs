@@ -252,7 +252,7 @@ namespace BraraTor.Config {
                 // write.
                 lock (mutex) {
                     // Retrieve the config file from disk
-                    using (Stream configFile = Resolver.Resolve<IFileSystem>().OpenRead("local.config", isAbsolute: false)) {
+                    using (Stream configFile = Resolver.Resolve<IFileSystem>().OpenRead("local.config", isPublic: false)) {
                         // Does the file even exist
                         if (configFile != null) {
 
@@ -284,7 +284,7 @@ namespace BraraTor.Config {
             try {
                 lock (mutex) {
                     // Retrieve the config file from disk
-                    using (Stream configFile = Resolver.Resolve<IFileSystem>().OpenWrite("local.config", isAbsolute: false)) {
+                    using (Stream configFile = Resolver.Resolve<IFileSystem>().OpenWrite("local.config", isPublic: false)) {
                         // Does the file even exist
                         if (configFile != null) {
 

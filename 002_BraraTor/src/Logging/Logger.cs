@@ -12,7 +12,9 @@ namespace BraraTor.Logging
 		/// </summary>
 		public enum LogLevel
 		{
-			DEBUG, INFO, WARN, ERROR, CRITICAL, LOCAL
+			DEBUG, INFO, WARN, ERROR, CRITICAL, LOCAL,
+			// the names the platform log writers use
+			Debug = DEBUG, Info = INFO, Warn = WARN, Error = ERROR, Fatal = CRITICAL, Trace = LOCAL
 		}
 
 		/// <summary>

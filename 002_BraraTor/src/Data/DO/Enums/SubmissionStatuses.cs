@@ -1,0 +1,10 @@
+namespace BraraTor.Data.DO.Enums
+{
+	public enum SubmissionStatuses
+	{
+		Ready,
+		Transmitting,
+		Submitting,
+		Error
+	}
+}

@@ -1,0 +1,9 @@
+namespace BraraTor.Data.DO.Enums
+{
+	public enum SyncType
+	{
+		Error,
+		Download,
+		Upload
+	}
+}

@@ -1,0 +1,7 @@
+namespace BraraTor.Data
+{
+	public interface IDocumentViewer
+	{
+		void OpenFile(string fileName);
+	}
+}

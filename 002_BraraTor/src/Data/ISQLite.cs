@@ -1,0 +1,9 @@
+using SQLite.Net;
+
+namespace BraraTor.Data
+{
+	public interface ISQLite
+	{
+		SQLiteConnection GetConnection(string dbFileName);
+	}
+}
