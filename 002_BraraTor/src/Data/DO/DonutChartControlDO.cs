@@ -53,7 +53,7 @@ namespace BraraTor.Data.DO
         /// <param name="isListViewCell">Is List View Cell</param>
         /// <param name="instanceID"> instance ID</param>
         /// <returns>A Rendered View</returns>
-        protected override ViewRendereResult GetRenderedView(BraraTor.Data.AppMetaDataDO metaData,
+        protected override ViewRendereResult GetRenderedView(BraraTor.Data.DO.AppMetaDataDO metaData,
             BraraTor.Data.Bindings.PageContext context, bool isListViewCell, int instanceID = 0)
         {
             var dChart = new MiracleDonutChart();

@@ -19,12 +19,16 @@ namespace BraraTor.Data.DO
         {
            
         }
-        public PageSubformDO(PageSubform pageSubform) : base (pageSubform)
+        public PageSubformDO(PageSubform pageSubform) : this(pageSubform, pageSubform.pageControls)
+        {
+        }
+
+        protected PageSubformDO(Control control, List<Control> pageControls) : base (control)
         {
             PageControls = new List<ControlDO>();
-            if (pageSubform.pageControls != null)
+            if (pageControls != null)
             {
-                foreach (Control pageControl in pageSubform.pageControls)
+                foreach (Control pageControl in pageControls)
                 {
                     // Children are parented to this subform's ID, which the base constructor has
                     // already set.

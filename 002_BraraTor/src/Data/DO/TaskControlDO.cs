@@ -251,7 +251,7 @@ namespace BraraTor.Data.DO
             taskView.ChildControls.Add(this.AssignTaskButtonID, taskView.AssignTaskButton);
 
             // Falls back to Color.Default when BorderColor is empty or not valid.
-            taskView.BorderColor = ControlDO.ColorFromHex(this.BorderColor, Color.Default);
+            taskView.BorderColor = ColorFromHex(this.BorderColor, Color.Default);
             taskView.BorderWidth = this.BorderWidth;
 
             // ProcessControl runs after all children and the border have been set, so it sees the

@@ -94,7 +94,7 @@ namespace BraraTor.Data.DO
             {
                 // editor control
                 MiracleEditor editor = view as MiracleEditor;
-                editor.MinimumHeightRequest = MinHeight;
+                editor.MinimumHeightRequest = (double)MinHeight;
                 if (ShowLabel)
                     editor.Placeholder = LabelText;
 

@@ -21,7 +21,7 @@ namespace BraraTor.Data.DO
         {
         }
 
-        public TriggerDO(Trigger trigger)
+        public TriggerDO(MMPServiceClient.Trigger trigger)
         {
 			ID = trigger.ID;
 			ControlActionID = trigger.control_actionID;

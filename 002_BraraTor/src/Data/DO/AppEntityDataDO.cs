@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BraraTor.Data.DO.Utils;
+using BraraTor.Data.Models;
+using BraraTor.Error;
+using BraraTor.Logging;
+using BraraTor.MMPServiceClient;
+using SQLite.Net.Attributes;
+using XLabs.Ioc;
+
+namespace BraraTor.Data.DO
+{
+    /// <summary>
+    /// One row of an entity's data, as the server sent it. ID is the row's primary key value (or
+    /// its guid); rows of entities that need no login are kept under an empty UserID, so every
+    /// user shares them. Data is stored as JSON in DataString.
+    /// </summary>
+    public class AppEntityDataDO
+    {
+        private string dataString;
+
+        /// <summary>
+        /// The table key: entity, user and row, so rows of different entities never collide.
+        /// </summary>
+        [PrimaryKey]
+        public string RowID
+        {
+            get { return EntityID + "|" + UserID + "|" + ID; }
+            set { }
+        }
+
+        [Indexed]
+        public string ID { get; set; }
+        [Indexed]
+        public int EntityID { get; set; }
+        public string UserID { get; set; }
+        public DateTime ModifiedOn { get; set; }
+
+        /// <summary>
+        /// Data as JSON; Data is read back from it by LoadData.
+        /// </summary>
+        public string DataString
+        {
+            get { return Data != null ? DOUtils.SerializeJSON(Data) : dataString; }
+            set { dataString = value; }
+        }
+
+        [Ignore]
+        public Dictionary<string, object> Data { get; set; }
+
+        public AppEntityDataDO()
+        {
+        }
+
+        public AppEntityDataDO(AppEntityDO entity, LoginUserDO loggedInUser, CustomDictionary data)
+        {
+            EntityID = entity.ID;
+            UserID = (loggedInUser == null || !entity.RequiresLogin) ? "" : loggedInUser.LoginID;
+            Data = DOUtils.ToDictionary(data, entity.Name);
+
+            // A row of an entity with a primary key must carry it; others are known by their guid.
+            var primaryKey = entity.GetPrimaryKey();
+            object id;
+            if (primaryKey != null)
+            {
+                if (!Data.TryGetValue(primaryKey, out id) || id == null || id.ToString().Trim() == "")
+                    throw new MissingPrimaryKeyException(string.Format("{0} row without {1}", entity.Name, primaryKey));
+            }
+            else if (!Data.TryGetValue("guid", out id) || id == null)
+            {
+                id = Guid.NewGuid();
+            }
+            ID = id.ToString();
+        }
+
+        public void LoadData()
+        {
+            if (this.Data == null && this.dataString != null)
+            {
+                this.Data = DOUtils.DeserializeJSON<Dictionary<string, object>>(this.dataString);
+            }
+        }
+
+        /// <summary>
+        /// Writes the files the server sent inside the row (byte values) to the app's folder and
+        /// keeps a FileData in their place.
+        /// </summary>
+        public void GenerateByteDataFiles()
+        {
+            if (Data == null)
+                return;
+            var fileSystem = Resolver.Resolve<IFileSystem>();
+            foreach (var item in Data.Where(d => d.Value is byte[]).ToList())
+            {
+                var bytes = (byte[])item.Value;
+                var fileName = string.Format("EntityData/{0}/{1}_{2}", EntityID, ID, item.Key);
+                using (var stream = new MemoryStream(bytes))
+                {
+                    fileSystem.Save(fileName, stream).Wait();
+                }
+                Data[item.Key] = new FileData
+                {
+                    FileName = item.Key,
+                    UniqueFileName = fileName,
+                    FilePath = fileSystem.GetFilePath(fileName),
+                    FileSize = bytes.Length,
+                    IsPrivate = true
+                };
+            }
+        }
+
+        /// <summary>
+        /// Deletes the files GenerateByteDataFiles wrote for this row; a failure is logged and the
+        /// rest are still deleted.
+        /// </summary>
+        public void DeleteSavedDataFiles(Logger log)
+        {
+            if (Data == null)
+                return;
+            var fileSystem = Resolver.Resolve<IFileSystem>();
+            foreach (var file in Data.Values.OfType<FileData>())
+            {
+                try
+                {
+                    fileSystem.DeleteFile(file.UniqueFileName);
+                }
+                catch (Exception ex)
+                {
+                    log.warn("Could not delete " + file.UniqueFileName, ex);
+                }
+            }
+        }
+    }
+}
