@@ -1,8 +1,5 @@
-using BraraTor.Application.DB;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
-using BraraTor.Data.DO.List;
-using BraraTor.Expressions;
 using BraraTor.Localization;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
@@ -10,14 +7,10 @@ using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.UI.Controls;
 using BraraTor.UI.Pages;
-using BraraTor.UI.Views.Items;
-using BraraTor.Utils;
-using BraraTor.Utils.Tasks;
 
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
-using BraraTor.Utils.Queue;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Plugin.Media;
@@ -36,8 +29,6 @@ using XLabs.Ioc;
 using XLabs.Serialization;
 using Xamarin.Forms;
 using System.Net.NetworkInformation;
-using BraraTor.Utils.Threading.Tasks;
-using BraraTor.Data.Misc;
 
 using Miracle.Expressions;
 
@@ -223,7 +214,7 @@ namespace BraraTor.BL
                     if (result.status == 0)
                     {
                         // registration successful, log in and proceed to main page
-                        await this.LoginToApp(actionArgs, trigger, context);
+                        await this.ShowAppLoginAfterLogoutAction(actionArgs, trigger, context);
                     }
 
                     return result;
@@ -323,7 +314,7 @@ namespace BraraTor.BL
 
                     if (result.status == 0)
                     {
-                        await this.LoginToApp(actionArgs, trigger, context);
+                        await this.ShowAppLoginAfterLogoutAction(actionArgs, trigger, context);
                     }
 
                     return result;
@@ -349,5 +340,38 @@ namespace BraraTor.BL
             }
         }
 
+
+        private async void LoadAppSettingsData(AppMetaDataDO newMetaData, SettingsPage settingsPage)
+        {
+            Invoke(() => { settingsPage.OnData = () => metaData; });
+
+            metaData = newMetaData;
+
+            if (loggedInUser != null)
+            {
+                LoginUserDO loginUser = new LoginUserDO { username = loggedInUser.username, password = loggedInUser.password, AppUserId = loggedInUser.AppUserId, appID = loggedInUser.appID };
+
+                await ProcessLogin(loginUser);
+            }
+
+            if (settingsPage != null)
+            {
+                await settingsPage.DisplayAlert("Success", "Meta application configuration sync completed successfully! The application will be reloaded.", "OK");
+
+                settingsPage.MetaData = metaData;
+            }
+        }
+
+		public async Task SaveHTTPAuthCredentials(string username, string password, string url = null)
+		{
+			await Task.Run (async () => {
+				// with this the login page will be created with old password
+				try {
+					await WebViewCredentialsDO.AddHttpAuthCredentialInfo(username, password, url);
+				} catch (Exception e) {
+					log.error ("SaveHTTPAuthCredentials:" + e.Message);
+				}
+			});
+		}
     }
 }

@@ -9,18 +9,14 @@ using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using System.Runtime.CompilerServices;
 using Plugin.Media.Abstractions;
-using TCA = Miracle.Expressions.TokenConfigurationAssembler;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
-using BraraTor.Data.Processing;
 using BraraTor.UI;
-using BraraTor.Common;
 using BraraTor.Transport;
 using BraraTor.Localization;
 using IAPCLF = BraraTor.MMPServiceClient;
 using Miracle;
 using BraraTor.Logging;
-using BraraTor.App;
 using BraraTor.Data;
 using BraraTor.UI.Utils;
 
@@ -66,7 +62,7 @@ namespace BraraTor.BL
                     // loader stays up until the finally block hides it.
                     if (result.status == IAPCLF.ForgotPasswordStatus.Ok)
                     {
-                        await LoginToApp(actionArgs, trigger, context);
+                        await ShowAppLoginAfterLogoutAction(actionArgs, trigger, context);
                     }
                     else 
                     {

@@ -14,7 +14,6 @@ using BraraTor.Error;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.Models;
 using BraraTor.Data.DO;
-using BraraTor.Error.Crash;
 
 namespace BraraTor.BL
 {
@@ -111,7 +110,7 @@ namespace BraraTor.BL
 
             string displayType = trigger.GetParam<string>("Mode", "Default");
 
-            await ExtractUserParamsIfRequired(args, trigger, context);
+            await SetUserInfoAction(args, trigger, context);
 
             // ResetNavigation is read only for Mode "Main"; any other mode never clears the stack.
             bool resetNavigation = displayType == "Main"

@@ -1,31 +1,21 @@
-using BraraTor.BL.ForceUpdateExceptions;
-using BraraTor.BL.Sync;
 using BraraTor.Data.Bindings;
-using BraraTor.Data.DAO;
 using BraraTor.Data.DO;
-using BraraTor.Enumerators;
-using BraraTor.Expressions;
-using BraraTor.Expressions.Model.Functions;
 using BraraTor.MMPServiceClient;
 using BraraTor.Localization;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
+using Action = System.Action;
 using XLabs.Ioc;
-using BraraTor.Serialization;
-using BraraTor.Messaging;
 using BraraTor.UI.Pages.Base;
 using BraraTor.UI.Pages;
 using BraraTor.UI.Utils;
-using BraraTor.Collections;
 using BraraTor.Logging;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AppleSpecific;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using BraraTor.Data.StorageProviders;
-using BraraTor.UI.Common;
 
 namespace BraraTor.BL {
     public partial class AppController {
@@ -111,6 +101,62 @@ namespace BraraTor.BL {
             }
 
             return syncEntityStatus;
+        }
+
+        public void UpdateLogin(Action<float, string> progressUpdate, Action<Exception> FailHandler, Action<bool, MMPServiceClient.LoginUserInfo> SuccessHandler)
+        {
+            // Anonymous or logged-out users succeed at once with null user info. A caller must
+            // handle that null.
+            if (LoggedInUser.IsAnonymous || !loggedInUser.IsLoggedIn)
+            {
+                SuccessHandler(true, null);
+                return;
+            }
+            if (Reachability.IsServerReachable())
+            {
+                IrisClient client;
+                try
+                {
+                    client = GetServiceClient();
+
+                    ConnectorSubmitDataSource loginData = client.ReadLoginDetails(loggedInUser.LoginDetails);
+                    MMPServiceClient.LoginUserInfo userInfo = null;
+                    // The refresh runs without being awaited. Success or failure is reported later
+                    // on the UI scheduler, so callers return before the handlers run.
+                    Task.Run(async () =>
+                    {
+                        try
+                        {
+                            userInfo = await client.UpdateLoginDataAsync(loginData, progressUpdate);
+                        }
+                        catch (Exception ex)
+                        {
+                            throw new AuthenticationException(Strings.authentication_error, ex);
+                        }
+                    })
+                        .ContinueWith((task) =>
+                        {
+                            if (task.IsFaulted)
+                            {
+                                FailHandler(task.Exception.InnerException);
+                            }
+                            else
+                            {
+                                SuccessHandler(true, userInfo);
+                            }
+                        }, uiTaskScheduler);
+                }
+                catch (Exception ex)
+                {
+                    FailHandler(new AuthenticationException(Strings.authentication_error, ex));
+                }
+            }
+            else
+            {
+                // Throws to the caller instead of calling FailHandler when the server cannot be
+                // reached.
+                throw new NotConnectedException("You must be connected to the internet in order to update your profile");
+            }
         }
     }
 }

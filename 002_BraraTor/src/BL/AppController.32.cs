@@ -8,27 +8,22 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 
 using Xamarin.Forms;
+using Action = System.Action;
 using Toasts.Forms.Plugin.Abstractions;
 using XLabs.Ioc;
 using XLabs.Serialization;
 
-using BraraTor.Data.DL;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Utils;
 using BraraTor.Data.Models;
 using BraraTor.Data;
-using BraraTor.UI.CustomControls;
-using BraraTor.UI.CustomControls.Toasts.Forms.Plugin.SnackBar;
 using BraraTor.Transport;
-using MMP.FileUtil;
 using BraraTor.MMPServiceClient;
 using BraraTor.Config;
 using BraraTor.Error;
 
-using BraraTor.Calculations;
 using BraraTor.Logging;
 using BraraTor.Localization;
-using Miracle.Bindings;
 
 using Xamarin.Forms.Internals;
 using Plugin.Geolocator;
@@ -420,6 +415,18 @@ namespace BraraTor.BL
 
             return response;
 
+        }
+
+        private int GetHash(string value)
+        {
+            int hash = 0;
+
+            foreach (byte b in Encoding.UTF8.GetBytes(value.ToCharArray()))
+            {
+                hash += b;
+            }
+
+            return hash;
         }
     }
 }

@@ -1,22 +1,14 @@
-using BraraTor.Callback;
-using BraraTor.CalloutKeysClient;
-using BraraTor.Caching;
 using BraraTor.Data;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
-using BraraTor.Data.Editor;
 using BraraTor.Data.Models;
-using BraraTor.Data.Notification;
 using BraraTor.Error;
-using BraraTor.Loader;
 using BraraTor.Localization;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
-using BraraTor.ProtocolHandler;
 using BraraTor.Service;
 using BraraTor.Transport;
 using BraraTor.UI;
-using BraraTor.UI.Editor.Utils;
 using BraraTor.UI.Utils;
 using Miracle.Expressions;
 using Newtonsoft.Json;
@@ -26,6 +18,7 @@ using Plugin.Permissions;
 using SQLite.Net;
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -44,7 +37,7 @@ namespace BraraTor.BL
 		/// context when it has a status list. A failure shows an error toast. Exceptions from the
 		/// loop are caught here and shown as a generic error toast, so callers never see them.
 		/// </summary>
-		public async Task HandleControlAction(ActionEventArgs args)
+		public async Task HandleControlAction(ActionArgs args)
 		{
 			using (InsightsFacade.TrackTime("HandleControlAction", new Dictionary<string, string>
 			{
@@ -211,7 +204,7 @@ namespace BraraTor.BL
 									// task types pass through untouched and count as success.
 									if (taskDO.TaskType == "Normal")
 									{
-										MMPTaskResult mMPTaskResult = await MarkTaskAsComplete(taskDO);
+										MMPTaskResult mMPTaskResult = await CompleteTaskOnServer(taskDO);
 										// The task is saved locally with its new status and time
 										// only when the server reports "success", in any letter
 										// case. A refused request shows a toast, but it does not
@@ -236,7 +229,7 @@ namespace BraraTor.BL
 										break;
 									}
 									TaskDO taskDO2 = interfaceType.In.SelectedItem as TaskDO;
-									MMPTaskResult mMPTaskResult2 = await MarkTaskAsApproved(taskDO2);
+									MMPTaskResult mMPTaskResult2 = await ApproveTaskOnServer(taskDO2);
 									if (mMPTaskResult2.statusResult.ToLower() == "success")
 									{
 										taskDO2.Status = "Approved";
@@ -256,7 +249,7 @@ namespace BraraTor.BL
 										break;
 									}
 									TaskDO taskDO3 = interfaceType.In.SelectedItem as TaskDO;
-									MMPTaskResult mMPTaskResult3 = await MarkTaskAsRejected(taskDO3);
+									MMPTaskResult mMPTaskResult3 = await RejectTaskOnServer(taskDO3);
 									if (mMPTaskResult3.statusResult.ToLower() == "success")
 									{
 										taskDO3.Status = "Rejected";
@@ -282,7 +275,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await SaveDraft(args, trigger, interfaceType);
+										await PrepareDefaultActionAsync(args, trigger, interfaceType);
 									}
 									catch (Exception ex25)
 									{
@@ -332,7 +325,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await LoginAction(args, trigger, interfaceType);
+										triggerStatus.Result = await LogIn(args, trigger, interfaceType);
 									}
 									catch (Exception ex23)
 									{
@@ -374,7 +367,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await UpdateProfileAction(args, trigger, interfaceType);
+										triggerStatus.Result = await REST_UpdateProfile(trigger, interfaceType, args);
 									}
 									catch (Exception ex24)
 									{
@@ -449,7 +442,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await RegisterAction(args, trigger, interfaceType);
+										triggerStatus.Result = await REST_Register(interfaceType, args, trigger);
 									}
 									catch (Exception ex28)
 									{
@@ -480,7 +473,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await ForgotPasswordAction(args, trigger, interfaceType);
+										triggerStatus.Result = await ExecForgotPassword(args, trigger, interfaceType);
 									}
 									catch (Exception ex17)
 									{
@@ -518,7 +511,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										triggerStatus.Result = await ChangePasswordAction(args, trigger, interfaceType);
+										triggerStatus.Result = await REST_ChangePassword(interfaceType, args, trigger);
 									}
 									catch (Exception ex27)
 									{
@@ -543,7 +536,7 @@ namespace BraraTor.BL
 								{
 									try
 									{
-										triggerStatus.Result = await EmailAction(args, trigger, interfaceType);
+										triggerStatus.Result = await ProcessSubmitAction(args, interfaceType);
 									}
 									catch (Exception ex14)
 									{
@@ -569,7 +562,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await ShowCategoryPageAction(args, trigger, interfaceType);
+										SetMainPage(GetCategoryPage());
 									}
 									catch (Exception ex5)
 									{
@@ -627,7 +620,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await ShowDraftsAction(args, trigger, interfaceType);
+										await ShowPendingSubmissionsPageAsync();
 									}
 									catch (Exception ex12)
 									{
@@ -656,7 +649,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await ShowSyncAction(args, trigger, interfaceType);
+										await ShowSyncPage();
 									}
 									catch (Exception ex6)
 									{
@@ -709,7 +702,7 @@ namespace BraraTor.BL
 								case "showlogin":
 									try
 									{
-										await ShowLoginPageAction(args, trigger, interfaceType);
+										await ShowAppLoginAction(args, trigger, interfaceType);
 									}
 									catch (Exception ex13)
 									{
@@ -734,7 +727,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await SetVariablesAction(args, trigger, interfaceType);
+										await SaveVariableActionAsync(args, trigger, interfaceType);
 									}
 									catch (Exception ex29)
 									{
@@ -758,7 +751,7 @@ namespace BraraTor.BL
 								case "navigatepage":
 									try
 									{
-										await NavigateAction(args, trigger, interfaceType);
+										await DisplayPageAction(interfaceType, trigger, args);
 									}
 									catch (Exception ex33)
 									{
@@ -779,7 +772,7 @@ namespace BraraTor.BL
 								{
 									try
 									{
-										triggerStatus.Result = await ToastAction(args, trigger, interfaceType);
+										triggerStatus.Result = await ShowToastAction(args, trigger, interfaceType);
 									}
 									catch (Exception ex)
 									{
@@ -799,7 +792,7 @@ namespace BraraTor.BL
 								case "prompt":
 									try
 									{
-										await PromptAction(args, trigger, interfaceType);
+										await showPrompt(trigger, args);
 									}
 									catch (Exception ex2)
 									{
@@ -819,7 +812,7 @@ namespace BraraTor.BL
 								{
 									try
 									{
-										triggerStatus.Result = await ConfirmAction(args, trigger, interfaceType);
+										triggerStatus.Result = await showConfirm(trigger, args);
 									}
 									catch (Exception ex16)
 									{
@@ -844,7 +837,7 @@ namespace BraraTor.BL
 									try
 									{
 										navigating = true;
-										await LogoutAction(args, trigger, interfaceType);
+										await PerformLogoutAction(trigger, interfaceType);
 									}
 									catch (Exception ex30)
 									{
@@ -868,7 +861,7 @@ namespace BraraTor.BL
 								case "close":
 									try
 									{
-										await CloseAction(args, trigger, interfaceType);
+										await HandleChangedPage(interfaceType);
 									}
 									catch (Exception ex34)
 									{
@@ -893,13 +886,13 @@ namespace BraraTor.BL
 										// into a rounded percent, for example 0.456 becomes "46%
 										// downloaded".
 										Resolver.Resolve<IDialogs>().ShowLoader("Downloading...", $"{0}% downloaded", 0f);
-										string filePath = await DownloadDocumentAction(args, trigger, interfaceType, delegate(float progress)
+										string filePath = await CurrentPageSelectedItemFilePath(delegate(float progress)
 										{
 											Device.BeginInvokeOnMainThread(delegate
 											{
 												Resolver.Resolve<IDialogs>().ShowLoader("Downloading...", $"{Math.Round(progress * 100f)}% downloaded", progress);
 											});
-										});
+										}, interfaceType, trigger);
 										Resolver.Resolve<IDialogs>().ShowLoader("Please Wait", "Opening document", -1f);
 										// The loader is changed to an "Opening document" message
 										// before the viewer is resolved. It is hidden only after
@@ -931,7 +924,7 @@ namespace BraraTor.BL
 										// of the loop when the trigger is a long operation, or on
 										// failure.
 										Resolver.Resolve<IDialogs>().ShowLoader("Please Wait", "Loading Data...", -1f);
-										triggerStatus.Result = await CallServiceAction(trigger);
+										triggerStatus.Result = await CallServiceAction(args, trigger, interfaceType);
 									}
 									catch (Exception ex18)
 									{
@@ -958,7 +951,7 @@ namespace BraraTor.BL
 										// and 1 once it ends. The failure path also reports 1, so
 										// the app-level progress never stays half done.
 										OnAppLevelProgressUpdate(null, 0.5f);
-										triggerStatus.Result = await GetDataAction(args, trigger, interfaceType);
+										triggerStatus.Result = await loadDataFromExternal(interfaceType, trigger, args, null);
 										OnAppLevelProgressUpdate(null, 1f);
 									}
 									catch (Exception ex15)
@@ -1038,7 +1031,7 @@ namespace BraraTor.BL
 									bool useBackup2 = false;
 									try
 									{
-										triggerStatus.Result = await UploadDocumentAction(args, trigger, interfaceType);
+										triggerStatus.Result = await UploadMMPFile(args, interfaceType, trigger);
 										await Resolver.Resolve<IDialogs>().Prompt("Success", Strings.upload_success, "Ok");
 									}
 									catch (Exception ex20)
@@ -1081,7 +1074,7 @@ namespace BraraTor.BL
 								case "createtask":
 									try
 									{
-										CreateTaskAction(args, trigger, interfaceType);
+										createTaskWithProgress(trigger, args);
 									}
 									catch (Exception ex11)
 									{
@@ -1143,6 +1136,199 @@ namespace BraraTor.BL
 						handleQueue.Remove(args.UIControl);
 					}
 				}
+			}
+		}
+
+        /// <summary>
+        /// Passes only the progress on to subscribers; the message is not forwarded.
+        /// </summary>
+        private void OnAppLevelProgressUpdate(string message, float progress)
+        {
+            if (OnProgressUpdate != null)
+                OnProgressUpdate(this, new BraraTor.UI.Pages.Models.AppProgressUpdateEventArgs(progress));
+
+        }
+
+        private string GetTriggerName(string triggerName)
+        {
+            string text = string.Empty;
+            switch (triggerName)
+            {
+                case "downloadservice":
+                    text = Strings.loader_downloadservice;
+                    break;
+                case "emailpdf":
+                    text = Strings.loader_emailpdf;
+                    break;
+                case "submitdata":
+                    text = Strings.loader_submitdata;
+                    break;
+                case "submitlogin":
+                    text = Strings.loader_submitlogin;
+                    break;
+                case "uploadservice":
+                    text = Strings.loader_uploadservice;
+                    break;
+                case "getdata":
+                    text = Strings.loader_getdata;
+                    break;
+                case "registeruser":
+                    text = Strings.loader_register;
+                    break;
+                case "forgotpassword":
+                    text = Strings.loader_forgotpassword;
+                    break;
+                case "changepassword":
+                    text = Strings.loader_changepassword;
+                    break;
+                default:
+                    break;
+            }
+
+            // "submitlogin" always gives null, so no loader text is shown for login. Unknown
+            // triggers give an empty string.
+            if (triggerName != "submitlogin")
+                return text;
+            else
+                return null;
+        }
+
+		public string ValidateControls(PageContext page){
+			StringBuilder strbuilder = new StringBuilder ();
+			foreach (KeyValuePair<string,View> control in page.Controls) {
+				View view = control.Value;
+				ControlDO controlDO = null;
+				try{
+				controlDO = page.ControlDOs.Where(p=>p.Key == control.Key).First().Value;
+				}catch{
+				}
+				this.ValidateControl(view,strbuilder, controlDO, page);
+			}
+			foreach (KeyValuePair<string,List<View>> repeater in page.RepeatedControls) {
+				for (int i = 0; i < repeater.Value.Count; i++) {
+					View view = repeater.Value [i];
+					ControlDO controlDO = null;
+					try{
+					PageContext childPageContext = view.BindingContext as PageContext;
+					if (childPageContext != null) {
+						controlDO = childPageContext.ControlDOs.Where(p=>p.Key == repeater.Key).First().Value;
+					}
+					}catch{
+					}
+					this.ValidateControl (view, strbuilder, controlDO, page, i + 1);
+				}
+			}
+			if (string.IsNullOrEmpty (strbuilder.ToString ())) {
+				return null;
+			} else {
+				return string.Format ("Please enter valid value(s) for : {0} ", strbuilder.ToString ().TrimEnd(' ').TrimEnd(','));
+			}
+		}
+
+		public void ValidateControl (View view, StringBuilder message, ControlDO controlDO, PageContext page, int controlIndex = -1) {
+			if (view is IMiracleEditableControl && view is IMiracleBindableObject) {
+				IMiracleEditableControl editable = (IMiracleEditableControl)view;
+				
+				if (ShouldValidate (view)) {
+					if (editable.IsRequired && !editable.Validate()) {
+
+						string controlTitle = string.IsNullOrEmpty (editable.Title) ? controlDO.Identifier : editable.Title;
+                        if(controlTitle.Length > ValidationMessageLength) {
+							message.Append(controlTitle.Substring(0,ValidationMessageLength)).Append(", ");
+							message.Append("...");
+						} else {
+							message.Append(controlTitle).Append(", ");
+
+						}
+						if (controlIndex > -1) {
+							message.Append(" ").Append(controlIndex);
+						}
+						editable.ValidationErrorIndicator = "*";
+						editable.IsValidationFailed = true;
+						return;
+					} else {
+						if (controlDO != null) {
+							object currentValue = editable.GetValue();
+							if (currentValue != null && controlDO.Validations != null) {
+								foreach (ValidationDO validation in controlDO.Validations) {
+									try {
+										if (!string.IsNullOrEmpty (validation.Value)) {
+											bool hasValidationError = false;
+											switch ((MMPServiceClient.ValidationType)validation.Type) {
+											case MMPServiceClient.ValidationType.Length:
+												if (currentValue.ToString ().Length.ToString () != validation.Value) {
+													hasValidationError = true;
+												}
+												break;
+											case MMPServiceClient.ValidationType.Regex:
+												if (!Regex.IsMatch (currentValue.ToString (), validation.Value)) {
+													hasValidationError = true;
+												}
+												break;
+											case MMPServiceClient.ValidationType.Range:
+												string[] range = validation.Value.Split (new char[] { ',' });
+												if (range != null && range.Count () == 2) {
+													if (currentValue.ToString ().Length < Convert.ToInt32 (range[0].Trim()) || currentValue.ToString ().Length > Convert.ToInt32 (range[1].Trim())) {
+														hasValidationError = true;
+													}
+												}
+												break;
+											case MMPServiceClient.ValidationType.MinLength:
+												if (currentValue.ToString ().Length < Convert.ToInt32 (validation.Value)) {
+													hasValidationError = true;
+												}
+												break;
+											case MMPServiceClient.ValidationType.MaxLength:
+												if (currentValue.ToString ().Length > Convert.ToInt32 (validation.Value)) {
+													hasValidationError = true;
+												}
+												break;
+											case MMPServiceClient.ValidationType.Dependency:
+												int controlID = Convert.ToInt32 (validation.Value);
+												View dependencyView = page.Controls.Where (p => p.Value is IMiracleBindableObject && ((IMiracleBindableObject)p.Value).Control.ID == controlID).First ().Value;
+												if (dependencyView is IMiracleEditableControl) {
+													if (((IMiracleEditableControl)dependencyView).GetValue () == null) {
+														hasValidationError = true;
+													}
+												}
+												break;
+											}
+											
+											if (hasValidationError) {
+												message.Append (editable.Title);
+												if (controlIndex > -1) {
+													message.Append (" ").Append (controlIndex);
+												}
+												message.Append (" - ").Append (validation.ErrorMessage);
+                                                message.AppendLine("");
+												editable.ValidationErrorIndicator = "*";
+												editable.IsValidationFailed = true;
+											}
+										}
+									} catch (Exception e) {
+										log.warn("Error occured during validation. Control: " + editable.Title + ", ValidationType: " + validation.Type.ToString() + ", ValidationValue: " + validation.Value, e);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		private bool ShouldValidate(Element element) {
+			while(element != null && element is IMiracleBindableObject) {
+				IMiracleBindableObject bindableObj = element as IMiracleBindableObject;
+				if(!bindableObj.IsVisible && !bindableObj.IsHidden)
+					return false;
+				element = element.Parent;
+			}
+			return true;
+		}
+
+		private void ToggleButton(ActionArgs actionArgs, bool bEnable){
+			if (actionArgs.UIControl is MiracleButton) {
+				((MiracleButton)actionArgs.UIControl).IsEnabled = bEnable;
 			}
 		}
 	}
