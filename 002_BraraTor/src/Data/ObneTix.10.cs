@@ -1,10 +1,8 @@
-using MPLOG;
 using BraraTor.Config;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Enums;
 using BraraTor.Data.Models;
 using BraraTor.Data.Serialization;
-using BraraTor.Helpers;
 using BraraTor.Security;
 using SQLite.Net;
 using System;

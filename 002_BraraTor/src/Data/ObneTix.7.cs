@@ -7,7 +7,6 @@ using BraraTor.BL;
 using BraraTor.Data.DO;
 using BraraTor.Security;
 using System.Collections.ObjectModel;
-using BraraTor.Data.Shared;
 
 namespace BraraTor.Data
 {

@@ -1,6 +1,5 @@
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
-using BraraTor.Data.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SQLite.Net;

@@ -1,7 +1,6 @@
 using XLabs.Ioc;
 using SQLite.Net;
 
-using BraraTor.Resources;
 
 using System.Linq;
 

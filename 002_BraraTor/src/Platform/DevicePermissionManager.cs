@@ -1,12 +1,9 @@
 using Plugin.Permissions.Abstractions;
 using System;
-using BraraTor.Backend;
 using Plugin.Permissions;
 using System.Threading.Tasks;
 using static BraraTor.UI.Utils.UIUtils;
 using BraraTor.Platform;
-using BraraTor.Settings;
-using BraraTor.PageControls;
 using BraraTor.UI.Utils;
 
 namespace BraraTor.Platform

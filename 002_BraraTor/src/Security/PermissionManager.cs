@@ -3,8 +3,6 @@ using BraraTor.Data.DO;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
 using Miracle.Expressions;
-using Miracle.Expressions.Extensions;
-using Miracle.Expressions.Validations;
 using System;
 using System.Collections.Generic;
 using System.Linq;

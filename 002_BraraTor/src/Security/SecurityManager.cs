@@ -1,6 +1,4 @@
 using BraraTor.Data.DO;
-using BraraTor.Design.DAO;
-using BraraTor.Design.DO;
 using System;
 using System.IO;
 using System.Linq;

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using XLabs.Serialization;
 using System.Linq.Expressions;
 using System.Net.Http;
-using BraraTor.CustomActions;
 using BraraTor.BL;
 using BraraTor.Data.DO;
 using BraraTor.Data.Models;

@@ -1,6 +1,5 @@
 using Miracle.Expressions;
 using BraraTor.Data.DO;
-using BraraTor.Data.DO.Definition;
 using System;
 using System.Collections.Generic;
 using System.Linq;

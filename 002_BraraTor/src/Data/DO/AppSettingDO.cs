@@ -1,4 +1,3 @@
-using BraraTor.Data.ViewModels;
 using BraraTor.MMPServiceClient;
 using Newtonsoft.Json;
 

@@ -1,6 +1,4 @@
-using BraraTor.Data.ViewModels;
 using BraraTor.MMPServiceClient;
-using BraraTor.MMPServiceClient.Security;
 using System.Linq;
 using System.Text;
 

@@ -7,17 +7,13 @@ using SQLite.Net.Attributes;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using BraraTor.Data.Models;
-using BraraTor.PDFHelper;
-using BraraTor.GenericDoc.Models;
 using System.Linq;
 using BraraTor.Data.DO.Utils;
 using BraraTor.UI.Controls;
 using System.Collections.ObjectModel;
-using XLabs.Platform.Services.IO;
 using BraraTor.Logging;
 using XLabs.Ioc;
 using BraraTor.Data.DO.Enums;
-using IFileSystem = XLabs.Platform.Services.IO.IFileSystem;
 using BraraTor.Data.Bindings;
 
 namespace BraraTor.Data.DO

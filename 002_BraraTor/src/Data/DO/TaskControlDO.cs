@@ -1,5 +1,4 @@
 using BraraTor.Data.DO.Base;
-using BraraTor.Data.ViewModels;
 using BraraTor.UI.Controls;
 using System.Collections.Generic;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using BraraTor.Data.ViewModels;
 using BraraTor.UI.Controls;
 using System;
 using Xamarin.Forms;

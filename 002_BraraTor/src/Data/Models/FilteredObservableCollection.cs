@@ -1,4 +1,3 @@
-using BraraTor.Data.ViewModels;
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

@@ -8,7 +8,6 @@ using Miracle.Expressions.Types;
 using BraraTor.BL;
 using BraraTor.Data.DO;
 using BraraTor.Data.Models;
-using BraraTor.Data.Resources;
 using BraraTor.UI.Controls;
 using Xamarin.Forms;
 

@@ -1,5 +1,3 @@
-using BraraTor.Data.WorkItems;
-using BraraTor.MiracleConstants.Metadata;
 
 namespace BraraTor.Data.Models.ActionData
 {
