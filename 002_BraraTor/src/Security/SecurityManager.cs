@@ -242,6 +242,20 @@ namespace BraraTor.Security
 
 
 
+        /// <summary>
+        /// Reads the DER body of a PEM private key, in PKCS#1 ("RSA PRIVATE KEY") or PKCS#8 form.
+        /// </summary>
+        private static Org.BouncyCastle.Crypto.AsymmetricKeyParameter DecodePrivateKey(Stream stream)
+        {
+            var sequence = Org.BouncyCastle.Asn1.Asn1Sequence.GetInstance(Org.BouncyCastle.Asn1.Asn1Object.FromStream(stream));
+            if (sequence.Count == 9)
+            {
+                var rsa = Org.BouncyCastle.Asn1.Pkcs.RsaPrivateKeyStructure.GetInstance(sequence);
+                return new Org.BouncyCastle.Crypto.Parameters.RsaPrivateCrtKeyParameters(rsa.Modulus, rsa.PublicExponent, rsa.PrivateExponent, rsa.Prime1, rsa.Prime2, rsa.Exponent1, rsa.Exponent2, rsa.Coefficient);
+            }
+            return Org.BouncyCastle.Security.PrivateKeyFactory.CreateKey(Org.BouncyCastle.Asn1.Pkcs.PrivateKeyInfo.GetInstance(sequence));
+        }
+
         public static string GetActualKey(string input)
         {
             var result = new StringBuilder();

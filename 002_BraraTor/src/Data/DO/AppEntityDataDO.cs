@@ -84,6 +84,27 @@ namespace BraraTor.Data.DO
         }
 
         /// <summary>
+        /// A hash of the given fields' values, the way the entity sync hashes rows: the byte sums of
+        /// the values joined by XOR, a file counting 1 and a date its ticks. It lets the server tell
+        /// whether the row changed since it was read.
+        /// </summary>
+        public int GenerateHashCode(List<string> fields)
+        {
+            int hash = 0;
+            foreach (var field in fields)
+            {
+                object value;
+                if (Data == null || !Data.TryGetValue(field, out value) || value == null)
+                    continue;
+                if (value is FileData)
+                    hash ^= 1;
+                else
+                    hash ^= System.Text.Encoding.UTF8.GetBytes(value is DateTime ? ((DateTime)value).Ticks.ToString() : value.ToString()).Sum(b => b);
+            }
+            return hash;
+        }
+
+        /// <summary>
         /// Writes the files the server sent inside the row (byte values) to the app's folder and
         /// keeps a FileData in their place.
         /// </summary>

@@ -241,9 +241,9 @@ namespace BraraTor.Data.DO
             view.HorizontalOptions = GetLayoutOption(HorizontalOptions);
             view.VerticalOptions = GetLayoutOption(VerticalOptions);
             view.Margin = GetThickness(Margin);
-            if (view is Layout)
+            if (view is Xamarin.Forms.Layout)
             {
-                (view as Layout).Padding = GetThickness(Padding);
+                (view as Xamarin.Forms.Layout).Padding = GetThickness(Padding);
             }
             if (!string.IsNullOrEmpty(BackgroundColor))
             {
@@ -271,7 +271,7 @@ namespace BraraTor.Data.DO
                         continue;
 
                     var data = new ExpressionData(UIUtils.EscapeBinding(bindingDO.Value), context, DataContext.GetInstance(), bindingDO.LegacyMode, true) { MonitorExpression = true };
-                    view.SetBinding(property, new Binding(".", BindingMode.OneWay, new ExpressionValueConverter(), data, string.IsNullOrEmpty(bindingDO.StringFormat) ? null : bindingDO.StringFormat));
+                    view.SetBinding(property, new Xamarin.Forms.Binding(".", BindingMode.OneWay, new ExpressionValueConverter(), data, string.IsNullOrEmpty(bindingDO.StringFormat) ? null : bindingDO.StringFormat));
                 }
             }
             OnChildrenInitialized(view, context);

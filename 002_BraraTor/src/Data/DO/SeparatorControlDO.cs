@@ -1,7 +1,6 @@
 using BraraTor.Data.Bindings;
 using BraraTor.MMPServiceClient;
 using BraraTor.UI.Controls;
-using XLabs.Forms.Controls;
 
 namespace BraraTor.Data.DO
 {
@@ -32,7 +31,6 @@ namespace BraraTor.Data.DO
         protected override ViewRendereResult GetRenderedView(AppMetaDataDO metaData, PageContext context, bool isListViewCell, int instanceID = 0)
         {
             var separator = new MiracleSeparator();
-            separator.Orientation = Orientation == (int)Orientations.Vertical ? SeparatorOrientation.Vertical : SeparatorOrientation.Horizontal;
             separator.Color = ColorFromHex(StrokeColor);
             separator.Thickness = Thickness;
             separator.SpacingBefore = SpacingBefore;

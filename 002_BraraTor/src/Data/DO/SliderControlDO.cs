@@ -46,8 +46,8 @@ namespace BraraTor.Data.DO
                 Text = this.Value.ToString(),
                 TextColor = Color.Black,
                 VerticalTextAlignment = TextAlignment.Center,
-                VerticalOptions = LayoutOptions.CenterAndExpand,
-                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand,
+                HorizontalOptions = Xamarin.Forms.LayoutOptions.Start,
                 FontSize = 18
                 
 

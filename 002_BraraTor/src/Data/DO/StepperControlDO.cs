@@ -36,7 +36,7 @@ namespace BraraTor.Data.DO
                 Text = this.Value.ToString(),
                 TextColor = Color.Black,
                 VerticalTextAlignment = TextAlignment.Center,
-                VerticalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = Xamarin.Forms.LayoutOptions.CenterAndExpand,
                 FontSize = 18
             };
             miracleStepper.Value = this.Value;

@@ -113,7 +113,7 @@ namespace BraraTor.Data.DO
         	if (!string.IsNullOrEmpty(stringExpressionParam))
         	{
 						ExpressionData ed = AppController.BuildExpressionData(stringExpressionParam, args, monitor);
-						T result = ExpressionEngine.Eval<T>(expressionData: ed);
+						T result = ExpressionEngine.Eval<T>(null, ed);
 						if (result != null && !result.Equals(default(T)))
 						{
 							return result;

@@ -2,6 +2,9 @@ using BraraTor.Data.Bindings;
 using BraraTor.MMPServiceClient;
 using BraraTor.UI.Controls;
 using SQLite.Net.Attributes;
+using System.IO;
+using Plugin.Media;
+using Xamarin.Forms;
 
 namespace BraraTor.Data.DO
 {
@@ -47,15 +50,37 @@ namespace BraraTor.Data.DO
             }
         }
 
+        /// <summary>
+        /// The text box shows the chosen file's name, next to the browse button (on its left when
+        /// ButtonPosition is "left"); the button picks the file from the gallery.
+        /// </summary>
         protected override ViewRendereResult GetRenderedView(AppMetaDataDO metaData, PageContext context, bool isListViewCell, int instanceID = 0)
         {
-            var uploader = new MiracleUploader();
-            if (BrowseButtonControlDO != null)
-                uploader.BrowseButton = (MiracleButton)BrowseButtonControlDO.RenderView(metaData, context);
+            var uploader = new MiracleUploader() { Orientation = StackOrientation.Horizontal };
+            MiracleEntry textBox = null;
             if (TextboxControlDO != null)
-                uploader.TextBox = (MiracleEntry)TextboxControlDO.RenderView(metaData, context);
-            uploader.ButtonPosition = ButtonPosition;
-            uploader.ProcessControl();
+            {
+                textBox = (MiracleEntry)TextboxControlDO.RenderView(metaData, context);
+                textBox.HorizontalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand;
+                uploader.Children.Add(textBox);
+            }
+            if (BrowseButtonControlDO != null)
+            {
+                var browseButton = (MiracleButton)BrowseButtonControlDO.RenderView(metaData, context);
+                browseButton.Clicked += async (sender, e) =>
+                {
+                    using (var file = await CrossMedia.Current.PickPhotoAsync())
+                    {
+                        if (file != null && file.Path != null)
+                        {
+                            uploader.FilePath = file.Path;
+                            if (textBox != null)
+                                textBox.Text = Path.GetFileName(file.Path);
+                        }
+                    }
+                };
+                uploader.Children.Insert(ButtonPosition == "left" ? 0 : uploader.Children.Count, browseButton);
+            }
             return new ViewRendereResult() { View = uploader };
         }
     }

@@ -84,8 +84,8 @@ namespace BraraTor.Data.DO
                 {
                     Url = this.Source
                 },
-                HorizontalOptions = LayoutOptions.FillAndExpand,
-                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand,
+                VerticalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand,
                 BackButtonText = this.BackButtonText,
                 BackButtonTextColor = this.ColorFromHex(this.BackButtonTextColor, Color.FromHex("#FFFFFF")),
                 BackButtonBackgroundColor = this.ColorFromHex(this.BackButtonBackgroundColor, Color.FromHex("#444444")),

@@ -120,6 +120,21 @@ namespace BraraTor.Data.DO.Utils
             return result;
         }
 
+        /// <summary>
+        /// The plain value of an item; nested dictionaries and lists are unwrapped all the way
+        /// down.
+        /// </summary>
+        private static object UnWrap(GenericDataItem item)
+        {
+            if (item == null)
+                return null;
+            if (item.Data is Dictionary<string, GenericDataItem>)
+                return ToDictionary((Dictionary<string, GenericDataItem>)item.Data);
+            if (item.Data is List<GenericDataItem>)
+                return ((List<GenericDataItem>)item.Data).Select(UnWrap).ToList();
+            return item.Data;
+        }
+
         public static T DeserializeJSONContract<T>(string json)
         {
             DataContractJsonSerializerSettings settings = new DataContractJsonSerializerSettings();
