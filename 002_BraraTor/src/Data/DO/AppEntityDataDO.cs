@@ -54,25 +54,59 @@ namespace BraraTor.Data.DO
         {
         }
 
+        /// <summary>
+        /// A row the server sent; for an entity with a primary key the row must carry it.
+        /// </summary>
         public AppEntityDataDO(AppEntityDO entity, LoginUserDO loggedInUser, CustomDictionary data)
+            : this(entity, loggedInUser, DOUtils.ToDictionary(data, entity.Name))
+        {
+            var primaryKey = entity.GetPrimaryKey();
+            object id;
+            if (primaryKey != null && (!Data.TryGetValue(primaryKey, out id) || id == null || id.ToString().Trim() == ""))
+                throw new MissingPrimaryKeyException(string.Format("{0} row without {1}", entity.Name, primaryKey));
+        }
+
+        /// <summary>
+        /// A row made here, for example by a form before the server has given it a key.
+        /// </summary>
+        public AppEntityDataDO(AppEntityDO entity, LoginUserDO loggedInUser, Dictionary<string, object> data)
+        {
+            RebuildData(loggedInUser, entity, data);
+        }
+
+        /// <summary>
+        /// Takes data as the row's values and derives the row's identity again: the primary key
+        /// value once the row has one, else its guid.
+        /// </summary>
+        public void RebuildData(LoginUserDO loggedInUser, AppEntityDO entity, Dictionary<string, object> data)
         {
             EntityID = entity.ID;
             UserID = (loggedInUser == null || !entity.RequiresLogin) ? "" : loggedInUser.LoginID;
-            Data = DOUtils.ToDictionary(data, entity.Name);
+            Data = data;
 
-            // A row of an entity with a primary key must carry it; others are known by their guid.
             var primaryKey = entity.GetPrimaryKey();
-            object id;
-            if (primaryKey != null)
-            {
-                if (!Data.TryGetValue(primaryKey, out id) || id == null || id.ToString().Trim() == "")
-                    throw new MissingPrimaryKeyException(string.Format("{0} row without {1}", entity.Name, primaryKey));
-            }
-            else if (!Data.TryGetValue("guid", out id) || id == null)
+            object id = null;
+            if ((primaryKey == null || !Data.TryGetValue(primaryKey, out id) || id == null || id.ToString().Trim() == "")
+                && (!Data.TryGetValue("guid", out id) || id == null))
             {
                 id = Guid.NewGuid();
             }
             ID = id.ToString();
+        }
+
+        /// <summary>
+        /// A copy with its own value dictionary, keeping the row's present identity.
+        /// </summary>
+        public AppEntityDataDO Clone()
+        {
+            return new AppEntityDataDO()
+            {
+                ID = ID,
+                EntityID = EntityID,
+                UserID = UserID,
+                ModifiedOn = ModifiedOn,
+                Data = Data == null ? null : new Dictionary<string, object>(Data)
+            };
         }
 
         public void LoadData()

@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+using BraraTor.BL;
 using SQLite.Net.Attributes;
 
 namespace BraraTor.Data.DO
@@ -22,5 +24,26 @@ namespace BraraTor.Data.DO
 
         [Unique]
         public string URL { get; set; }
+
+        /// <summary>
+        /// Stores the logged-in user's login for the address, the password encrypted.
+        /// </summary>
+        public static async Task AddHttpAuthCredentialInfo(string userName, string password, string url)
+        {
+            await (await ObneTix.GetInstance()).SaveWebViewCredentials(AppController.GetInstance().LoggedInUser, url, userName, password);
+        }
+
+        /// <summary>
+        /// The logged-in user's login for the address, the password decrypted; null without one.
+        /// </summary>
+        public static async Task<WebViewCredentialsDO> GetHttpAuthCredential(string url)
+        {
+            return await (await ObneTix.GetInstance()).GetWebViewCredentials(AppController.GetInstance().LoggedInUser, url);
+        }
+
+        public static async Task<WebViewCredentialsDO> GetHttpAuthCredentialByUserName(string userName)
+        {
+            return await (await ObneTix.GetInstance()).GetWebViewCredentials(userName);
+        }
     }
 }
