@@ -4,6 +4,9 @@ using BraraTor.UI.Controls;
 
 namespace BraraTor.Data.DO
 {
+    /// <summary>
+    /// A picker; the service sends nothing beyond the common control properties.
+    /// </summary>
     public class PickerControlDO : ControlDO
     {
         public PickerControlDO()
@@ -16,8 +19,7 @@ namespace BraraTor.Data.DO
 
         protected override ViewRendereResult GetRenderedView(AppMetaDataDO metaData, PageContext context, bool isListViewCell, int instanceID = 0)
         {
-            var picker = new MiraclePicker();
-            return new ViewRendereResult() { View = picker };
+            return new ViewRendereResult() { View = new MiraclePicker() };
         }
     }
 }
