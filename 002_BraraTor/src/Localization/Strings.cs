@@ -199,6 +199,18 @@ namespace BraraTor.Localization
 			}
 		}
 
+		public static string loader_logoutwait_msg {
+			get {
+				return ResourceManager.GetString("loader_logoutwait_msg", resourceCulture);
+			}
+		}
+
+		public static string loader_logoutwait_title {
+			get {
+				return ResourceManager.GetString("loader_logoutwait_title", resourceCulture);
+			}
+		}
+
 		public static string loader_register {
 			get {
 				return ResourceManager.GetString("loader_register", resourceCulture);
@@ -250,6 +262,12 @@ namespace BraraTor.Localization
 		public static string metadata_download_fail {
 			get {
 				return ResourceManager.GetString("metadata_download_fail", resourceCulture);
+			}
+		}
+
+		public static string msg_connection_lost {
+			get {
+				return ResourceManager.GetString("msg_connection_lost", resourceCulture);
 			}
 		}
 
@@ -478,6 +496,12 @@ namespace BraraTor.Localization
 		public static string title {
 			get {
 				return ResourceManager.GetString("title", resourceCulture);
+			}
+		}
+
+		public static string update_error {
+			get {
+				return ResourceManager.GetString("update_error", resourceCulture);
 			}
 		}
 
