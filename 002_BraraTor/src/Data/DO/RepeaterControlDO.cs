@@ -11,7 +11,8 @@ namespace BraraTor.Data.DO
     /// <summary>
     /// Repeats its template control once per row; each row renders against its own
     /// RepeaterContext (Index, Current). When editable, the add and remove buttons add a row (up
-    /// to MaxItems, 0 for no limit) or take the last one away (down to MinItems).
+    /// to MaxItems, 0 for no limit) or take the last one away (down to MinItems); each button sits
+    /// above or below the rows as its position says.
     /// </summary>
     public class RepeaterControlDO : ControlDO
     {
@@ -95,7 +96,7 @@ namespace BraraTor.Data.DO
                     if (MaxItems <= 0 || rows.Children.Count < MaxItems)
                         addRow(null);
                 };
-                repeater.Children.Add(addButton);
+                repeater.Children.Insert(AddButtonPosition == (int)Position.Top ? 0 : repeater.Children.Count, addButton);
             }
             if (IsEditable && RemoveButtonDO != null)
             {
@@ -109,7 +110,7 @@ namespace BraraTor.Data.DO
                         rows.Children.Remove(row);
                     }
                 };
-                repeater.Children.Add(removeButton);
+                repeater.Children.Insert(RemoveButtonPosition == (int)Position.Top ? 0 : repeater.Children.Count, removeButton);
             }
             return new ViewRendereResult() { View = repeater };
         }
