@@ -16,6 +16,8 @@ namespace BraraTor.Tests.Data
     {
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "BraraTor.Tests." + Path.GetRandomFileName());
 
+        private static readonly IResolver resolver;
+
         static TempPlatform()
         {
             Directory.CreateDirectory(Folder);
@@ -23,11 +25,15 @@ namespace BraraTor.Tests.Data
             var platform = new TempPlatform();
             container.Register<ISQLite>(platform);
             container.Register<IFileSystem>(platform);
-            Resolver.SetResolver(container.GetResolver());
+            resolver = container.GetResolver();
         }
 
+        /// <summary>
+        /// Other tests set resolvers of their own, so each test sets this one again.
+        /// </summary>
         public static void Init()
         {
+            Resolver.SetResolver(resolver);
         }
 
         public SQLiteConnection GetConnection(string dbFileName)
