@@ -1,7 +1,6 @@
 using XLabs.Ioc;
 using SQLite.Net;
 
-using BraraTor.Resources;
 
 using System.Linq;
 
@@ -394,6 +393,10 @@ namespace BraraTor.Data {
 		private string dbFileName;
 		private QuariroDBInfo dbInfo;
 		private SQLiteConnectionWrapper connection;
+
+		protected static T GetInstanceInternal<T>() where T : LocalDatabase {
+			return (T)System.Activator.CreateInstance(typeof(T), true);
+		}
 
 		protected abstract void OnCreate(SQLiteConnectionWrapper connection);
 
