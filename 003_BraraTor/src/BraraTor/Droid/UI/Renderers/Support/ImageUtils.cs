@@ -30,10 +30,10 @@ namespace BraraTor.Droid.UI.Renderers.Support
                 float oRatio = oHeight / oWidth;
                 float newRatio = newHeight / newWidth;
 
-                // The divisor sets the crop position: Left gives 0 (start edge), Bottom gives 2
-                // (half the excess on each side, centred), and any other value gives 1 (the whole
-                // excess, far edge).
-                int cropAt = _align == Alignment.Left ? 0 : _align == Alignment.Bottom ? 2 : 1;
+                // The divisor sets the crop position: Start gives 0 (start edge), Center gives 2
+                // (half the excess on each side, centred), and End gives 1 (the whole excess, far
+                // edge).
+                int cropAt = _align == Alignment.Start ? 0 : _align == Alignment.Center ? 2 : 1;
                 bool switchImage = false;
 
                 if (newRatio > oRatio)
@@ -88,7 +88,7 @@ namespace BraraTor.Droid.UI.Renderers.Support
                 float oRatio = oHeight / oWidth;
                 float newRatio = newHeight / newWidth;
 
-                int moveAt = _align == Alignment.Left ? 0 : _align == Alignment.Bottom ? 2 : 1;
+                int moveAt = _align == Alignment.Start ? 0 : _align == Alignment.Center ? 2 : 1;
                 bool switchImage = false;
 
                 // Example: a 200x400 source padded to 1:1 gives a 400x400 canvas; with the divisor
