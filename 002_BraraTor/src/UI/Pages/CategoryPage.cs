@@ -15,7 +15,6 @@ using BraraTor.MMPServiceClient;
 using Action = System.Action;
 using Binding = Xamarin.Forms.Binding;
 using LayoutOptions = Xamarin.Forms.LayoutOptions;
-using Layout = Xamarin.Forms.Layout;
 using NavigationPage = Xamarin.Forms.NavigationPage;
 using EnumAppInterfaces = BraraTor.MMPServiceClient.CategoryViewType;
 using BraraTor.Security;
