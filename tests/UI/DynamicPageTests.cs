@@ -16,28 +16,19 @@ using Xunit;
 namespace BraraTor.Tests.UI
 {
     /// <summary>
-    /// A form page of metadata rendered by MiracleDynamicContentPage, on the Android stand-in's
+    /// A form page of metadata shown through UIProcessor.ProcessPage, on the Android stand-in's
     /// Xamarin.Forms platform.
     /// </summary>
     public class DynamicPageTests
     {
-        readonly PageContext context;
         readonly MiracleDynamicContentPage page;
+        readonly PageContext context;
 
         public DynamicPageTests()
         {
             Forms.Init(new Android.App.Application(), null);
             Resolver.SetResolver(new SimpleContainer().GetResolver());
-
-            context = new PageContext(DataContext.GetInstance(false))
-            {
-                AppID = 1,
-                Actions = new Dictionary<int, List<ActionDO>>(),
-                ControlDOs = new Dictionary<string, ControlDO>(),
-                Controls = new Dictionary<string, View>(System.StringComparer.CurrentCultureIgnoreCase),
-                RepeatedControls = new Dictionary<string, List<View>>()
-            };
-            context.Var["customer"] = "Ada";
+            DataContext.GetInstance().SetLogin(new LoginUserDO { FirstName = "Ada" });
 
             var pageDO = new PageDO
             {
@@ -50,25 +41,26 @@ namespace BraraTor.Tests.UI
                         PageControls = new List<ControlDO>
                         {
                             Control(new LabelControlDO { Text = "Visit report" }, 1, "lblTitle"),
-                            Control(new TextBoxControlDO(), 2, "txtCustomer", bindings: new BindingDO { ApplicableAttribute = "Text", Value = "Var.customer" }),
+                            Control(new TextBoxControlDO(), 2, "txtCustomer", binding: new BindingDO { ApplicableAttribute = "Text", Value = "Login.FirstName" }),
                             Control(new TextBoxControlDO(), 3, "txtNotes", required: true),
                             Control(new ButtonControlDO { Text = "Save" }, 4, "btnSave", action: new ActionDO { ID = 40, ActionName = "Save", ActionType = "click", Triggers = new ObservableCollection<TriggerDO>() })
                         }
                     }
                 }
             };
-            context.PageDO = pageDO;
-            page = new MiracleDynamicContentPage(new AppMetaDataDO(), pageDO, null, context);
+            var appPage = new ContentPageDO { AppID = 1, AppPageID = 5, Page = pageDO };
+            page = (MiracleDynamicContentPage)new UIProcessor(TaskScheduler.Default).ProcessPage(new AppMetaDataDO(), appPage, null).Result;
+            context = page.PageContext;
         }
 
-        static ControlDO Control(ControlDO control, int id, string identifier, bool required = false, BindingDO bindings = null, ActionDO action = null)
+        static ControlDO Control(ControlDO control, int id, string identifier, bool required = false, BindingDO binding = null, ActionDO action = null)
         {
             control.ID = id;
             control.Identifier = identifier;
             control.Visible = true;
             control.Enabled = true;
             control.Required = required;
-            control.Bindings = bindings == null ? new List<BindingDO>() : new List<BindingDO> { bindings };
+            control.Bindings = binding == null ? new List<BindingDO>() : new List<BindingDO> { binding };
             control.Actions = action == null ? new List<ActionDO>() : new List<ActionDO> { action };
             return control;
         }
@@ -81,7 +73,7 @@ namespace BraraTor.Tests.UI
             Assert.Equal("Visit report", ((MiracleLabel)context.Controls["lblTitle"]).Text);
             Assert.Equal("Ada", ((MiracleEntry)context.Controls["txtCustomer"]).Text);
             Assert.Equal("Save", ((MiracleButton)context.Controls["btnSave"]).Text);
-            Assert.Same(page, context.UIPage);
+            Assert.Equal("Visit", page.Title);
         }
 
         [Fact]
