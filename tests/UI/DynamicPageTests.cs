@@ -27,7 +27,9 @@ namespace BraraTor.Tests.UI
         public DynamicPageTests()
         {
             Forms.Init(new Android.App.Application(), null);
-            Resolver.SetResolver(new SimpleContainer().GetResolver());
+            var services = new SimpleContainer();
+            services.Register<IDialogs>(new NoDialogs());
+            Resolver.SetResolver(services.GetResolver());
             DataContext.GetInstance().SetLogin(new LoginUserDO { FirstName = "Ada" });
 
             var pageDO = new PageDO
@@ -51,6 +53,19 @@ namespace BraraTor.Tests.UI
             var appPage = new ContentPageDO { AppID = 1, AppPageID = 5, Page = pageDO };
             page = (MiracleDynamicContentPage)new UIProcessor(TaskScheduler.Default).ProcessPage(new AppMetaDataDO(), appPage, null).Result;
             context = page.PageContext;
+        }
+
+        /// <summary>
+        /// The loader the processor hides once the page is shown; nothing here shows dialogs.
+        /// </summary>
+        class NoDialogs : IDialogs
+        {
+            public void ShowLoader(string title, string message, float progress) { }
+            public void HideLoader() { }
+            public void UpdateLoader(string title, string message, float progress) { }
+            public Task<bool> Prompt(string title, string message, string buttonText) => Task.FromResult(false);
+            public Task<bool> Confirm(string title, string message, string positiveButtonText, string negativeButtonText) => Task.FromResult(false);
+            public Task<bool> ShowDialog(View view, System.Func<string, Task<bool>> OKHandler, System.Func<string, Task<bool>> CancelHandler, string title, string positiveButtonText, string negativeButtonText) => Task.FromResult(false);
         }
 
         static ControlDO Control(ControlDO control, int id, string identifier, bool required = false, BindingDO binding = null, ActionDO action = null)
