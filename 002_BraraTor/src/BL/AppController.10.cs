@@ -15,6 +15,7 @@ using BraraTor.UI;
 using BraraTor.Data.Bindings;
 using BraraTor.UI.Utils;
 using BraraTor.MMPServiceClient;
+using BraraTor.Transport;
 using BraraTor.Error;
 using XLabs.Ioc;
 using BraraTor.Localization;

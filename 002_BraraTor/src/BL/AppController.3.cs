@@ -7,7 +7,6 @@ using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
 using BraraTor.Logging;
 using BraraTor.Security;
-using BraraTor.Services;
 using BraraTor.Telephony;
 using BraraTor.UI;
 using Newtonsoft.Json;

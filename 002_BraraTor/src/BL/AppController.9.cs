@@ -6,7 +6,6 @@ using BraraTor.Error;
 using BraraTor.Localization;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
-using BraraTor.Service;
 using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.UI.Utils;
