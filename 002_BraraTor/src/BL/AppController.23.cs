@@ -13,7 +13,6 @@ using XLabs.Ioc;
 using BraraTor.Data;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Utils;
-using BraraTor.Services;
 using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.Error;

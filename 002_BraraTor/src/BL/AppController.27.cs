@@ -1,5 +1,6 @@
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
+using BraraTor.Data.DO.Enums;
 using BraraTor.MMPServiceClient;
 using BraraTor.Localization;
 using System;

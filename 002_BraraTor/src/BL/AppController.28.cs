@@ -6,8 +6,6 @@ using BraraTor.Transport;
 using System;
 using XLabs;
 using XLabs.Serialization;
-using XLabs.Serialization.Contracts;
-using XLabs.Serialization.Json;
 using System.Globalization;
 using System.Threading.Tasks;
 using System.Collections.Generic;
@@ -30,56 +28,6 @@ namespace BraraTor.BL
 {
     public partial class AppController
     {
-        public static async Task<SyncEntityStatus> SyncEntity(MMPEntityType entityType, string entityID, string objectType, bool resend = false)
-        {
-            // Without a connection or a logged-in user, this returns a status instead of throwing,
-            // and the server is never contacted.
-            if (!Settings.Connected || !MobileClient.Instance.controller.IsLoggedIn(false))
-            {
-                return SyncEntityStatus.COULD_NOT_CONNECT_TO_SERVER;
-            }
-
-            try
-            {
-                // The coordinates use the invariant culture, so the decimal separator is always
-                // '.' whatever the device locale. The ".0000000" format gives seven decimals and
-                // drops the leading zero, so 0.5 becomes ".5000000".
-                SyncEntityRequest req = new SyncEntityRequest()
-                {
-                    ETag = Settings.AppID + 1,
-                    AppID = Settings.AppID,
-                    LoginID = MobileClient.Instance.controller.loggedInUser.LoginID,
-                    LoginToken = MobileClient.Instance.controller.loggedInUser.Token,
-                    GeoCoordinates = $"{Settings.GlobalLocation.Latitude.ToString(".0000000", CultureInfo.InvariantCulture)},{Settings.GlobalLocation.Longitude.ToString(".0000000", CultureInfo.InvariantCulture)}",
-                    ParamDevice = new Param() { ParamName = "Device", ParamValue = DeviceData.Current.GetDevicePhysicalName() },
-                    ParamDateTime = new Param() { ParamName = "DateTime", ParamValue =  DateTime.UtcNow.ToString() },
-                    ParamTimeZone = new Param() { ParamName = "TimeZone", ParamValue = TimeZone.CurrentTimeZone.StandardName },
-                    EntityType = entityType,
-                    EntityID = entityID,
-                    ObjectType = objectType,
-                    Resend = resend,
-                    Required = false
-                };
-
-         
-                // The logged-in user is passed both here and inside the request's login fields.
-                SyncEntityResult res = await mmpClient.SyncEntityAsync(
-                                                                            MobileClient.Instance.controller.loggedInUser,
-                                                                            req);
-
-                return res.SyncStatus;
-            }
-            catch (FaultException ex)
-            {
-                MobileClient.Instance.controller.log.warn("Error occured in SyncEntity(" + entityType.ToString() + " , " + entityID + " , " + objectType + "))", ex);
-                throw ex;
-            }
-            catch (Exception ex)
-            {
-                MobileClient.Instance.controller.log.warn("Error occured in SyncEntity(" + entityType.ToString() + " , " + entityID + " , " + objectType + "))", ex);
-                throw ex;
-            }
-        }
 
         public async Task AsyncAssetDownload(AppMetaDataDO appMetaData, Action <float, string> updateProgress)
         {

@@ -11,7 +11,6 @@ using BraraTor.Data.DO;
 using BraraTor.Data.Models;
 using BraraTor.Logging;
 using BraraTor.MMPServiceClient;
-using BraraTor.Services;
 using BraraTor.Transport;
 using XLabs.Ioc;
 using AppMetaData = BraraTor.MMPServiceClient.AppMetaData;

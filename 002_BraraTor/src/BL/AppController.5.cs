@@ -1288,5 +1288,135 @@ namespace BraraTor.BL
         }
 
 
+
+        public List<PageMetaDataView> GetLocallyAvailablePages(AppMetaDataDO appMetaDataDO)
+        {
+            List<PageMetaDataView> pageSelectionList = new List<PageMetaDataView>();
+            foreach (AppPageDO appPage in appMetaDataDO.AppPages)
+            {
+                foreach (PageDO page in appPage.Children)
+                {
+                    if (page.LocallyAvailable)
+                    {
+                        PageMetaDataView view = new PageMetaDataView(page);
+                        if (!pageSelectionList.Contains(view))
+                        {
+                            pageSelectionList.Add(view);
+                        }
+                    }
+                }
+            }
+            return pageSelectionList;
+        }
+
+		async public Task<AppMetaDataDO> ReloadApp(Action<float, string> progressUpdate)
+		{
+			if (Reachability.IsServerReachable())
+			{
+				var pages = GetLocallyAvailablePages(metaData);
+
+				float appMetaDataProgress = 0;
+				if (progressUpdate != null)
+					progressUpdate(appMetaDataProgress, "Initializing");
+				Exception exception = null;
+
+				try
+				{
+					// The flag stops late metadata progress callbacks from reporting after the
+					// page phase has started.
+					bool isMetaDataCompleted = false;
+					var newMetadata = await ReloadAppFromServer((progress, message) => {
+						appMetaDataProgress = progress / 2.0f;
+						if (!isMetaDataCompleted && progressUpdate != null)
+							progressUpdate(appMetaDataProgress, message); });
+					isMetaDataCompleted = true;
+
+					string pageName = null;
+
+					Exception updateException = null;
+
+					try
+					{
+						// update pages
+						var pageShare = 0.5f / pages.Count; // pages update share of total progress
+						int updatedPage = 0;
+						for (int i = 0; i < pages.Count; i++)
+						{
+							var page = pages[i];
+							// Once the page's await returns, this flag drops progress callbacks
+							// that were queued to the main thread late, so they cannot overwrite
+							// later progress.
+							bool isPageSyncCompleted = false;
+							pageName = page.Page.PageName;
+							await UpdatePageFromServer(page.Page, newMetadata, (progress, message) =>
+							{
+								// The second half of the bar is split evenly across pages.
+								// Example: with 4 pages, pageShare is 0.125, so page i=2 at 40%
+								// reports 0.5 + 0.25 + 0.05 = 0.8.
+								float prg = 0.5f + (i * pageShare + pageShare * progress);
+								Device.BeginInvokeOnMainThread(() =>
+								{
+									if (!isPageSyncCompleted && progressUpdate != null)
+										progressUpdate(prg, $"{message} [{page.Title}]");
+								});
+							});
+							isPageSyncCompleted = true;
+							updatedPage++;
+
+						}
+
+						if (progressUpdate != null)
+							progressUpdate(1, "Application updated successfully");
+
+					}
+					catch (Exception ex)
+					{
+						// Matches on exact message text. Only these two messages become a
+						// FormRemoveException naming the page that failed.
+						if (ex.Message.Equals("Page not found") || ex.Message.Equals("Page is inactive"))
+						{
+							updateException = new FormRemoveException($"The form {pageName} does not exist on the server.[Contact IT department for more details.]");
+						}
+						else
+						{
+							updateException = ex;
+						}
+
+					}
+
+					// save the meta data. Note, it will be saved even if one or more pages failed to download
+					metaData = newMetadata;
+					// The new metadata is saved and made current before any page error is
+					// rethrown. Pages updated earlier in the loop therefore stay consistent with
+					// it.
+					await filedb.SaveApp(newMetadata);
+					if (updateException != null)
+						throw updateException;
+				}
+				catch (Exception ex)
+				{
+					exception = ex;
+				}
+
+				if (exception != null)
+				{
+					// Only an exact FormRemoveException passes through unchanged. Every other
+					// failure, including a subclass, is rewrapped as a metadata download failure.
+					if (exception.GetType() == typeof(FormRemoveException))
+					{
+						throw exception;
+					}
+					else
+					{
+						throw new MetaDataDownloadFailureException(exception.Message);
+					}
+				}
+				return metaData;
+			}
+			else
+			{
+				throw new NotConnectedException("You must be connected to the internet in order to update the application.");
+			}
+		}
     }
 }

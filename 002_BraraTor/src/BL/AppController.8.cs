@@ -261,5 +261,217 @@ namespace BraraTor.BL
 
             Debug.AddLog("[APP_BL] ResumeAsync finished ");
         }
+
+        public static async Task<SyncEntityStatus> SyncEntity(MMPEntityType entityType, string entityID, string objectType, bool resend = false)
+        {
+            // Without a connection or a logged-in user, this returns a status instead of throwing,
+            // and the server is never contacted.
+            if (!Settings.Connected || !MobileClient.Instance.controller.IsLoggedIn(false))
+            {
+                return SyncEntityStatus.COULD_NOT_CONNECT_TO_SERVER;
+            }
+
+            try
+            {
+                // The coordinates use the invariant culture, so the decimal separator is always
+                // '.' whatever the device locale. The ".0000000" format gives seven decimals and
+                // drops the leading zero, so 0.5 becomes ".5000000".
+                SyncEntityRequest req = new SyncEntityRequest()
+                {
+                    ETag = Settings.AppID + 1,
+                    AppID = Settings.AppID,
+                    LoginID = MobileClient.Instance.controller.loggedInUser.LoginID,
+                    LoginToken = MobileClient.Instance.controller.loggedInUser.Token,
+                    GeoCoordinates = $"{Settings.GlobalLocation.Latitude.ToString(".0000000", CultureInfo.InvariantCulture)},{Settings.GlobalLocation.Longitude.ToString(".0000000", CultureInfo.InvariantCulture)}",
+                    ParamDevice = new Param() { ParamName = "Device", ParamValue = DeviceData.Current.GetDevicePhysicalName() },
+                    ParamDateTime = new Param() { ParamName = "DateTime", ParamValue =  DateTime.UtcNow.ToString() },
+                    ParamTimeZone = new Param() { ParamName = "TimeZone", ParamValue = TimeZone.CurrentTimeZone.StandardName },
+                    EntityType = entityType,
+                    EntityID = entityID,
+                    ObjectType = objectType,
+                    Resend = resend,
+                    Required = false
+                };
+
+         
+                // The logged-in user is passed both here and inside the request's login fields.
+                SyncEntityResult res = await mmpClient.SyncEntityAsync(
+                                                                            MobileClient.Instance.controller.loggedInUser,
+                                                                            req);
+
+                return res.SyncStatus;
+            }
+            catch (FaultException ex)
+            {
+                MobileClient.Instance.controller.log.warn("Error occured in SyncEntity(" + entityType.ToString() + " , " + entityID + " , " + objectType + "))", ex);
+                throw ex;
+            }
+            catch (Exception ex)
+            {
+                MobileClient.Instance.controller.log.warn("Error occured in SyncEntity(" + entityType.ToString() + " , " + entityID + " , " + objectType + "))", ex);
+                throw ex;
+            }
+        }
+
+        private async Task<ObservableCollection<TaskDO>> InitializeTaskList()
+        {
+            return await Task.Run(async () =>
+            {
+                var hasSubmissionsToSubmit = false;
+                ObservableCollection<TaskDO> tasks = new ObservableCollection<TaskDO>();
+
+                CoreDataDO entity = null;
+                if (dataContext.Entity != null && dataContext.Entity.HasData)
+                {
+                    entity = dataContext.Entity.Data.FirstOrDefault();
+                }
+
+                if (dataContext.LoginUser != null)
+                {
+                    if (!IsLoggedIn(false))
+                    {
+                        // Tasks are added on the main thread because the collection is built for
+                        // UI binding; these additions may still be queued when the list is
+                        // returned.
+                        Device.BeginInvokeOnMainThread(() =>
+                       {
+                           tasks.Add(new TaskDO(Locator.Language.Strings("Synchronization"), (obj, ev) => CreateAppLoginPage().ContinueWith((newpage) => SetMainPage(newpage.Result)), null, ResourcesHelper.Sync, TasksKind.GetData));
+                       });
+
+                    }
+                    else
+                    {
+                        // With no loaded entity data, a submit task is created and given an empty
+                        // pending list; Dictionary.Add throws if that key is already present.
+                        if (entity == null)
+                        {
+                            var taskId = await db.CreateTask(LoggedInUserId, AppEntityDO.AppEntitySubmitType.FORM, AppController.SubmitTaskName);
+                            dataContext.PendingSubmissions.Add(AppController.SubmitTaskName, new ObservableCollection<PendingSubmissionDO>());
+                        }
+
+                        if (metaData != null)
+                        {
+                            if (metaData.AppEntities != null)
+                            {
+                                foreach (var ent in metaData.AppEntities.Where(ent => !ent.IsSubEntity))
+                                {
+                                    ent.CurrentUser = loggedInUser;
+                                    search_for_submissions_to_sync(dataContext.PendingSubmissions, ent);
+                                    // The count is -1 when the entity has no list of pending
+                                    // submissions, which is the same as none for the check below.
+                                    int submissions_pending = dataContext.PendingSubmissions.ContainsKey(ent.Name) ? COUNT_NOT_SUBMITTED(dataContext.PendingSubmissions[ent.Name]) : -1;
+                                    // Only the first entity with pending submissions sets this;
+                                    // once hasSubmissionsToSubmit is true, later entities get
+                                    // false here.
+                                    bool hasSubmissionsToSync = submissions_pending > 0 && !hasSubmissionsToSubmit; // first only
+                                    hasSubmissionsToSubmit |= hasSubmissionsToSync;
+
+                                    var styles = dataContext.PluginManager.GetTasksStyles();
+                                    var expression = new ExtBindingExpression()
+                                    {
+                                        Current = ent,
+                                        Translator = Locator.Expressions,
+                                        UseOldMode = false
+                                    };
+                                    expression.Path = styles.ShowCondition;
+                                    // A show condition is evaluated by reference only when the
+                                    // entity's name is in ReferenceVariables, and by path
+                                    // otherwise; the result is cast to bool, so it must evaluate
+                                    // to a boolean.
+                                    bool doesShow = (styles.ReferenceVariables != null)
+                                        ? (styles.ReferenceVariables.ContainsKey(ent.Name)) ? (bool)expression.EvaluateWithReference(ent) : (bool)expression.EvaluateWithPath(ent)
+                                        : (bool)expression.EvaluateWithPath(ent);
+
+                                    if (doesShow)
+                                    {
+                                        Device.BeginInvokeOnMainThread(() =>
+                                       {
+                                            // The closure reads hasSubmissionsToSubmit when it
+                                            // runs on the main thread, not when it was queued, so
+                                            // a submit task can see a value set by a later entity
+                                            // in this loop.
+                                            if (loggedInUser.HasConnectorSource && ent.Name == AppController.SubmitTaskName)
+                                            {
+                                                TaskDO task_submit = new TaskDO(Locator.Language.Strings("TaskSubmit"), async (sender, e) => await CallForm(ent, false, true), ent.MediumImage, ResourcesHelper.Submission, hasSubmissionsToSubmit ? TasksKind.SubmitData : TasksKind.GetData)
+                                                {
+                                                    AppEntity = ent,
+                                                    Pending = submissions_pending
+                                                };
+                                                tasks.Add(task_submit);
+                                            }
+                                            else
+                                            if (ent.SubmitPendingForms)
+                                            {
+                                                TaskDO task_draft = new TaskDO(Locator.Language.Strings("TaskDraft"), async (sender, e) => await CreateDraft(ent), ent.MediumImage, ResourcesHelper.TaskDraft, TasksKind.GetData)
+                                                {
+
+                                                    AppEntity = ent,
+                                                    Pending = submissions_pending
+                                                };
+                                                tasks.Add(task_draft);
+                                            }
+
+                                            if (ent.SubmitCounter == null || ent.SubmitCounter.ShowEntity)
+                                            {
+                                                string formName = Locator.Language.Strings("Content_Title_SearchTasks") + "\n" + this.MakeRelativeURL(Connection.Details.MakeAbsoluteURL(ent.Config.Label));
+                                                var bindbehavior = Bindings.FromExpression(formName);
+                                                TaskDO searchtask = new TaskDO(Locator.Language.Strings("TaskSearchTasks"), async (sender, e) => await CallForm(ent, false, false), null, ResourcesHelper.Tasks, TasksKind.GetData)
+                                                {
+                                                    AppEntity = ent
+                                                };
+                                                if(formName!=null)
+                                                    searchtask.SetBindings(TaskDO.TextProperty, ent);
+
+                                                tasks.Add(searchtask);
+                                            }
+
+                                            if (ent.SubmitCounter != null && ent.SubmitCounter.ShowInList())
+                                            {
+                                                tasks.Add(new TaskDO(ent.SubmitCounter.ItemLabel, async (sender, e) =>
+                                               {
+                                                   int count = ent.SubmitCounter.GetValue();
+                                                   await Device.InvokeOnMainThreadAsync(() => ApplyPageToMain(new AppEntityListPage(this, ent)));
+                                               }, null, ent.SubmitCounter.ItemImage, TasksKind.GetData)
+                                                {
+                                                    AppEntity = ent
+                                                });
+                                            }
+                                        });
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                // The list may be returned before the queued main-thread additions have run, so it
+                // can fill in after the caller gets it.
+                return tasks;
+            });
+        }
+
+        /// <summary>
+        /// calls connector web site
+        /// </summary>
+        /// <returns></returns>
+        private async Task<WebViewConnetorPage> CreateAppLoginPage(bool apply_timeout = false)
+        {
+            await ReloadIfErrorPage();
+
+            IntroPage loadAppPage = BraraTor.Config.LocalConfig.Current.LoadFromServer ?
+                new LoginPage(this, apply_timeout) :
+                new LoginPage(this, apply_timeout);
+
+            loadAppPage.AppCodeEntered = async (appCodeEntered) =>
+            {
+                // The entered code is stored both in the local config and on this controller, and
+                // pending submissions are cleared before the app is loaded from the server.
+                LocalConfig.Current.appCode = appCodeEntered;
+                this.appCode = appCodeEntered;
+                await ClearPendingSubmission();
+                SetMainPage(LoadAppFromServer(loadAppPage, false));
+            };
+
+            return new WebViewConnetorPage(loadAppPage, this);
+        }
     }
 }
