@@ -14,12 +14,14 @@ using BraraTor.Data;
 using BraraTor.UI;
 using BraraTor.Data.Bindings;
 using BraraTor.UI.Utils;
+using BraraTor.UI.Controls;
 using BraraTor.MMPServiceClient;
 using BraraTor.Transport;
 using BraraTor.Error;
 using XLabs.Ioc;
 using BraraTor.Localization;
 using BraraTor.Data.DO;
+using BraraTor.Logging;
 
 namespace BraraTor.BL
 {
@@ -89,7 +91,8 @@ namespace BraraTor.BL
                                                                       trigger,
                                                                       null,
                                                                       null,
-                                                                      context.Controls);
+                                                                      context.Controls,
+                                                                      null);
 
                 var dataSource = await pending.ReBuildSubmitDataSource(false, true);
 
@@ -199,7 +202,7 @@ namespace BraraTor.BL
 
             dialogs.ShowLoader(dialogTitle, dialogMessage, -1);
 
-            await LogoutApp(trigger.TargetPage);
+            await Logout(false);
 
             // The lambda is async, so this method returns before the start page is rebuilt and
             // set.
@@ -231,17 +234,6 @@ namespace BraraTor.BL
                 else
                 {
                     navigation = null;
-                }
-
-                // The category appearing handler is attached to a new category page and removed
-                // from the outgoing one, so handlers do not pile up.
-                if (page is CategoryPage)
-                {
-                    page.Appearing += CategoryPage_Appearing;
-                }
-                else if (App.MainPage is CategoryPage)
-                {
-                    App.MainPage.Appearing -= CategoryPage_Appearing;
                 }
 
                 App.SetMainPage(page);

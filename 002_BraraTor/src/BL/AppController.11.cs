@@ -154,8 +154,8 @@ namespace BraraTor.BL
 
                     // The submission is built with no user, so the submit data comes from the page
                     // controls only.
-                    PendingSubmissionDO pending = new PendingSubmissionDO(control: context.Controls, userDO: null, context: context,
-                     controlDO: actionArgs.Control, action: actionArgs.Action, trigger: trigger);
+                    PendingSubmissionDO pending = new PendingSubmissionDO(null, null, context,
+                     actionArgs.Control, actionArgs.Action, trigger, null, null, context.Controls, null);
                     var cmdSubmitData = await pending.ReBuildSubmitDataSource();
 
                     var result = await GetServiceClient().UpdateProfileAsync(this.LoggedInUser, cmdSubmitData);
@@ -194,8 +194,8 @@ namespace BraraTor.BL
                 var dialogs = Resolver.Resolve<IDialogs>();
                 try
                 {
-                    PendingSubmissionDO pending = new PendingSubmissionDO(control: context.Controls, userDO: null, context: context,
-                        controlDO: actionArgs.Control, action: actionArgs.Action, trigger: trigger);
+                    PendingSubmissionDO pending = new PendingSubmissionDO(null, null, context,
+                        actionArgs.Control, actionArgs.Action, trigger, null, null, context.Controls, null);
                     var cmdSubmitData = await pending.ReBuildSubmitDataSource();
 
                     Transport.ServiceClientProxy proxy = this.GetServiceClient();
@@ -249,8 +249,8 @@ namespace BraraTor.BL
                 var dialogs = Resolver.Resolve<IDialogs>();
                 try
                 {
-                    PendingSubmissionDO pending = new PendingSubmissionDO(control: context.Controls, userDO: null, context: context,
-                        controlDO: actionArgs.Control, action: actionArgs.Action, trigger: trigger);
+                    PendingSubmissionDO pending = new PendingSubmissionDO(null, null, context,
+                        actionArgs.Control, actionArgs.Action, trigger, null, null, context.Controls, null);
                     var cmdSubmitData = await pending.ReBuildSubmitDataSource();
 
                     Transport.ServiceClientProxy proxy = this.GetServiceClient();
@@ -298,8 +298,8 @@ namespace BraraTor.BL
 
                     // Unlike the other calls, no control map is passed here, so the submit data is
                     // rebuilt from the context alone.
-                    PendingSubmissionDO pending = new PendingSubmissionDO(control: null, userDO: null, context: context,
-                        controlDO: actionArgs.Control, action: actionArgs.Action, trigger: trigger);
+                    PendingSubmissionDO pending = new PendingSubmissionDO(null, null, context,
+                        actionArgs.Control, actionArgs.Action, trigger, null, null, null, null);
                     var cmdSubmitData = await pending.ReBuildSubmitDataSource();
 
                     Transport.ServiceClientProxy proxy = this.GetServiceClient();
@@ -308,8 +308,7 @@ namespace BraraTor.BL
                     string subtitle = trigger.GetParam<string>("LoaderMessage", Strings.loader_forgotpassword);
                     dialogs.ShowLoader(title, subtitle);
 
-                    // Throws if metaData is null, since the app token is read without a check.
-                    result = await proxy.ForgotPasswordAsync(cmdSubmitData, metaData.AppToken);
+                    result = await proxy.ForgotPasswordAsync(cmdSubmitData);
 
 
                     if (result.status == 0)
@@ -340,27 +339,6 @@ namespace BraraTor.BL
             }
         }
 
-
-        private async void LoadAppSettingsData(AppMetaDataDO newMetaData, SettingsPage settingsPage)
-        {
-            Invoke(() => { settingsPage.OnData = () => metaData; });
-
-            metaData = newMetaData;
-
-            if (loggedInUser != null)
-            {
-                LoginUserDO loginUser = new LoginUserDO { username = loggedInUser.username, password = loggedInUser.password, AppUserId = loggedInUser.AppUserId, appID = loggedInUser.appID };
-
-                await ProcessLogin(loginUser);
-            }
-
-            if (settingsPage != null)
-            {
-                await settingsPage.DisplayAlert("Success", "Meta application configuration sync completed successfully! The application will be reloaded.", "OK");
-
-                settingsPage.MetaData = metaData;
-            }
-        }
 
 		public async Task SaveHTTPAuthCredentials(string username, string password, string url = null)
 		{

@@ -14,6 +14,7 @@ using Miracle.Expressions;
 using Xamarin.Forms;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.ExceptionServices;
@@ -78,7 +79,7 @@ namespace BraraTor.BL
 					submissionDO.FormRequestToken = null;//this is causing problem when editing a submission which was created with a request link
 					// An existing submission from the context is re-initialized with the current
 					// page state rather than replaced, so it keeps its identity and tracking ID.
-					submissionDO.Initialize(metaData.AppEntities, context, _ControlDO, _ActionDO, trigger, _appEntityDO, _appEntityDataDO, context.Controls, _ExtraData);
+					submissionDO.Initialize(metaData.AppEntities, context, _ControlDO, _ActionDO, trigger, _appEntityDO, _appEntityDataDO, context.Controls, _ExtraData, true);
 					try
 					{
 						// Tracking calls are wrapped in empty catches so that a logging failure
@@ -217,12 +218,6 @@ namespace BraraTor.BL
 				else if (!saveAsDraft)
 				{
 					_finally = true;
-					// Started without awaiting so that submit-later returns at once. Exceptions
-					// inside this task are not observed here.
-					new Task(() =>
-					{
-						MiracleConnector.ConfirmEntityDataCreation(submissionDO);
-					}).Start(); //do not await
 				}
 
 				// A DateTime.MinValue QueuedOn marks a submission that has not yet been queued.
@@ -286,7 +281,7 @@ namespace BraraTor.BL
                     										loggedInUser, dataContext.AppData,submissionDO.PageTitle, submissionDO.PageVersion);
                         }
                         catch { }
-						DeleteEntityDataOfPendingSubmission(submissionDO);
+						RemovePendingSubmissionData(submissionDO);
 					}
 
 					// The context is refreshed after any error, and after a successful immediate
@@ -296,7 +291,7 @@ namespace BraraTor.BL
 						BeginInvokeOnMainThread(() =>
 						{
 							//may be when AddMeTo submission fails - context shows wrong username as context is not updated properly
-							context.Refresh();
+							context.RaisePropertyChanged(context, new System.ComponentModel.PropertyChangedEventArgs(null));
 						});
 				}
 			}
@@ -329,7 +324,7 @@ namespace BraraTor.BL
                 return newEntitiesAndFields;
             }
             var triggerAppEntityDO =
-                    metaData.AppEntities.Where(ent => ent.ID == trigger.EntityName.ID).FirstOrDefault();
+                    metaData.AppEntities.Where(ent => ent.Name == trigger.EntityName).FirstOrDefault();
 
             // Collects every primary key value seen, under "<EntityName>_ID". The foreign key
             // fallback near the end uses these names to tell which parent field holds the key.
@@ -805,7 +800,7 @@ namespace BraraTor.BL
                         }
                     }
                     // Save the json file of the entity
-                    Task.Run(() => _SaveappEntityDO.GenerateJsonDataFile());
+                    Task.Run(() => db.SaveEntityData(_SaveappEntityDO, loggedInUser));
                 }
                 catch (Exception e)
                 {
@@ -826,61 +821,6 @@ namespace BraraTor.BL
             catch { }
             return newEntitiesAndFields;
 
-        }
-
-        /// <summary>
-        /// Deletes data of submitted child entities from the client DB.
-        /// </summary>
-        /// <param name="submissionDO">The submissiondo.</param>
-        private async void DeleteEntityDataOfPendingSubmission(PendingSubmissionDO submissionDO)
-        {
-            // For each entity in the pending submission, collects the local rows to delete into
-            // deleteEntityDO. Nothing is removed from the database here. The method is async void,
-            // so callers cannot await it, and any exception goes to the synchronization context.
-            foreach (KeyValuePair<int, List<int>> childEntityParentRow in submissionDO.pendingDataSubmit)
-            {
-                AppEntityDO entity = metaData.AppEntities.FirstOrDefault(e => e.ID == childEntityParentRow.Key);
-                AppEntityDataDO parentEntityData = null;
-                List<AppEntityDataDO> childRows;
-                // Entities that have child entities are handled here. Positive submission types
-                // find their children through the parent row's "guid". Other types use the row ids
-                // stored in the submission.
-                if (metaData.AppEntities.Any(e => e.ParentEntityID == entity.ID))
-                {
-                    if (submissionDO.submissionType > 0)
-                    {
-                        // Single throws if the parent entity or row is not present exactly once.
-                        parentEntityData = metaData.AppEntities.Single(e => e.ID == submissionDO.AppEntityID).Data.Single(d => d.ID == submissionDO.AppEntityDataID);
-                        childRows = entity.Data.Where(d => d.Data.ContainsKey(entity.EntityForeignKeyField) &&
-                            d.Data[entity.EntityForeignKeyField].ToString() == parentEntityData.Data["guid"].ToString()).ToList();
-                    }
-                    else
-                        childRows = entity.Data.Where(d => childEntityParentRow.Value.Contains(d.ID)).ToList();
-                }
-                else
-                {
-                    // For entities without children, a negative submission type finds the parent
-                    // row by FieldName and RefFieldValue. For any other type, parentEntityData
-                    // stays null, so the lookup below throws a NullReferenceException.
-                    if (submissionDO.submissionType < 0)
-                        parentEntityData = metaData.AppEntities.SelectMany(e => e.Data).FirstOrDefault(x => x.Data.ContainsKey(submissionDO.FieldName)
-                            && x.Data[submissionDO.FieldName].ToString() == submissionDO.RefFieldValue);
-                    else
-                        childEntityParentRow.Value.Contains(submissionDO.AppEntityDataID);
-
-                    // The parent row's ParentRefField value is expected to hold a
-                    // List<AppEntityDataDO>. The cast throws if it holds anything else.
-                    childRows = parentEntityData.Data.Where(x => x.Key == entity.ParentRefField &&
-                        x.Value.ToString() == submissionDO.RefFieldValue).SelectMany(f => ((List<AppEntityDataDO>)f.Value)).ToList();
-                }
-
-                foreach (AppEntityDataDO childData in childRows)
-                {
-                    AppEntityDataDO deleteData = entity.Data.FirstOrDefault(d => d.ID == childData.ID);
-                    // If a row id is not found in entity.Data, a null entry is added here.
-                    deleteEntityDO.Data.Add(deleteData);
-                }
-            }
         }
 	}
 }

@@ -83,7 +83,7 @@ namespace BraraTor.BL
 
                 bool result = await client.SendPDFEmailAsync(loggedInUser, sRequest);
                 if (result){
-                    await context.UIPage.ShowAlert(Strings.form_submit_title, Strings.form_submit_message, Strings.form_submit_ok);
+                    await context.UIPage.DisplayAlert(Strings.form_submit_title, Strings.form_submit_message, Strings.form_submit_ok);
                 }
                 return result;
             } catch (NetworkException nex) {

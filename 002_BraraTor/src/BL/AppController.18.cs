@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.ServiceModel;
 using System.Xml.Linq;
 using System.Threading.Tasks;
@@ -7,6 +8,7 @@ using System.Linq;
 using BraraTor.MMPServiceClient;
 using Xamarin.Forms;
 using BraraTor.Data.DO;
+using BraraTor.Data.DO.Enums;
 using System.ServiceModel.Channels;
 using BraraTor.Data.Models;
 using System.Collections.ObjectModel;
@@ -84,7 +86,7 @@ namespace BraraTor.BL
 			SubmitRequestResult submitRequestResult = null;
 			try
 			{
-				MMPServiceClient.MmpClient client = GetServiceClient();
+				ServiceClientProxy client = GetServiceClient();
 
 				try
 				{
@@ -344,12 +346,12 @@ namespace BraraTor.BL
 						HashSet<FileData> pendingFiles = new HashSet<FileData>(submissionDO.DataDO.PendingFiles[viewStateReferenceId]);
 						foreach (FileData fileData in pendingFiles)
 						{
-							UploadResponse uploadResponse = await UploadFile(fileData, submissionDO.ServiceID, viewStateReferenceId, requestToken, progress =>
+							UploadResponse uploadResponse = await StartUploadAsync(fileData, submissionDO.ServiceID, viewStateReferenceId, requestToken, ProgressUpdate: progress =>
 							{
 								// Maps a file's own progress into that file's slice of the upload
 								// band.
 								submissionDO.Progress = baseProgress2 + (perFileProgress * progress);
-							}, submissionDO.ForceSubmit);
+							}, forceSubmit: submissionDO.ForceSubmit);
 
 							if (metaData.EnableLocalEntitySync && uploadResponse.SubmitRequestResult != null && uploadResponse.SubmitRequestResult.submitEntityResult != null)
 							{

@@ -218,7 +218,7 @@ public partial class AppController
 		}
 		else
 		{
-			DeleteEntityDataOfPendingSubmission (submissionDO);
+			RemovePendingSubmissionData (submissionDO);
 		}
         await db.DeletePendingSubmission(submissionDO);
         // The in-memory list is updated at once so the UI drops the item before the reload

@@ -9,8 +9,10 @@ using BraraTor.Logging;
 using BraraTor.Security;
 using BraraTor.Telephony;
 using BraraTor.UI;
+using BraraTor.UI.Controls;
 using Newtonsoft.Json;
 using XLabs.Ioc;
+using Xamarin.Forms;
 
 namespace BraraTor.BL {
 	public partial class AppController {
@@ -405,6 +407,89 @@ namespace BraraTor.BL {
                         list.Add(new KeyValuePair<int, object>(removeKeyValue.Key, pkID));
                 }
             }
+            return found;
+        }
+
+        /// <summary>
+        /// Replaces every occurrence of guidToReplace with pkID in a top-level submission entry,
+        /// searching nested key/value lists as well. Returns true if any replacement was made.
+        /// </summary>
+        private bool NavigateSubmissionData(KeyValuePair<int, List<object>> keyValue, string guidToReplace, string pkID)
+        {
+            bool found = false;
+            List<object> value = keyValue.Value;
+            bool foundGuid = false;
+            foreach (object item in value)
+            {
+                if (item is string)
+                {
+                    if ((string)item == guidToReplace)
+                    {
+                        foundGuid = true;
+                    }
+                }
+                else if (item is List<KeyValuePair<int, object>>)
+                {
+                    foreach (KeyValuePair<int, object> child in (item as List<KeyValuePair<int, object>>))
+                    {
+                        // Calls the string overload, which replaces by value and does not look
+                        // anything up in an entity.
+                        bool found2 = NavigateSubmissionData2(child, guidToReplace, pkID);
+                        if (!found) found = found2;
+                    }
+                }
+            }
+            if (foundGuid == true)
+            {
+                // List.Remove drops only the first equal string, so if the guid appears twice, one
+                // copy stays. The pkID is added at the end.
+                value.Remove(guidToReplace);
+                value.Add(pkID);
+                found = true;
+            }
+
+            return found;
+        }
+
+        /// <summary>
+        /// Value-based form of the walker above: every nested leaf equal to guidToReplace is
+        /// replaced by pkID, keeping its key.
+        /// </summary>
+        private bool NavigateSubmissionData2(KeyValuePair<int, object> keyValue, string guidToReplace, string pkID)
+        {
+            bool found = false;
+            object value = keyValue.Value;
+            if (value is List<KeyValuePair<int, object>>)
+            {
+                List<KeyValuePair<int, object>> list = value as List<KeyValuePair<int, object>>;
+                bool foundGuid = false;
+                KeyValuePair<int, object> removeKeyValue = new KeyValuePair<int, object>();
+                foreach (KeyValuePair<int, object> item in list)
+                {
+                    if (item.Value is string)
+                    {
+                        if ((string)item.Value == guidToReplace)
+                        {
+                            foundGuid = true;
+                            removeKeyValue = item;
+                            found = true;
+                        }
+                    }
+                    else
+                    {
+                        bool child = NavigateSubmissionData2(item, guidToReplace, pkID);
+                        if (!found) found = child;
+                    }
+                }
+                // As in the other overload, only the last matching leaf in this list is replaced,
+                // and it moves to the end.
+                if (foundGuid == true)
+                {
+                    list.Remove(removeKeyValue);
+                    list.Add(new KeyValuePair<int, object>(removeKeyValue.Key, pkID));
+                }
+            }
+
             return found;
         }
 

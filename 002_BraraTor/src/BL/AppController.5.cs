@@ -1418,5 +1418,26 @@ namespace BraraTor.BL
 				throw new NotConnectedException("You must be connected to the internet in order to update the application.");
 			}
 		}
+
+        private async void LoadAppSettingsData(AppMetaDataDO newMetaData, SettingsPage settingsPage)
+        {
+            Invoke(() => { settingsPage.OnData = () => metaData; });
+
+            metaData = newMetaData;
+
+            if (loggedInUser != null)
+            {
+                LoginUserDO loginUser = new LoginUserDO { username = loggedInUser.username, password = loggedInUser.password, AppUserId = loggedInUser.AppUserId, appID = loggedInUser.appID };
+
+                await ProcessLogin(loginUser);
+            }
+
+            if (settingsPage != null)
+            {
+                await settingsPage.DisplayAlert("Success", "Meta application configuration sync completed successfully! The application will be reloaded.", "OK");
+
+                settingsPage.MetaData = metaData;
+            }
+        }
     }
 }

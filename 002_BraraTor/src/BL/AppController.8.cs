@@ -473,5 +473,409 @@ namespace BraraTor.BL
 
             return new WebViewConnetorPage(loadAppPage, this);
         }
+        public async Task<bool> SendToServerAsync(PageContext context, ActionArgs actionArgs, TriggerDO trigger, bool retainSubmission,
+            bool saveAsDraft, bool submitLater, Action<string, float> OnProgressUpdate = null)
+        {
+            // A compromised device is handled like an offline one: nothing is sent directly, and
+            // the submission is queued only when submitLater is set.
+            if (Transport.Reachability.IsServerReachable(null) && !this.DeviceWasCompromised)
+            {
+                #region Isolate Pending Submission Scope
+                {
+                    #region Build PendingSubmission
+                    PendingSubmissionDO submissionDO = new PendingSubmissionDO(
+                        dataContext: this.DataContext,
+                        loggedInUser: this.LoggedInUser,
+                        context: context,
+                        control: actionArgs.Control,
+                        action: actionArgs.Action,
+                        trigger: trigger);
+
+                    ServiceClientProxy serviceClient = this.GetServiceClient();
+
+                    //tHE SERVER COULD BE UNREACHABLE IN LAST MINUTE 
+                    if (!Transport.Reachability.IsServerReachable(null))
+                    {
+                        // On tablets the message is posted to the main thread; on other idioms it
+                        // is shown on the current thread.
+                        if (Device.Idiom == TargetIdiom.Tablet)
+                        {
+                            Device.BeginInvokeOnMainThread(() =>
+                    {
+                        UIUtils.ShowMessage(Strings.msg_connection_lost);
+                    });
+                        }
+                        else
+                        {
+                            UIUtils.ShowMessage(Strings.msg_connection_lost);
+                        }
+
+                        return false;
+                    }
+                    else
+                    {
+                        //save submission in LocalDB instance
+                        submissionDO.TrackingID = await this.db.SavePendingSubmission(submissionDO);
+
+                        // Start submit service in background only if saveAsDraft == false.
+                        // If saveAsDraft == true then submit to server must be made by
+                        // yet another service that sends submissions not sent (List<PendingSubmissionDO> GetPendingSubmissionList)
+                        if (!saveAsDraft && !submitLater && !Device.OS.Equals(TargetPlatform.Windows))
+                        {
+                            // On this path nothing is sent from here; the background ping below is
+                            // what processes the queue.
+                            try
+                            {
+                                ConnectorSubmitDataSource submitSourceBkgrd = await submissionDO.ReBuildSubmitDataSource();
+                                ServiceClientProxy serviceClientBkgrd = this.GetServiceClient();
+                            }
+                            catch (Exception ex)
+                            {
+                                await InsightsFacade.TrackEventInLocalDB(this.db, submissionDO, submissionDO.TrackingID, "1786 Pending Submission exception", this.LoggedInUser, this.dataContext.AppData, submissionDO.PageTitle, submissionDO.PageVersion);
+                                throw ex;
+                            }
+                            finally
+                            {
+                                // This runs whether or not the rebuild succeeded, so the
+                                // background queue is pinged even after a failure.
+                                Device.BeginInvokeOnMainThread(async () =>
+                                {
+                                    // Tracking failures are swallowed so they cannot stop the
+                                    // ping.
+                                    try
+                                    {
+                                        await InsightsFacade.TrackEventInLocalDB(this.db, submissionDO, submissionDO.TrackingID, "1791 BackgroundServicePing", this.LoggedInUser, this.dataContext.AppData, submissionDO.PageTitle, submissionDO.PageVersion);
+                                    }
+                                    catch
+                                    {
+                                    }
+                                    await this.BackgroundServicePing(); // This is where it needs to go to manage the BackgroundQueue.
+                                });
+                            }
+
+                            // This is queued to the main thread after the ping, so the local
+                            // record is deleted from there rather than by this method's caller.
+                            Device.BeginInvokeOnMainThread(async () =>
+                            {
+                                try
+                                {
+                                    await InsightsFacade.TrackEventInLocalDB(this.db, submissionDO, submissionDO.TrackingID, "1846 Finally DeletePendingSubmission", this.LoggedInUser, this.dataContext.AppData, submissionDO.PageTitle, submissionDO.PageVersion);
+                                }
+                                catch
+                                {
+                                }
+                                await this.db.DeletePendingSubmission(submissionDO);
+                            });
+                        }
+                        else
+                        {
+                            // Drafts, submit-later items and Windows send synchronously here, and
+                            // progress is reported through OnProgressUpdate.
+                            ConnectorSubmitDataSource submitSource = await submissionDO.ReBuildSubmitDataSource();
+                            await serviceClient.SendSubmitData(submitSource, OnProgressUpdate);
+
+                            // Delete ASAP after submission is successful
+                            await this.db.DeletePendingSubmission(submissionDO);
+                        }
+                    }
+                    #endregion
+                    #endregion
+                }
+                return true;
+            }
+            else
+            {
+                // Without submitLater an offline submission is dropped and the caller gets false.
+                if (!submitLater)
+                {
+                    return false;
+                }
+                var data = new PendingSubmissionDO(
+                    dataContext: this.DataContext,
+                    loggedInUser: this.LoggedInUser,
+                    context: context,
+                    control: actionArgs.Control,
+                    action: actionArgs.Action,
+                    trigger: trigger);
+                // With RecordCount 1 and IsSuccess true, the condition below always gives Saved,
+                // which overwrites the Pending status set just before.
+                data.RecordCount = 1;
+                data.IsSuccess = true;
+                data.Status = Constants.PS_Status_Pending;
+                int submissionStatus = Convert.ToInt32((data.RecordCount > 0 && data.IsSuccess) ? AppEntityDO.SubmissionStatus.Saved : AppEntityDO.SubmissionStatus.None);
+                data.Status = submissionStatus.ToString();
+                await db.SavePendingSubmission(data);
+
+                ConnectorSubmitDataSource submitSource = await data.ReBuildSubmitDataSource();
+                // Any existing offline node is removed first so AppData does not already hold that
+                // key when the same data is nested below.
+                if (this.dataContext.AppData.ContainsKey(dataContext.OfflineNodeName))
+                {
+                    this.dataContext.AppData.Remove(dataContext.OfflineNodeName);
+                }
+                // The whole AppData dictionary is attached under the offline node name and flagged
+                // as an offline submit.
+                submitSource.AppData.Add(dataContext.OfflineNodeName, this.dataContext.AppData);
+                submitSource.isOfflineSubmit = true;
+                await CreateBieSubmission(submitSource);
+                return true;
+            }
+
+        }
+
+        /// <summary>
+        /// Deletes data of submitted child entities from the client DB.
+        /// </summary>
+        /// <param name="submissionDO">The submissiondo.</param>
+        private async void DeleteEntityDataOfPendingSubmission(PendingSubmissionDO submissionDO)
+        {
+            // For each entity in the pending submission, collects the local rows to delete into
+            // deleteEntityDO. Nothing is removed from the database here. The method is async void,
+            // so callers cannot await it, and any exception goes to the synchronization context.
+            foreach (KeyValuePair<int, List<int>> childEntityParentRow in submissionDO.pendingDataSubmit)
+            {
+                AppEntityDO entity = metaData.AppEntities.FirstOrDefault(e => e.ID == childEntityParentRow.Key);
+                AppEntityDataDO parentEntityData = null;
+                List<AppEntityDataDO> childRows;
+                // Entities that have child entities are handled here. Positive submission types
+                // find their children through the parent row's "guid". Other types use the row ids
+                // stored in the submission.
+                if (metaData.AppEntities.Any(e => e.ParentEntityID == entity.ID))
+                {
+                    if (submissionDO.submissionType > 0)
+                    {
+                        // Single throws if the parent entity or row is not present exactly once.
+                        parentEntityData = metaData.AppEntities.Single(e => e.ID == submissionDO.AppEntityID).Data.Single(d => d.ID == submissionDO.AppEntityDataID);
+                        childRows = entity.Data.Where(d => d.Data.ContainsKey(entity.EntityForeignKeyField) &&
+                            d.Data[entity.EntityForeignKeyField].ToString() == parentEntityData.Data["guid"].ToString()).ToList();
+                    }
+                    else
+                        childRows = entity.Data.Where(d => childEntityParentRow.Value.Contains(d.ID)).ToList();
+                }
+                else
+                {
+                    // For entities without children, a negative submission type finds the parent
+                    // row by FieldName and RefFieldValue. For any other type, parentEntityData
+                    // stays null, so the lookup below throws a NullReferenceException.
+                    if (submissionDO.submissionType < 0)
+                        parentEntityData = metaData.AppEntities.SelectMany(e => e.Data).FirstOrDefault(x => x.Data.ContainsKey(submissionDO.FieldName)
+                            && x.Data[submissionDO.FieldName].ToString() == submissionDO.RefFieldValue);
+                    else
+                        childEntityParentRow.Value.Contains(submissionDO.AppEntityDataID);
+
+                    // The parent row's ParentRefField value is expected to hold a
+                    // List<AppEntityDataDO>. The cast throws if it holds anything else.
+                    childRows = parentEntityData.Data.Where(x => x.Key == entity.ParentRefField &&
+                        x.Value.ToString() == submissionDO.RefFieldValue).SelectMany(f => ((List<AppEntityDataDO>)f.Value)).ToList();
+                }
+
+                foreach (AppEntityDataDO childData in childRows)
+                {
+                    AppEntityDataDO deleteData = entity.Data.FirstOrDefault(d => d.ID == childData.ID);
+                    // If a row id is not found in entity.Data, a null entry is added here.
+                    deleteEntityDO.Data.Add(deleteData);
+                }
+            }
+        }
+
+
+        public async Task<bool> UploadFiles(
+            PendingSubmissionDO submissionDO,
+            Action<string, float> OnProgressUpdate,
+            bool ignoreForceUpdateError,
+            bool isBackground,
+            bool deleteOnCompletion,
+            bool retainSubmission)
+        {
+            float baseProgress = 0, perFileProgress = 0;
+
+            if (OnProgressUpdate != null)
+                OnProgressUpdate("Preparing for submit", 0);
+            if (submissionDO.Progress < 0.10)
+            {
+                submissionDO.Progress = 0.10f;
+                baseProgress = 0.10f;
+                perFileProgress = 0.80f;
+            }
+            else if (submissionDO.Progress < 0.40)
+            {
+                baseProgress = 0.40f;
+                perFileProgress = 0.50f;
+            }
+            else
+            {
+                baseProgress = 0.9f;
+                perFileProgress = 0.10f;
+            }
+
+            Action<float> newReport = new Action<float>((progress) =>
+            {
+                submissionDO.Progress = baseProgress + progress * perFileProgress;
+                if (OnProgressUpdate != null)
+                    OnProgressUpdate("Uploading file(s)", submissionDO.Progress);
+            });
+
+            Task sendMobileData = null; ;
+            try
+            {
+                Exception exception = null;
+
+                using(var ms = new MemoryStream(submissionDO.SubmitDataSource))
+                {
+                    bool synced = false;
+                    var serviceClient = GetServiceClient();
+                    var serializer = new DataContractJsonSerializer(typeof(ConnectorSubmitDataSource));
+                    var submitDataSource = serializer.ReadObject(ms) as ConnectorSubmitDataSource;
+                    
+              
+                    string uploadingURL = await ResolveDyUrl(submitDataSource.UploadingURL, true);
+                    if (string.IsNullOrEmpty(uploadingURL))
+                        uploadingURL = submitDataSource.UploadingURL;
+
+                    string appInstanceID = submitDataSource.AppInstanceID;
+                    var mmpResult = submitDataSource.MMPResult;
+
+                    var requestID = submissionDO.RequestID;
+
+                    if (submitDataSource.Data != null && mmpResult.Status == BraraTorPrincipalStatus.OK)
+                    {
+                        try
+                        {
+                            sendMobileData = serviceClient.SubmitData(mmpResult, appInstanceID, requestID, submitDataSource.Data as List<byte>, submitDataSource.DataSubmitID, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            exception = ex;
+                        }
+                    }
+
+                    var filesToUpload = submissionDO.DataDO.DataFiles;
+                    BraraTorPrincipalStatus principalStatus = BraraTorPrincipalStatus.OK;
+                    string submitResultGUID = "";
+                    var submitResult = SubmitRequestResult.Failure;
+
+                    if (mmpResult.Status == BraraTorPrincipalStatus.OK)
+                    {          
+                        var principal = await serviceClient.GetTicket(loggedInUser);
+                        if (mmpResult.Expires.ToUniversalTime() < DateTime.Now.ToUniversalTime())
+                        {
+                            // retry 2 times to refresh ticket.
+                            for (var i = 0; i < 2; i++)
+                            {
+                                principal = await serviceClient.GetTicket(loggedInUser);
+                                if (principal != null)
+                                    i = 2;
+                            }
+                        }
+
+                        if (principal == null)
+                        {
+                            if (!isBackground)
+                            {
+#if MFS_XAMARIN
+                                notificationCenter.NotifyConnectionError(String.Format(AppShellConfig.Settings.Messages[ProviderMessage.ConnectionFailed]));
+#else
+                                notificationCenter.ShowMessage(String.Format(AppShellConfig.Settings.Messages[ProviderMessage.ConnectionFailed]));
+#endif
+                            }
+                        }
+                        else
+                        {
+                            try
+                            {
+                                var actionAttempt = submissionDO.ActionAttempts + 1;
+                                principalStatus = principal.Status;
+                                submitResult = await serviceClient.SubmitRequest(appInstanceID, principal, requestID, (int)mmpResult.ActionID, actionAttempt, filesToUpload, newReport);
+                            }
+                            catch (Exception ex)
+                            {
+                                submitResult = SubmitRequestResult.Failure;
+                                exception = ex;
+                            }
+
+                        }
+                    }
+
+                    if (submitResult == SubmitRequestResult.Success)
+                    {
+                        synced = true;
+                        submissionDO.AppInstanceID = appInstanceID;
+
+                        if (!retainSubmission)
+                            await db.RemovePendingSubmission(submissionDO, deleteOnCompletion);
+                    }   
+                    else if (principalStatus == BraraTorPrincipalStatus.Required) 
+                    {
+                        await AppProvider.LogOutUser();
+                        var principal = await serviceClient.Login(loggedInUser);
+                        if (principal != null)
+                        {
+                            loggedInUser.LoggedInTime = DateTime.Now;
+                            loggedInUser.Expires = principal.Expires.ToUniversalTime();
+                            submitDataSource.MMPResult = new BraraTorPrincipalResult()
+                            {
+                                Status = BraraTorPrincipalStatus.OK,
+                                Expires = principal.Expires
+                            };
+                            var submitResult2 = await serviceClient.SubmitRequest(appInstanceID, principal, requestID, (int)mmpResult.ActionID, 0, filesToUpload);
+                            if (submitResult2 == SubmitRequestResult.Success)
+                                synced = true;
+                            else if (submitResult2 == SubmitRequestResult.Failure)
+                            {
+                                if (!isBackground)
+                                {
+#if MFS_XAMARIN
+                                    notificationCenter.NotifyConnectionError(String.Format(AppShellConfig.Settings.Messages[ProviderMessage.ConnectionFailed]));
+#else
+                                    notificationCenter.ShowMessage(String.Format(AppShellConfig.Settings.Messages[ProviderMessage.ConnectionFailed]));
+#endif
+                                }
+                            }
+                        }
+                        else if (!isBackground)
+                        {
+#if MFS_XAMARIN
+                            notificationCenter.NotifyConnectionError(String.Format(AppShellConfig.Settings.Messages[ProviderMessage.ConnectionFailed]));
+#else
+                            notificationCenter.ShowMessage(String.Format(AppShellConfig.Settings.Messages[ProviderMessage.ConnectionFailed]));
+#endif
+                        }
+                    }
+                    else if (submitResult == SubmitRequestResult.Failure)
+                    {
+                        if (!isBackground && !ignoreForceUpdateError)
+                        {
+#if MFS_XAMARIN
+                            notificationCenter.NotifyConnectionError(String.Format(AppShellConfig.Settings.Messages[ProviderMessage.ConnectionFailed]));
+#else
+                            notificationCenter.ShowMessage(String.Format(AppShellConfig.Settings.Messages[ProviderMessage.ConnectionFailed]));
+#endif
+                        }
+                    }
+                    else if (submitResult == SubmitRequestResult.InvalidUpdate)
+                    {
+                        synced = true;
+                        if (deleteOnCompletion)
+                            await db.RemovePendingSubmission(submissionDO, deleteOnCompletion);
+                    }
+
+                    submissionDO.Synced = synced;
+#if MFS_XAMARIN
+                    notificationCenter.UnregisterPendingSubmissionsNotification();
+                    notificationCenter.RegisterPendingSubmissionsNotification();
+#else
+                    notificationCenter.RegisterPendingSubmissionsNotification();
+                    notificationCenter.UnregisterPendingSubmissionsNotification();
+#endif
+                }
+
+                return exception == null;
+            }
+            finally
+            {
+                if(sendMobileData != null)
+                    sendMobileData.ContinueWith(t => { return;});
+            }
+        }
     }
 }

@@ -9,6 +9,7 @@ using BraraTor.MMPServiceClient;
 using BraraTor.Transport;
 using BraraTor.UI;
 using BraraTor.UI.Utils;
+using BraraTor.UI.Controls;
 using Miracle.Expressions;
 using Newtonsoft.Json;
 using Plugin.Geolocator;
@@ -18,6 +19,7 @@ using SQLite.Net;
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -46,7 +48,7 @@ namespace BraraTor.BL
 				{ "PageID", ((args.Page != null) ? args.Page.PageID : args.Action.PageID).ToString() ?? "" }
 			}, true))
 			{
-				View selectedView = null;
+				object selectedView = null;
 				bool replaceSelection = false;
 				bool addedToQueue = false;
 				PageContext pageContext = (args?.PageContext);

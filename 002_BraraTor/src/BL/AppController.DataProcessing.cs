@@ -57,7 +57,7 @@ namespace BraraTor.BL
                         OnProgressUpdate(progress);
                     };
                 }
-                var response = await UploadFile(id, type, path, submissionDO.ServiceID, onProgress: progressFn);
+                var response = await StartUploadAsync(path, submissionDO.ServiceID, id, type, submissionDO.PageControlID, submissionDO.FormRequestToken, progressFn);
                 result = response.success;
                 if (result) {
                     // Any retention span above TimeSpan.MinValue keeps the record marked as
