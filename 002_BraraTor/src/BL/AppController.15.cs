@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using Miracle;
 using Miracle.Collections;
 using BraraTor.Data.DO;
+using BraraTor.Data.DO.Enums;
 using BraraTor.Data.DO.Utils;
 using BraraTor.Data.Bindings;
 using BraraTor.Error;
@@ -67,7 +68,7 @@ namespace BraraTor.BL
                 DateTime dueDate = (DateTime)GetCreateTaskParam(args, trigger, "DueDate", "Date");
                 string assignedTo = (string)GetCreateTaskParam(args, trigger, "AssignedTo", "SelectedConnectorUsers");
                 bool isApproval = (bool)GetCreateTaskParam(args, trigger, "ApprovalTask", "IsToggled");
-                var results = await CreateTasks(isApproval, assignedTo, description, dueDate, title);
+                var results = await CreateTask(title, description, assignedTo, isApproval, dueDate);
 
                 // The status is compared case-insensitively. On failure the loader is hidden here,
                 // and the catch block hides it again and shows the error.
@@ -129,10 +130,10 @@ namespace BraraTor.BL
                             // "a=##x## and b=##y##" evaluates x and y separately rather than one
                             // span from the first ## to the last.
                             foreach(var expr in new System.Text.RegularExpressions.Regex("##(.+?)##").Matches(exprs)){
-                                var result = Expression(expr.ToString().Replace("##", ""), args, false);
+                                var exprResult = Expression(expr.ToString().Replace("##", ""), args, false);
                                 // A null result passed as the replacement removes the placeholder
                                 // from the clause instead of inserting text.
-                                exprs = exprs.Replace(expr.ToString(), result == null ? null: result?.ToString());
+                                exprs = exprs.Replace(expr.ToString(), exprResult == null ? null: exprResult?.ToString());
                             }
                             paramList.Add(entry.Key, exprs);
                         }else{
@@ -147,7 +148,7 @@ namespace BraraTor.BL
                 SyncEntityStatus res = null;
                 // The download runs only once this entity has no queued submissions, so locally
                 // submitted data is sent before server data is fetched.
-                if(await IsEntityPendingSubmissionInQueue(src)){
+                if(await IsEntityDataUnsynced(src)){
                     //Send all submissions before download
                     if(backgroundServiceRunning){
                         //Background syncing is running. Just show toast message
@@ -158,9 +159,9 @@ namespace BraraTor.BL
                         await BackgroundServicePing();
                         // The queue is checked again after the ping; if anything is still pending,
                         // no download happens and res stays null.
-                        if(!await IsEntityPendingSubmissionInQueue(src)){
+                        if(!await IsEntityDataUnsynced(src)){
                             //All pending submissions are synced.
-                            res = await LoadAppEntityDataFromServer(src, paramList);
+                            res = await SyncEntityDataAsync(src, false, false, paramList);
                         } else {
                             UIUtils.ShowToast(src.DisplayName, "Some Pending submissions could not sync. Please evaluate pending submission manually before trying to get data from server.", ToastNotificationType.Error, 4000);
                         }
@@ -172,7 +173,7 @@ namespace BraraTor.BL
                         await UIUtils.ShowToastAsync("Warning", "The background job is submitting data. Please wait for a while and then try again.", ToastNotificationType.Warning, 4000);
                     }else{
                         //Foreground syncing
-                        res = await LoadAppEntityDataFromServer(src, paramList);
+                        res = await SyncEntityDataAsync(src, false, false, paramList);
                     }
                 }
 
@@ -261,9 +262,9 @@ namespace BraraTor.BL
                     try{
                         Stream resTask;
                         if(method.Equals("GET", StringComparison.OrdinalIgnoreCase)){
-                            resTask = await SendGetRequest(url, paramDict, false, progressUpdate);
+                            resTask = await GetServiceClient().DownloadData(loggedInUser, url, paramDict, null, false);
                         }else{
-                            resTask = await SendPostRequest(url, paramDict, null, false, false, progressUpdate);
+                            resTask = await GetServiceClient().SendPostRequestForStream(loggedInUser, url, new System.Net.Http.FormUrlEncodedContent(paramDict ?? new Dictionary<string, string>()), false);
                         }
                         if (format.Equals("JSON", StringComparison.OrdinalIgnoreCase)){
                             var json = new StreamReader(resTask).ReadToEnd();
@@ -293,7 +294,7 @@ namespace BraraTor.BL
                 });
                 // The variable is set even when result is null, overwriting any earlier value
                 // under the same key and scope.
-                await SetVariableToScope(context, dataKey, result, scope);
+                await SetVar(dataKey, result, scope, context);
                 return result;
             }
         }
@@ -313,100 +314,6 @@ namespace BraraTor.BL
                 //ignore
             }
             return null;
-        }
-
-        // Execute http-post request
-        private async Task<Stream> SendPostRequest(string url, Dictionary<string, string> parameters, List<string> files = null, bool addHeaders = true, bool sendMultipart = false, Action<float> ProgressUpdate = null)
-        {
-            try
-            {
-                HttpClient client = new HttpClient(url);
-                if (addHeaders)
-                {
-                    GenerateSecurityToken(parameters);
-                    client.AddHeader(ConstantStrings.TokenKey, (MiracleApplication.GetControllerMethod(Controllers.APP, url) == (int)CustomerOperations.CustomerUpdate) ? ConstantStrings.RefreshTokenValue : ConstantStrings.TokenValue);
-                    client.AddHeader(ConstantStrings.SaltKey, MethodSalt);
-                    client.AddHeader(ConstantStrings.MiracleGroupId, BraraTor.Config.AppShellConfig.Settings.MMGroupID);
-                    if (loginToken != null)
-                    {
-                        log.info("Using auth token for request");
-                        client.AddHeader(ConstantStrings.AuthenticationKey, loginToken);
-                    }
-                }
-                Stream result = null;
-
-                if (files != null && sendMultipart == true)
-                {
-                    Dictionary<string, HttpFileData> nameValueCollection = new Dictionary<string, HttpFileData>();
-
-                    for (int i = 0; i < files.Count; i++)
-                    {
-                        var bytes = File.ReadAllBytes(files[i]);
-
-                        if (bytes != null)
-                        {
-                            var name = Path.GetFileNameWithoutExtension(files[i]);
-                            var extension = Path.GetExtension(files[i]);
-
-                            nameValueCollection.Add("file" + i, new HttpFileData
-                            {
-                                FileName = name,
-                                Extension = extension,
-                                FileContent = bytes
-                            });
-                        }
-                    }
-
-                    result = await client.PostMultiPartRequest(ConstantStrings.Type_PortableJson, parameters, nameValueCollection,
-                        (percentage, value) =>
-                        {
-                            ProgressUpdate?.Invoke((float)percentage);
-                        });
-                }
-                else
-                {
-                    result = await client.PostRequest(ConstantStrings.Type_PortableJson, parameters);
-                }
-
-                return result;
-            }
-            catch (Exception ex)
-            {
-                log.warn("Error occurred while performing SendPostRequest", ex);
-
-                return null;
-            }
-        }
-
-        // Execute http-get request
-        private async Task<Stream> SendGetRequest(string url, Dictionary<string, string> parameters, bool addHeaders = true, Action<float> ProgressUpdate = null)
-        {
-            try
-            {
-                HttpClient client = new HttpClient(url);
-
-                if (addHeaders)
-                {
-                    GenerateSecurityToken(parameters);
-                    client.AddHeader(ConstantStrings.TokenKey, (MiracleApplication.GetControllerMethod(Controllers.APP, url) == (int)CustomerOperations.CustomerUpdate) ? ConstantStrings.RefreshTokenValue : ConstantStrings.TokenValue);
-                    client.AddHeader(ConstantStrings.SaltKey, MethodSalt);
-                    client.AddHeader(ConstantStrings.MiracleGroupId, BraraTor.Config.AppShellConfig.Settings.MMGroupID);
-                    if (loginToken != null)
-                    {
-                        log.info("Using auth token for request");
-                        client.AddHeader(ConstantStrings.AuthenticationKey, loginToken);
-                    }
-                }
-
-                var result = await client.GetRequest(ConstantStrings.Type_PortableJson, parameters);
-                return result;
-            }
-            catch (Exception ex)
-            {
-                log.warn("Error occurred while performing SendGetRequest", ex);
-
-                return null;
-            }
         }
     }
 }

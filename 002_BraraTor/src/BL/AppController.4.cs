@@ -633,5 +633,48 @@ namespace BraraTor.BL
         #endregion
 
 
+
+        /// <summary>
+        /// A string is stored as is. A Node is spread into context items. Anything else is stored
+        /// as serialized text. The ANY scope sets plain values and pushes only node items. Other
+        /// scopes always push one new context frame.
+        /// </summary>
+        private async Task SetVariableToScope(PageContext context, string dataKey, object data, string scope)
+        {
+            if (scope == PageContext.ANY)
+            {
+                if (data is string)
+                    context.Set((string)dataKey, data);
+                else if (data is Node)
+                {
+                    List<PageContext.ContextItem> items = new List<PageContext.ContextItem>();
+
+                    await ((Node)data).RecursiveAddItems(items);
+                    context.Push(items);
+                }
+                else
+                    context.Set((string)dataKey, ParserUtils.SerializeObject(data));
+            }
+            else
+            {
+                List<PageContext.ContextItem> items = new List<PageContext.ContextItem>();
+                if (data is string)
+                {
+                    items.Add(new PageContext.ContextItem((string)dataKey, data));
+                }
+                else if (data is Node)
+                {
+
+                    await ((Node)data).RecursiveAddItems(items);
+
+
+                }
+                else
+                {
+                    items.Add(new PageContext.ContextItem((string)dataKey, ParserUtils.SerializeObject(data)));
+                }
+                context.Push(items);
+            }
+        }
     }
 }

@@ -1439,5 +1439,212 @@ namespace BraraTor.BL
                 settingsPage.MetaData = metaData;
             }
         }
+
+        public async Task DraftsClickHandler(Page page)
+        {
+            var categoryPage = new PendingSubmissionsPage();
+
+            categoryPage.Title = this.metaData.App.AppName;
+            categoryPage.BarBackgroundColorString = metaData.NavBarBackgroundColor;
+            categoryPage.BarTextColorString = metaData.NavBarForegroundColor;
+            categoryPage.DraftsHeader = Helpers.draftHeadersTexts;
+
+            this.SetMainPage(categoryPage);
+
+            var pendingSubmissions = await SyncPage_GetPendingSubmissions();
+            var entities = pendingSubmissions.Select(ps => ps.Key).ToList();
+            categoryPage.PendingSubmissions = new ObservableCollection<PendingSubmissionDO>(pendingSubmissions.SelectMany(row => row.Value));
+            categoryPage.BindingContext = new { SyncEntities = pendingSubmissions.Keys.ToList() };
+
+            categoryPage.OnPendingSubmissionClicked += async pendingSubmission =>
+            {
+                try
+                {
+                    BraraTor.TinyMessage.DeleteFileMessage message = new BraraTor.TinyMessage.DeleteFileMessage(pendingSubmission.AppId, pendingSubmission.SubmissionID, loggedInUser == null ? null : loggedInUser.userID);
+
+                    var pendingPage = await PrepareAndGetPage(pendingSubmission.PageID, null, pendingSubmission, true, false);
+                    pendingPage.Title = page.Title;
+                    pendingPage.BackgroundColor = page.BackgroundColor;
+                    if (pendingPage is DataDrivenPageEx ddp)
+                    {
+                        ddp.BarBackgroundColorString = (page as DataDrivenPageEx).BarBackgroundColorString;
+                        ddp.BarTextColorString = (page as DataDrivenPageEx).BarTextColorString;
+                        await Navigation.PushModalAsync(new ExNavigationPage(ddp as Page, project: true, fork: false) { Title = page.Title });
+                    }
+
+
+                    MessagingCenter.Send(this, message.kMessageID, message);
+                }
+                catch (Exception ex)
+                {
+                    this.log.error(ex);
+                    await page.DisplayAlert("Error", "Encountered an unexpected error. " + ex.Message, "Ok");
+                    ((ContentPage)(page)).IsEnabled = true;
+                    page.IsBusy = false;
+                }
+
+            };
+
+            categoryPage.OnEntitySync += async entity =>
+            {
+                try
+                {
+                    var syncResult = await SyncEntityAndSubmissions(entity);
+
+                    if (syncResult.Count == 1 && syncResult[0] == SyncEntityStatus.Offline)
+                        await page.DisplayAlert("Submission Failed", "Draft was not submitted. No connection available.", "Ok");
+                    else
+                        await syncPage_OnSyncEntityNow(entity, null);
+                }
+                catch (Exception ex)
+                {
+                    this.log.warn("Sync Page - Sync Now Error", ex);
+                    await page.DisplayAlert("Error", ex.Message, "Cancel");
+                }
+                finally
+                {
+                    var refreshedSubmissions = await SyncPage_GetPendingSubmissions();
+                    categoryPage.PendingSubmissions = new ObservableCollection<PendingSubmissionDO>(refreshedSubmissions.SelectMany(row => row.Value));
+                    categoryPage.BindingContext = new { SyncEntities = refreshedSubmissions.Keys.ToList() };
+                }
+            };
+        }
+
+        private async Task TaskClickHandler(Page obj)
+        {
+            try
+            {
+                var taskPage = new TaskPage()
+                {
+                    IsLongRunning = false,
+                    Title = "My Tasks",
+                    MetaData = metaData,
+                    OnData = () => this.metaData.MMPTasks,
+                    OnOpenPage = this.TaskPage_OnOpenPage,
+                    OnCompleteTask = this.TaskPage_OnCompleteTask,
+                    OnApproveTask = this.TaskPage_OnApproveTask,
+                    OnRejectTask = this.TaskPage_OnRejectTask,
+                    OnDeleteCompletedTasks = this.TaskPage_OnDeleteCompletedTasks,
+
+                    OnTaskSelected = TaskPage_OnTaskSelected,
+                    BarBackgroundColorString = metaData.NavBarBackgroundColor,
+                    BarTextColorString = metaData.NavBarForegroundColor,
+
+                };
+
+                SetMainPage(taskPage);
+
+                bool result = await MMPMetricsClient.sendMetric(this.metaData.App.AppGUID, this.loggedInUser.userID, "TaskPageView");
+
+                SendFirebaseAnalyticMessage($"TASK_BUTTON_CLICKED", OPERATION_BUTTONS_CATEGORY);
+
+            }
+            catch (Exception ex)
+            {
+                await MainPage.DisplayAlert("Error", ex.Message, "Cancel");
+            }
+        }
+
+        private async Task<bool> UpdateCategoriesFromServer(string key)
+        {
+            try
+            {
+                //eventual metaData must have categoryId!
+                if (metaData.AppCategories != null)
+                {
+                    var mmpTasks = metaData.TaskListCategoryID > 0
+                        ? (await MMPClient.TasksList(metaData.App.AppGUID, loggedInUser.AppUserId, key)).Items
+                        : null;
+
+                    AppMetaDataDO newMetaData = (await App.GetCategoryMetaData(metaData.basicMetaData.BasicUserID, loggedInUser.password, false)).Item2;
+
+                    metaData.AppCategories = newMetaData.AppCategories;
+
+                    List<AppCategoryDO> removeItems = new List<AppCategoryDO>();
+                    AppCategoryDO taskCategory = null;
+
+                    foreach (AppCategoryDO appCategory in metaData.AppCategories)
+                    {
+                        var childCategory = appCategory;
+                        //add reference to mmpTasks in order for the Binding to work!
+                        if (mmpTasks != null && childCategory.ID == metaData.TaskListCategoryID)
+                            taskCategory = childCategory;
+                    }
+
+
+                    if (mmpTasks != null)
+                        if (taskCategory == null)
+                        {
+                            taskCategory = new AppCategoryDO
+                            {
+                                ID = metaData.TaskListCategoryID,
+                                Pages = new ObservableCollection<AppCategoryPageDO>(),
+                                Children = new ObservableCollection<AppCategoryDO>(),
+                                LabelText = "My Tasks",
+                                IconFileReference = new AssetReferenceDO { FileExtension = "png", FileName = "Task List" },
+                                HasPages = false
+                            };
+                            metaData.AppCategories.Add(taskCategory);
+                        }
+
+                    foreach (AppCategoryDO childCategory in metaData.AppCategories)
+                    {
+                        if (childCategory.ID == metaData.TaskListCategoryID)
+                        {
+                            childCategory.HasPages = true;
+                            childCategory.Pages.Add(new AppCategoryPageDO { Label = "My Tasks", PageName = "TaskPage", Description = "My Tasks Page" });
+                            childCategory.ShowPagesInMenu = true;
+                            childCategory.hasDefaultTaskListPage = true;
+
+                            AssetReferenceDO appIconFileReference = new AssetReferenceDO { FileExtension = "png", FileName = "Task List" };
+                            childCategory.IconFileReference = appIconFileReference;
+
+                            foreach (AssetDO asset in newMetaData.Assets)
+                            {
+                                if (asset.AssetName.Equals("Task List"))
+                                {
+                                    childCategory.IconFileID = asset.ID;
+                                }
+                            }
+                        }
+                        else
+                        {
+                            //filtering from the newly retrieved categories...
+                            bool outputAllowed = true;
+                            if (childCategory.VisibilityRules != null)
+                            {
+                                for (int i = 0; i < childCategory.VisibilityRules.Count; i++)
+                                {
+                                    if (childCategory.VisibilityRules[i].RuleForType == "AppCategory")
+                                    {
+                                        if (childCategory.VisibilityRules[i].Visibility == "VISIBLE" && loggedInUser == null)
+                                            outputAllowed = false;
+                                        else if (childCategory.VisibilityRules[i].Visibility == "NOT_VISIBLE" && loggedInUser != null)
+                                            outputAllowed = false;
+                                    }
+                                }
+                            }
+                            if (outputAllowed == false)
+                                removeItems.Add(childCategory);
+                        }
+                    }
+
+                    foreach (AppCategoryDO delCategory in removeItems)
+                    {
+                        metaData.AppCategories.Remove(delCategory);
+                    }
+
+                    //if we have tasks - then replace the entry!                    
+                    if (mmpTasks != null) taskCategory.MMPTasks = mmpTasks;
+
+                    return true;
+                }
+                else return false;
+            }
+            catch
+            {
+                return false;
+            }
+        }
     }
 }

@@ -877,5 +877,99 @@ namespace BraraTor.BL
                     sendMobileData.ContinueWith(t => { return;});
             }
         }
+
+        // Execute http-post request
+        private async Task<Stream> SendPostRequest(string url, Dictionary<string, string> parameters, List<string> files = null, bool addHeaders = true, bool sendMultipart = false, Action<float> ProgressUpdate = null)
+        {
+            try
+            {
+                HttpClient client = new HttpClient(url);
+                if (addHeaders)
+                {
+                    GenerateSecurityToken(parameters);
+                    client.AddHeader(ConstantStrings.TokenKey, (MiracleApplication.GetControllerMethod(Controllers.APP, url) == (int)CustomerOperations.CustomerUpdate) ? ConstantStrings.RefreshTokenValue : ConstantStrings.TokenValue);
+                    client.AddHeader(ConstantStrings.SaltKey, MethodSalt);
+                    client.AddHeader(ConstantStrings.MiracleGroupId, BraraTor.Config.AppShellConfig.Settings.MMGroupID);
+                    if (loginToken != null)
+                    {
+                        log.info("Using auth token for request");
+                        client.AddHeader(ConstantStrings.AuthenticationKey, loginToken);
+                    }
+                }
+                Stream result = null;
+
+                if (files != null && sendMultipart == true)
+                {
+                    Dictionary<string, HttpFileData> nameValueCollection = new Dictionary<string, HttpFileData>();
+
+                    for (int i = 0; i < files.Count; i++)
+                    {
+                        var bytes = File.ReadAllBytes(files[i]);
+
+                        if (bytes != null)
+                        {
+                            var name = Path.GetFileNameWithoutExtension(files[i]);
+                            var extension = Path.GetExtension(files[i]);
+
+                            nameValueCollection.Add("file" + i, new HttpFileData
+                            {
+                                FileName = name,
+                                Extension = extension,
+                                FileContent = bytes
+                            });
+                        }
+                    }
+
+                    result = await client.PostMultiPartRequest(ConstantStrings.Type_PortableJson, parameters, nameValueCollection,
+                        (percentage, value) =>
+                        {
+                            ProgressUpdate?.Invoke((float)percentage);
+                        });
+                }
+                else
+                {
+                    result = await client.PostRequest(ConstantStrings.Type_PortableJson, parameters);
+                }
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occurred while performing SendPostRequest", ex);
+
+                return null;
+            }
+        }
+
+        // Execute http-get request
+        private async Task<Stream> SendGetRequest(string url, Dictionary<string, string> parameters, bool addHeaders = true, Action<float> ProgressUpdate = null)
+        {
+            try
+            {
+                HttpClient client = new HttpClient(url);
+
+                if (addHeaders)
+                {
+                    GenerateSecurityToken(parameters);
+                    client.AddHeader(ConstantStrings.TokenKey, (MiracleApplication.GetControllerMethod(Controllers.APP, url) == (int)CustomerOperations.CustomerUpdate) ? ConstantStrings.RefreshTokenValue : ConstantStrings.TokenValue);
+                    client.AddHeader(ConstantStrings.SaltKey, MethodSalt);
+                    client.AddHeader(ConstantStrings.MiracleGroupId, BraraTor.Config.AppShellConfig.Settings.MMGroupID);
+                    if (loginToken != null)
+                    {
+                        log.info("Using auth token for request");
+                        client.AddHeader(ConstantStrings.AuthenticationKey, loginToken);
+                    }
+                }
+
+                var result = await client.GetRequest(ConstantStrings.Type_PortableJson, parameters);
+                return result;
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occurred while performing SendGetRequest", ex);
+
+                return null;
+            }
+        }
     }
 }
