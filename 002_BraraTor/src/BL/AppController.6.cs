@@ -1043,5 +1043,159 @@ namespace BraraTor.BL
 
 
         #endregion
+
+        private async Task<AppMetaDataDO> CallMetadataService(string appCode, Action<float, string> updateProgress, AppMetaDataDO oldMetaData = null, bool forceUpdate = false)
+        {
+            log.info("Started AppController.LoadMetaDataFromServer");
+
+            if (IsNetworkAvailable())
+            {
+                var client = GetServiceClient();
+                String token = null;
+                if (loggedInUser != null)
+                {
+                    token = loggedInUser.Token;
+                }
+
+                AppMetaDataDO metaData = null;
+
+                try
+                {
+                    DateTime? lastUpdatedTime = null;
+
+                    if (oldMetaData != null)
+                    {
+                        var maxUpdatedTime = oldMetaData.AppPages.Select(appPage => appPage.LastSyncTime).Max();
+                        if (maxUpdatedTime >= DateTime.MinValue && manager != null)
+                        {
+                            lastUpdatedTime = ((DateTime)maxUpdatedTime).ToUniversalTime();
+                        }
+                    }
+
+                    var result = await client.FetchAppMetaDataAsync(appCode, token, lastUpdatedTime);
+
+                    log.info("Received FetchAppMetaDataAsync response");
+
+                    if (result.Status.Code == ConstantStrings.SUCCESS)
+                    {
+                        if (result.AppMetaData == null)
+                        {
+                            metaData = oldMetaData;
+                            await UpdateMetaData(metaData); // On server sync, always save the meta data to local DB
+                        }
+                        else
+                        {
+                            metaData = AppMetaDataDO.DeserializeFromString(result.AppMetaData);
+                            if (metaData != null)
+                            {
+                                metaData.Timestamp = DateTime.Now;
+                                metaData.IsLoggedInMetaData = result.IsLoggedInMetaData;
+                                metaData.LastUpdatedTimes = result.UpdatedTimes;
+                            }
+                        }
+
+                        //Update Category Pages
+                        if (metaData.AppCategories.Any())
+                        {
+                            for (int i = 0; i < metaData.AppCategories.Count; i++)
+                            {
+                                var category = metaData.AppCategories[i];
+                                var lastUpdatedTimePage = category.LastSyncTime.ToUniversalTime();
+
+                                var categoryPages = await client.GetCategoryPagesAsync(token, appID, category.ID, lastUpdatedTimePage);
+                                if (categoryPages.Status.Code == ConstantStrings.SUCCESS)
+                                {
+                                    UpdateCategoryPages(categoryPages.Pages);
+
+                                    if (forceUpdate)
+                                    {
+                                        var categoryPageIds = categoryPages.Pages.Select(p => p.ID).ToList();
+                                        RemoveCategoryPages(categoryPageIds.ToList(), category.ID);
+                                    }
+                                    else
+                                    {
+                                        if ((categoryPages.UpdatedPagesID != null) && (categoryPages.UpdatedPagesID.Length > 0))
+                                        {
+                                            var assets = await client.GetPageAssetsAsync(token, appID, deviceID, categoryPages.UpdatedPagesID);
+                                            if (assets != null && assets.Status != null && assets.Status.Code != null)
+                                            {
+                                                if ((assets.Status.Code == ConstantStrings.SUCCESS))
+                                                {
+
+                                                    UpdateAssets(assets.Assets);
+
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+
+                                if ((categoryPages.DeletedPageID != null) && ((int)categoryPages.DeletedPageID > 0))
+                                {
+                                    RemoveCategoryPages(new List<int>() { (int)categoryPages.DeletedPageID }, category.ID);
+                                }
+                            }
+
+                            if (forceUpdate == false)
+                            {
+                                UserPages userPages = await client.GetUpdatedPagesAsync(token, appID, lastUpdatedTime);
+                                if (userPages != null)
+                                {
+                                    if (userPages.Status.Code == ConstantStrings.SUCCESS)
+                                    {
+                                        UpdatePages(userPages.Pages);
+                                    }
+                                }
+
+                                if (userPages.Assets != null)
+                                {
+                                    var assets = await client.GetPageAssetsAsync(token, appID, deviceID, userPages.UpdatedPagesID);
+                                    if (assets != null && assets.Status != null && assets.Status.Code != null)
+                                    {
+                                        if ((assets.Status.Code == ConstantStrings.SUCCESS))
+                                        {
+                                            UpdateAssets(assets.Assets);
+
+                                        }
+                                    }
+                                }
+                            }
+                        }
+
+
+                        if (forceUpdate || (result.Pages != null && result.Pages.Count() > 0))
+                        {
+                            updateProgress(0, "plan.applyingNewUpdates");
+
+                            await LoadPagesFromServer(metaData, updateProgress);
+                        }
+
+                        updateProgress(0, "plan.updatingAssets");
+                        if (metaData.Assets.Count() == 0)
+                        {
+                            BraraTor.Utils.PreferenceHelper.setString(BraraTor.Utils.ConstantStrings.KeyShowBackAlert, DateTime.Now.AddDays(3).ToShortDateString());
+                        }
+                        await UpdateMetaData(metaData);
+
+
+                        log.info("Completed AppController.LoadMetaDataFromServer, Success");
+
+                        return metaData;
+                    }
+                    else
+                    {
+                        log.error("FetchAppMetaDataAsync network call failed with code " + result.Status.Code, new Exception(result.Status.Message));
+                    }
+                }
+                catch (Exception e)
+                {
+                    log.error(e.Message, e);
+                }
+            }
+
+            log.info("Completed AppController.LoadMetaDataFromServer, Failure");
+
+            return null;
+        }
     }
 }

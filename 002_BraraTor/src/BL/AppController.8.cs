@@ -473,5 +473,55 @@ namespace BraraTor.BL
 
             return new WebViewConnetorPage(loadAppPage, this);
         }
+
+		/// <summary>
+		/// Bridges the callback-based login and load into a task that completes with the loaded
+		/// metadata or faults.
+		/// </summary>
+		private Task<AppMetaDataDO> CallInit(Action<float, string> progressUpdate)
+		{
+			log.info("Validate Id and Authenticate");
+
+			var tcs = new TaskCompletionSource<AppMetaDataDO>();
+
+			Login(loginUser, loginPassword, (progress, message) =>
+			{
+				progressUpdate(progress, message);
+
+			}, async (exception) =>
+			{
+				// The task faults before the logout is awaited, so callers may resume before
+				// logout finishes.
+				tcs.SetException(exception);
+
+				await Logout(false);
+
+			}, (success, userInfo) =>
+			{
+
+			   if (success)
+				   LoadAppFromServer(progressUpdate, async (errorMessage) =>
+				   {
+					   // On failure the previous metadata in bkpMeta is saved and restored, so the
+					   // app keeps its last good definition.
+					   if (metaData != null)
+						   await filedb.SaveApp(bkpMeta);
+
+					   metaData = bkpMeta;
+					   bkpMeta = null;
+					   tcs.SetException(new MetaDataDownloadFailureException(errorMessage));
+
+				   }, (metadata, message) =>
+				   {
+					   // The backup is discarded once the new metadata loads.
+					   bkpMeta = null;
+					   tcs.SetResult(metadata);
+
+				   }, bkpMeta, false);
+
+			});
+
+			return tcs.Task;
+        }
     }
 }
