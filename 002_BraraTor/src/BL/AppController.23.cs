@@ -12,6 +12,7 @@ using XLabs.Ioc;
 
 using BraraTor.Data;
 using BraraTor.Data.DO;
+using BraraTor.Data.DO.Enums;
 using BraraTor.Data.DO.Utils;
 using BraraTor.Transport;
 using BraraTor.UI;
@@ -196,8 +197,7 @@ namespace BraraTor.BL
                     {
                         var statusItem = await SubmitPendingDOs(
                             null,
-                            number: -1,
-                            tryImagesVideos: false,
+                            -1,
                             progressUpdate: (progress, message) =>
                             {
                                 // Late progress callbacks from the submission are dropped once it
@@ -287,164 +287,6 @@ namespace BraraTor.BL
                 return statusList;
             }
 
-        }
-
-        /// <summary>
-        /// Loads metadata before building the settings page, because the page is built from
-        /// metaData.Properties.
-        /// </summary>
-        private async Task GenerateSettings(Page page, string name)
-        {
-            await LoadMetaData(name);
-            var settingsPage = new SettingsPage(metaData.Properties);
-            settingsPage.OnLogout += async (logoutPage, userName) => await LogoutClickHandler(logoutPage);
-            settingsPage.OnUserSelect += async () => await UserPickClicked(null);
-            settingsPage.OnSave += async (savePage, controls) => await SaveClickHandler(savePage, controls);
-            settingsPage.OnClear += async (clearPage) => await ClearApplication();
-
-            // After a general update the settings page is refilled with the returned metadata, and
-            // that metadata is handed back to the page.
-            settingsPage.OnMetaDataUpdate += async (progressUpdate) =>
-            {
-                var metaData = await UpdateGeneral(progressUpdate);
-                LoadAppSettingsData(metaData, settingsPage);
-                return metaData;
-            };
-            // Built from the metadata loaded above; a reload through this page also refreshes the
-            // settings page.
-            var metaDataUpdatePage = new MetaDataUpdatePage(this.metaData, loggedInUser);
-            metaDataUpdatePage.OnMetaDataSync += async (progressUpdate) =>
-            {
-                var metaData = await ReloadAppFromServer(progressUpdate);
-                LoadAppSettingsData(metaData, settingsPage);
-                return metaData;
-            };
-            metaDataUpdatePage.OnPageSync += UpdatePageFromServer;
-            // The metadata update page is pushed, not the settings page, which is reached only
-            // through its handlers.
-            await page.Navigation.PushAsync(metaDataUpdatePage);
-        }
-
-        private async Task SaveClickHandler(Page obj, Dictionary<string, View> controls)
-        {
-            await AppSettings.SaveSettings(metaData, controls);
-            await obj.DisplayAlert("Success", "Meta application configuration saved successfully! The application will be reloaded.", "OK");
-
-            (obj as ContentPage).IsEnabled = false;
-            obj.IsBusy = true;
-
-            InitRegExParser();
-
-            Page page = null;
-
-            if (loggedInUser != null)
-                page = AppPages.CategoryPage;
-            else
-                if (AppPages.LoginPage != null)
-                    page = AppPages.LoginPage;
-                else
-                    page = AppPages.CategoryPage;
-
-            metaData.AppMenu = new AppMenu();
-            metaData.AppMenu.PageId = metaData.LoginPage.ID;
-
-            await PrepareAndShowPage(page.Id, null);
-        }
-
-        private async Task ClearApplication()
-        {
-            ClearLocals();
-
-            if (this.dataContext != null && this.dataContext.Settings != null)
-            {
-                this.dataContext.Settings.ClearSetting(this.metaData.App.AppGUID, BraraTor.Data.Bindings.DataContext.Control_Setting_EntitySortPreferences);
-
-                this.dataContext.ClearApplication();
-                this.dataContext = null;
-            }
-
-            if (AppPages != null)
-                AppPages.ClearAppPages();
-
-            LocalConfig.Clear();
-        }
-
-        private void ClearLocals()
-        {
-            if (pageCache != null)
-                pageCache.Clear();
-
-            if (metaData != null)
-            {
-                if (metaData.AppPages != null)
-                    foreach (AppPageDO appPage in metaData.AppPages)
-                    {
-                        if (appPage.Children != null)
-                        {
-                            foreach (PageDO page in appPage.Children)
-                            {
-                                if (page.LocallyAvailable == true)
-                                {
-                                    try
-                                    {
-                                        filedb.DeletePage(page);
-                                    }
-                                    catch (Exception e)
-                                    {
-                                        log.error(String.Format("Error occured while delete application page: {0}", page.PageName, e));
-                                    }
-                                }
-                            }
-                        }
-                    }
-
-                if (metaData.Assets != null)
-                    foreach (AssetDO asset in metaData.Assets)
-                    {
-                        try
-                        {
-                            AssetManager.DeleteAsset(metaData, asset);
-                        }
-                        catch (Exception e)
-                        {
-                            log.error(String.Format("Error occured while delete asset: {0}", asset.AssetName, e));
-                        }
-                    }
-
-                foreach (AppEntityDO entity in metaData.AppEntities)
-                {
-                    if (entity.RequiresLogin == true)
-                    {
-                        // clear
-                        entity.Data = null;
-                    }
-
-                    dataContext.ClearEntityData(entity);
-
-                }
-
-                dataContext = BraraTor.Data.Bindings.DataContext.GetInstance(true);
-            }
-
-            try
-            {
-                filedb.DeleteApp(metaData);
-            }
-            catch (Exception e)
-            {
-                log.error(String.Format("Error occured while delete application file: {0}", metaData.App.AppName, e));
-            }
-
-
-            metaData = null;
-            bkpMeta = null;
-            appID = !String.IsNullOrEmpty(AppShellConfig.Settings.Id) ? Convert.ToInt32(AppShellConfig.Settings.Id) : 0;
-            appCode = AppShellConfig.Settings.Code;
-            loggedInUser = null;
-            navigation = null;
-
-            LocalConfig.Current.appId = AppShellConfig.Settings.Id;
-            LocalConfig.Current.appCode = AppShellConfig.Settings.Code;
         }
     }
 }

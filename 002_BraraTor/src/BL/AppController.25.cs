@@ -35,33 +35,6 @@ namespace BraraTor.BL
 			settingsPage.UpdateLogoutButton();
 		}
 
-		async public Task SwitchApp(int appID)
-		{
-			var dialogs = Resolver.Resolve<IDialogs>();
-			dialogs.ShowLoader("Please Wait", "Cleaning up old application data");
-			string error = null;
-			try
-			{
-				await InActivateDeviceInstance();
-				// Deinitialisation runs off the calling thread.
-				await Task.Run(async () => await DeInitApp());
-				await InitMainPage(false, false);
-			}
-			catch (Exception ex)
-			{
-				log.error("Failed to switch app", ex);
-				error = ex.Message;
-			}
-			// The loader is hidden whether or not the switch failed. The error toast is shown only
-			// afterwards.
-			dialogs.HideLoader();
-
-			if (error != null)
-			{
-				await UIUtils.ShowToastAsync("Error", $"Error occured: {error}", ToastNotificationType.Error, 2000);
-			}
-		}
-
 		public async Task<PageDO> UpdatePageFromServer(PageDO page, Action<float, string> progressUpdate)
 		{
 			return await UpdatePageFromServer(page, null, progressUpdate);
@@ -100,7 +73,7 @@ namespace BraraTor.BL
 		{
 			var completion = new TaskCompletionSource<AppMetaDataDO>();
 			// Without a logged-in user, an empty token is sent.
-			if (await LoadCategoryPagesFromServer(appID, categoryID, loggedInUser != null ? loggedInUser.Token : "", key, true, true))
+			if (await LoadCategoryPagesFromServer(appID, loggedInUser != null ? loggedInUser.Token : "", categoryID, key, true, true))
 			{
 				completion.SetResult(metaData);
 				return await completion.Task;

@@ -66,7 +66,7 @@ namespace BraraTor.BL
 						// These handlers are attached to each new selector. Every category click
 						// creates a new selector.
 						categoryChildSelector.ChildSelected += CategoryChildSelected;
-						categoryChildSelector.OnCategoryPageUpdate += UpdatePagesFromServer;
+						categoryChildSelector.OnCategoryPageUpdate += LoadCategory;
 						nextPage = categoryChildSelector;
 
 					}
@@ -160,8 +160,6 @@ namespace BraraTor.BL
         {
             try
             {
-                // The modal and resetNavigation values are passed through, so a reset builds a new
-                // page instead of returning to an existing one.
                 Page page = await PrepareAndGetPage(pageID, lastPageContext, pendingDO, modal, resetNavigation);
                 if (page != null && !navigating)
                 {
@@ -218,77 +216,21 @@ namespace BraraTor.BL
 		{
 			using (var track = InsightsFacade.TrackTime("PrepareAndGetPage", new Dictionary<string, string> { { "PageID", pageID + "" } }, true))
 			{
-				// Unless resetNavigation is set, a page already in the navigation history is
-				// reused. Otherwise a new page is built from metadata.
-				Page nextPage = resetNavigation ? null : CheckNavigateBack(pageID);
-				// If Page not found then check on hierarchy
+				// The first page description that holds pageID builds the page.
+				Page nextPage = null;
+				foreach (var appPage in metaData.AppPages)
+				{
+					nextPage = await uiProcessor.ProcessPage(metaData, appPage, pageID, lastPageContext, navigation, pendingDO, modal);
+					if (nextPage != null)
+						break;
+				}
 				if (nextPage == null)
-				{
-					AppPageDO targetPage = metaData.AppPages.Where(x => x.AppPageID == pageID).FirstOrDefault();
-					if (targetPage == null)
-						return null;
-					// Only these three page types produce a GenericContentPage. Any other type
-					// leaves nextPage null.
-					switch ((PageType)targetPage.PageType)
-					{
-						case PageType.GenericPage:
-						case PageType.EntitySelector:
-						case PageType.MenuPage:
-							nextPage = new GenericContentPage(targetPage, metaData.AppPages);
-							break;
-					}
-				}
-				//Get Link from last page to entity locator for creating items				
-				if (lastPageContext != null)
-				{
-					// The first outgoing link of the previous page that targets pageID becomes its
-					// OpenLink. The new PageContext reads that OpenLink as its entry link.
-					PageLink linkToNext = lastPageContext.Out.CallsTo.Find((obj) =>
-					{
-						if (obj.TargetPage.AppPageID == pageID)
-							return true;
-						else
-							return false;
-					});
-					if (linkToNext != null)
-						lastPageContext.In.OpenLink = linkToNext;
-				}
-
-				// Pages opened from a search bar are returned before any context setup, pending
-				// restore or title evaluation.
-				if (lastPageContext != null && lastPageContext.In.OpenLink != null && lastPageContext.In.OpenLink.SourceAction == PageLink.ActionType.SearchBar)
-					return nextPage;
+					return null;
 
 				var currentPageContext = (nextPage.BindingContext as PageContext);
-				// A page with no PageContext gets a new one. An existing context is re-initialised
-				// against the previous page.
-				if (currentPageContext == null)
-					currentPageContext = new PageContext(nextPage, lastPageContext, EvaluateContext, PageContext_SetLoader) as PageContext;
-				else
-					await currentPageContext.Init(lastPageContext, EvaluateContext);
-				
-				PageContext.SubContext lastOut = null;
-				// When a pending entry edits an existing entity, the source page's Out is swapped
-				// for this page's Out. The replaced Out is disposed further down.
-				if (nextPage is BaseMiraclePageModel && pendingDO != null && pendingDO.EntityInstanceID != null && pendingDO.EntityID > 0)
-				{
-					// if a category Out is found a parent page was created, replace original
-					if (currentPageContext.In.OpenLink != null)
-					{
-						lastOut = currentPageContext.In.OpenLink.SourcePage.Out;
-						currentPageContext.In.OpenLink.SourcePage.Out = currentPageContext.Out;
-					}
-				}
-
 				MiracleContentPage contentPage = nextPage as MiracleContentPage;
 
-				// Dispose of the old one if there was any
-				if (lastOut != null)
-				{
-					lastOut.Dispose();
-				}
-
-				if (pendingDO != null)
+				if (pendingDO != null && currentPageContext != null)
 				{
 					// The pending data is rebuilt before SelectedItem and the field values are
 					// read from DataDO.
@@ -388,135 +330,5 @@ namespace BraraTor.BL
             }
 		}
         #endregion
-
-        private async Task<AppMetaDataDO> UpdatePagesFromServer(int categoryID, string key)
-        {
-            try
-            {
-                var mmpTasks = categoryID > 0 ? (await MMPClient.TasksList(metaData.App.AppGUID, loggedInUser.AppUserId, key)).Items : null;
-
-                var newMetaData = (await App.GetCategoryMetaData(metaData.basicMetaData.BasicUserID, loggedInUser.password, false)).Item2;
-
-                if (newMetaData != null && newMetaData.AppPages != null)
-                {
-                    foreach (AppPageDO page in metaData.AppPages)
-                    {
-                        bool foundIdentifyingData = false;
-                        bool foundIdentifyingEntity = false;
-
-                        var appUserPartGUIDs = new Dictionary<PageDO, string>();
-
-                        if (page.Children != null)
-                        {
-                            foreach (PageDO child in page.Children)
-                            {
-                                var client = new FObjectRESTClient(null);
-
-                                if (child.EntityID != null && child.IdentifierID != null && child.IdentifierID != null)
-                                {
-                                    var identifyingEntity = metaData.AppEntities
-                                        .Where(ae => ae.ID == (int) child.IdentifierID)
-                                        .FirstOrDefault();
-
-                                    if (identifyingEntity != null)
-                                    {
-                                        foundIdentifyingEntity = true;
-
-                                        string appUserPartGUID = null;
-
-                                        var response = await AppDataDO.GetData(client, loggedInUser, 
-                                            (int) child.IdentifierID, 
-                                            this.metaData.App.AppGUID,
-                                            null, null);
-
-                                        FObjectRESTException exception = response.Item2;
-
-                                        if (exception == null && response.Item1 != null)
-                                        {
-                                            var datas = (JsonStringDO<FObjectCollection>) response.Item1;
-
-                                            if (datas != null && datas.json != null && datas.json.Count > 0)
-                                            {
-                                                appUserPartGUID = (string) datas.json[0][0];
-                                            }
-                                        }
-
-                                        appUserPartGUIDs.Add(child, appUserPartGUID);
-                                    }
-                                }
-                                else
-                                {
-                                    appUserPartGUIDs.Add(child, null);
-                                }
-
-                                var requestPage = new FRestRequest(
-                                    "/api/application/" + metaData.App.AppGUID + "/appdata/",
-                                    RestSharp.Portable.HttpMethod.Get);
-                                requestPage.AddParameter("password", loggedInUser.password);
-                                requestPage.AddParameter("AppUserId", loggedInUser.AppUserId);
-                                requestPage.AddParameter("filterEntityId", child.IdentifyingDataEntityID);
-
-                                var result = (await client.Execute<AppDataDO>(requestPage));
-
-                                FObjectRESTException nestedException = result.Item2;
-
-                                if (nestedException == null && result.Item1 != null)
-                                {
-                                    var appData = (AppDataObjectDO)(result.Item1[0]);
-                                    var childEntity = metaData.AppEntities
-                                                .Where(ae => ae.ID == (int) child.EntityID)
-                                                .FirstOrDefault();
-
-                                    if (childEntity != null && appData.json != null)
-                                    {
-                                        foundIdentifyingData = true;
-                                        childEntity.AppDataOnlyBoundToIdentifyingData = appData.Data;
-                                    }
-                                }
-                            }
-
-                            if (foundIdentifyingData == false && foundIdentifyingEntity == true)
-                            {
-                                metaData.AppMenu = new AppMenu();
-                                metaData.AppMenu.PageId = -2;
-                            }
-                            else
-                            {
-
-                                foreach (var appUserPartGUIDKeyValue in appUserPartGUIDs)
-                                {
-                                    if (appUserPartGUIDs[appUserPartGUIDKeyValue.Key] != null)
-                                    {
-                                        appUserPartGUIDKeyValue.Key.appUserPartGUID = appUserPartGUIDs[appUserPartGUIDKeyValue.Key];
-                                    }
-
-                                    //update each page per page
-                                    this.UpdatePageFromServer(appUserPartGUIDKeyValue.Key);
-                                }
-                            }
-                        }
-                    }
-
-                    //merging new meta data after each iteration will
-                    //remove previously added identifier data
-                    var freshMeta = await filedb.LoadMeta(metaData.App.ID);
-
-                    metaData.AppMenu = freshMeta.AppMenu;
-
-                    //replacing the staled data with fresh tasks!
-                    if (mmpTasks != null && metaData.TaskListCategoryID > 0)
-                        metaData.AppCategories.Where(c => c.ID == metaData.TaskListCategoryID)
-                            .FirstOrDefault().MMPTasks = mmpTasks;
-                    else
-                        metaData.AppCategories = freshMeta.AppCategories;
-
-                    return freshMeta;
-                }
-
-                return null;
-
-            }
-            catch { return null; }
-        }
     }
 }

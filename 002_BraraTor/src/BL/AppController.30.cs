@@ -12,6 +12,9 @@ using BraraTor.Transport;
 using Newtonsoft.Json;
 using XLabs.Ioc;
 using XLabs.Serialization;
+using BraraTor.UI;
+using BraraTor.UI.Utils;
+using Toasts.Forms.Plugin.Abstractions;
 
 using BraraTor.Config;
 using BraraTor.Localization;
@@ -31,9 +34,9 @@ namespace BraraTor.BL
             if (!forceUpdate && this.metaData != null)
             {
                 if (this.metaData.AssetsDownloaded == false)
-                    await DownloadAssets(this.metaData, updateProgress);
+                    await AsyncAssetDownload(this.metaData, updateProgress);
                 if (this.metaData.NotificationsDownloaded == false)
-                    await DownloadNotifications(this.metaData, updateProgress).ConfigureAwait(false);
+                    await DownloadPushNotifications(this.metaData, updateProgress).ConfigureAwait(false);
                 if (this.metaData.EntitiesDownloaded == false)
                     await DownloadEntities(oldMetaData, this.metaData, updateProgress).ConfigureAwait(false);
                 return this.metaData;
@@ -95,8 +98,8 @@ namespace BraraTor.BL
 
                 await filedb.SaveApp(metaData); //resave with new Last Updated time
 
-                await DownloadAssets(metaData, updateProgress);
-                await DownloadNotifications(metaData, updateProgress);
+                await AsyncAssetDownload(metaData, updateProgress);
+                await DownloadPushNotifications(metaData, updateProgress);
                 await DownloadEntities(oldMetaData, metaData, updateProgress);
                 await DownloadTasks(updateProgress);
                 updateProgress(1, Strings.progress_finishing);
@@ -194,7 +197,7 @@ namespace BraraTor.BL
                                 }
                             }
 
-                            tasks.Add(LoadAppEntityDataFromServer(metaData.AppEntities[i], isPostLoginSync, progressUpdate));
+                            tasks.Add(LoadAppEntityDataFromServer(metaData.AppEntities[i], null, progressUpdate));
                         }
                     }
                     catch (Exception e)
@@ -238,37 +241,26 @@ namespace BraraTor.BL
            
         }
 
-        async Task<SyncEntityStatus> LoadAppEntityDataFromServer(AppEntityDO entity, bool isPostLoginSync,Action<float, string> progressUpdate)
+        /// <summary>
+        /// Entity data comes through getEntityData (SyncEntityDataAsync); clearDataBeforeSync also
+        /// deletes the saved files of the rows it replaces.
+        /// </summary>
+        async Task<SyncEntityStatus> LoadAppEntityDataFromServer(AppEntityDO entity, Dictionary<string, string> filters, Action<float, string> progressUpdate = null, bool clearDataBeforeSync = false, bool showProgress = false, bool showAlerts = false)
         {
-                //server url
-                BraraTor.Transport.ServiceClientProxy client = GetServiceClient();
-                LoadAppEntityDataResponse mmpEntityData = null;
-
-                    if (Local.preferences.getEntityMetadata == false)
-                    {
-                        var entityMetadata = await client.GetAppEntityMetaDataAsync(loggedInUser, new BraraTor.MMPServiceClient.getEntityMetaDataRequest
-                        {
-                            AppId = appID+"",
-                            EntityId = entity.ID
-                        });
-                        mmpEntityData = new LoadAppEntityDataResponse()
-                        {
-                            ActionSuccessful = entityMetadata.ActionSuccessful,
-                            AppEntity = entityMetadata.AppEntity
-                        };
-                    }
-                    else
-                    {
-                        //get app metadata (entity data)
-                        mmpEntityData = await client.LoadAppEntityDataAsync(loggedInUser, new LoadAppEntityDataRequest
-                        {
-                            AppID = appID + "",
-                            EntityID = entity.ID
-                    });
-                }
-                //converting mmp data to AppEntityDO val object
-                var entityToSave = new AppEntityDO(mmpEntityData.AppEntity);
-                return await filedb.Entities.SaveEntity(entityToSave, isPostLoginSync, true,progressUpdate);
+            if (showProgress)
+                Resolver.Resolve<IDialogs>().ShowLoader("Sync", entity.DisplayName);
+            try
+            {
+                var status = await SyncEntityDataAsync(entity, false, clearDataBeforeSync, filters, progressUpdate);
+                if (showAlerts && status.FailedCount > 0)
+                    UIUtils.ShowToast(entity.DisplayName, status.SyncMessage, ToastNotificationType.Error, 3000);
+                return status;
+            }
+            finally
+            {
+                if (showProgress)
+                    Resolver.Resolve<IDialogs>().HideLoader();
+            }
         }
 
     }

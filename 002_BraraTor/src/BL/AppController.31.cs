@@ -147,7 +147,7 @@ namespace BraraTor.BL
             throw new NotConnectedException("You must be connected to the internet in order to create tasks");
         }
 
-        public async Task SaveLastUpdateTime(string key, DateTime? value = null)
+        public async Task SetLastUpdatedTime(string key, DateTime? value = null)
         {
             try
             {
@@ -191,7 +191,7 @@ namespace BraraTor.BL
         }
 
 
-        public async Task SaveLastSyncTime(AppEntityDO entity)
+        public async Task SetLastSyncTime(AppEntityDO entity)
         {
             //save current entity sync time
             if ((this.loggedInUser == null || this.loggedInUser.Variables == null) && !entity.RequiresLogin)
@@ -219,7 +219,7 @@ namespace BraraTor.BL
                 //update loggedInUser variable with the new sync time
                 this.loggedInUser.Variables["SyncTimes"] = syncTimes;
 
-                // Unlike SaveLastUpdateTime, errors from this save are not caught and propagate to
+                // Unlike SetLastUpdatedTime, errors from this save are not caught and propagate to
                 // the caller.
                 await this.db.SaveUser(this.loggedInUser);
             }

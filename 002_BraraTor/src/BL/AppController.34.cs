@@ -26,7 +26,7 @@ namespace BraraTor.BL
         /// When the list passed in is null or empty, submissions are loaded from the database and
         /// filtered by entityID.
         /// </summary>
-        public async Task<SyncEntityStatus> SubmitPendingDOs(ObservableCollection<PendingSubmissionDO> inPendingSubmissions, bool isBackground, Action<float, string> progressUpdate, bool isForceUpdating, int entityID = 0)
+        public async Task<SyncEntityStatus> SubmitPendingDOs(ObservableCollection<PendingSubmissionDO> inPendingSubmissions, int entityID, bool isBackground = false, Action<float, string> progressUpdate = null, bool isForceUpdating = false)
         {
             using (var trackHandle = InsightsFacade.TrackTime("SubmitPendingDOs"))
             {
@@ -308,7 +308,7 @@ namespace BraraTor.BL
                                             notificationType,
                                             entityName);
 
-                                        await LoadAppNotificationInstances(appID, isBackground: true);
+                                        await LoadAppNotificationInstances(appID, true);
                                     }
                                 }
                             }

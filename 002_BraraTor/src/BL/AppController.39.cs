@@ -117,10 +117,10 @@ namespace BraraTor.BL
             }
         }
         /// <summary>
-        /// Saves a private instance directly, with no condition or schedule check; the appID
-        /// argument is not used, metaData.AppID is.
+        /// Saves a private instance directly, with no condition or schedule check, for
+        /// metaData.AppID.
         /// </summary>
-        public async Task<bool> TriggerPrivateAppNotification(int appID, string notificationTitle, BraraTor.MMPServiceClient.NotificationTypes notificationType, string notificationMessage, BraraTor.MMPServiceClient.NotificationMessageTypes notificaitonMessageType, NotificationDataType dataType, string data)
+        public async Task<bool> TriggerPrivateAppNotification(BraraTor.MMPServiceClient.NotificationTypes notificationType, string notificationTitle, string notificationMessage, BraraTor.MMPServiceClient.NotificationMessageTypes notificaitonMessageType, NotificationDataType dataType, string data)
         {
             var localTrackHandle = InsightsFacade.TrackTime("TriggerPrivateAppNotification", new Dictionary<string, string> { { "appID", metaData.AppID + "" }, { "notificationTitle", notificationTitle } });
             bool alreadyOccured = false;

@@ -38,6 +38,163 @@ namespace BraraTor.BL
 {
     public partial class AppController
     {
+		async public Task SwitchApp(int appID)
+		{
+			var dialogs = Resolver.Resolve<IDialogs>();
+			dialogs.ShowLoader("Please Wait", "Cleaning up old application data");
+			string error = null;
+			try
+			{
+				await InActivateDeviceInstance();
+				// Deinitialisation runs off the calling thread.
+				await Task.Run(async () => await DeInitApp());
+				await InitMainPage(false, false);
+			}
+			catch (Exception ex)
+			{
+				log.error("Failed to switch app", ex);
+				error = ex.Message;
+			}
+			// The loader is hidden whether or not the switch failed. The error toast is shown only
+			// afterwards.
+			dialogs.HideLoader();
+
+			if (error != null)
+			{
+				await UIUtils.ShowToastAsync("Error", $"Error occured: {error}", ToastNotificationType.Error, 2000);
+			}
+		}
+
+        private async Task<AppMetaDataDO> UpdatePagesFromServer(int categoryID, string key)
+        {
+            try
+            {
+                var mmpTasks = categoryID > 0 ? (await MMPClient.TasksList(metaData.App.AppGUID, loggedInUser.AppUserId, key)).Items : null;
+
+                var newMetaData = (await App.GetCategoryMetaData(metaData.basicMetaData.BasicUserID, loggedInUser.password, false)).Item2;
+
+                if (newMetaData != null && newMetaData.AppPages != null)
+                {
+                    foreach (AppPageDO page in metaData.AppPages)
+                    {
+                        bool foundIdentifyingData = false;
+                        bool foundIdentifyingEntity = false;
+
+                        var appUserPartGUIDs = new Dictionary<PageDO, string>();
+
+                        if (page.Children != null)
+                        {
+                            foreach (PageDO child in page.Children)
+                            {
+                                var client = new FObjectRESTClient(null);
+
+                                if (child.EntityID != null && child.IdentifierID != null && child.IdentifierID != null)
+                                {
+                                    var identifyingEntity = metaData.AppEntities
+                                        .Where(ae => ae.ID == (int) child.IdentifierID)
+                                        .FirstOrDefault();
+
+                                    if (identifyingEntity != null)
+                                    {
+                                        foundIdentifyingEntity = true;
+
+                                        string appUserPartGUID = null;
+
+                                        var response = await AppDataDO.GetData(client, loggedInUser, 
+                                            (int) child.IdentifierID, 
+                                            this.metaData.App.AppGUID,
+                                            null, null);
+
+                                        FObjectRESTException exception = response.Item2;
+
+                                        if (exception == null && response.Item1 != null)
+                                        {
+                                            var datas = (JsonStringDO<FObjectCollection>) response.Item1;
+
+                                            if (datas != null && datas.json != null && datas.json.Count > 0)
+                                            {
+                                                appUserPartGUID = (string) datas.json[0][0];
+                                            }
+                                        }
+
+                                        appUserPartGUIDs.Add(child, appUserPartGUID);
+                                    }
+                                }
+                                else
+                                {
+                                    appUserPartGUIDs.Add(child, null);
+                                }
+
+                                var requestPage = new FRestRequest(
+                                    "/api/application/" + metaData.App.AppGUID + "/appdata/",
+                                    RestSharp.Portable.HttpMethod.Get);
+                                requestPage.AddParameter("password", loggedInUser.password);
+                                requestPage.AddParameter("AppUserId", loggedInUser.AppUserId);
+                                requestPage.AddParameter("filterEntityId", child.IdentifyingDataEntityID);
+
+                                var result = (await client.Execute<AppDataDO>(requestPage));
+
+                                FObjectRESTException nestedException = result.Item2;
+
+                                if (nestedException == null && result.Item1 != null)
+                                {
+                                    var appData = (AppDataObjectDO)(result.Item1[0]);
+                                    var childEntity = metaData.AppEntities
+                                                .Where(ae => ae.ID == (int) child.EntityID)
+                                                .FirstOrDefault();
+
+                                    if (childEntity != null && appData.json != null)
+                                    {
+                                        foundIdentifyingData = true;
+                                        childEntity.AppDataOnlyBoundToIdentifyingData = appData.Data;
+                                    }
+                                }
+                            }
+
+                            if (foundIdentifyingData == false && foundIdentifyingEntity == true)
+                            {
+                                metaData.AppMenu = new AppMenu();
+                                metaData.AppMenu.PageId = -2;
+                            }
+                            else
+                            {
+
+                                foreach (var appUserPartGUIDKeyValue in appUserPartGUIDs)
+                                {
+                                    if (appUserPartGUIDs[appUserPartGUIDKeyValue.Key] != null)
+                                    {
+                                        appUserPartGUIDKeyValue.Key.appUserPartGUID = appUserPartGUIDs[appUserPartGUIDKeyValue.Key];
+                                    }
+
+                                    //update each page per page
+                                    this.UpdatePageFromServer(appUserPartGUIDKeyValue.Key);
+                                }
+                            }
+                        }
+                    }
+
+                    //merging new meta data after each iteration will
+                    //remove previously added identifier data
+                    var freshMeta = await filedb.LoadMeta(metaData.App.ID);
+
+                    metaData.AppMenu = freshMeta.AppMenu;
+
+                    //replacing the staled data with fresh tasks!
+                    if (mmpTasks != null && metaData.TaskListCategoryID > 0)
+                        metaData.AppCategories.Where(c => c.ID == metaData.TaskListCategoryID)
+                            .FirstOrDefault().MMPTasks = mmpTasks;
+                    else
+                        metaData.AppCategories = freshMeta.AppCategories;
+
+                    return freshMeta;
+                }
+
+                return null;
+
+            }
+            catch { return null; }
+        }
+
         private async void CategoryPage_Appearing(object sender, EventArgs e)
         {
 
@@ -1418,5 +1575,101 @@ namespace BraraTor.BL
 				throw new NotConnectedException("You must be connected to the internet in order to update the application.");
 			}
 		}
+
+        private void ClearLocals()
+        {
+            if (pageCache != null)
+                pageCache.Clear();
+
+            if (metaData != null)
+            {
+                if (metaData.AppPages != null)
+                    foreach (AppPageDO appPage in metaData.AppPages)
+                    {
+                        if (appPage.Children != null)
+                        {
+                            foreach (PageDO page in appPage.Children)
+                            {
+                                if (page.LocallyAvailable == true)
+                                {
+                                    try
+                                    {
+                                        filedb.DeletePage(page);
+                                    }
+                                    catch (Exception e)
+                                    {
+                                        log.error(String.Format("Error occured while delete application page: {0}", page.PageName, e));
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                if (metaData.Assets != null)
+                    foreach (AssetDO asset in metaData.Assets)
+                    {
+                        try
+                        {
+                            AssetManager.DeleteAsset(metaData, asset);
+                        }
+                        catch (Exception e)
+                        {
+                            log.error(String.Format("Error occured while delete asset: {0}", asset.AssetName, e));
+                        }
+                    }
+
+                foreach (AppEntityDO entity in metaData.AppEntities)
+                {
+                    if (entity.RequiresLogin == true)
+                    {
+                        // clear
+                        entity.Data = null;
+                    }
+
+                    dataContext.ClearEntityData(entity);
+
+                }
+
+                dataContext = BraraTor.Data.Bindings.DataContext.GetInstance(true);
+            }
+
+            try
+            {
+                filedb.DeleteApp(metaData);
+            }
+            catch (Exception e)
+            {
+                log.error(String.Format("Error occured while delete application file: {0}", metaData.App.AppName, e));
+            }
+
+
+            metaData = null;
+            bkpMeta = null;
+            appID = !String.IsNullOrEmpty(AppShellConfig.Settings.Id) ? Convert.ToInt32(AppShellConfig.Settings.Id) : 0;
+            appCode = AppShellConfig.Settings.Code;
+            loggedInUser = null;
+            navigation = null;
+
+            LocalConfig.Current.appId = AppShellConfig.Settings.Id;
+            LocalConfig.Current.appCode = AppShellConfig.Settings.Code;
+        }
+
+        private async Task ClearApplication()
+        {
+            ClearLocals();
+
+            if (this.dataContext != null && this.dataContext.Settings != null)
+            {
+                this.dataContext.Settings.ClearSetting(this.metaData.App.AppGUID, BraraTor.Data.Bindings.DataContext.Control_Setting_EntitySortPreferences);
+
+                this.dataContext.ClearApplication();
+                this.dataContext = null;
+            }
+
+            if (AppPages != null)
+                AppPages.ClearAppPages();
+
+            LocalConfig.Clear();
+        }
     }
 }

@@ -523,5 +523,67 @@ namespace BraraTor.BL
 
 			return tcs.Task;
         }
+
+        private async Task SaveClickHandler(Page obj, Dictionary<string, View> controls)
+        {
+            await AppSettings.SaveSettings(metaData, controls);
+            await obj.DisplayAlert("Success", "Meta application configuration saved successfully! The application will be reloaded.", "OK");
+
+            (obj as ContentPage).IsEnabled = false;
+            obj.IsBusy = true;
+
+            InitRegExParser();
+
+            Page page = null;
+
+            if (loggedInUser != null)
+                page = AppPages.CategoryPage;
+            else
+                if (AppPages.LoginPage != null)
+                    page = AppPages.LoginPage;
+                else
+                    page = AppPages.CategoryPage;
+
+            metaData.AppMenu = new AppMenu();
+            metaData.AppMenu.PageId = metaData.LoginPage.ID;
+
+            await PrepareAndShowPage(page.Id, null);
+        }
+
+        /// <summary>
+        /// Loads metadata before building the settings page, because the page is built from
+        /// metaData.Properties.
+        /// </summary>
+        private async Task GenerateSettings(Page page, string name)
+        {
+            await LoadMetaData(name);
+            var settingsPage = new SettingsPage(metaData.Properties);
+            settingsPage.OnLogout += async (logoutPage, userName) => await LogoutClickHandler(logoutPage);
+            settingsPage.OnUserSelect += async () => await UserPickClicked(null);
+            settingsPage.OnSave += async (savePage, controls) => await SaveClickHandler(savePage, controls);
+            settingsPage.OnClear += async (clearPage) => await ClearApplication();
+
+            // After a general update the settings page is refilled with the returned metadata, and
+            // that metadata is handed back to the page.
+            settingsPage.OnMetaDataUpdate += async (progressUpdate) =>
+            {
+                var metaData = await UpdateGeneral(progressUpdate);
+                LoadAppSettingsData(metaData, settingsPage);
+                return metaData;
+            };
+            // Built from the metadata loaded above; a reload through this page also refreshes the
+            // settings page.
+            var metaDataUpdatePage = new MetaDataUpdatePage(this.metaData, loggedInUser);
+            metaDataUpdatePage.OnMetaDataSync += async (progressUpdate) =>
+            {
+                var metaData = await ReloadAppFromServer(progressUpdate);
+                LoadAppSettingsData(metaData, settingsPage);
+                return metaData;
+            };
+            metaDataUpdatePage.OnPageSync += UpdatePageFromServer;
+            // The metadata update page is pushed, not the settings page, which is reached only
+            // through its handlers.
+            await page.Navigation.PushAsync(metaDataUpdatePage);
+        }
     }
 }
