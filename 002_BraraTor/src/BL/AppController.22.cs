@@ -101,7 +101,7 @@ namespace BraraTor.BL
                     // instead of running on the awaiting thread.
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                         { ManageConnectionErrors(); };
+                         UIUtils.ShowToast("Error", "Please check your internet connection and try again later.", ToastNotificationType.Error, 2000);
                     });
                 }
                 this.log.error("Error occured while saving application settings", oException);
@@ -125,8 +125,8 @@ namespace BraraTor.BL
                 // The drafts page gets the live DraftSubmissions collection, not a copy taken
                 // here.
                 var draftsPage = new ManageDraftsPage(this.dataContext.DraftSubmissions, this.uiTaskScheduler);
-                draftsPage.OnEditPendingDO += async (submissionDO) => await this.editPendingDraft(submissionDO);
-                draftsPage.OnCancelPendingDO += async (obj) => await this.cancelPendingDraft(obj);
+                draftsPage.OnEditPendingDO += async (submissionDO) => await this.OnEditPendingSubmission(submissionDO, false);
+                draftsPage.OnCancelPendingDO += async (obj) => { await this.db.DeletePendingSubmission(obj); await this.LoadPendingSubmissions(); };
                 await this.ShowNavigationPage(draftsPage, false, false);
             }
             finally
@@ -245,7 +245,7 @@ namespace BraraTor.BL
                         }
                     });
 
-            })).Exists(status => status == SyncEntityStatus.Success);
+            })).Exists(status => status.SuccessCount > 0);
         }
     }
 }

@@ -1,6 +1,9 @@
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Enums;
+using BraraTor.Data.DO.Utils;
+using BraraTor.Error;
+using BraraTor.Transport;
 using BraraTor.MMPServiceClient;
 using BraraTor.Localization;
 using System;
@@ -20,7 +23,7 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace BraraTor.BL {
     public partial class AppController {
-        public async Task<SyncEntityStatus> ForceUpdate ( ForceUpdateFlags forceUpdateFlags , Action<float , string> UpdateProgress , Action retryaction , ForceUpdatePage updatePage )
+        public async Task<SyncEntityStatus> PerformForceUpdateProcess ( ForceUpdateFlags forceUpdateFlags , Action<float , string> UpdateProgress , ForceUpdatePage updatePage , Action retryaction )
         {
             SyncEntityStatus syncEntityStatus = new SyncEntityStatus ();
             // Anonymous users skip submission and updates and get an empty status.
@@ -54,10 +57,10 @@ namespace BraraTor.BL {
                                     break;
 
                                 case ForceUpdateFlags.AppMetadataUpdateRequired:
-                                    // The continuation runs whether UpdateGeneral succeeds or
+                                    // The continuation runs whether the metadata update succeeds or
                                     // faults, so the success toast and relaunch follow in both
                                     // cases.
-                                    await UpdateGeneral ( UpdateProgress ).ContinueWith ( a => Device.BeginInvokeOnMainThread ( async () => {
+                                    await DownloadPageList ( appCode , metaData , true , UpdateProgress ).ContinueWith ( a => Device.BeginInvokeOnMainThread ( async () => {
                                         await UIUtils.ShowToastAsync ( "Update" , "Force app update completed" , Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Success , 2000 );
                                         Page page = await LaunchApp ( false , false , true );
                                         SetMainPage ( page );
@@ -68,7 +71,7 @@ namespace BraraTor.BL {
                                     // Login data is refreshed only after the metadata update has
                                     // finished, whatever its outcome. A failure here logs out with
                                     // false, whereas the login-only path passes true.
-                                    await UpdateGeneral ( UpdateProgress ).ContinueWith ( a => UpdateLogin ( UpdateProgress , async exception => {
+                                    await DownloadPageList ( appCode , metaData , true , UpdateProgress ).ContinueWith ( a => UpdateLogin ( UpdateProgress , async exception => {
                                         await Logout ( false );
                                     } , ( success , userInfo ) => Device.BeginInvokeOnMainThread ( async () => {
                                         await UIUtils.ShowToastAsync ( "Update" , "Force app update and login completed" , Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Success , 2000 );
@@ -115,12 +118,12 @@ namespace BraraTor.BL {
             }
             if (Reachability.IsServerReachable())
             {
-                IrisClient client;
+                ServiceClientProxy client;
                 try
                 {
                     client = GetServiceClient();
 
-                    ConnectorSubmitDataSource loginData = client.ReadLoginDetails(loggedInUser.LoginDetails);
+                    ConnectorSubmitDataSource loginData = DOUtils.DeserializeXML<ConnectorSubmitDataSource>(loggedInUser.LoginSrc);
                     MMPServiceClient.LoginUserInfo userInfo = null;
                     // The refresh runs without being awaited. Success or failure is reported later
                     // on the UI scheduler, so callers return before the handlers run.
@@ -128,7 +131,7 @@ namespace BraraTor.BL {
                     {
                         try
                         {
-                            userInfo = await client.UpdateLoginDataAsync(loginData, progressUpdate);
+                            userInfo = await client.LoginAsync(loginData);
                         }
                         catch (Exception ex)
                         {

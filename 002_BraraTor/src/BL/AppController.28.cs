@@ -159,7 +159,7 @@ namespace BraraTor.BL
             }
         }
 
-        private async Task UpdateMetaDataAssetsAsync(List<Asset> assets)
+        private async Task UpdateAssets(List<Asset> assets)
         {
             try
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Net.Sockets;
@@ -21,6 +22,124 @@ namespace BraraTor.BL
 {
   public partial class AppController
   {
+        private void UpdateAppPages(List<MMPServiceClient.AppPage> appPages)
+        {
+            try
+            {
+                if (appPages != null)
+                {
+                    foreach (var appPage in appPages)
+                    {
+                        var appPageDO = metaData.AppPages.FirstOrDefault(x => x.AppPageID == appPage.appPageID);
+                        Data.DO.AppPageDO p = null;
+
+                        if (appPage is MMPServiceClient.NavigationPage)
+                        {
+                            p = new NavigationPageDO(appPage as MMPServiceClient.NavigationPage, false);
+                        }
+                        else if (appPage is MMPServiceClient.MasterDetailPage)
+                        {
+                            p = new MasterDetailPageDO(appPage as MMPServiceClient.MasterDetailPage, false);
+                        }
+                        else if (appPage is MMPServiceClient.CarouselPage)
+                        {
+                            p = new CarouselPageDO(appPage as MMPServiceClient.CarouselPage, false);
+                        }
+                        else if (appPage is MMPServiceClient.TabbedPage)
+                        {
+                            p = new TabbedPageDO(appPage as MMPServiceClient.TabbedPage, false);
+                        }
+                        else if (appPage is MMPServiceClient.ContentPage)
+                        {
+                            if (metaData.LoginPage != null && appPage.appPageID == metaData.LoginPage.AppPageID)
+                            {
+                                p = new ContentPageDO(appPage as MMPServiceClient.ContentPage, true);
+                            }
+                            else
+                            {
+                                p = new ContentPageDO(appPage as MMPServiceClient.ContentPage, false);
+                            }
+                        }
+
+                        if (appPageDO != null)
+                        {
+                            if (appPageDO is ContentPageDO && p is ContentPageDO)
+                            {
+                                var cPageDO = appPageDO as ContentPageDO;
+                                var ccPageDO = p as ContentPageDO;
+
+                                ccPageDO.Page.LocallyAvailable = cPageDO.Page.LocallyAvailable;
+                                ccPageDO.Page.Version = cPageDO.Page.Version;
+
+                                var indexAppPage = metaData.AppPages.IndexOf(appPageDO);
+                                metaData.AppPages[indexAppPage] = ccPageDO;
+                            }
+                            else
+                            {
+                                appPageDO.AppID = p.AppID;
+                                appPageDO.AppPageID = p.AppPageID;
+                                appPageDO.IsLogin = p.IsLogin;
+                            }
+
+                        }
+                        else
+                        {
+                            metaData.AppPages.Add(p);
+                        }
+
+
+
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occured while updating app pages from server", ex);
+            }
+        }
+
+        private void UpdatePages(List<MMPServiceClient.Page> pages)
+        {
+
+            try
+            {
+                if (pages != null)
+                {
+                    foreach (var page in pages)
+                    {
+                        var appPageDO = metaData.AppPages.FirstOrDefault(x => x.AppPageID == page.appPageID);
+
+                        if (appPageDO != null)
+                        {
+                            var pageDO = appPageDO.Children.FirstOrDefault(x => x.PageID == page.pageID);
+
+                            if (pageDO != null)
+                            {
+                                var indexOfPage = appPageDO.Children.IndexOf(pageDO);
+                                var indexOfAppPage = metaData.AppPages.IndexOf(appPageDO);
+
+                                bool isLocallyAvailable = metaData.AppPages[indexOfAppPage].Children[indexOfPage].LocallyAvailable;
+                                int version = metaData.AppPages[indexOfAppPage].Children[indexOfPage].Version;
+
+
+                                metaData.AppPages[indexOfAppPage].Children[indexOfPage] = new PageDO(page);
+                                metaData.AppPages[indexOfAppPage].Children[indexOfPage].LocallyAvailable = isLocallyAvailable;
+                                metaData.AppPages[indexOfAppPage].Children[indexOfPage].Version = version;
+                            }
+                            else
+                            {
+                                appPageDO.Children.Add(new PageDO(page));
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occured while updating existing pages from server", ex);
+            }
+        }
+
     public async Task<MMPTaskResult> ApproveTaskOnServer(TaskDO taskDO)
     {
       try
@@ -161,54 +280,6 @@ namespace BraraTor.BL
       }
     }
 
-    /// <summary>
-    /// Merges by AppPageID. Existing entries get only Order and StartPageMode, and new entries are
-    /// created from the server model.
-    /// </summary>
-    private void UpdateAppPages(List<AppPage> pages)
-    {
-      if (pages == null || pages.Count == 0) return;
-      if (metaData.AppPages == null) metaData.AppPages = new List<AppPageDO>();
-      foreach (var page in pages)
-      {
-        var oldAppPage = metaData.AppPages.Find(t => t.AppPageID == page.AppPageID);
-        if (oldAppPage != null)
-        {
-          oldAppPage.Order = page.Order;
-          oldAppPage.StartPageMode = page.StartPageMode;
-        }
-        else
-        {
-          var appPageDO = page.CreateAppPageDO();
-          metaData.AppPages.Add(appPageDO);
-          // The list is re-sorted only after an insert, so an Order change on an existing entry
-          // does not reorder the list.
-          metaData.AppPages = metaData.AppPages.OrderBy(t => t.Order).ToList();
-        }
-      }
-    }
-
-    /// <summary>
-    /// Merges by PageID. Existing PageDOs are filled in place, so any other references to them see
-    /// the new values.
-    /// </summary>
-    private void UpdatePages(List<Page> pages)
-    {
-      if (pages == null || pages.Count == 0) return;
-      if (metaData.Pages == null) metaData.Pages = new List<PageDO>();
-      foreach (var page in pages)
-      {
-        var oldPage = metaData.Pages.Find(t => t.PageID == page.PageID);
-        if (oldPage != null)
-          page.PopulatePageDO(oldPage);
-        else
-        {
-          var pageDO = page.CreatePageDO();
-          metaData.Pages.Add(pageDO);
-        }
-      }
-    }
-
         private void RemoveCategories(List<int> allCategoriesIds)
         {
             try
@@ -342,48 +413,6 @@ namespace BraraTor.BL
             catch (Exception ex)
             {
                 log.warn("Error occured while updating category pages from server", ex);
-            }
-        }
-
-        private async Task UpdateAssets(List<Asset> assets)
-        {
-            if (assets != null)
-            {
-                foreach (var ast in assets)
-                {
-
-                    if (ast != null)
-                    {
-                        try
-                        {
-                            var asset = new AssetDO(ast);
-                            var assetDO = metaData.Assets.FirstOrDefault(x => x.AssetName == asset.AssetName);
-
-                            if (assetDO != null)
-                            {
-                                // we add FileLocked to deirmine that the file is downloading or not
-                                asset.FileLocked = assetDO.FileLocked;
-                                asset.AttemptsToDownload = assetDO.AttemptsToDownload;
-                                asset.PlaceAssetToLast = assetDO.PlaceAssetToLast;
-                                asset.ID = assetDO.ID;
-                                var indexOfAsset = metaData.Assets.IndexOf(assetDO);
-
-                                var imageSource = Helpers.SetImageSource(asset.AssetName);
-                                metaData.Assets[indexOfAsset] = asset;
-                                await FileService.VerifyFileExist(imageSource, forceDownload: true);
-                            }
-                            else
-                            {
-                                metaData.Assets.Add(asset);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            log.warn("Error occured while updating assets from server", ex);
-                            Console.WriteLine(ex);
-                        }
-                    }
-                }
             }
         }
   }

@@ -225,7 +225,7 @@ namespace BraraTor.BL
             }
         }
 
-        public async Task<bool> IsEntityDataUnsynced(AppEntityDO entityDO)
+        public async Task<bool> IsEntityPendingSubmissionInQueue(AppEntityDO entityDO)
         {
             // Pending submissions are loaded across all app entities and then filtered here. The
             // lookup therefore costs the same whichever entity is asked about.

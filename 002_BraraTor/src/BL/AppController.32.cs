@@ -6,6 +6,7 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Text;
 
 using Xamarin.Forms;
 using Action = System.Action;
@@ -14,6 +15,7 @@ using XLabs.Ioc;
 using XLabs.Serialization;
 
 using BraraTor.Data.DO;
+using BraraTor.Data.DO.Enums;
 using BraraTor.Data.DO.Utils;
 using BraraTor.Data.Models;
 using BraraTor.Data;

@@ -124,7 +124,7 @@ namespace BraraTor.BL
             return await Task.FromResult<MiracleContentPage>(new MiracleContentPage());
         }
 
-        public async Task Logout(bool forceUpdate)
+        public async Task Logout(bool reset)
         {
             using (InsightsFacade.TrackTime("Logout"))
             {
@@ -134,106 +134,32 @@ namespace BraraTor.BL
                     await PurgeOffLineDataForLogout();
                 });
 
-                await InitMainPage(forceUpdate, false);
+                await InitMainPage(reset, false);
             }
+        }
+
+        /// <summary>
+        /// Marks the user logged out and drops the rows of the entities that need a login.
+        /// </summary>
+        private async Task PurgeOffLineDataForLogout()
+        {
+            if (loggedInUser == null)
+                return;
+            loggedInUser.IsLoggedIn = false;
+            await db.SaveUser(loggedInUser);
+            if (metaData != null)
+                foreach (var entity in metaData.AppEntities.Where(e => e.RequiresLogin))
+                {
+                    await db.DeleteEntityData(loggedInUser, entity);
+                    entity.Data = null;
+                    Device.BeginInvokeOnMainThread(() => dataContext.ClearEntityData(entity));
+                }
         }
 
 
         #region login
 
-        public async Task LoginFromConnector(ConnectorSubmitDataSource connectorSubmitDataSource, LoginUserInfo loginInfo)
-        {
-            string connectorSubmitData = SerializeLoginDetails(connectorSubmitDataSource);
-            string tok = loginInfo.loginToken;
-            // A faulted login is rethrown only after its details are serialized, and before any
-            // user record is loaded or saved.
-            if (loginInfo.IsFaulted)
-                throw loginInfo.Exception;
-            var loginUserDO = await db.LoadExistingUser(appID, loginInfo.userInfo.loginId);
-            // An existing user record is reused and re-initialized, so logging in again updates
-            // the stored user instead of adding a second one.
-            if (loginUserDO == null)
-                loginUserDO = new LoginUserDO(appID, loginInfo.userInfo, connectorSubmitData, tok);
-            else
-                loginUserDO.Initialize(loginInfo.userInfo, connectorSubmitData, tok);
 
-            // The user is set in memory before it is saved and before the context is updated on
-            // the main thread.
-            loggedInUser = loginUserDO;
-
-            await db.SaveUser(loginUserDO);
-            Device.BeginInvokeOnMainThread(() => dataContext.SetLogin(loginUserDO));
-
-            // The session is identified for analytics only when the user counts as logged in,
-            // under the app ID and login ID joined by an underscore.
-            if (IsLoggedIn(false))
-                InsightsFacade.Identify(appID + "_" + loggedInUser.LoginID, loggedInUser.ToXamarinDictionary());
-        }
-
-        public async Task LoginFromConnectorWithCredentials(WebViewCredentialsDO cred)
-        {
-            var loginUserDO = await db.LoadExistingUser(appID, cred.Username);
-            if (loginUserDO == null)
-            {
-                loginUserDO = new LoginUserDO(appID, cred);
-            }
-            else
-            {
-                // For a returning user only the last download attempt time is refreshed; the
-                // credentials are used only when a new record is created.
-                loginUserDO.LastDownloadAttempt = DateTime.Now;
-            }
-            loggedInUser = loginUserDO;
-            await db.SaveUser(loggedInUser);
-            // This version waits for the context update on the main thread, unlike the connector
-            // login, which only queues it.
-            await Device.InvokeOnMainThreadAsync(() => dataContext.SetLogin(loginUserDO));
-
-            if (IsLoggedIn(false))
-            {
-                InsightsFacade.Identify(appID + "_" + loggedInUser.LoginID, loggedInUser.ToXamarinDictionary());
-            }
-
-        }
-
-
-        private async Task<bool> VerifyUnfinishedWork()
-        {
-            return await Task.Run(async () =>
-            {
-                bool retVal = false;
-
-                // With nothing pending, no confirmation is shown and the result is false.
-                if (dataContext.HasPendingSubmissions)
-                {
-                    TaskResultCompletionSource<bool> tr = new TaskResultCompletionSource<bool>();
-
-                    Device.BeginInvokeOnMainThread(() =>
-                   {
-                       if (Xamarin.Forms.Application.Current.MainPage != null)
-                           Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new LogoutConfirmation());
-
-                       // Any earlier subscription is dropped first so only one handler sets the
-                       // result; a second SetResult on the same source would fail.
-                       MessagingCenter.Unsubscribe<LogoutConfirmation, bool>(this, "LogoutSelected");
-                       MessagingCenter.Subscribe<LogoutConfirmation, bool>(this, "LogoutSelected", (sender, val) =>
-                       {
-                           if (Xamarin.Forms.Application.Current.MainPage != null)
-                               Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
-                           // The handler unsubscribes itself so later messages cannot complete the
-                           // same result twice.
-                           MessagingCenter.Unsubscribe<LogoutConfirmation, bool>(this, "LogoutSelected");
-                           tr.SetResult(val);
-                       });
-                   });
-
-                    // The background task waits here until the confirmation page sends its result;
-                    // it never finishes if no "LogoutSelected" message arrives.
-                    retVal = await tr.Task;
-                }
-                return retVal;
-            });
-        }
         #endregion
 
         #region metadata

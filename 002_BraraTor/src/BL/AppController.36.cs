@@ -21,35 +21,6 @@ namespace BraraTor.BL
 {
     public partial class AppController
     {
-        public async Task SetLoggedInUser(WebViewCredentialsDO cred)
-        {
-            LoginUserDO loginUserDO = await db.LoadExistingUser(appID, cred.UserID);
-            loggedInUser = loginUserDO;
-            // The user is marked logged in and retained before saving, so the stored record
-            // reflects the session.
-            loginUserDO.IsLoggedIn = true;
-            loginUserDO.IsRetained = true;
-            await db.SaveUser(loginUserDO);
-            // Page updates run on the main thread. Each tab child is cast to AppChildPage, so any
-            // other child type throws here.
-            Device.BeginInvokeOnMainThread( ()=>
-            {
-                for (int i = 0; i < AppTabPage.ChildCount; i++)
-                {
-                    AppChildPage appPage = (AppChildPage)AppTabPage.GetChildAt(i);
-                    WebFormView webView = (WebFormView)appPage.GetParent();
-                    if (webView !=null)
-                    {
-                        if (webView.HasDynamicContent)
-                            webView.DoDynamicUpdate();
-                    }
-                }
-            });
-            // The analytics identity combines app and login, for example appID 7 and LoginID "abc"
-            // give "7_abc".
-            if (IsLoggedIn(false))
-                InsightsFacade.Identify($"{appID}_{loggedInUser.LoginID}", loggedInUser.ToXamarinDictionary());
-        }
 
         async Task UpdatePushToken(string token)
         {

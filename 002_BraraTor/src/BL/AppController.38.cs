@@ -66,7 +66,7 @@ namespace BraraTor.BL
                         {
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                this.ShowNavigationPage(new NotificationPage(this), false, false);
+                                NotificationsClickHandler(null, null);
                             });
                         }
                         else
@@ -86,7 +86,7 @@ namespace BraraTor.BL
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            model_OnNavigateHome(null, null);
+                            navigation.PopToRootAsync();
                         });
                     }
                     // if it opens a Task page and task instance page with the Task InstanceID sent in the Data
@@ -156,7 +156,7 @@ namespace BraraTor.BL
                         {
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                this.ShowNavigationPage(new NotificationPage(this), false, false);
+                                NotificationsClickHandler(null, null);
                             });
                         }
                     }

@@ -80,22 +80,6 @@ namespace BraraTor.BL
 			}
 		}
 
-		async Task GetNotificationsFromServerAsync()
-		{
-			try
-			{
-				var time = DateTime.Now - (LocalConfig.Current.LastServerPing ?? DateTime.MinValue);
-				if (time.TotalMilliseconds >= AppShellConfig.Settings.ServerPingFrequency)
-				{
-					await LoadAppNotificationFromServer();
-				}
-			}
-			catch (Exception ex)
-			{
-				log.warn("Error occured while downloading notifications from server", ex);
-			}
-		}
-
 		public async Task<ObservableCollection<AppNotificationDataDO>> LoadNotificationsFromDB(int appID)
 		{
 			ObservableCollection<AppNotificationDataDO> data = null;
@@ -210,35 +194,5 @@ namespace BraraTor.BL
 		{
 			await PrepareAndShowPage(submissionDO.PageID, null, submissionDO, false, false, false);
 		}
-
-        private async Task<bool> LoadAppNotificationFromServer()
-        {
-
-            try
-            {
-                log.info("Started AppController.LoadAppNotificationFromServer");
-                if (IsNetworkAvailable())
-                {
-                    var client = GetServiceClient();
-                    string latestUpdate = GetNotificationMaxUpdate(client, NotificationType.Latest);
-
-                    UpdateNotifications(latestUpdate, client, NotificationType.Latest);
-                    log.info("Completed AppController.LoadAppNotificationFromServer");
-                    return true;
-
-                }
-                else
-                {
-                    log.info("Sync resulted in no ntework available state and hence no notifications were downloaded and updated");
-                    return false;
-                }
-            }
-            catch (Exception ex)
-            {
-                log.error("Error occurred while loading latest notifications from server.DetailsMessage: " + ex.Message);
-                log.info("Completed AppController.LoadAppNotificationFromServer");
-                return true; //set to true always
-            }
-        }
 	}
 }

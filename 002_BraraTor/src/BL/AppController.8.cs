@@ -41,6 +41,142 @@ namespace BraraTor.BL
 {
 	public partial class AppController
 	{
+        /// <summary>
+        /// Builds the task list as the root page; handlers are wired before the page is shown so
+        /// its first refresh or delete request already reaches this controller.
+        /// </summary>
+        private async Task StartNow()
+        {
+            MyTasksPage mtPage = new MyTasksPage(null);
+            mtPage.OnDeleteCompletedTasks += this.TaskPage_OnDeleteCompletedTasks;
+            mtPage.OnTaskSelected += this.TaskPage_OnTaskSelected;
+            mtPage.OnTaskUpdate += this.TaskPage_OnTaskUpdate;
+            await ShowNavigationPage(mtPage, false);
+        }
+
+        public async Task SetLoggedInUser(WebViewCredentialsDO cred)
+        {
+            LoginUserDO loginUserDO = await db.LoadExistingUser(appID, cred.UserID);
+            loggedInUser = loginUserDO;
+            // The user is marked logged in and retained before saving, so the stored record
+            // reflects the session.
+            loginUserDO.IsLoggedIn = true;
+            loginUserDO.IsRetained = true;
+            await db.SaveUser(loginUserDO);
+            // Page updates run on the main thread. Each tab child is cast to AppChildPage, so any
+            // other child type throws here.
+            Device.BeginInvokeOnMainThread( ()=>
+            {
+                for (int i = 0; i < AppTabPage.ChildCount; i++)
+                {
+                    AppChildPage appPage = (AppChildPage)AppTabPage.GetChildAt(i);
+                    WebFormView webView = (WebFormView)appPage.GetParent();
+                    if (webView !=null)
+                    {
+                        if (webView.HasDynamicContent)
+                            webView.DoDynamicUpdate();
+                    }
+                }
+            });
+            // The analytics identity combines app and login, for example appID 7 and LoginID "abc"
+            // give "7_abc".
+            if (IsLoggedIn(false))
+                InsightsFacade.Identify($"{appID}_{loggedInUser.LoginID}", loggedInUser.ToXamarinDictionary());
+        }
+
+        public async Task LoginFromConnector(ConnectorSubmitDataSource connectorSubmitDataSource, LoginUserInfo loginInfo)
+        {
+            string connectorSubmitData = SerializeLoginDetails(connectorSubmitDataSource);
+            string tok = loginInfo.loginToken;
+            // A faulted login is rethrown only after its details are serialized, and before any
+            // user record is loaded or saved.
+            if (loginInfo.IsFaulted)
+                throw loginInfo.Exception;
+            var loginUserDO = await db.LoadExistingUser(appID, loginInfo.userInfo.loginId);
+            // An existing user record is reused and re-initialized, so logging in again updates
+            // the stored user instead of adding a second one.
+            if (loginUserDO == null)
+                loginUserDO = new LoginUserDO(appID, loginInfo.userInfo, connectorSubmitData, tok);
+            else
+                loginUserDO.Initialize(loginInfo.userInfo, connectorSubmitData, tok);
+
+            // The user is set in memory before it is saved and before the context is updated on
+            // the main thread.
+            loggedInUser = loginUserDO;
+
+            await db.SaveUser(loginUserDO);
+            Device.BeginInvokeOnMainThread(() => dataContext.SetLogin(loginUserDO));
+
+            // The session is identified for analytics only when the user counts as logged in,
+            // under the app ID and login ID joined by an underscore.
+            if (IsLoggedIn(false))
+                InsightsFacade.Identify(appID + "_" + loggedInUser.LoginID, loggedInUser.ToXamarinDictionary());
+        }
+
+        public async Task LoginFromConnectorWithCredentials(WebViewCredentialsDO cred)
+        {
+            var loginUserDO = await db.LoadExistingUser(appID, cred.Username);
+            if (loginUserDO == null)
+            {
+                loginUserDO = new LoginUserDO(appID, cred);
+            }
+            else
+            {
+                // For a returning user only the last download attempt time is refreshed; the
+                // credentials are used only when a new record is created.
+                loginUserDO.LastDownloadAttempt = DateTime.Now;
+            }
+            loggedInUser = loginUserDO;
+            await db.SaveUser(loggedInUser);
+            // This version waits for the context update on the main thread, unlike the connector
+            // login, which only queues it.
+            await Device.InvokeOnMainThreadAsync(() => dataContext.SetLogin(loginUserDO));
+
+            if (IsLoggedIn(false))
+            {
+                InsightsFacade.Identify(appID + "_" + loggedInUser.LoginID, loggedInUser.ToXamarinDictionary());
+            }
+
+        }
+
+        private async Task<bool> VerifyUnfinishedWork()
+        {
+            return await Task.Run(async () =>
+            {
+                bool retVal = false;
+
+                // With nothing pending, no confirmation is shown and the result is false.
+                if (dataContext.HasPendingSubmissions)
+                {
+                    TaskResultCompletionSource<bool> tr = new TaskResultCompletionSource<bool>();
+
+                    Device.BeginInvokeOnMainThread(() =>
+                   {
+                       if (Xamarin.Forms.Application.Current.MainPage != null)
+                           Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new LogoutConfirmation());
+
+                       // Any earlier subscription is dropped first so only one handler sets the
+                       // result; a second SetResult on the same source would fail.
+                       MessagingCenter.Unsubscribe<LogoutConfirmation, bool>(this, "LogoutSelected");
+                       MessagingCenter.Subscribe<LogoutConfirmation, bool>(this, "LogoutSelected", (sender, val) =>
+                       {
+                           if (Xamarin.Forms.Application.Current.MainPage != null)
+                               Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
+                           // The handler unsubscribes itself so later messages cannot complete the
+                           // same result twice.
+                           MessagingCenter.Unsubscribe<LogoutConfirmation, bool>(this, "LogoutSelected");
+                           tr.SetResult(val);
+                       });
+                   });
+
+                    // The background task waits here until the confirmation page sends its result;
+                    // it never finishes if no "LogoutSelected" message arrives.
+                    retVal = await tr.Task;
+                }
+                return retVal;
+            });
+        }
+
 		private void SetTestPage()
 		{
 			var topStackLayout = new MiracleStackLayout();
