@@ -1671,5 +1671,26 @@ namespace BraraTor.BL
 
             LocalConfig.Clear();
         }
+
+        private async void LoadAppSettingsData(AppMetaDataDO newMetaData, SettingsPage settingsPage)
+        {
+            Invoke(() => { settingsPage.OnData = () => metaData; });
+
+            metaData = newMetaData;
+
+            if (loggedInUser != null)
+            {
+                LoginUserDO loginUser = new LoginUserDO { username = loggedInUser.username, password = loggedInUser.password, AppUserId = loggedInUser.AppUserId, appID = loggedInUser.appID };
+
+                await ProcessLogin(loginUser);
+            }
+
+            if (settingsPage != null)
+            {
+                await settingsPage.DisplayAlert("Success", "Meta application configuration sync completed successfully! The application will be reloaded.", "OK");
+
+                settingsPage.MetaData = metaData;
+            }
+        }
     }
 }
