@@ -41,6 +41,142 @@ namespace BraraTor.BL
 {
 	public partial class AppController
 	{
+        /// <summary>
+        /// Builds the task list as the root page; handlers are wired before the page is shown so
+        /// its first refresh or delete request already reaches this controller.
+        /// </summary>
+        private async Task StartNow()
+        {
+            MyTasksPage mtPage = new MyTasksPage(null);
+            mtPage.OnDeleteCompletedTasks += this.TaskPage_OnDeleteCompletedTasks;
+            mtPage.OnTaskSelected += this.TaskPage_OnTaskSelected;
+            mtPage.OnTaskUpdate += this.TaskPage_OnTaskUpdate;
+            await ShowNavigationPage(mtPage, false);
+        }
+
+        public async Task SetLoggedInUser(WebViewCredentialsDO cred)
+        {
+            LoginUserDO loginUserDO = await db.LoadExistingUser(appID, cred.UserID);
+            loggedInUser = loginUserDO;
+            // The user is marked logged in and retained before saving, so the stored record
+            // reflects the session.
+            loginUserDO.IsLoggedIn = true;
+            loginUserDO.IsRetained = true;
+            await db.SaveUser(loginUserDO);
+            // Page updates run on the main thread. Each tab child is cast to AppChildPage, so any
+            // other child type throws here.
+            Device.BeginInvokeOnMainThread( ()=>
+            {
+                for (int i = 0; i < AppTabPage.ChildCount; i++)
+                {
+                    AppChildPage appPage = (AppChildPage)AppTabPage.GetChildAt(i);
+                    WebFormView webView = (WebFormView)appPage.GetParent();
+                    if (webView !=null)
+                    {
+                        if (webView.HasDynamicContent)
+                            webView.DoDynamicUpdate();
+                    }
+                }
+            });
+            // The analytics identity combines app and login, for example appID 7 and LoginID "abc"
+            // give "7_abc".
+            if (IsLoggedIn(false))
+                InsightsFacade.Identify($"{appID}_{loggedInUser.LoginID}", loggedInUser.ToXamarinDictionary());
+        }
+
+        public async Task LoginFromConnector(ConnectorSubmitDataSource connectorSubmitDataSource, LoginUserInfo loginInfo)
+        {
+            string connectorSubmitData = SerializeLoginDetails(connectorSubmitDataSource);
+            string tok = loginInfo.loginToken;
+            // A faulted login is rethrown only after its details are serialized, and before any
+            // user record is loaded or saved.
+            if (loginInfo.IsFaulted)
+                throw loginInfo.Exception;
+            var loginUserDO = await db.LoadExistingUser(appID, loginInfo.userInfo.loginId);
+            // An existing user record is reused and re-initialized, so logging in again updates
+            // the stored user instead of adding a second one.
+            if (loginUserDO == null)
+                loginUserDO = new LoginUserDO(appID, loginInfo.userInfo, connectorSubmitData, tok);
+            else
+                loginUserDO.Initialize(loginInfo.userInfo, connectorSubmitData, tok);
+
+            // The user is set in memory before it is saved and before the context is updated on
+            // the main thread.
+            loggedInUser = loginUserDO;
+
+            await db.SaveUser(loginUserDO);
+            Device.BeginInvokeOnMainThread(() => dataContext.SetLogin(loginUserDO));
+
+            // The session is identified for analytics only when the user counts as logged in,
+            // under the app ID and login ID joined by an underscore.
+            if (IsLoggedIn(false))
+                InsightsFacade.Identify(appID + "_" + loggedInUser.LoginID, loggedInUser.ToXamarinDictionary());
+        }
+
+        public async Task LoginFromConnectorWithCredentials(WebViewCredentialsDO cred)
+        {
+            var loginUserDO = await db.LoadExistingUser(appID, cred.Username);
+            if (loginUserDO == null)
+            {
+                loginUserDO = new LoginUserDO(appID, cred);
+            }
+            else
+            {
+                // For a returning user only the last download attempt time is refreshed; the
+                // credentials are used only when a new record is created.
+                loginUserDO.LastDownloadAttempt = DateTime.Now;
+            }
+            loggedInUser = loginUserDO;
+            await db.SaveUser(loggedInUser);
+            // This version waits for the context update on the main thread, unlike the connector
+            // login, which only queues it.
+            await Device.InvokeOnMainThreadAsync(() => dataContext.SetLogin(loginUserDO));
+
+            if (IsLoggedIn(false))
+            {
+                InsightsFacade.Identify(appID + "_" + loggedInUser.LoginID, loggedInUser.ToXamarinDictionary());
+            }
+
+        }
+
+        private async Task<bool> VerifyUnfinishedWork()
+        {
+            return await Task.Run(async () =>
+            {
+                bool retVal = false;
+
+                // With nothing pending, no confirmation is shown and the result is false.
+                if (dataContext.HasPendingSubmissions)
+                {
+                    TaskResultCompletionSource<bool> tr = new TaskResultCompletionSource<bool>();
+
+                    Device.BeginInvokeOnMainThread(() =>
+                   {
+                       if (Xamarin.Forms.Application.Current.MainPage != null)
+                           Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new LogoutConfirmation());
+
+                       // Any earlier subscription is dropped first so only one handler sets the
+                       // result; a second SetResult on the same source would fail.
+                       MessagingCenter.Unsubscribe<LogoutConfirmation, bool>(this, "LogoutSelected");
+                       MessagingCenter.Subscribe<LogoutConfirmation, bool>(this, "LogoutSelected", (sender, val) =>
+                       {
+                           if (Xamarin.Forms.Application.Current.MainPage != null)
+                               Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
+                           // The handler unsubscribes itself so later messages cannot complete the
+                           // same result twice.
+                           MessagingCenter.Unsubscribe<LogoutConfirmation, bool>(this, "LogoutSelected");
+                           tr.SetResult(val);
+                       });
+                   });
+
+                    // The background task waits here until the confirmation page sends its result;
+                    // it never finishes if no "LogoutSelected" message arrives.
+                    retVal = await tr.Task;
+                }
+                return retVal;
+            });
+        }
+
 		private void SetTestPage()
 		{
 			var topStackLayout = new MiracleStackLayout();
@@ -473,6 +609,119 @@ namespace BraraTor.BL
 
             return new WebViewConnetorPage(loadAppPage, this);
         }
+
+		/// <summary>
+		/// Bridges the callback-based login and load into a task that completes with the loaded
+		/// metadata or faults.
+		/// </summary>
+		private Task<AppMetaDataDO> CallInit(Action<float, string> progressUpdate)
+		{
+			log.info("Validate Id and Authenticate");
+
+			var tcs = new TaskCompletionSource<AppMetaDataDO>();
+
+			Login(loginUser, loginPassword, (progress, message) =>
+			{
+				progressUpdate(progress, message);
+
+			}, async (exception) =>
+			{
+				// The task faults before the logout is awaited, so callers may resume before
+				// logout finishes.
+				tcs.SetException(exception);
+
+				await Logout(false);
+
+			}, (success, userInfo) =>
+			{
+
+			   if (success)
+				   LoadAppFromServer(progressUpdate, async (errorMessage) =>
+				   {
+					   // On failure the previous metadata in bkpMeta is saved and restored, so the
+					   // app keeps its last good definition.
+					   if (metaData != null)
+						   await filedb.SaveApp(bkpMeta);
+
+					   metaData = bkpMeta;
+					   bkpMeta = null;
+					   tcs.SetException(new MetaDataDownloadFailureException(errorMessage));
+
+				   }, (metadata, message) =>
+				   {
+					   // The backup is discarded once the new metadata loads.
+					   bkpMeta = null;
+					   tcs.SetResult(metadata);
+
+				   }, bkpMeta, false);
+
+			});
+
+			return tcs.Task;
+        }
+
+        private async Task SaveClickHandler(Page obj, Dictionary<string, View> controls)
+        {
+            await AppSettings.SaveSettings(metaData, controls);
+            await obj.DisplayAlert("Success", "Meta application configuration saved successfully! The application will be reloaded.", "OK");
+
+            (obj as ContentPage).IsEnabled = false;
+            obj.IsBusy = true;
+
+            InitRegExParser();
+
+            Page page = null;
+
+            if (loggedInUser != null)
+                page = AppPages.CategoryPage;
+            else
+                if (AppPages.LoginPage != null)
+                    page = AppPages.LoginPage;
+                else
+                    page = AppPages.CategoryPage;
+
+            metaData.AppMenu = new AppMenu();
+            metaData.AppMenu.PageId = metaData.LoginPage.ID;
+
+            await PrepareAndShowPage(page.Id, null);
+        }
+
+        /// <summary>
+        /// Loads metadata before building the settings page, because the page is built from
+        /// metaData.Properties.
+        /// </summary>
+        private async Task GenerateSettings(Page page, string name)
+        {
+            await LoadMetaData(name);
+            var settingsPage = new SettingsPage(metaData.Properties);
+            settingsPage.OnLogout += async (logoutPage, userName) => await LogoutClickHandler(logoutPage);
+            settingsPage.OnUserSelect += async () => await UserPickClicked(null);
+            settingsPage.OnSave += async (savePage, controls) => await SaveClickHandler(savePage, controls);
+            settingsPage.OnClear += async (clearPage) => await ClearApplication();
+
+            // After a general update the settings page is refilled with the returned metadata, and
+            // that metadata is handed back to the page.
+            settingsPage.OnMetaDataUpdate += async (progressUpdate) =>
+            {
+                var metaData = await UpdateGeneral(progressUpdate);
+                LoadAppSettingsData(metaData, settingsPage);
+                return metaData;
+            };
+            // Built from the metadata loaded above; a reload through this page also refreshes the
+            // settings page.
+            var metaDataUpdatePage = new MetaDataUpdatePage(this.metaData, loggedInUser);
+            metaDataUpdatePage.OnMetaDataSync += async (progressUpdate) =>
+            {
+                var metaData = await ReloadAppFromServer(progressUpdate);
+                LoadAppSettingsData(metaData, settingsPage);
+                return metaData;
+            };
+            metaDataUpdatePage.OnPageSync += UpdatePageFromServer;
+            // The metadata update page is pushed, not the settings page, which is reached only
+            // through its handlers.
+            await page.Navigation.PushAsync(metaDataUpdatePage);
+        }
+
         public async Task<bool> SendToServerAsync(PageContext context, ActionArgs actionArgs, TriggerDO trigger, bool retainSubmission,
             bool saveAsDraft, bool submitLater, Action<string, float> OnProgressUpdate = null)
         {
