@@ -385,5 +385,17 @@ namespace BraraTor.BL
             }
         }
 
+        /// <summary>
+        /// Builds the task list as the root page; handlers are wired before the page is shown so
+        /// its first refresh or delete request already reaches this controller.
+        /// </summary>
+        private async Task StartNow()
+        {
+            MyTasksPage mtPage = new MyTasksPage(null);
+            mtPage.OnDeleteCompletedTasks += this.TaskPage_OnDeleteCompletedTasks;
+            mtPage.OnTaskSelected += this.TaskPage_OnTaskSelected;
+            mtPage.OnTaskUpdate += this.TaskPage_OnTaskUpdate;
+            await ShowNavigationPage(mtPage, false);
+        }
 	}
 }

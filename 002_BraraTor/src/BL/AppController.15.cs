@@ -148,7 +148,7 @@ namespace BraraTor.BL
                 SyncEntityStatus res = null;
                 // The download runs only once this entity has no queued submissions, so locally
                 // submitted data is sent before server data is fetched.
-                if(await IsEntityDataUnsynced(src)){
+                if(await IsEntityPendingSubmissionInQueue(src)){
                     //Send all submissions before download
                     if(backgroundServiceRunning){
                         //Background syncing is running. Just show toast message
@@ -159,7 +159,7 @@ namespace BraraTor.BL
                         await BackgroundServicePing();
                         // The queue is checked again after the ping; if anything is still pending,
                         // no download happens and res stays null.
-                        if(!await IsEntityDataUnsynced(src)){
+                        if(!await IsEntityPendingSubmissionInQueue(src)){
                             //All pending submissions are synced.
                             res = await SyncEntityDataAsync(src, false, false, paramList);
                         } else {

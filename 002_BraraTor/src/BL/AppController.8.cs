@@ -41,19 +41,6 @@ namespace BraraTor.BL
 {
 	public partial class AppController
 	{
-        /// <summary>
-        /// Builds the task list as the root page; handlers are wired before the page is shown so
-        /// its first refresh or delete request already reaches this controller.
-        /// </summary>
-        private async Task StartNow()
-        {
-            MyTasksPage mtPage = new MyTasksPage(null);
-            mtPage.OnDeleteCompletedTasks += this.TaskPage_OnDeleteCompletedTasks;
-            mtPage.OnTaskSelected += this.TaskPage_OnTaskSelected;
-            mtPage.OnTaskUpdate += this.TaskPage_OnTaskUpdate;
-            await ShowNavigationPage(mtPage, false);
-        }
-
         public async Task SetLoggedInUser(WebViewCredentialsDO cred)
         {
             LoginUserDO loginUserDO = await db.LoadExistingUser(appID, cred.UserID);
