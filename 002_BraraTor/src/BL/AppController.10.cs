@@ -100,7 +100,7 @@ namespace BraraTor.BL
                 {
                     var userInfo = await GetServiceClient().LoginAsync(dataSource);
 
-                    await RegisterDeviceForPush(true);
+                    await UpdateServerToken(true);
                 }
                 else
                 {
@@ -127,7 +127,7 @@ namespace BraraTor.BL
                            cred.UserName == savedUserName.ToLower() &&
                            cred.Password == savedPassword)
                         {
-                            await PerformPostLoginTasksForSavedUser(cred);
+                            await LoadUserSessionFromDB(appID);
                         }
                         else
                         {

@@ -289,7 +289,7 @@ namespace BraraTor.BL
 
 		private async Task ShowNotificationsAction(ActionArgs actionArgs, TriggerDO trigger, PageContext context)
 		{
-			await HandlePushNotificationClick(null, (PushDataDO)null);
+			await NotificationsClickHandler(null, null);
 		}
 
 		private async Task<bool> CallServiceAction(ActionArgs actionArgs, TriggerDO trigger, PageContext context)

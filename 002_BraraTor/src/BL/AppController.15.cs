@@ -161,7 +161,7 @@ namespace BraraTor.BL
                         // no download happens and res stays null.
                         if(!await IsEntityPendingSubmissionInQueue(src)){
                             //All pending submissions are synced.
-                            res = await SyncEntityDataAsync(src, false, false, paramList);
+                            res = await LoadAppEntityDataFromServer(src, paramList);
                         } else {
                             UIUtils.ShowToast(src.DisplayName, "Some Pending submissions could not sync. Please evaluate pending submission manually before trying to get data from server.", ToastNotificationType.Error, 4000);
                         }
@@ -173,7 +173,7 @@ namespace BraraTor.BL
                         await UIUtils.ShowToastAsync("Warning", "The background job is submitting data. Please wait for a while and then try again.", ToastNotificationType.Warning, 4000);
                     }else{
                         //Foreground syncing
-                        res = await SyncEntityDataAsync(src, false, false, paramList);
+                        res = await LoadAppEntityDataFromServer(src, paramList);
                     }
                 }
 

@@ -103,7 +103,7 @@ namespace BraraTor.BL
 					}
 					await LoadUserSessionFromDB(appID);
 					UpdatePagesStatus(metaData);
-					await RegisterDeviceForPush(false); //Register push again after app is being loaded
+					await UpdateServerToken(false); //Register push again after app is being loaded
 
 					// App settings data is reloaded only on a forced load.
 					if (forceLoad && metaData != null && metaData.AppSettings != null)
@@ -208,7 +208,7 @@ namespace BraraTor.BL
 		{
 			using (var scope = InsightsFacade.TrackTime("LogoutClickHandler"))
 			{
-				await InActivateDeviceInstance();
+				await InActivateServerToken();
 
 				await Logout(false);
 			}

@@ -128,7 +128,7 @@ namespace BraraTor.BL
 		/// progress from 0.1 to 1.0. A call made while another is running, or after success, does
 		/// no loading.
 		/// </summary>
-		public async Task InitializeWithProgress(Action<float, string> progressUpdate = null, bool isBackground = false)
+		public async Task Initialize(Action<float, string> progressUpdate = null, bool isBackground = false)
 		{
             using (InsightsFacade.TrackTime("Initialize"))
             {
@@ -403,9 +403,9 @@ namespace BraraTor.BL
                             log.info("Ignoring current submit cycle as a UI submission is already running", ex);
                         }
 
-                        await SyncNotifications();
+                        await GetPushNotificationsFromServer();
 
-                        await RaiseLocalNotifications();
+                        await TriggerAppNotificationsIfAny(appID);
                     }
                 }
                 catch (Exception ex)

@@ -151,7 +151,7 @@ namespace BraraTor.BL
                                         {
                                             if (isForceUpdating && pendingSubmission.HasFatalError)
                                             {
-                                                var wait = CreateSupportTicket(pendingSubmission, loggedInUser.Token);
+                                                var wait = SubmitSupportTicket(pendingSubmission, loggedInUser.Token);
                                                 Task.WaitAll(wait);
                                             }
                                         });
@@ -167,7 +167,7 @@ namespace BraraTor.BL
                                         {
                                             if (isForceUpdating && pendingSubmission.HasFatalError)
                                             {
-                                                var wait = CreateSupportTicket(pendingSubmission, loggedInUser.Token);
+                                                var wait = SubmitSupportTicket(pendingSubmission, loggedInUser.Token);
                                                 Task.WaitAll(wait);
                                             }
                                         });
@@ -187,7 +187,7 @@ namespace BraraTor.BL
                                         {
                                             if (isForceUpdating && pendingSubmission.HasFatalError)
                                             {
-                                                var wait = CreateSupportTicket(pendingSubmission, loggedInUser.Token);
+                                                var wait = SubmitSupportTicket(pendingSubmission, loggedInUser.Token);
                                                 Task.WaitAll(wait);
                                             }
                                         });

@@ -42,7 +42,7 @@ namespace BraraTor.BL
             }
         }
 
-        private async Task LoadSubmissionsToContext()
+        private async Task LoadPendingSubmissions()
         {
             if (metaData != null)
             {

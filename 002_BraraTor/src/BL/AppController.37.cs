@@ -33,7 +33,7 @@ namespace BraraTor.BL
         /// handler runs now only if the main page is already a MiracleNavigationPage; otherwise it
         /// stays queued until ExecuteQueueHandler is called.
         /// </summary>
-        public async Task HandlePushNotificationClick(Dictionary<string, object> obj, PushDataDO pushData)
+        public async Task NotificationsClickHandler(Dictionary<string, object> obj, PushDataDO pushData)
         {
             PushNotificationDO pushNotificationDO = null;
 

@@ -259,7 +259,7 @@ namespace BraraTor.BL
                     // not awaited, so the action below may start before the sync has finished.
                     if (!string.IsNullOrEmpty(notification.NotificationDO.SyncingEntities))
                     {
-                        SyncEntities(notification.NotificationDO.SyncingEntities);
+                        SyncEntitiesByDisplayName(notification.NotificationDO.SyncingEntities);
                     }
 
                     if (notification.NotificationDO.Action != null)

@@ -67,7 +67,7 @@ namespace BraraTor.BL
 
             try
             {
-                var notifications = await LoadAppNotificationFromDB(appID);
+                var notifications = await LoadNotificationsFromDB(appID);
                 ObservableCollection<AppNotificationInstanceDO> newNotifications = new ObservableCollection<AppNotificationInstanceDO>();
                 if (notifications != null && notifications.Count > 0)
                 {

@@ -676,5 +676,139 @@ namespace BraraTor.BL
                 context.Push(items);
             }
         }
+
+        private async Task ReloadEntity(AppEntityDO entityDo)
+        {
+            // Clears the entity's rows and reloads them from the server with a 5000 timeout. For
+            // anonymous or logged-out users, nothing happens. Rows are rebuilt off the UI thread.
+            // The cache is cleared for this entity afterwards.
+            if (LoggedInUser != null && LoggedInUser.IsLoggedIn == true)
+            {
+                var client = GetServiceClient(5000);
+                AppEntityDataDO[] fetchData = client.GetEntityData(loggedInUser.Username, loggedInUser.Password, entityDo.ID, "", -1);
+                entityDo.Data.Clear();
+
+                if (fetchData != null)
+                {
+                    await Task.Factory.StartNew(() =>
+                    {
+                        foreach (AppEntityDataDO data in fetchData)
+                        {
+                            data.RebuildData(loggedInUser, entityDo, data.Data);
+                            entityDo.Data.Add(data);
+                        }
+                    });
+                }
+                dataContext.BlowCache(entityDo.ID);
+            }
+        }
+
+        public Page UpdateApp(LoadingPage appLoad)
+        {
+            if (appLoad == null)
+            {
+                appLoad = PageFactory.GetAppLoadingPage();
+            }
+
+            appLoad.UpdateProgress(0.1f, Strings.update_init);
+            string errorMessage = "";
+
+            // The update runs in the background while the loading page is returned at once. A new
+            // package replaces the metadata, the save and delete buffers, and the data context,
+            // and then reloads business data.
+            Task.Run(async () =>
+            {
+                IrisClient client = GetServiceClient(15000);
+                AppPackageDO appPackage = null;
+
+                try
+                {
+                    appPackage = await client.UpdateAppAsync(metaData.AppID, metaData.version,
+                        (progress, message) =>
+                        {
+                            if (!Double.IsNaN(progress))
+                                appLoad.UpdateProgress((float)progress, message);
+                            else
+                                appLoad.UpdateMessage(message);
+                        });
+                }
+                catch (Exception ex)
+                {
+                    throw new AppUpdateException(Strings.update_error, ex);
+                }
+                return appPackage;
+            })
+                .ContinueWith<Task>((task) =>
+                {
+                    try
+                    {
+                        if (task.IsFaulted)
+                        {
+                            // Two levels are unwrapped: the aggregate, then the AppUpdateException
+                            // wrapper. The message stays empty unless the inner exception is a
+                            // server fault.
+                            Exception exp = task.Exception.InnerException.InnerException;
+                            if (exp!=null && exp is ServerFaultException)
+                            {
+                                errorMessage = (exp as ServerFaultException).FullMessage;
+                            }
+                            appLoad.NotifyError(new AppUpdateException(errorMessage, task.Exception.InnerException));
+                        }
+                        else
+                        {
+                            if (task.Result != null)//update was completed
+                            {
+                                metaData = DataSerializer.Load<AppMetaDataDO>(task.Result.data);
+                                saveEntityDO = new AppEntityDO() { AppEntityID = metaData.GetPackageClientEntity().ID };
+                                deleteEntityDO = new AppEntityDO() { AppEntityID = metaData.GetPackageClientEntity().ID };
+                                dataContext = new DataContext(metaData);
+                                LoadAppBusinessData(appLoad);
+                            }
+                            else
+                            {
+                                appLoad.UpdateProgress(1, Localization.Strings.update_finished);
+                                appLoad.NotifyError(new AppUpdateException(Localization.Strings.update_not_available, new Exception()));
+                            }
+                        }
+                        return null;
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new AppUpdateException(Strings.update_error, ex);
+                    }
+                }, uiTaskScheduler);
+
+            return appLoad;
+
+        }
+
+        public Task<AppMetaDataDO> ReloadAppFromServer(Action<float, string> progressUpdate)
+        {
+            var tcs = new TaskCompletionSource<AppMetaDataDO>();
+
+            // The current metadata is backed up once and cleared while the reload runs. It is
+            // restored on failure. On success it is replaced with the metadata from the user info,
+            // which throws if info is null.
+            if (bkpMeta == null)
+            {
+                bkpMeta = metaData;
+                metaData = null;
+            }
+
+            UpdateLogin(progressUpdate, (exception) =>
+            {
+                metaData = bkpMeta;
+                bkpMeta = null;
+                tcs.SetException(exception);
+            }, (success, info) =>
+            {
+                bkpMeta = null;
+                metaData = info.metaData;
+
+                tcs.SetResult(metaData);
+            });
+
+            return tcs.Task;
+        }
     }
 }

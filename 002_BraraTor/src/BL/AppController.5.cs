@@ -1899,5 +1899,89 @@ namespace BraraTor.BL
                 return false;
             }
         }
+
+        /// <summary>
+        /// async void: the caller cannot await this, and an exception thrown here cannot be caught
+        /// by the caller.
+        /// </summary>
+        public async void ClearApplicationInBackground()
+        {
+            await ClearApplication();
+        }
+
+        private async Task<ObservableCollection<PendingSubmissionDO>> GetPendingSubmissionDOs(AppEntityDO entity)
+        {
+
+            if (entity.InteractionType == null)
+                entity.InteractionType = "";
+
+            var result = new ObservableCollection<PendingSubmissionDO>();
+
+            if (entity.InteractionType.Contains("CREATE"))
+            {
+                var pendingSubmissions = await filedb.LoadPendingSubmissions(metaData.App.ID, entity.ID, metaData.UserID);
+                foreach (var pendingSubmission in pendingSubmissions)
+                    result.Add(pendingSubmission);
+
+                if (result.Count == 0)
+                {
+                    result.Add(new PendingSubmissionDO()
+                    {
+                        AppId = this.metaData.App.ID,
+                        EntityID = entity.ID,
+                        SubmissionID = 0,
+                        PageID = (int)entity.CreatePageID,
+                        Title = "Create New " + entity.Name
+                    });
+                }
+            }
+            else
+            {
+                var entityRecords = await filedb.LoadEntityDatas(metaData.App.ID, entity.ID, metaData.Settings.userID);
+
+                foreach (var entityRecord in entityRecords)
+                {
+                    try
+                    {
+                        if (entityRecord.PageID == null)
+                            continue;
+
+                        var jsonPropValues = JsonDependencyService.Deserialize<Dictionary<string, object>>(entityRecord.JsonPropValues);
+                        var pageID = entityRecord.PageID != null ? (int)entityRecord.PageID : -1;
+
+                        if (entity.LastAccessedPages.ContainsKey(metaData.Settings.userID))
+                        {
+                            try
+                            {
+                                pageID = Int32.Parse(entity.LastAccessedPages[metaData.Settings.userID]);
+                            }
+                            catch
+                            {
+
+                            }
+                        }
+
+
+                        if (!jsonPropValues.ContainsKey(entity.KeyProp.Name))
+                            continue;
+
+                        result.Add(new PendingSubmissionDO()
+                        {
+                            SubmissionID = entityRecord.ServerID,
+                            PageID = pageID,
+                            Title = $"Edit {entity.RecordName} - {jsonPropValues[entity.KeyProp.Name]}",
+                            AppId = this.metaData.App.ID,
+                            EntityID = entity.ID
+                        });
+                    }
+                    catch (Exception ex)
+                    {
+                        this.log.error(ex);
+                    }
+                }
+            }
+
+            return result;
+        }
     }
 }

@@ -1215,5 +1215,197 @@ namespace BraraTor.BL
 
             return null;
         }
+
+        private async Task<bool> GetAppUpdateTimestampsFromServer()
+        {
+            if (IsNetworkAvailable())
+            {
+                var client = GetServiceClient();
+
+                DateTime lastUpdatedTime = DateTime.MinValue;
+
+
+                AppUpdatedTimes times = await client.GetAppUpdateTimestampsAsync((loginToken != null ? loginToken : null), appID, lastUpdatedTime);
+                if (times != null && times.Status.Message == ConstantStrings.Request_Success)
+                {
+                    metaData.LastUpdatedTimes = times.UpdatedTimes;
+
+                    return true;
+                }
+            }
+            else
+            {
+                log.info("Sync resulted in no ntework available state and hence no tasks were downloaded and updated");
+            }
+            return false;
+        }
+
+        private async Task LoadAppEntitiesFromServer(AppMetaDataDO metaData, bool setEntitiesDownloadFlag, bool isPostLoginSync, Action<float, string> progressUpdate, AppMetaDataDO oldMetaData = null)
+        {
+            #region Application Entities
+            if (metaData != null && metaData.AppEntities != null && metaData.AppEntities.Count > 0)
+            {
+                DirectoryInfo dirInfo = FileService.GetDataFolder();
+
+                var entities = metaData.AppEntities.ToList();
+
+                if (dirInfo != null && entities.Count > 0)
+                {
+                    log.info(string.Format("Found {0} entities", entities.Count));
+
+                    float i = 0.0f;
+                    float step = 100.0f / entities.Count;
+
+                    var customerInfo = (this.App.SecondCustomerInfo != null) ? this.App.SecondCustomerInfo : this.App.LoggedCustomerInfo;
+                    var offlineSettings = this.App.AppSettingsDO.OfflineSettings;
+                    bool offlineValue = true;
+                    if (customerInfo != null && !customerInfo.IsAdmin && !customerInfo.IsLogin && offlineSettings != null && offlineSettings.UnAuthenticatedUsers != null)
+                    {
+                        offlineValue = offlineSettings.Offline;
+                        log.info(string.Format("The current unauthenticated user mode is {0}", offlineValue.ToString()));
+                    }
+
+                    foreach (var entity in entities)
+                    {
+                        log.info(string.Format("Processing entity {0}", entity.Name));
+
+                        if (entity.RequiresLogin == false && offlineValue)
+                        {
+                            if (this.loggedInUser != null && this.loggedInUser.Variables != null && this.loggedInUser.Variables.ContainsKey("SyncTimes"))
+                            {
+                                entity.LastSyncTime = GetLastSyncTime(entity);
+                            }
+                            else
+                            {
+                                entity.LastSyncTime = DateTime.MinValue;
+                            }
+                            continue;
+                        }
+
+
+                        if (!isPostLoginSync)
+                        {
+                            progressUpdate(i, "");
+                        }
+
+                        log.info(string.Format("Initiating data entity {0} download from server", entity.Name));
+
+                        #region Entity is to Downloaded
+                        if (entity.RequiresLogin == false)
+                        {
+                            var status = await LoadAppEntityDataFromServer(entity, isPostLoginSync, progressUpdate);
+                            log.info(string.Format("Initiating entity {0} data download from server, Failure", entity.Name));
+
+                            if (status == null || !status.IsSuccessful)
+                            {
+                                log.info(string.Format("Completed data entity {0} download from server, Failed. Reason: {1}", entity.Name, status != null ? status.FailureReason : "reason unknown"));
+                            }
+                            else
+                            {
+                                // Only save the download time if the entity's data has been saved properly.
+                                DateTime? previousDate = null;
+                                if (oldMetaData != null)
+                                {
+                                    var oldEntity = oldMetaData.AppEntities.FirstOrDefault(ent => ent.EntityID == entity.ID);
+                                    if (oldEntity != null)
+                                    {
+                                        if (oldEntity.LastSyncTime != null)
+                                        {
+                                            previousDate = oldEntity.LastSyncTime;
+                                            log.info(string.Format("LastSyncTime from older metadata to be used is {0}: {1}", entity.Name, previousDate.ToString()));
+                                        }
+                                    }
+                                }
+
+                                if (previousDate == null)
+                                {
+                                    if (status.StartTime != null)
+                                    {
+                                        previousDate = status.StartTime;
+                                        log.info("Previous update time from server to be used is " + previousDate.ToString());
+                                    }
+                                    else
+                                    {
+                                        previousDate = DateTime.Now;
+                                        log.info("Previous update time could not be retrieved from server. Using the current time of " + previousDate.ToString());
+                                    }
+                                }
+                                metaData.AppEntities[metaData.AppEntities.IndexOf(entity)].LastSyncTime = (DateTime)previousDate;
+
+                                if (setEntitiesDownloadFlag)
+                                {
+                                    metaData.AppEntities[metaData.AppEntities.IndexOf(entity)].Download = true;
+                                }
+
+                                log.info(string.Format("Initiating entity {0} data download from server, Success", entity.Name));
+                            }
+                        }
+                        #endregion
+
+                        #region Entity is to Uploaded
+                        if (isPostLoginSync)
+                        {
+                            if (entity.RequiresLogin)
+                            {
+                                var status = await LoadAppEntityDataFromServer(entity, isPostLoginSync, progressUpdate);
+
+                                if (status == null || !status.IsSuccessful)
+                                {
+                                    log.info(string.Format("Completed data entity {0} download & upload from server, Failed. Reason: {1}", entity.Name, status != null ? status.FailureReason : "reason unknown"));
+                                }
+                                else
+                                {
+                                    // Only save the download time if the entity's data has been saved properly.
+                                    DateTime? previousDate = null;
+                                    if (oldMetaData != null)
+                                    {
+                                        var oldEntity = oldMetaData.AppEntities.FirstOrDefault(ent => ent.EntityID == entity.ID);
+                                        if (oldEntity != null)
+                                        {
+                                            if (oldEntity.LastSyncTime != null)
+                                            {
+                                                previousDate = oldEntity.LastSyncTime;
+                                                log.info(string.Format("LastSyncTime from older metadata to be used is {0}: {1}", entity.Name, previousDate.ToString()));
+                                            }
+                                        }
+                                    }
+
+                                    if (previousDate == null)
+                                    {
+                                        if (status.StartTime != null)
+                                        {
+                                            previousDate = status.StartTime;
+                                            log.info("Previous update time from server to be used is " + previousDate.ToString());
+                                        }
+                                        else
+                                        {
+                                            previousDate = DateTime.Now;
+                                            log.info("Previous update time could not be retrieved from server. Using the current time of " + previousDate.ToString());
+                                        }
+                                    }
+                                    metaData.AppEntities[metaData.AppEntities.IndexOf(entity)].LastSyncTime = (DateTime)previousDate;
+
+                                    if (setEntitiesDownloadFlag)
+                                    {
+                                        metaData.AppEntities[metaData.AppEntities.IndexOf(entity)].Download = true;
+                                    }
+
+                                    if (loginUserReady)
+                                    {
+                                        entity.LastSyncTime = DateTime.MinValue;
+                                    }
+
+                                    log.info(string.Format("Initiating entity {0} data download from server, Success", entity.Name));
+                                }
+                            }
+                        }
+                        #endregion
+
+                        i += step;
+                    }
+                }
+            }
+            #endregion
+        }
     }
 }

@@ -1207,5 +1207,103 @@ namespace BraraTor.BL
                 return null;
             }
         }
+
+		private async Task<bool> PerformLogAsync(MMPServiceClient.ConnectorSubmitDataSource connectorSubmitDataSource)
+		{
+			LoginUserInfo userInfo = null;
+			System.Action<float, string> progressUpdate = ( progress, text) => log.info(text ?? "");
+			System.Action<bool, LoginUserInfo> SuccessHandler = delegate
+			{ };
+			System.Action<Exception> FailHandler = ( t) => { };
+
+			var client = new Transport.ServiceClientProxy(Globals.singleton.ServiceHost, log);
+			client.requestCredential.ConnectorId = metaData.DataSourceId;
+
+			async Task LoginTask()
+			{
+				userInfo = await client.LoginAsync(connectorSubmitDataSource);
+			}
+
+			// The login result is handled in this continuation. The method itself returns true
+			// without awaiting it.
+			client.Execute(LoginTask).ContinueWith(t =>
+			{
+				progressUpdate(0.2f, Strings.progress_launching);
+				// A null userInfo counts as a failed login and goes to FailHandler with an
+				// AuthenticationException.
+				if (userInfo == null)
+				{
+					FailHandler(new AuthenticationException(Strings.authentication_error));
+					return;
+				}
+				SuccessHandler(true, userInfo);
+			});
+			return true;
+		}
+
+		public async Task ReloadPageData(LoadingPage appLoad)
+		{
+			string errorMessage = null;
+
+			await Task.Run(async () =>
+			{
+				try
+				{
+					using (InsightsFacade.TrackTime("LoadAppFromServer"))
+					{
+						if (Reachability.IsServerReachable())
+						{
+							try
+							{
+								var metaDataDO = await ReloadAppFromServer((progress, message) =>
+								{
+									appLoad.UpdateProgress(progress, message);
+								});
+								appLoad.UpdateProgress(1, "Application updated successfully");
+
+								// metaData is replaced only after a successful reload, so a
+								// failure keeps the previous metadata.
+								metaData = metaDataDO;
+							}
+							catch (Exception e)
+							{
+								// The message is captured here and thrown again as
+								// MetaDataDownloadFailureException. The outer catch then stores
+								// that exception's message in errorMessage.
+								errorMessage = e.Message;
+							}
+							if (!string.IsNullOrEmpty(errorMessage))//no connectivity here
+								throw new MetaDataDownloadFailureException(errorMessage);
+						}
+						else
+						{
+							throw new NotConnectedException("Please connect to the internet in order to update application.");
+						}
+					}
+				}
+				catch (Exception e)
+				{
+					log.error("Error occured", e);
+					errorMessage = e.Message;
+				}
+			}).ContinueWith(async t =>
+			{
+				try
+				{
+					if (!string.IsNullOrEmpty(errorMessage))
+						appLoad.ShowRetry(Strings.network_error_detail, () => UpdateApp(appLoad));
+					else
+					{
+						var page = await LaunchApp();
+						this.SetMainPage(page);
+						appLoad.UpdateProgress(1, Strings.progress_done);               //no more load activy from now on
+					}
+				}
+				catch (Exception e)
+				{
+					log.error("Failed to set main page after app data loading", e);
+				}
+			});
+		}
     }
 }

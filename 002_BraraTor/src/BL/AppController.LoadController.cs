@@ -15,6 +15,7 @@ using BraraTor.Config;
 using BraraTor.UI.Pages;
 using BraraTor.Error;
 using BraraTor.Data.DO;
+using BraraTor.Data.DO.Enums;
 using BraraTor.Data.DO.Utils;
 using BraraTor.UI.Controls;
 
@@ -70,7 +71,7 @@ namespace BraraTor.BL
 		/// Starts the app control
 		/// </summary>
 		/// <returns>async Task, caller has to awaited</returns>
-		public async Task StartApp(bool isNavigationReset=false, bool restoreFromBG=false)
+		public async Task InitMainPage(bool restoreFromBG = false, bool isNavigationReset = false)
         {
             // Picks the first page: app ID input, bundled or server load, update, or normal
             // launch. It then makes that page the main page.
@@ -142,7 +143,7 @@ namespace BraraTor.BL
                                 {
                                     try
                                     {
-                                        hasNewUpdate = await GetAppUpdateTimestampsFromServer();
+                                        hasNewUpdate = await CheckAppUpdateOnServer();
                                     }
                                     catch (Exception updateException)
                                     {
@@ -260,15 +261,6 @@ namespace BraraTor.BL
             }
         }
 
-        /// <summary>
-        /// async void: the caller cannot await this, and an exception thrown here cannot be caught
-        /// by the caller.
-        /// </summary>
-        public async void ClearApplicationInBackground()
-        {
-            await ClearApplication();
-        }
-
         // **** PAGE APIS **** (THIS ARE REALLY PAGE LOGIC API) ********* //
         public async Task ForceLogout()
         {
@@ -303,7 +295,7 @@ namespace BraraTor.BL
 			/// <param name="forceUpdate">Force a call to the server, ignoring the local file cache</param>
 			/// <param name="ShowLoader">An delegate function to notify when the server call is made</param>
 			/// <returns>BraraTor.Data.DO.PageDO</returns>
-		public async Task<PageDO> LoadNAVPage(PageDO page, bool forceUpdate, Action ShowLoader)
+		public async Task<PageDO> LoadNAVPage(PageDO page, Action ShowLoader, bool forceUpdate)
         {
 				PageDO rPage;
 
@@ -401,7 +393,9 @@ namespace BraraTor.BL
         {
             using (InsightsFacade.TrackTime("LoadAppBusinessData"))
             {
-                return LoadAppBusinessData(null, allowReLogin, forceShowCategory, navigationPageID);
+                var appLoad = PageFactory.GetAppLoadingPage();
+                LoadAppBusinessData(appLoad, allowReLogin, forceShowCategory, navigationPageID);
+                return appLoad;
             }
         }
 
@@ -409,32 +403,10 @@ namespace BraraTor.BL
         {
             using (InsightsFacade.TrackTime("LoadAppFromServer"))
             {
-                return LoadAppFromServer(null, forceUpdate);
+                var appIntro = PageFactory.GetAppIntroPage();
+                LoadAppFromServer(appIntro, forceUpdate);
+                return appIntro;
             }
-        }
-
-        private async Task<bool> GetAppUpdateTimestampsFromServer()
-        {
-            if (IsNetworkAvailable())
-            {
-                var client = GetServiceClient();
-
-                DateTime lastUpdatedTime = DateTime.MinValue;
-
-
-                AppUpdatedTimes times = await client.GetAppUpdateTimestampsAsync((loginToken != null ? loginToken : null), appID, lastUpdatedTime);
-                if (times != null && times.Status.Message == ConstantStrings.Request_Success)
-                {
-                    metaData.LastUpdatedTimes = times.UpdatedTimes;
-
-                    return true;
-                }
-            }
-            else
-            {
-                log.info("Sync resulted in no ntework available state and hence no tasks were downloaded and updated");
-            }
-            return false;
         }
 
         public bool NotificationClicked { get; set; }
@@ -535,7 +507,7 @@ namespace BraraTor.BL
             uiProcessor = new UIProcessor(uiTaskScheduler);
             uiProcessor.SaveDraftButton += uiProcessor_SaveDraftButton;
             uiProcessor.OnUIAction += HandleControlAction;
-            uiProcessor.LoadPage += LoadPageFromFileIfNeeded;
+            uiProcessor.LoadPage += LoadNAVPage;
             uiProcessor.PageClosed += uiProcessor_PageClosed;
             uiProcessor.PageDestroyed += uiProcessor_PageDestroyed;
             
@@ -599,131 +571,6 @@ namespace BraraTor.BL
             return instance;
         }
 
-        /// <summary>
-        /// Perform application initialization. Loads all the stored changes
-        /// </summary>
-        /// <returns></returns>
-        public async Task Initialize(Action<float, string> progressUpdate = null,bool isBackground=false)
-        {
-            try
-            {
-                var device = this.manager.Device;
-
-                //Handle dev code->
-                string code = device.ConfigFileCode;
-                if (!string.IsNullOrWhiteSpace(code))
-                {
-                    DataContext dbContext = DataContext.GetInstance();
-                    dbContext.AppConfigCode = code;
-                }
-
-                filedb = manager.FileDatabase;
-                metaData = await filedb.GetAppDetailsAsync();
-
-                UpdatePagesStatus(metaData);
-                if (metaData != null)
-                {
-                    HandleMetaDataUpdate();
-                    new NotificationsClient(metaData.AppInfo.AppID).SaveUsage();
-                }
-
-
-                appID = metaData != null ? metaData.AppInfo.AppID : -1;
-
-                //Fetch registered user info
-                if (appID > 0)
-                {
-                    await LoadUserSessionFromDB(appID);
-                    await ClearPendingSubmission();
-                }
-                else
-                    return;
-
-
-                if (IsLoggedIn())
-                {
-                    try
-                    {
-                        await RegisterDeviceForPush();
-
-                        //Load the metadata for entities
-                        if (metaData == null)
-                        {
-                            metaData = await filedb.ReloadAppMetaDataAsync();
-                        }
-                        else
-                        {
-                            await metaData.RefreshAppMetaDataAsync(); //metaData will already be populated in MVC case, so not reloading it (it will execute one call which is an overhead when page fails to load)
-                        }
-
-                        //Load all the posted and drafted submissions from mobile db
-                        await LoadEntitiesFromDB();
-
-                        if (progressUpdate != null)
-                            progressUpdate(0.3f, "Syncing Files");
-                        //This will get any new file updates
-                        //If there is some error, ignore it, as user might not have internet
-                        await filedb.VerifyAndSynchBundledFilesAsync();
-
-                        //Update page statuses
-                        UpdatePagesStatus(metaData);
-
-                        await LoadPendingSubmissions();
-
-                        HandleMetaDataUpdate();
-
-                        //Trigger notifications
-                        await TriggerAppNotificationsIfAny(appID);
-                    }
-                    catch(DeviceNotAuthorizedException exception)
-                    {
-
-                        await uiProcessor.DisplayAlert(exception.Message, "", 2);
-                        return;
-                    }
-                    catch (UnauthorizedAccessException e)
-                    {
-                        log.error("Authentication failed", e);
-                        Logout();
-                        var page = GetAppIDInputPage();
-                        await uiProcessor.DisplayAlert("Authentication failed. Please login again", "", 2);
-                        return;
-                    }
-                    catch (Exception ex)
-                    {
-                        await CheckForceLogout();
-                        if (loggedInUser.IsRetained)
-                        {
-                            //  Already formatted exception (maybe)
-                            if (ex.GetType() == typeof(ApplicationException))
-                                throw;
-                        }
-                        else
-                        {
-                            var page = GetAppIDInputPage();
-                            throw new ApplicationException("Unable to update app.", ex);
-                        }
-                    }
-                }
-            }
-            catch (MMException mmx)
-            {
-                log.error("AppController.Initialize", mmx);
-                throw;
-            }
-            catch (DOException dox)
-            {
-                log.error("AppController.Initialize", dox);
-                throw;
-            }
-            catch (Exception ex)
-            {
-                log.error("AppController.Initialize", ex);
-                throw new ApplicationException("Unable to initiate the controller", ex);
-            }
-
-        }
-
         private void UpdatePagesStatus(AppMetaDataDO metaData)
         {
             if (metaData != null && metaData.AppPages != null)
@@ -747,69 +594,6 @@ namespace BraraTor.BL
             var result = IsLoggedIn();
             log.debug("BackgroundServicePing()");
             log.debug("IsLoggedIn - " + (result?"true":"false"));
-        }
-
-        private async Task ClearPendingSubmission()
-        {
-            try
-            {
-                var sqlite3Host = Resolver.Resolve<ISQLite3Host>();
-                if (sqlite3Host != null)
-                {
-                    await sqlite3Host.ClearEditing();
-                }
-            }
-            catch (Exception e)
-            {
-                log.error("AppController.ClearPendingSubmission", e);
-                throw;
-            }
-        }
-
-        public async Task InitMainPage(bool restoreFromBG = false, bool isNavigationReset = false)
-        {
-            try
-            {
-                log.debug("InitMainPage: restoreFromBG - " + restoreFromBG + ", isNavigationReset - " + isNavigationReset);
-                using (var performance = InsightsFacade.TrackTime("InitMainPage"))
-                {
-                    var device = this.manager.Device;
-                    var platform = Resolver.Resolve<IDeviceInfo>();
-                    var navigationPageID = GetIDFromPageItem(NavigationPageItem);
-                    
-                    if (metaData == null || (restoreFromBG) || isNavigationReset)
-                    {
-                        string code = device.ConfigFileCode;
-                        if (!string.IsNullOrWhiteSpace(code))
-                        {
-                            DataContext dbContext = DataContext.GetInstance();
-                            dbContext.AppConfigCode = code;
-                        }
-                        var updated = await LaunchApp(IsLoggedIn(), isNavigationReset, navigationPageID: navigationPageID);
-                        await uiProcessor.NavigateTo(updated);
-                    }
-                    else
-                    {
-                        if (IsLoggedIn(true))
-                        {
-                            await LaunchApp(false, isNavigationReset, navigationPageID: navigationPageID);
-                        }
-                        else
-                        {
-                            Page authPage;
-                            if (metaData != null)
-                                authPage = GetModulePage(metaData.AuthenticationPage);
-                            else
-                                authPage = PageFactory.GetLogoutPage();
-                            await uiProcessor.NavigateTo(authPage);
-                        }
-                    }
-                }
-            }
-            catch (Exception e)
-            {
-                log.error("AppController.InitMainPage", e);
-            }
         }
 
         public void PreserveAppState(Object appStateTarget)
@@ -838,31 +622,7 @@ namespace BraraTor.BL
 
         public async void LoadNewAppFromServer()
         {
-            SetMainPage(LoadAppWithAppIDFromServer());
-        }
-
-        private async Task<PageDO> LoadPageFromFileIfNeeded(PageDO page, Action ShowLoader, bool forceUpdate)
-        {
-            var device = this.manager.Device;
-            var loadedPage = await metaData.LoadPageAsync(page.ID, ShowLoader, forceUpdate);
-            var platform = Resolver.Resolve<IDeviceInfo>();
-            if (loadedPage != null)
-            {
-                loadedPage.Enabled = platform.IsApplicationActive && device.Connected;//If app is in background, dont permit to access page url
-                if (device.Connected && !platform.VisibleResources.ContainsKey(loadedPage.ScriptURL))
-                    platform.VisibleResources.Add(loadedPage.ScriptURL);
-            }
-                
-
-            return loadedPage;
-        }
-
-        private async Task CheckForceLogout()
-        {
-            var serviceProcessor = ServiceProcessor.GetInstance();
-            var forceLogoutMode = await serviceProcessor.GetForceLogoutModeAsync(loggedInUser);
-            if (forceLogoutMode == 2)//2- Force logout
-                Logout();
+            SetMainPage(GetAppIDInputPage());
         }
 
         private void IncrementCount(int entityID, Dictionary<int, int> submissionsByEntity)
@@ -874,20 +634,6 @@ namespace BraraTor.BL
             else
             {
                 submissionsByEntity.Add(entityID, 1);
-            }
-        }
-
-        private async Task LoadPendingSubmissions()
-        {
-            try
-            {
-                DataContext.GetInstance().PendingSubmissions = await DataContext.GetInstance().GetPendingSubmissionsAsync();
-            }
-            catch (Exception e)
-            {
-                log.error("AppController.LoadPendingSubmissions", e);
-                DataContext.GetInstance().PendingSubmissions = null;
-                throw new ApplicationException("Unable to retrieve pending submissions", e);
             }
         }
 
@@ -911,638 +657,71 @@ namespace BraraTor.BL
             return launchPage;
         }
 
+        /// <summary>
+        /// The app code typed in is loaded from the server behind the intro page.
+        /// </summary>
+        public Page GetAppIDInputPage(IntroPage loadAppPage = null)
+        {
+            var appIDPage = PageFactory.GetAppIDInputPage();
+            appIDPage.GotAppID += (data, actionType) =>
+            {
+                if (actionType != GetAppIDPage.actionTypes.UPDATE)
+                    return;
+                appCode = LocalConfig.Current.appCode = data;
+                loadAppPage = loadAppPage ?? PageFactory.GetAppIntroPage();
+                SetMainPage(loadAppPage);
+                LoadAppFromServer(loadAppPage, true);
+            };
+            return appIDPage;
+        }
+
+        /// <summary>
+        /// Puts the stored data of every entity into the data context; false while the entity
+        /// data has not been downloaded yet.
+        /// </summary>
+        private async Task<bool> LoadEntitiesFromDB()
+        {
+            if (metaData == null || metaData.AppEntities == null)
+                return false;
+            foreach (var entity in metaData.AppEntities)
+            {
+                entity.Data = await db.LoadEntityData(loggedInUser, entity);
+                await LoadEntityToContext(entity);
+            }
+            return metaData.EntitiesDownloaded;
+        }
+
+        public async Task SetPushNotificationToken(String token)
+        {
+            await UpdatePushToken(token);
+            await UpdateServerToken(false);
+        }
+
+        public async Task GetPushNotificationsFromServer()
+        {
+            await GetPushNotificationQueue(appID);
+        }
+
+        /// <summary>
+        /// A tapped row of the notification list: push notifications open as pushed, the app's own
+        /// run their action.
+        /// </summary>
+        private async void HandleNotificationClick(AppNotificationInstanceDO notification, Page page)
+        {
+            if (notification.IsPushNotification)
+                await HandlePushNotificationClick(await db.LoadPushNotification(appID, notification.NotificationID), page);
+            else
+                await HandeLocalNotification(notification);
+        }
+
         private bool IsLoggedIn(bool allowRetained = false)
         {
             return loggedInUser != null && ((loggedInUser.IsLoggedIn && !loggedInUser.IsAnonymous) || (allowRetained && loggedInUser.IsRetained));
         }
 
-        public Page GetAppIDInputPage(IntroPage loadAppPage = null)
-        {
-            using (var performance = InsightsFacade.TrackTime("GetAppID"))
-            {
-
-                var appIDPage = PageFactory.GetAppIDInputPage();
-                appIDPage.GotAppID += delegate(string data, GetAppIDPage.actionTypes actionType)
-                {
-                    var appID = app.Navigation.NavigationStack.LastOrDefault() as GetAppIDPage;
-                    if (actionType == GetAppIDPage.actionTypes.UPDATE)
-                    { 
-
-                     if (Device.OS == TargetPlatform.Android)
-                      { 
-                        loadAppPage.ChangeLoaderPage(true);
-
-                       if (loadAppPage.Navigation.NavigationStack.Any(n => n is GetAppIDPage))
-                        {
-                           loadAppPage.Navigation.PopAsync(false);
-                        }
-                      }
-                        var appProcessor = AppController.GetInstance();
-
-                        appProcessor.appID = int.Parse(data);
-
-                        appProcessor.DevGetAppFromAppIDAsync(appProcessor.appID, false).Forget();
-                    }
-                    else
-                    {
-
-                     loadAppPage.Navigation.PushAsync(loadAppPage);
-
-                                    
-                     var previousPage = loadAppPage.Navigation.NavigationStack[loadAppPage.Navigation.NavigationStack.Count - 2];
-
-                     if (appID != null && previousPage is IntroPage)
-                     {
-
-                       loadAppPage.Navigation.RemovePage(appID);
-                      
-
-                     }
-                    }
-                };
-
-                return appIDPage;
-            }
-        }
-
-        private async Task<bool> LoadEntitiesFromDB()
-        {
-            var device = this.manager.Device;
-            if (!device.Connected)
-            {
-                log.debug("Data connection is not available");
-                return false;
-            }
-
-            try
-            {
-                if (loggedInUser != null)
-                {
-                    DataContext.GetInstance().AppEntities = await DataContext.GetInstance().GetAppEntitiesAsync();
-
-                    if (DataContext.GetInstance().AppEntities != null)
-                    {
-                        var counter = 1;
-                        foreach (AppEntityDO entity in DataContext.GetInstance().AppEntities)
-                        {
-                            try
-                            {
-
-                                if (entity.AttachmentConfigs != null)
-                                {
-                                    await entity.AttachmentConfigs.RefreshCollectionAsync();
-                                }
-
-                                if (entity.Attachments != null)
-                                {
-                                    await entity.Attachments.RefreshCollectionAsync();
-                                }
-                                counter++;
-                            }
-                            catch (Exception ex)
-                            {
-                                log.error("LoadEntitiesFromDB", ex);
-                                log.debug("Couldnt load AttatchmentConfigs/Attatchments for entity ID - " + entity.ID);
-                            }
-                        }
-                    }
-                }
-                else
-                {
-                    log.warn("LoadEntitiesFromDB : logged in User is empty. Please login to get entity metadata");
-                }
-            }
-            catch (Exception e)
-            {
-                log.error("AppController.LoadEntitiesFromDB", e);
-                throw new ApplicationException("Unable to load entity metadata", e);
-            }
-            return true;
-        }
-
-        public async Task<ObservableCollection<TaskDO>> LoadTasksFromDB()
-        {
-            var device = this.manager.Device;
-            if (!device.Connected)
-            {
-                log.debug("Data connection is not available");
-                return null;
-            }
-            try
-            {
-                if (loggedInUser != null)
-                {
-                    return await DataContext.GetInstance().GetTasksAsync(appID);
-                }
-                else
-                {
-                    log.warn("LoadTasksFromDB : logged in User is empty. Please login to get task metadata");
-                }
-            }
-            catch (Exception e)
-            {
-                log.error("AppController.LoadTasksFromDB", e);
-                throw new ApplicationException("Unable to load entity metadata", e);
-            }
-            return null;
-        }
-
-        private async Task PerformPostLoginTasks(ConnectorSubmitDataSource connectorSubmitDataSource, LoginUserInfo loginInfo)
-        {
-            loggedInUser = new LoginUserDO();
-            loggedInUser.FirstName = loginInfo.FirstName;
-            loggedInUser.LastName = loginInfo.LastName;
-            loggedInUser.AppID = appID;
-            loggedInUser.LastLoginTime = DateTime.Now;
-            loggedInUser.Username = loginInfo.UserName;
-            loggedInUser.LoginName = connectorSubmitDataSource.LoginName;
-            loggedInUser.Password = connectorSubmitDataSource.Password;
-            loggedInUser.LoginClientID = connectorSubmitDataSource.ClientID;
-            loggedInUser.Token = loginInfo.LoginToken;
-            loggedInUser.LoginSrc = SerializeLoginDetails(connectorSubmitDataSource);
-            loggedInUser.IsLoggedIn = true;
-            loggedInUser.IsRetained = connectorSubmitDataSource.IsPersistent;
-            loggedInUser.IsAnonymous = false;
-            loggedInUser.LoginTokenExpireTime = loginInfo.LoginTokenExpireTime.Value;
-
-            await PerformPostLoginTasksForSavedUser(new WebViewCredentialsDO());
-        }
-
-        private async Task PerformPostLoginTasksForSavedUser(WebViewCredentialsDO cred)
-        {
-            DataContext dbContext = Resolver.Resolve<DataContext>();
-            if (dbContext != null)
-            {
-                // Update login info to db
-                await dbContext.SaveLastLoginInfoAsync(loggedInUser);
-                await dbContext.SaveLastLoginInfoAsync(cred);
-
-                SetProxyCredentials(cred);
-
-                // Register device for push with the new username
-                await RegisterDeviceForPush();
-
-                // Reload metadata from person id from server
-                await filedb.ReloadAppMetaDataAsync();
-
-                // Load pending submissions from db
-                await LoadPendingSubmissions();
-
-                // Load entities from db			
-                await LoadEntitiesFromDB();
-
-                // Trigger notifications
-                await TriggerAppNotificationsIfAny(appID);
-
-                try
-                {
-                    var tasks = await LoadTasksFromDB();
-                }
-                catch(Exception)
-                {
-                    //Ignore as it fails when connection is unavailable
-                }
-            }
-        }
-
         private string SerializeLoginDetails(ConnectorSubmitDataSource loginDetails)
         {
             return DOUtils.SerializeXML<ConnectorSubmitDataSource>(loginDetails);
-        }
-
-        public async Task SetPushNotificationToken(String token)
-        {
-            DataContext dbContext = Resolver.Resolve<DataContext>();
-            if (dbContext != null)
-                await dbContext.SetPushNotificationToken(token);
-        }
-
-        public async Task RegisterDeviceForPush(bool forceUpdate=false)
-        {
-            DataContext dbContext = Resolver.Resolve<DataContext>();
-            if (dbContext != null)
-                    await dbContext.RegisterForPush(forceUpdate||IsLoggedIn(), loggedInUser.AppID, loggedInUser.Username);
-        }
-
-        public async Task<bool> InActivateDeviceInstance()
-        {
-            if (Device.OS == TargetPlatform.Android)
-            {
-                //deviceInstanceID can be generated from PushnotiID, AppID, Username
-                String deviceInstanceID = Device.OS == TargetPlatform.Android ? new DevicesClient().GetDeviceID(loggedInUser.PushNotificationToken, loggedInUser.AppID, loggedInUser.Username) :  loggedInUser.PushNotificationToken;
-
-                if (deviceInstanceID == null)
-                {
-                    log.error("DataContext.InActivateDeviceInstance", new Exception("GetDeviceID failed."));
-                    return false;
-                }
-
-                ServiceResponse response = null;
-                try
-                {
-                    response = await new DevicesClient().UpdateDeviceActiveStatusAsync(deviceInstanceID, "", false);
-                }
-                catch (Exception e)
-                {
-                    if (log.isDebugEnabled())
-                        log.error("DataContext.InActivateDeviceInstance", e);
-                    return false;
-                }
-
-                if (log.isDebugEnabled())
-                    log.debug("Device_Instance_ID as - " + deviceInstanceID + " inactivated with Status code as - " + response.Status);
-
-
-                if (response.Status == ServiceResponse.StatusCodes.OK)
-                    return true;
-                else
-                    return false;
-
-            }
-            else
-            {//iOS active error workaround 
-                await Task.Delay(0);
-                return true;
-            }
-        }
-
-        public async Task CreateSupportTicket(PendingSubmissionDO pendingDO, string loginToken)
-        {
-            //During upload, set handle sync status
-
-
-            await pendingDO.CreateSupportTicket(loginToken);
-        }
-
-        public async Task NotificationsClickHandler(Dictionary<string, Object> obj, PushDataDO pushData)
-        {
-            //Execute clicked notifications based after the nav happens, else navigation exception occurs
-            if (obj.ContainsKey("notification"))
-            {
-                //Device comes to foreground
-                if (obj.ContainsKey("app_ignored"))
-                {
-                    if (NotificationsClicked.Count > 0)
-                    {
-                        //Set the last notification
-                        obj["notification"] = NotificationsClicked.Last();
-                        //Clear the rest
-                        NotificationsClicked.Clear();
-                    }
-                }
-
-                var option = obj["notification"];
-                if(NotificationsClicked.Contains(option.ToString()))
-                    NotificationsClicked.Dequeue();//Clear it from the queue to prcoess multiple times
-
-                try
-                {
-                    var device = this.manager.Device;
-
-                    if (((string)option).Contains("id"))
-                    {
-                        //if we have id, it is a push notification
-                        var pushNotification = new PushNotificationDO((String)option);
-                        if (pushNotification.IsSynchronized || metaData != null)
-                        {
-                            while (!await pushNotification.LoadMetadataFromDevice())
-                            {
-                                await GetPushNotificationsFromServer();
-
-                                var optionNew = obj["notification"];
-                                pushNotification = new PushNotificationDO((String)option);
-                            }
-                            
-                            //Need to be enclosed in try/catch so that, notifications goes through in case of exception
-                            try
-                            {
-                                await HandlePushNotificationClick(pushNotification, app.AirForm.Page);
-                            }
-                            catch (Exception e)
-                            {
-                                log.error("Notification Exception 1", e);
-                                await app.MainDetail.DisplayAlert("Problem occurred while loading page.", null, "OK");
-                            }
-                        }
-                        else
-                        {
-                            //Otherwise we will store it in the queue and open it up when
-                            //notifications comes to the foreground and navigation stack is ready
-                            NotificationsClicked.Enqueue((String)option);
-                        }
-                    }
-                    else
-                    {
-                        if (!pushData.IsSharePointFileURL)
-                            return;
-
-                        AppNotificationInstanceDO notify;
-                        if (pushData.DataType == NotificationDataType.EMAIL_ATTACHMENT)
-                        {
-                            //Do nothing for e-mail type file
-                            notify = await DataContext.GetInstance().GetDeviceNotificationInstanceNotBySyncAsync((String)option, this.appID);
-                        }
-                        else
-                        {
-                            //Only File identifier is passed in the notification (URL for the file is not available yet)
-                            //So query the DB to get URL
-                            notify = await DataContext.GetInstance().GetDeviceNotificationInstanceNotByMsgAsync((String)option, this.appID);
-                        }
-
-                        if (notify == null)
-                        {
-                            log.info("Sync required. Syncing notifications from serrver");
-                            await this.SyncNotifications();
-                        }
-
-                        HandeLocalNotification(notify);
-                    }
-
-                }
-                catch (Exception ex)
-                {
-                    log.error("Unable to fetch notification data for the option specified. Message from notification is as follows.\n" + option, ex);
-                    await uiProcessor.DisplayAlert("Unable to process the notification. Please contact administration", "", 2);
-                }
-            }
-        }
-
-        /// <summary>
-        /// This method handles the push notification click
-        /// event 
-        /// </summary>
-        /// <returns></returns>
-        private async void HandleNotificationClick(AppNotificationInstanceDO notification, Page page)
-        {
-            try
-            {
-
-                if (loggedInUser.IsLoggedIn)
-                {
-                    try
-                    {
-                        var option = notification.MessageText;
-                        var device = this.manager.Device;
-                        if (((string)option).Contains("id"))
-                        {
-                            //if we have id, it is a push notification
-                            var pushNotification = new PushNotificationDO((String)option);
-                            NavigateToSubmitPage.HandlePushNotification(pushNotification,page);                         
-                        }
-                        else
-                        {
-                            AppNotificationInstanceDO notify;
-
-                            //Only File identifier is passed in the notification (URL for the file is not available yet)
-                            //So query the DB to get URL
-                            notify = await DataContext.GetInstance().GetDeviceNotificationInstanceNotByMsgAsync((String)option, this.appID);
-                            
-                            if (notify == null)
-                            {
-                                log.info("Sync required. Syncing notifications from serrver");
-                                await this.SyncNotifications();
-                            }
-
-                            HandeLocalNotification(notify);
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        log.error("Unable to fetch notification data for the option specified. Message from notification is as follows.\n" + notification.MessageText, ex);
-                        await uiProcessor.DisplayAlert("Unable to process the notification. Please contact administration", "", 2);
-                    }
-                }
-                else
-                {
-                    log.info("pushNotification is ignored, gets executed when user is logged in agains");
-                }
-            }
-            catch (Exception exceptionn)
-            {
-                log.error("Unable to process the notification. Loader", exceptionn);
-                await page.DisplayAlert("Problem occurred while loading page.", null, "OK");
-            }
-        }
-
-        private async void SyncEntities(String syncingEntities)
-        {
-            string entityToSyncAgainst = syncingEntities.Replace(",", "|");
-            var pushNotification = new AppNotificationInstanceDO();
-
-            List<SearchCriterion> criteriaList = new List<SearchCriterion>();
-            criteriaList.Add(new SearchCriterion() { FilterField = (int)(AppNotificationInstanceDO.FilterFields.ENTITY_ID), LowValue = entityToSyncAgainst, FilterOperator = (int)FilterStatementTypes.PIPED_OR });
-            criteriaList.Add(new SearchCriterion() { FilterField = (int)(AppNotificationInstanceDO.FilterFields.TYPE_ID), LowValue = (int)NotificationTypes.Private });
-
-            List<SortCriterion> sortCriterionList = new List<SortCriterion>();
-            sortCriterionList.Add(new SortCriterion() { SortField = (int)(AppNotificationInstanceDO.SortFields.TIME_OPTION), SortOrder = (int)SortTypes.ASC });
-
-            var notifications = await pushNotification.QueryCollectionAsync(criteriaList, sortCriterionList) as ObservableCollection<AppNotificationInstanceDO>;
-            foreach (AppNotificationInstanceDO notification in notifications)
-            {
-                await HandeLocalNotification(notification);
-            }
-        }
-
-        public async Task RaiseLocalNotifications()
-        {
-            //Push direct notifications with MessageID of zero
-            List<AppNotificationInstanceDO> localNotificationQueue = new List<AppNotificationInstanceDO>();
-            foreach (AppNotificationInstanceDO notificationInstance in DataContext.GetInstance().AppNotificationInstanceDOs)
-            {
-                if (notificationInstance.MessageID == 0)
-                {
-                    localNotificationQueue.Add(notificationInstance);
-                }
-            }
-
-            foreach (AppNotificationInstanceDO futureNotificationInstance in localNotificationQueue)
-            {
-                //Need to cross-check with stored MessageData and push off the notifications
-                //Push notification for all notifications held in the system    
-                var notificationData = await DataContext.GetInstance().GetAppNotificationDataFromDBAsync(futureNotificationInstance.MessageID);
-
-                if (notificationData == null)
-                {
-                    continue;
-                }
-                else
-                {
-                    futureNotificationInstance.AppNotificationData = notificationData;
-                }
-                
-                //Raise notifications if end time is greated than current date
-                if (futureNotificationInstance.Schedule.EndTime.Ticks > DateTime.UtcNow.Ticks)
-                    Resolver.Resolve<IPushNotification>().Schedule(futureNotificationInstance);
-
-            }
-        }
-
-        public async Task SyncNotifications()
-        {
-            var device = this.manager.Device;
-            //First time in the background it hangs, Sharepoint call hangs
-            if (device.CheckInternetAccess())
-            {
-                var pushNotification = new AppNotificationInstanceDO();
-
-                //Next fetch incremental notifications
-                var lastNotification = pushNotification.GetLastNotificationTime(this.appID);
-
-                List<SearchCriterion> criteriaList = new List<SearchCriterion>();
-
-                //Search criterian has been change its template to MVC controller tastes
-                if (lastNotification.Ticks > 0)
-                    criteriaList.Add(new SearchCriterion() { FilterField = (int)(AppNotificationInstanceDO.FilterFields.MODIFIED), LowValue = lastNotification.ToString("s")});
-
-                List<SortCriterion> sortCriterionList = new List<SortCriterion>();
-                sortCriterionList.Add(new SortCriterion() { SortField = (int)(AppNotificationInstanceDO.SortFields.TIME_OPTION), SortOrder = (int)SortTypes.ASC });
-
-                //dont know why but QueryCollectionAsync results in executing two seprate requests and query criteria was not been set
-                var notifications = await filedb.getAppNotifications(device.CurrentLoggedInUser(), criteriaList, sortCriterionList);
-
-                var idsToDownload = new List<int>();
-                var isChanged = false;
-                foreach (AppNotificationInstanceDO notification in notifications)
-                {
-                    //id = MessageID in the current context and MessageText = MessageText in the current context. MessageText is binary data
-                    var messageID = notification.MessageID;
-                    var addToDB = false;
-                    if (messageID > 0)
-                    {
-                        addToDB = true;
-                        switch (notification.MessageTypeID)
-                        {
-                            case (int)NotificationMessageTypes.Message:
-                               
-                                break;
-                            case (int)NotificationMessageTypes.Definition:
-                            case (int)NotificationMessageTypes.File:
-                                notification.Clear();
-                                
-                                break;
-                    
-
-                        }
-                    }
-
-                    if(notification.AppNotificationDataID.HasValue && !idsToDownload.Contains(notification.AppNotificationDataID.Value))
-                        idsToDownload.Add(notification.AppNotificationDataID.Value);
-                    
-                    if (addToDB)
-                    {
-                        DataContext.GetInstance().AddNotification(notification);
-                        isChanged = true;
-                    }
-                }
-
-                if (idsToDownload.Count > 0)
-                {
-                    try
-                    {
-                        var criteria = new List<SearchCriterion>();
-                        criteria.Add(new SearchCriterion() { FilterField = (int)(AppNotificationDataDO.FilterFields.CLIENT_ID), FilterOperator = (int)FilterOperators.EQUAL, LowValue = pushNotification.GenerateExpressionByPipe((int)AppNotificationDataDO.FilterFields.APP_NOTIFICATION_DATA_ID, idsToDownload, new List<string>() { "=" }, (int)LogicalOperators.OR) });
-                        var ntfDataCollection = (ObservableCollection<AppNotificationDataDO>)await new AppNotificationDataDO().QueryCollectionAsync(criteria);
-                        foreach (var ntfData in ntfDataCollection)
-                        {
-                            await ntfData.AddDOAsync();
-
-                            //Set MessageID of Notifications
-                            foreach (AppNotificationInstanceDO notification in notifications)
-                            {
-                                if (notification.AppNotificationDataID == null)
-                                {
-                                    log.error("SyncNotifications Error $=> -> -> ->", new Exception(notification.NotificationID + " => does not have notification data"));
-                                    continue;
-                                }
-                                if (ntfData.ID == notification.AppNotificationDataID)
-                                {
-                                    notification.MessageID = ntfData.ID;
-                                    DataContext.GetInstance().AddNotification(notification);
-
-                                    if (notification.MessageTypeID == (int)NotificationMessageTypes.Message && ntfData.AttachmentID != null)
-                                    {
-                                        PushDataDO messageData = new PushDataDO(ntfData.AttachmentBinary);
-
-                                        if (messageData.LocalNotificationConfigs.Length == 0 || messageData.LocalNotificationConfigs[0].Options.Contains(GenerateRaiseLocalNotificationsOption()))
-                                        {
-                                            if (messageData.Message.Length > 0)
-                                            {
-                                                messageData.PushNotification(notification);
-                                            }
-                                        }
-                                        else
-                                        {
-                                            RunLocalNotificationTasks(messageData);
-                                        }
-                                    }
-                                }
-
-                                //After setting MessageID for all notifications of type Message, run Local notifications
-                                await RaiseLocalNotifications();
-                            }
-
-                        }
-
-                        //Remove additional fields from the store, since we may have downloaded a bunch of notifications and we only need to display limited number of them
-                        DataContext.GetInstance().ClearNotificationsBundleData();
-                    }
-                    catch (Exception ex)
-                    {
-                        log.error("Error pulling notification data", ex);
-                    }
-                    
-                }
-
-                if(isChanged)
-                    new NotificationsClient(this.appID).SaveUsage();
-
-            }
-
-            await RaiseLocalNotifications();
-        }
-
-        async Task<ObservableCollection<AppNotificationDataDO>> LoadAppNotificationFromDB(int appID)
-        {
-            var device = this.manager.Device;
-            if (device.Connected)
-            {
-                try
-                {
-                    return await DataContext.GetInstance().LoadAppNotificationInstancesDBAsync(appID);
-                }
-                catch (DOException soe)
-                {
-                    log.error("LoadUserSessionFromDB()", soe);
-                }
-            }
-
-            return new ObservableCollection<AppNotificationDataDO>();
-        }
-
-        /// <summary>
-        /// MessageData.dat (Message notification) may contain the multiple messaging with different types. The command needs to be prepended to the message flag.
-        /// These commands are defined by the NotificationMessageTypes Enum.
-        /// Current commands include entitylist, pendingsubmissions, clearentities, file 
-        /// </summary>
-        /// <returns></returns>
-        public async Task GetPushNotificationsFromServer()
-        {
-            //Get Push notifications from server only for free users
-            var device = this.manager.Device;
-            var features = device.GetFeatures();
-            if (features == Feature.Free && device.CheckInternetAccess()) //It has internet connection
-            {
-                try
-                {
-                    NotificationsClient nc = new NotificationsClient(this.appID);
-                    PushNotificationDO newInstance = new PushNotificationDO();
-                    var tmpNotify = await nc.GetPushNotificationsFromServerAsync(loggedInUser.AppID, newInstance.GetLastNotificationTime(this.appID), filedb.FreeNotificationDirectoryPath, loggedInUser.Username);
-                }
-                catch (Exception ex)
-                {
-                    log.error("Read Notification from Server.", ex);
-                }
-            }
         }
 
 		static bool initializing = false;
@@ -1582,7 +761,7 @@ namespace BraraTor.BL
 
 		private bool initialized = false;
 
-		private int appID = -1;
+		private int appID;
 
 		private const string DOCUMENT_NAME = "Document_{0}_{1}.{2}";
 		public const int MAX_FATAL_RETRIES = 3;
@@ -1609,5 +788,26 @@ namespace BraraTor.BL
 				return null;
 			}
 		}
+
+        private async Task PerformPostLoginTasks(ConnectorSubmitDataSource connectorSubmitDataSource, LoginUserInfo loginInfo)
+        {
+            loggedInUser = new LoginUserDO();
+            loggedInUser.FirstName = loginInfo.FirstName;
+            loggedInUser.LastName = loginInfo.LastName;
+            loggedInUser.AppID = appID.ToString();
+            loggedInUser.LastLoginTime = DateTime.Now;
+            loggedInUser.Username = loginInfo.UserName;
+            loggedInUser.LoginName = connectorSubmitDataSource.LoginName;
+            loggedInUser.Password = connectorSubmitDataSource.Password;
+            loggedInUser.LoginClientID = connectorSubmitDataSource.ClientID;
+            loggedInUser.Token = loginInfo.LoginToken;
+            loggedInUser.LoginSrc = SerializeLoginDetails(connectorSubmitDataSource);
+            loggedInUser.IsLoggedIn = true;
+            loggedInUser.IsRetained = connectorSubmitDataSource.IsPersistent;
+            loggedInUser.IsAnonymous = false;
+            loggedInUser.LoginTokenExpireTime = loginInfo.LoginTokenExpireTime.Value;
+
+            await db.SaveUser(loggedInUser);
+        }
 	}
 }
