@@ -269,9 +269,6 @@ namespace BraraTor.BL
 			}
 		}
 
-		/// <summary>
-		/// Sync options and settings both end up on the sync page through this chain.
-		/// </summary>
 		private async Task SyncOptionsClickHandler(object sender)
 		{
 			await ShowSyncPage();
@@ -279,7 +276,12 @@ namespace BraraTor.BL
 
 		private async Task SettingsClickHandler(object sender)
 		{
-			await SyncOptionsClickHandler(null);
+			var settingsPage = new SettingsPage(metaData.AppSettings);
+			settingsPage.OnSave += async (page, controls) => await saveAppSettings(controls);
+			settingsPage.OnLogout += async (page, userName) => await LogoutClickHandler();
+			settingsPage.OnMetaDataUpdate += progress => DownloadPageList(appCode, metaData, true, progress);
+			LoadSettings(metaData, settingsPage);
+			await ShowNavigationPage(settingsPage, false, false);
 		}
 
 		private async Task ShowSettingsAction(ActionArgs actionArgs, TriggerDO trigger, PageContext context)

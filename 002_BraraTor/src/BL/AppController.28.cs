@@ -103,7 +103,7 @@ namespace BraraTor.BL
                 try
                 {
                     float progress = 0.8f;
-                    await this.LoadAppEntitiesFromServer(appMetaData, true, this.IsLoggedIn(), 
+                    await this.DownloadEntities(oldAppMetaData, appMetaData, 
                                                         (progressUpdate, name) =>
                                                         {
                                                             // The loader reports progress from 0 to 1, which
@@ -112,7 +112,7 @@ namespace BraraTor.BL
                                                             progress = 0.8f + (progressUpdate * 0.1f);
                                                             updateProgress(progress, String.Format(Strings.progress_loading_data_for, name));
                                                         },
-                                                        oldAppMetaData).ConfigureAwait(false);
+                                                        this.IsLoggedIn(), true).ConfigureAwait(false);
                     // The app metadata is saved only after all entities have loaded, so a failed
                     // load leaves the stored copy as it was.
                     await this.filedb.SaveApp(appMetaData).ConfigureAwait(false);

@@ -58,6 +58,7 @@ namespace BraraTor.Logging
 
 		public void info(string message) { log(LogLevel.INFO, message, null); }
 		public void info(string message, Exception ex) { log(LogLevel.INFO, message, ex); }
+		public void trace(string message) { log(LogLevel.Trace, message, null); }
 		public void debug(string message) { log(LogLevel.DEBUG, message, null); }
 		public void debug(string message, Exception ex) { log(LogLevel.DEBUG, message, ex); }
 		public void warn(string message) { log(LogLevel.WARN, message, null); }
