@@ -227,6 +227,12 @@ namespace BraraTor.Data.DO
                 bindable.Control = this;
                 bindable.IsHidden = Hidden;
             }
+            var editable = view as IMiracleEditableControl;
+            if (editable != null)
+            {
+                editable.IsRequired = Required;
+                editable.Title = Title;
+            }
 
             var allowed = PermissionManager.GetAllowedPermissionTypes(Permissions, context);
             view.IsVisible = Visible && !Hidden && allowed[PermissionType.Visible];
