@@ -44,7 +44,6 @@ namespace BraraTor.UI.Pages
             };
             appIDEntry = new MiracleEntry
             {
-                Keyboard = Keyboard.Numeric,
                 Placeholder = "App ID",
                 TextColor = T.AccentTextColor,
                 PlaceholderTextColor = T.VeryLightTextColor,
@@ -73,14 +72,14 @@ namespace BraraTor.UI.Pages
 
         private void Continue()
         {
-            int appID;
-            if (!int.TryParse(appIDEntry.Text, out appID) || appID <= 0)
+            var appCode = (appIDEntry.Text ?? "").Trim();
+            if (appCode.Length == 0)
             {
                 UIUtils.ShowToast("App ID", "Please enter a valid app ID", ToastNotificationType.Warning);
                 return;
             }
             if (GotAppID != null)
-                GotAppID(appID.ToString(), actionTypes.UPDATE);
+                GotAppID(appCode, actionTypes.UPDATE);
         }
 
         protected override bool OnBackButtonPressed()
