@@ -26,7 +26,7 @@ namespace MMPServer
     {
         public const string DefaultUrl = "http://127.0.0.1:5080";
 
-        readonly WebApplication app;
+        WebApplication app;
 
         /// <summary>
         /// e.g. http://127.0.0.1:5080; the service is at BaseUrl + "/MMPServices/v1/Service.svc".
@@ -70,6 +70,11 @@ namespace MMPServer
         static MMPServerHost Start(WebApplicationBuilder builder, string dataFolder)
         {
             var store = MMPStore.Load(dataFolder);
+            return new MMPServerHost(Serve(builder, store), store);
+        }
+
+        static WebApplication Serve(WebApplicationBuilder builder, MMPStore store)
+        {
             // Faults are answers, not errors: only what breaks a request is logged.
             builder.Logging.SetMinimumLevel(LogLevel.Warning).AddFilter("SoapCore", LogLevel.Critical);
             builder.Services.AddSoapCore();
@@ -83,7 +88,22 @@ namespace MMPServer
             app.MapGet("/MMPNotifications/{version}/notifications", context => PushMessages(context, store));
             app.MapGet("/MMPNotifications/{version}/notifications/{id:int}", context => PushMessage(context, store));
             app.StartAsync().GetAwaiter().GetResult();
-            return new MMPServerHost(app, store);
+            return app;
+        }
+
+        /// <summary>
+        /// The server goes down: its address refuses connections until Restart.
+        /// </summary>
+        public void Stop() => Dispose();
+
+        /// <summary>
+        /// Serves the same state at the same address again after Stop.
+        /// </summary>
+        public void Restart()
+        {
+            var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
+            builder.WebHost.UseUrls(BaseUrl);
+            app = Serve(builder, Store);
         }
 
         public void Dispose()
