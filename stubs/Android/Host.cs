@@ -127,6 +127,9 @@ namespace Android.StandIn
 
         internal static void OnClosed() => Closed?.Invoke(null, EventArgs.Empty);
 
+        /// <summary>Airplane mode: the device has no network while it is on.</summary>
+        public static bool AirplaneMode { get; set; }
+
         /// <summary>The page the person sees: the top modal page, else the main page, down to the current
         /// page of a navigation, tabbed or master-detail page.</summary>
         public static Page CurrentPage => Xamarin.Forms.Platform.Android.Platform.ShownPage();

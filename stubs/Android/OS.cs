@@ -178,11 +178,13 @@ namespace Android.Net
     public sealed class ConnectivityManager : Java.Lang.Object
     {
         /// <summary>The first interface that is up, is not the loopback and has an address (one with a gateway
-        /// first); null when there is none.</summary>
+        /// first); null when there is none or in airplane mode.</summary>
         public NetworkInfo ActiveNetworkInfo
         {
             get
             {
+                if (Host.AirplaneMode)
+                    return null;
                 var active = NetworkInterface.GetAllNetworkInterfaces()
                     .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
                     .Select(n => new { n.NetworkInterfaceType, Properties = n.GetIPProperties() })

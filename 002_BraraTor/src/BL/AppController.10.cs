@@ -127,7 +127,10 @@ namespace BraraTor.BL
                            cred.UserName == savedUserName.ToLower() &&
                            cred.Password == savedPassword)
                         {
-                            await LoadUserSessionFromDB(appID);
+                            loggedInUser = await db.LoadExistingUser(appID, cred.UserID);
+                            loggedInUser.IsLoggedIn = true;
+                            loggedInUser.LastLoginTime = DateTime.Now;
+                            await db.SaveUser(loggedInUser);
                         }
                         else
                         {
@@ -144,6 +147,7 @@ namespace BraraTor.BL
 
                 // Both the online and offline paths end here, so app login runs only after
                 // credentials were accepted.
+                await PopulateMetaData(trigger, context);
                 await ShowAppLoginAfterLogoutAction(actionArgs, trigger, context);
             }
             catch(Exception)

@@ -797,6 +797,7 @@ namespace BraraTor.BL
             loggedInUser.AppID = appID.ToString();
             loggedInUser.LastLoginTime = DateTime.Now;
             loggedInUser.Username = loginInfo.UserName;
+            loggedInUser.LoginID = loginInfo.UserName;
             loggedInUser.LoginName = connectorSubmitDataSource.LoginName;
             loggedInUser.Password = connectorSubmitDataSource.Password;
             loggedInUser.LoginClientID = connectorSubmitDataSource.ClientID;

@@ -350,7 +350,7 @@ namespace BraraTor.Data
         public async Task<LoginUserDO> GetCurrentUser(int appID)
         {
             string strAppID = appID.ToString();
-            return database.Table<LoginUserDO>().Where(p=> p.AppID == strAppID).FirstOrDefault();
+            return database.Table<LoginUserDO>().Where(p=> p.AppID == strAppID).OrderByDescending(p => p.LastLoginTime).FirstOrDefault();
         }
 
         
