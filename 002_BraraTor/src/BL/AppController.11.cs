@@ -159,6 +159,10 @@ namespace BraraTor.BL
                     var cmdSubmitData = await pending.ReBuildSubmitDataSource();
 
                     var result = await GetServiceClient().UpdateProfileAsync(this.LoggedInUser, cmdSubmitData);
+                    loggedInUser.FirstName = result.FirstName;
+                    loggedInUser.LastName = result.LastName;
+                    await db.SaveUser(loggedInUser);
+                    dataContext.SetLogin(loggedInUser);
 
                     return result;
                 }
