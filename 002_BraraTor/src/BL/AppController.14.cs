@@ -279,6 +279,11 @@ namespace BraraTor.BL
 			var settingsPage = new SettingsPage(metaData.AppSettings);
 			settingsPage.OnSave += async (page, controls) => await saveAppSettings(controls);
 			settingsPage.OnLogout += async (page, userName) => await LogoutClickHandler();
+			settingsPage.OnClear += async page =>
+			{
+				await ClearApplication();
+				await InitMainPage();
+			};
 			settingsPage.OnMetaDataUpdate += progress => DownloadPageList(appCode, metaData, true, progress);
 			LoadSettings(metaData, settingsPage);
 			await ShowNavigationPage(settingsPage, false, false);

@@ -7,6 +7,7 @@ using BraraTor.Data;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Enums;
+using BraraTor.Config;
 using BraraTor.Error;
 using BraraTor.UI;
 using BraraTor.UI.Pages;
@@ -115,6 +116,97 @@ namespace BraraTor.BL
                 UIUtils.ShowToast("Saved", "Application settings have been saved successfully", ToastNotificationType.Success, 1500);
             }
             errorinSaveData = false;
+        }
+
+        private void ClearLocals()
+        {
+            if (pageCache != null)
+                pageCache.Clear();
+
+            if (metaData != null)
+            {
+                if (metaData.AppPages != null)
+                    foreach (AppPageDO appPage in metaData.AppPages)
+                    {
+                        if (appPage.Children != null)
+                        {
+                            foreach (PageDO page in appPage.Children)
+                            {
+                                if (page.LocallyAvailable == true)
+                                {
+                                    try
+                                    {
+                                        filedb.DeletePage(page);
+                                    }
+                                    catch (Exception e)
+                                    {
+                                        log.error(String.Format("Error occured while delete application page: {0}", page.PageName, e));
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                if (metaData.Assets != null)
+                    foreach (AssetDO asset in metaData.Assets)
+                    {
+                        try
+                        {
+                            AssetManager.DeleteAsset(metaData, asset);
+                        }
+                        catch (Exception e)
+                        {
+                            log.error(String.Format("Error occured while delete asset: {0}", asset.AssetName, e));
+                        }
+                    }
+
+                foreach (AppEntityDO entity in metaData.AppEntities)
+                {
+                    if (entity.RequiresLogin == true)
+                    {
+                        // clear
+                        entity.Data = null;
+                    }
+
+                    dataContext.ClearEntityData(entity);
+
+                }
+
+                dataContext = BraraTor.Data.Bindings.DataContext.GetInstance(true);
+            }
+
+            try
+            {
+                filedb.DeleteApp(metaData);
+            }
+            catch (Exception e)
+            {
+                log.error(String.Format("Error occured while delete application file: {0}", metaData.App.AppName, e));
+            }
+
+
+            metaData = null;
+            bkpMeta = null;
+            appID = !String.IsNullOrEmpty(AppShellConfig.Settings.Id) ? Convert.ToInt32(AppShellConfig.Settings.Id) : 0;
+            appCode = AppShellConfig.Settings.Code;
+            loggedInUser = null;
+            navigation = null;
+
+            LocalConfig.Current.appId = AppShellConfig.Settings.Id;
+            LocalConfig.Current.appCode = AppShellConfig.Settings.Code;
+        }
+
+        /// <summary>
+        /// Forgets the app: its files, the stored data of every table and the local config, so the
+        /// next start asks for the app code again.
+        /// </summary>
+        private async Task ClearApplication()
+        {
+            ClearLocals();
+
+            await Task.Run(() => db.OnDropDatabase());
+
+            LocalConfig.Clear();
         }
 
         public async Task ShowPendingSubmissionsPageAsync()

@@ -62,5 +62,10 @@ namespace BraraTor.BL
                 onDownloaded(false, ex);
             }
         }
+
+        public static bool DeleteAsset(AppMetaDataDO metaData, AssetDO asset)
+        {
+            return Resolver.Resolve<IFileSystem>().DeleteFile(GetAssetPath(metaData.AppID, asset.AssetName), false);
+        }
     }
 }

@@ -72,6 +72,16 @@ namespace BraraTor.Config {
             }
         }
 
+        /// <summary>
+        /// Forgets every value, in memory and in the file.
+        /// </summary>
+        public static void Clear() {
+            lock (mutex) {
+                Current.configCache = new Dictionary<string, object>();
+                Current.saveFile();
+            }
+        }
+
         public IDisposable BeingEdit() {
             lock (mutex) {
                 // Edits do not nest: a second BeingEdit before the first handle is disposed throws

@@ -48,6 +48,11 @@ namespace BraraTor.Data
             return SaveObject(metaData, AppFileName(metaData.AppID));
         }
 
+        public bool DeleteApp(AppMetaDataDO metaData)
+        {
+            return DeleteRecord(AppFileName(metaData.AppID));
+        }
+
         public Task<PageDO> LoadPage(int appID, int pageID)
         {
             return LoadObject<PageDO>(PageFileName(appID, pageID));
@@ -61,6 +66,11 @@ namespace BraraTor.Data
         public bool PageExists(PageDO page)
         {
             return RecordExists(PageFileName(page.AppID, page.PageID));
+        }
+
+        public bool DeletePage(PageDO page)
+        {
+            return DeleteRecord(PageFileName(page.AppID, page.PageID));
         }
 
         public Task<PendingSubmissionDataDO> LoadPendingSubmissionDataDO(int appID, long id)

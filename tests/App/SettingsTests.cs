@@ -1,0 +1,57 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Android.StandIn;
+using BraraTor.UI.Controls;
+using BraraTor.UI.Pages;
+using Xunit;
+
+namespace BraraTor.Tests.App
+{
+    /// <summary>
+    /// Issue 24: the settings page shows the app's settings with their stored values; save stores them, clear
+    /// application forgets the app.
+    /// </summary>
+    [Collection(AppFixture.Collection)]
+    public class SettingsTests
+    {
+        readonly AppFixture app;
+
+        public SettingsTests(AppFixture app)
+        {
+            this.app = app;
+        }
+
+        static async Task OpenSettings(AppFixture app)
+        {
+            await AppSteps.LoggedIn(app, "anna", "anna123");
+            await Screen.Tap("Settings");
+            await AppFixture.WaitForView("region");
+        }
+
+        [Fact]
+        public async Task ASavedSettingIsShownAgainFromTheStore()
+        {
+            await OpenSettings(app);
+            await Screen.Type("region", "South");
+            await Screen.Tap("saveSettingsId");
+            await AppFixture.WaitFor(() => Task.FromResult(Host.Toasts.Any(t => t.Contains("settings have been saved"))), "the saved toast");
+            await app.Restart();
+            await OpenSettings(app);
+            var region = (MiracleEntry)await Screen.Find("region");
+            Assert.Equal("South", await Host.Invoke(() => region.Text));
+        }
+
+        [Fact]
+        public async Task ClearApplicationForgetsTheAppAndTheLogin()
+        {
+            await OpenSettings(app);
+            await Screen.Tap("clearApplicationId");
+            var confirm = await AppFixture.WaitForDialog("Clear All Application Settings?");
+            await Screen.Choose(confirm.Choices.ToList().IndexOf("Yes"));
+            await AppFixture.WaitForPage(nameof(GetAppIDPage));
+            await AppSteps.AppLoaded();
+            Assert.NotNull(await Screen.Find("loginButton"));
+            Assert.Null(AppSteps.User());
+        }
+    }
+}
