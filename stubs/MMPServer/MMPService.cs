@@ -681,7 +681,7 @@ namespace MMPServer
                         return value is DateTime date ? date.ToString("s", CultureInfo.InvariantCulture) : text;
                 }
             }
-            catch (FormatException)
+            catch (Exception e) when (e is FormatException || e is OverflowException)
             {
                 throw new FaultException(field.fieldName + ": \"" + text + "\" is not a valid " + field.fieldType);
             }

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BraraTor.Data;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
+using BraraTor.Data.DO.Base;
 using BraraTor.Logging;
 using BraraTor.UI.Controls;
 using BraraTor.UI.Pages.Base;
@@ -68,7 +69,7 @@ namespace BraraTor.UI.Pages.Dynamic
                     if (view is MiracleListView)
                         layout.Children.Add((view as MiracleListView).emptyView);
                     layout.Children.Add(view);
-                    context.AddControl(controlDO.Identifier, view, controlDO);
+                    AddControl(context, controlDO, view);
                     renderedControls.Add(new KeyValuePair<ControlDO, View>(controlDO, view));
                     controlDO.OnInitialized(view, context);
                 }
@@ -83,6 +84,24 @@ namespace BraraTor.UI.Pages.Dynamic
                     if (SaveDraftButton != null)
                         SaveDraftButton(this, new PageEventArgs { Context = PageContext });
                 }) { AutomationId = "saveDraftId" });
+            }
+        }
+
+        /// <summary>
+        /// Registers the control and, for a subform or pager, the controls it holds, so that their
+        /// values are validated and submitted by identifier as the page's own.
+        /// </summary>
+        private static void AddControl(PageContext context, ControlDO controlDO, View view)
+        {
+            context.AddControl(controlDO.Identifier, view, controlDO);
+            var compound = view as IMiracleCompoundObject;
+            if (compound == null || !(controlDO is ICompoundControlDO))
+                return;
+            foreach (ControlDO childDO in ((ICompoundControlDO)controlDO).GetChildren())
+            {
+                View child;
+                if (childDO != null && compound.ChildControls.TryGetValue(childDO.ID, out child) && child != null)
+                    AddControl(context, childDO, child);
             }
         }
 
