@@ -89,5 +89,45 @@ namespace BraraTor.Tests.App
             Assert.Empty(ServerOrders(customer));
             Assert.Equal(customer, ((Entry)await Screen.Find("customer")).Text);
         }
+
+        static async Task<int> Rows()
+        {
+            int rows = 0;
+            while (await Screen.Find("#" + rows) != null)
+                rows++;
+            return rows;
+        }
+
+        [Fact]
+        public async Task ADraftIsListedWithItsDatesReopensFilledAndIsRemovedAfterConfirmation()
+        {
+            await OnPage(app, "Orders", "NEW ORDER");
+            string customer = NewCustomer();
+            await FillOrder(customer, "5");
+            await TapForToast("draftButton", "Draft saved Successfully");
+
+            await OnPage(app, "Account", "MY ACCOUNT");
+            await Screen.Tap("draftsButton");
+            await AppFixture.WaitForPage("Drafts");
+            await AppFixture.WaitForView("#0");
+            int drafts = await Rows();
+            var row = await Screen.Render();
+            Assert.Matches("#0 \"New order\" \"Created On: [^\"]+\" \"Updated: [^\"]+\"", row);
+
+            await Screen.Tap("#0");
+            await AppFixture.WaitFor(async () => (await Screen.Find("customer") as Entry)?.Text == customer, "the draft's values");
+            Assert.Equal("5", ((Entry)await Screen.Find("quantity")).Text);
+            await Screen.Back();
+            await AppFixture.WaitForPage("Drafts");
+
+            await Screen.Tap("buttonRemoveId");
+            var confirm = await AppFixture.WaitForDialog("Do you want to remove this draft?");
+            await Screen.Choose(confirm.Choices.ToList().IndexOf("Remove"));
+            await AppFixture.WaitFor(async () => await Rows() == drafts - 1, "the draft to go");
+            await Screen.Back();
+            await Screen.Tap("draftsButton");
+            await AppFixture.WaitForPage("Drafts");
+            Assert.Equal(drafts - 1, await Rows());
+        }
     }
 }
