@@ -25,7 +25,7 @@ namespace BraraTor.Tests.App
         }
 
         /// <summary>Logged in as anna, on the page of this category that the category's list names (upper case).</summary>
-        public static async Task<Page> OnPage(AppFixture app, string category, string page)
+        internal static async Task<Page> OnPage(AppFixture app, string category, string page)
         {
             await AppSteps.LoggedIn(app, "anna", "anna123");
             await Screen.Tap(category);
@@ -35,7 +35,7 @@ namespace BraraTor.Tests.App
         }
 
         /// <summary>Fills the order form's required fields.</summary>
-        public static async Task FillOrder(string customer, string quantity)
+        internal static async Task FillOrder(string customer, string quantity)
         {
             await Screen.Type("customer", customer);
             await Screen.Type("product", "Pears");
@@ -43,7 +43,7 @@ namespace BraraTor.Tests.App
         }
 
         /// <summary>Taps the view and waits for a toast with this text.</summary>
-        public static async Task TapForToast(string id, string toast)
+        internal static async Task TapForToast(string id, string toast)
         {
             int shown = Host.Toasts.Count;
             await Screen.Tap(id);

@@ -594,6 +594,8 @@ namespace BraraTor.BL
             var result = IsLoggedIn();
             log.debug("BackgroundServicePing()");
             log.debug("IsLoggedIn - " + (result?"true":"false"));
+            if (result)
+                await PerformBackgroundWork();
         }
 
         public void PreserveAppState(Object appStateTarget)
