@@ -222,6 +222,14 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        /// <summary>Its window goes: the page it showed disappears and the platform lets go of the app.</summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (application != null)
+                Platform.Hide(application);
+        }
+
         /// <summary>The shown page handles the back key first (a navigation page pops); else the activity ends.</summary>
         public override void OnBackPressed()
         {
@@ -260,6 +268,21 @@ namespace Xamarin.Forms.Platform.Android
             app.DescendantRemoved += Changed;
             Enable(app);
             Refresh();
+        }
+
+        internal static void Hide(Application application)
+        {
+            if (app != application)
+                return;
+            app.PropertyChanged -= MainPageChanged;
+            app.ModalPushed -= Changed;
+            app.ModalPopped -= Changed;
+            app.DescendantAdded -= Added;
+            app.DescendantRemoved -= Changed;
+            app = null;
+            shown?.SendDisappearing();
+            shown = null;
+            shownLeaf = null;
         }
 
         static void MainPageChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
