@@ -65,7 +65,7 @@ namespace BraraTor.BL
 
         static string GenerateFileName (string appId, string pageId, string pageType)
         {
-            return string.Format ("{0}_{1}_{2}", appId, pageId, pageType);
+            return string.Format ("{0}_{1}.{2}", appId, pageId, pageType);
         }
 
         public async void RemovePendingSubmissionData (PendingSubmissionDO submissionDO)

@@ -62,7 +62,9 @@ namespace BraraTor.BL
 
                 foreach (var u in result)
                 {
-                    users.Add(new SearchUserContext(new SearchUserDO(u, this.metaData.AppID)));
+                    var user = new SearchUserDO(u, this.metaData.AppID);
+                    await db.SaveSearchUser(user);
+                    users.Add(new SearchUserContext(user));
                 }
             }
             else

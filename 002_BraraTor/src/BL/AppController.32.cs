@@ -249,6 +249,7 @@ namespace BraraTor.BL
                     await Task.Run(()=> entityDO.DLSave()).ConfigureAwait(false);
 
                     BeginInvokeOnMainThread(new Action(() => {
+                        dataContext.SetEntityData(entityDO, entityDO.Data);
                     }));
 
                     // Success is counted only after the save completes.
