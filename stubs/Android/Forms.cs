@@ -222,6 +222,14 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        /// <summary>The activity's window goes, and the page it showed disappears with it.</summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (application != null)
+                Platform.Hide();
+        }
+
         /// <summary>The shown page handles the back key first (a navigation page pops); else the activity ends.</summary>
         public override void OnBackPressed()
         {
@@ -244,20 +252,13 @@ namespace Xamarin.Forms.Platform.Android
 
         internal static void Show(Application application)
         {
-            if (app != null)
-            {
-                app.PropertyChanged -= MainPageChanged;
-                app.ModalPushed -= Changed;
-                app.ModalPopped -= Changed;
-                app.DescendantAdded -= Added;
-                app.DescendantRemoved -= Changed;
-            }
+            Hide();
             app = application;
             app.PropertyChanged += MainPageChanged;
             app.ModalPushed += Changed;
             app.ModalPopped += Changed;
             app.DescendantAdded += Added;
-            app.DescendantRemoved += Changed;
+            app.DescendantRemoved += Removed;
             Enable(app);
             Refresh();
         }
@@ -274,6 +275,34 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (e.Element is VisualElement visual)
                 visual.IsPlatformEnabled = true;
+            Host.Post(Refresh);
+        }
+
+        /// <summary>No window shows the app any more: its page disappears, and changes wait for the next Show.</summary>
+        internal static void Hide()
+        {
+            if (app != null)
+            {
+                app.PropertyChanged -= MainPageChanged;
+                app.ModalPushed -= Changed;
+                app.ModalPopped -= Changed;
+                app.DescendantAdded -= Added;
+                app.DescendantRemoved -= Removed;
+                app = null;
+            }
+            shown?.SendDisappearing();
+            shown = shownLeaf = null;
+        }
+
+        /// <summary>A page taken off the screen disappears then, as its renderer detaches, before the navigation
+        /// reports it popped (and the app disposes it).</summary>
+        static void Removed(object sender, ElementEventArgs e)
+        {
+            if (e.Element == shownLeaf)
+            {
+                shownLeaf = null;
+                ((Page)e.Element).SendDisappearing();
+            }
             Host.Post(Refresh);
         }
 

@@ -354,6 +354,40 @@ namespace MMPServer
                 if (values.Count == 0)
                     throw new FaultException("Nothing to save: no control of " + page.pageTitle + " is mapped to an entity");
 
+                // A form that changes or deletes a record as the client has not seen it (its hash of
+                // the record's fields differs from the record now, or it sent none) is refused with
+                // the details the client offers to resolve; sent with force, it overwrites.
+                foreach (var entry in values)
+                {
+                    var entity = store.FindEntity(entry.Key);
+                    string key = MMPStore.PrimaryKey(entity);
+                    object id;
+                    var record = key != null && entry.Value.TryGetValue(key, out id) && id != null
+                        ? store.Records[entity.entityID].FirstOrDefault(r => Equals(r.GetValueOrDefault(key), id)) : null;
+                    Dictionary<int, KeyValuePair<int, List<string>>> seen;
+                    KeyValuePair<int, List<string>> hash;
+                    if (record != null && !source.forceSubmit && !(source.entityHash != null && source.entityHash.TryGetValue(entity.entityID, out seen)
+                        && seen.TryGetValue((int)record[key], out hash) && hash.Key == FieldsHash(record, hash.Value)))
+                    {
+                        string detail = entity.displayName + " " + record[key] + " has changed on the server";
+                        return new SubmitRequestResult
+                        {
+                            status = SubmitRequestStatus.Failed,
+                            statusDetail = detail,
+                            submitEntityResult = new SubmitEntityResult
+                            {
+                                entityId = entity.entityID,
+                                errorResult = new EntityResult
+                                {
+                                    resultId = Convert.ToString(record[key], CultureInfo.InvariantCulture),
+                                    statusDetail = detail,
+                                    errorDetail = new Dictionary<string, string> { { "resolveButtonShow", "true" } }
+                                }
+                            }
+                        };
+                    }
+                }
+
                 var results = new List<SubmitEntityResult>();
                 Dictionary<string, object> lastRecord = null;
                 foreach (var entry in values)
@@ -702,6 +736,22 @@ namespace MMPServer
                     break;
                 if (kv.Value != null)
                     hash ^= ByteSum(kv.Value is DateTime date ? date.Ticks.ToString() : kv.Value.ToString());
+            }
+            return hash;
+        }
+
+        /// <summary>
+        /// The client's hash of a record's fields (AppEntityDataDO.GenerateHashCode): the byte sums
+        /// of the values present, XOR-ed, dates by their ticks.
+        /// </summary>
+        static int FieldsHash(Dictionary<string, object> row, List<string> fields)
+        {
+            int hash = 0;
+            foreach (var field in fields ?? new List<string>())
+            {
+                object value;
+                if (row.TryGetValue(field, out value) && value != null)
+                    hash ^= ByteSum(value is DateTime date ? date.Ticks.ToString() : value.ToString());
             }
             return hash;
         }

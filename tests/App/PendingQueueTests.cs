@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Android.StandIn;
+using BraraTor.Data.Bindings;
 using Xunit;
 
 namespace BraraTor.Tests.App
@@ -50,7 +51,7 @@ namespace BraraTor.Tests.App
         public async Task AnOrderQueuedWhileTheServerIsDownIsSentBySyncNow()
         {
             await SubmitTests.OnPage(app, "Orders", "NEW ORDER");
-            string customer = "Customer " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string customer = SubmitTests.NewCustomer();
             await SubmitTests.FillOrder(customer, "4");
             app.Server.Stop();
             try
@@ -69,6 +70,74 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitFor(async () => await Queued() == before - 1, "the queue to drop");
             lock (app.Server.Store.Sync)
                 Assert.Single(app.Server.Store.Records[2], r => Equals(r.GetValueOrDefault("Customer"), customer));
+        }
+
+        /// <summary>From the queue, the refused submission in row n: its details, then its Resolve Problem page.</summary>
+        static async Task Resolve(string row)
+        {
+            await AppFixture.WaitForPage("Forms");
+            await AppFixture.WaitForView(row);
+            await Screen.Tap(row);
+            await AppFixture.WaitForView("Orders 1 has changed on the server");
+            await Screen.Tap("btnResolveProblemId");
+            await AppFixture.WaitForPage("Resolve Problem");
+        }
+
+        static async Task Proceed(string option, string confirm, string toast)
+        {
+            await Screen.Tap(option);
+            await Screen.Tap("btnProceedId");
+            var dialog = await AppFixture.WaitForDialog(confirm);
+            int shown = Host.Toasts.Count;
+            await Screen.Choose(dialog.Choices.ToList().IndexOf("OK"));
+            await AppFixture.WaitFor(() => Task.FromResult(Host.Toasts.Skip(shown).Any(t => t.Contains(toast))), "the toast " + toast);
+        }
+
+        [Fact]
+        public async Task ARefusedSubmissionGetsATicketIsOverwrittenOrIsDiscardedToTheDrafts()
+        {
+            var customers = new[] { SubmitTests.NewCustomer(), SubmitTests.NewCustomer() };
+            foreach (var customer in customers)
+            {
+                await SubmitTests.OnPage(app, "Orders", "NEW ORDER");
+                await SubmitTests.FillOrder(customer, "12");
+                await Screen.Type("orderNo", "1");
+                await SubmitTests.TapForToast("laterButton", "Now waiting for submission");
+            }
+            // Someone else changes order 1 meanwhile: the server refuses both changes.
+            lock (app.Server.Store.Sync)
+                app.Server.Store.Records[2].Single(r => Equals(r["ID"], 1))["Notes"] = "Changed " + DateTime.Now.Ticks;
+            int queued = await SyncPageFromTheForm();
+            await Screen.Tap("buttonSyncId");
+            await AppFixture.WaitFor(() => Host.Invoke(() => DataContext.GetInstance().PendingSubmissions["Miscellaneous"].Count(p => p.HasFatalError) >= 2), "the refusals");
+            await Screen.Tap("buttonPendingId");
+
+            await Resolve("#0");
+            await Screen.Tap("switchDoNothingId");
+            await SubmitTests.TapForToast("btnProceedId", "Your support ticket has been successfully submitted");
+            string ticketed;
+            lock (app.Server.Store.Sync)
+                ticketed = customers.Single(c => app.Server.Store.Tickets.Last().Data["attachedData"].ToString().Contains(c));
+            await Screen.Tap("btnResolveProblemId");
+            await AppFixture.WaitForPage("Resolve Problem");
+            await Proceed("switchOverwriteId", "overwrite the data on the server", "Data Submitted Successfully");
+            lock (app.Server.Store.Sync)
+                Assert.Equal(ticketed, app.Server.Store.Records[2].Single(r => Equals(r["ID"], 1))["Customer"]);
+            await AppFixture.WaitForPage("Forms");
+            await Screen.Back();
+            await AppFixture.WaitForPage("Sync");
+            await Screen.Tap("buttonPendingId");
+
+            await Resolve("#0");
+            await Proceed("switchDiscardId", "discard this submission", "Your submission has been saved as draft.");
+            await AppFixture.WaitForPage("Forms");
+            await Screen.Back();
+            await AppFixture.WaitForPage("Sync");
+            await Screen.Back();
+            await AppFixture.WaitForView("Sync");
+            await Screen.Tap("Sync");
+            await AppFixture.WaitForPage("Sync");
+            Assert.Equal(queued - 2, await Queued());
         }
     }
 }

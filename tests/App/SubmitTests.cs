@@ -56,7 +56,7 @@ namespace BraraTor.Tests.App
                 return app.Server.Store.Records[Orders].Where(r => Equals(r.GetValueOrDefault("Customer"), customer)).ToList();
         }
 
-        static string NewCustomer() => "Customer " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        internal static string NewCustomer() => "Customer " + Guid.NewGuid().ToString("N").Substring(0, 6);
 
         [Fact]
         public async Task ASubmittedOrderIsStoredOnTheServerAndListedOnTheOrdersPage()

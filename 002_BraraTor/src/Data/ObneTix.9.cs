@@ -41,6 +41,14 @@ namespace BraraTor.Data
             });
         }
 
+        /// <summary>
+        /// Writes the row of a stored submission; one no longer stored stays away.
+        /// </summary>
+        public async Task UpdatePendingSubmission(PendingSubmissionDO submissionDO)
+        {
+            await Task.Run(() => database.Update(submissionDO));
+        }
+
         public async Task SavePendingSubmission(PendingSubmissionDO submissionDO, bool serialize = false)
         {
             await Task.Run(async () =>

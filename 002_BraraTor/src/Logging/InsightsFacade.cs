@@ -238,8 +238,9 @@ namespace BraraTor.Logging
 					 $"|User: {loggedInUser?.LoginID}" +
 					 $"|App Form: {loggedInUser?.AppID}-{formName??""}({formVersion})";
 				// Any failure, including a null pending or db, is swallowed, so callers cannot
-				// tell that the log line was not saved.
-				await db.SavePendingSubmission(pending, false);
+				// tell that the log line was not saved. A log line written after the submission
+				// was deleted does not store it again.
+				await db.UpdatePendingSubmission(pending);
 			}
             catch (Exception ex)
 			{

@@ -114,7 +114,9 @@ namespace BraraTor.UI.Pages
 
             var switchOverwrite = new MiracleSwitch
             {
-                Title = "Overwrite data on the server"
+                Title = "Overwrite data on the server",
+                StyleId = "switchOverwriteId",
+                AutomationId = "switchOverwriteId"
             };
 
             var lblOverWrite = new MiracleLabel
@@ -158,7 +160,9 @@ namespace BraraTor.UI.Pages
 
             var switchFetch = new MiracleSwitch
             {
-                Title = "Discard this submission"
+                Title = "Discard this submission",
+                StyleId = "switchDiscardId",
+                AutomationId = "switchDiscardId"
             };
             var lblFetchLatest = new MiracleLabel
             {
@@ -199,7 +203,9 @@ namespace BraraTor.UI.Pages
             #region Fragment 4 - Do Nothing
             var switchDoNothing = new MiracleSwitch
             {
-                Title = "Do nothing and get help from Telranix Transform support team"
+                Title = "Do nothing and get help from Telranix Transform support team",
+                StyleId = "switchDoNothingId",
+                AutomationId = "switchDoNothingId"
             };
 
             // Each switch turns the other two off when it goes on, so at most one option is
