@@ -222,12 +222,12 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        /// <summary>The activity's window goes, and the page it showed disappears with it.</summary>
+        /// <summary>Its window goes: the page it showed disappears and the platform lets go of the app.</summary>
         protected override void OnDestroy()
         {
             base.OnDestroy();
             if (application != null)
-                Platform.Hide();
+                Platform.Hide(application);
         }
 
         /// <summary>The shown page handles the back key first (a navigation page pops); else the activity ends.</summary>
@@ -252,7 +252,14 @@ namespace Xamarin.Forms.Platform.Android
 
         internal static void Show(Application application)
         {
-            Hide();
+            if (app != null)
+            {
+                app.PropertyChanged -= MainPageChanged;
+                app.ModalPushed -= Changed;
+                app.ModalPopped -= Changed;
+                app.DescendantAdded -= Added;
+                app.DescendantRemoved -= Removed;
+            }
             app = application;
             app.PropertyChanged += MainPageChanged;
             app.ModalPushed += Changed;
@@ -261,6 +268,21 @@ namespace Xamarin.Forms.Platform.Android
             app.DescendantRemoved += Removed;
             Enable(app);
             Refresh();
+        }
+
+        internal static void Hide(Application application)
+        {
+            if (app != application)
+                return;
+            app.PropertyChanged -= MainPageChanged;
+            app.ModalPushed -= Changed;
+            app.ModalPopped -= Changed;
+            app.DescendantAdded -= Added;
+            app.DescendantRemoved -= Removed;
+            app = null;
+            shown?.SendDisappearing();
+            shown = null;
+            shownLeaf = null;
         }
 
         static void MainPageChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -276,22 +298,6 @@ namespace Xamarin.Forms.Platform.Android
             if (e.Element is VisualElement visual)
                 visual.IsPlatformEnabled = true;
             Host.Post(Refresh);
-        }
-
-        /// <summary>No window shows the app any more: its page disappears, and changes wait for the next Show.</summary>
-        internal static void Hide()
-        {
-            if (app != null)
-            {
-                app.PropertyChanged -= MainPageChanged;
-                app.ModalPushed -= Changed;
-                app.ModalPopped -= Changed;
-                app.DescendantAdded -= Added;
-                app.DescendantRemoved -= Removed;
-                app = null;
-            }
-            shown?.SendDisappearing();
-            shown = shownLeaf = null;
         }
 
         /// <summary>A page taken off the screen disappears then, as its renderer detaches, before the navigation
