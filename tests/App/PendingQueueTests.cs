@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Android.StandIn;
+using BraraTor.BL;
 using BraraTor.Data.Bindings;
 using Xunit;
 
@@ -68,6 +69,20 @@ namespace BraraTor.Tests.App
             int before = await Queued();
             await Screen.Tap("buttonSyncId");
             await AppFixture.WaitFor(async () => await Queued() == before - 1, "the queue to drop");
+            lock (app.Server.Store.Sync)
+                Assert.Single(app.Server.Store.Records[2], r => Equals(r.GetValueOrDefault("Customer"), customer));
+        }
+
+        [Fact]
+        public async Task TheBackgroundServicesPingSendsTheQueue()
+        {
+            await SubmitTests.OnPage(app, "Orders", "NEW ORDER");
+            string customer = SubmitTests.NewCustomer();
+            await SubmitTests.FillOrder(customer, "6");
+            await SubmitTests.TapForToast("laterButton", "Now waiting for submission");
+
+            // What MiracleBackgroundService does at each tick.
+            await AppController.GetInstance().BackgroundServicePing();
             lock (app.Server.Store.Sync)
                 Assert.Single(app.Server.Store.Records[2], r => Equals(r.GetValueOrDefault("Customer"), customer));
         }
