@@ -837,9 +837,10 @@ namespace BraraTor.UI.Pages
 				}
 			}
 
-			// The outbox banner is refreshed after every pop, because drafts, sync and other pages
-			// can change the pending submissions.
-			this.CheckPendingSubmissionsStatus(finalLayout, headerInner, showUserImage, userImage, pageContext);
+			// The outbox banner of the header, when the page has one, is refreshed after every pop,
+			// because drafts, sync and other pages can change the pending submissions.
+			if (header != null)
+				this.CheckPendingSubmissionsStatus(finalLayout, headerInner, showUserImage, userImage, pageContext);
 		}
 
 		/// <summary>
