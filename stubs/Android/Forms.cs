@@ -258,14 +258,14 @@ namespace Xamarin.Forms.Platform.Android
                 app.ModalPushed -= Changed;
                 app.ModalPopped -= Changed;
                 app.DescendantAdded -= Added;
-                app.DescendantRemoved -= Changed;
+                app.DescendantRemoved -= Removed;
             }
             app = application;
             app.PropertyChanged += MainPageChanged;
             app.ModalPushed += Changed;
             app.ModalPopped += Changed;
             app.DescendantAdded += Added;
-            app.DescendantRemoved += Changed;
+            app.DescendantRemoved += Removed;
             Enable(app);
             Refresh();
         }
@@ -278,7 +278,7 @@ namespace Xamarin.Forms.Platform.Android
             app.ModalPushed -= Changed;
             app.ModalPopped -= Changed;
             app.DescendantAdded -= Added;
-            app.DescendantRemoved -= Changed;
+            app.DescendantRemoved -= Removed;
             app = null;
             shown?.SendDisappearing();
             shown = null;
@@ -297,6 +297,18 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (e.Element is VisualElement visual)
                 visual.IsPlatformEnabled = true;
+            Host.Post(Refresh);
+        }
+
+        /// <summary>A page taken off the screen disappears then, as its renderer detaches, before the navigation
+        /// reports it popped (and the app disposes it).</summary>
+        static void Removed(object sender, ElementEventArgs e)
+        {
+            if (e.Element == shownLeaf)
+            {
+                shownLeaf = null;
+                ((Page)e.Element).SendDisappearing();
+            }
             Host.Post(Refresh);
         }
 
