@@ -683,11 +683,13 @@ namespace BraraTor.BL
 					await db.SavePendingSubmission(submissionDO);
 				}
 
-				// A force-update message raises the force-logout flag before the original
-				// exception is rethrown.
+				// A force-update message raises the force-logout flag and opens the force-update
+				// page before the original exception is rethrown: the server refuses a form older
+				// than its page, so the app's metadata is downloaded again.
 				if (DOUtils.CheckErrorForceUpdate(exception.Message))
 				{
 					isExceptionRaiseForceLogout = true;
+					Device.BeginInvokeOnMainThread(async () => await ShowForceUpdatePage(ForceUpdateFlags.AppMetadataUpdateRequired));
 				}
 
 				// Rethrowing with "throw exception" resets the exception's stack trace to this

@@ -1,3 +1,4 @@
+using BraraTor.Config;
 using BraraTor.Data.Bindings;
 using BraraTor.Data.DO;
 using BraraTor.Data.DO.Enums;
@@ -61,6 +62,8 @@ namespace BraraTor.BL {
                                     // faults, so the success toast and relaunch follow in both
                                     // cases.
                                     await DownloadPageList ( appCode , metaData , true , UpdateProgress ).ContinueWith ( a => Device.BeginInvokeOnMainThread ( async () => {
+                                        UpdatePagesStatus ( metaData );
+                                        LocalConfig.Current.ForcePageUpdateTimestamp = DateTime.Now;
                                         await UIUtils.ShowToastAsync ( "Update" , "Force app update completed" , Toasts.Forms.Plugin.Abstractions.ToastNotificationType.Success , 2000 );
                                         Page page = await LaunchApp ( false , false , true );
                                         SetMainPage ( page );
