@@ -283,15 +283,19 @@ namespace MMPServer
                     throw new FaultException("Please log in to get " + entity.displayName);
                 string key = MMPStore.PrimaryKey(entity);
                 var hashes = dataHashes ?? new Dictionary<int, int>();
-                // With the client's row hashes, only rows it lacks or holds otherwise are sent.
+                // With the client's row hashes, only rows it lacks or holds otherwise are sent, and
+                // for each row it holds that is gone, the key alone (-1 keys its rows with a blank key).
                 var rows = store.Records[entity.entityID].Where(r => Matches(r, entityFilters)).Where(r =>
                 {
                     int hash;
                     return key == null || !(r.TryGetValue(key, out var id) && id is int pk && hashes.TryGetValue(pk, out hash) && hash == RowHash(r, key));
                 });
+                var held = key == null ? new HashSet<object>() : new HashSet<object>(store.Records[entity.entityID].Select(r => r.GetValueOrDefault(key)));
+                var removed = key == null ? new List<Dictionary<string, object>>()
+                    : hashes.Keys.Where(pk => pk != -1 && !held.Contains(pk)).Select(pk => new Dictionary<string, object> { { key, pk } }).ToList();
                 return new EntityData
                 {
-                    data = rows.Select(r => new CustomDictionary
+                    data = rows.Concat(removed).Select(r => new CustomDictionary
                     {
                         data = r.Select(kv => new CustomKeyValuePair { Key = kv.Key, Value = kv.Value }).ToList()
                     }).ToList()

@@ -127,7 +127,7 @@ namespace BraraTor.BL
             }
 
             // The server compares these hashes with its own and returns only the rows that differ
-            // or are missing.
+            // or are missing, and the key alone of each hashed row it no longer has.
             var req = new getEntityDataRequest { appID = entityDO.AppID, entityID = entityDO.ID, entityParams = DOUtils.DeserializeJSON<Dictionary<string, string>>(entityDO.GetServiceParams), loginToken = loggedInUser != null ? loggedInUser.Token : "", dataHashes = dataHashes };
             req.entityFilters = filters;
             try
@@ -207,13 +207,18 @@ namespace BraraTor.BL
                                     if (entityDO.Data.Count > position && entityDO.Data[position] != null)
                                     {
                                         // The old row's saved files are removed before it is
-                                        // replaced, so they are not left orphaned.
-                                        if (isFilesDeleted)
+                                        // replaced or dropped, so they are not left orphaned.
+                                        if (isFilesDeleted || data.Count == 1)
                                         {
                                             entityDO.Data[position].DeleteSavedDataFiles(log);
                                         }
 
-                                        entityDO.Data[position] = ed;
+                                        // A row that comes back as its key alone was removed
+                                        // on the server.
+                                        if (data.Count == 1)
+                                            entityDO.Data.RemoveAt(position);
+                                        else
+                                            entityDO.Data[position] = ed;
                                     }
 
                                 }
@@ -249,6 +254,7 @@ namespace BraraTor.BL
                     await Task.Run(()=> entityDO.DLSave()).ConfigureAwait(false);
 
                     BeginInvokeOnMainThread(new Action(() => {
+                        dataContext.SetEntityData(entityDO, entityDO.Data);
                     }));
 
                     // Success is counted only after the save completes.

@@ -405,7 +405,7 @@ namespace BraraTor.BL
 
                         await GetPushNotificationsFromServer();
 
-                        await TriggerAppNotificationsIfAny(appID);
+                        await BackgroundInternetWork();
                     }
                 }
                 catch (Exception ex)

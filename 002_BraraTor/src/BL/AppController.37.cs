@@ -132,6 +132,7 @@ namespace BraraTor.BL
                                 executed = true;
                                 await HandleControlAction(new ActionArgs()
                                 {
+                                    Action = notificationInstance.NotificationDO.Action
                                 });
                             }
                             else

@@ -218,7 +218,7 @@ namespace BraraTor.BL
 										}
 										else
 										{
-											await UIUtils.ShowToastAsync("Error", $"Task could not be marked as completed. {mMPTaskResult.error.Message}. {mMPTaskResult.error.InnerException.Message}", ToastNotificationType.Error, 2000);
+											await UIUtils.ShowToastAsync("Error", $"Task could not be marked as completed. {mMPTaskResult.error.Message}. {mMPTaskResult.error.InnerException?.Message}", ToastNotificationType.Error, 2000);
 										}
 									}
 									break;
@@ -239,7 +239,7 @@ namespace BraraTor.BL
 									}
 									else
 									{
-										await UIUtils.ShowToastAsync("Error", $"Task could not be marked as completed. {mMPTaskResult2.error.Message}. {mMPTaskResult2.error.InnerException.Message}", ToastNotificationType.Error, 2000);
+										await UIUtils.ShowToastAsync("Error", $"Task could not be marked as completed. {mMPTaskResult2.error.Message}. {mMPTaskResult2.error.InnerException?.Message}", ToastNotificationType.Error, 2000);
 									}
 									break;
 								}
@@ -259,7 +259,7 @@ namespace BraraTor.BL
 									}
 									else
 									{
-										await UIUtils.ShowToastAsync("Error", $"Task could not be marked as completed. {mMPTaskResult3.error.Message}. {mMPTaskResult3.error.InnerException.Message}", ToastNotificationType.Error, 2000);
+										await UIUtils.ShowToastAsync("Error", $"Task could not be marked as completed. {mMPTaskResult3.error.Message}. {mMPTaskResult3.error.InnerException?.Message}", ToastNotificationType.Error, 2000);
 									}
 									break;
 								}

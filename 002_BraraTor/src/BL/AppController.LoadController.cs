@@ -699,8 +699,22 @@ namespace BraraTor.BL
             await UpdateServerToken(false);
         }
 
+        /// <summary>
+        /// The app's notifications (getAppNotifications), kept for TriggerAppNotificationsIfAny, and
+        /// the push messages.
+        /// </summary>
         public async Task GetPushNotificationsFromServer()
         {
+            try
+            {
+                var notifications = await GetServiceClient().GetAppNotificationsAsync(loggedInUser, new getAppNotificationsRequest(appID, loggedInUser != null ? loggedInUser.Token : "", DateTime.MinValue));
+                foreach (var notification in notifications ?? new List<Notification>())
+                    await db.SaveAppNotification(new AppNotificationDataDO(notification));
+            }
+            catch (Exception ex)
+            {
+                log.warn("Error occured while getting app notifications", ex);
+            }
             await GetPushNotificationQueue(appID);
         }
 
