@@ -1,0 +1,63 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Android.StandIn;
+using BraraTor.Data;
+using BraraTor.Data.Bindings;
+using BraraTor.Diagnostics;
+using BraraTor.Droid;
+using BraraTor.Localization;
+using BraraTor.Logging;
+using BraraTor.Platform;
+using BraraTor.Telephony;
+using BraraTor.Transport;
+using BraraTor.UI;
+using Toasts.Forms.Plugin.Abstractions;
+using Xunit;
+using XLabs.Ioc;
+
+namespace BraraTor.Tests.App
+{
+    /// <summary>
+    /// Issue 26: the Android part is joined: the services AndroidAppInitializer registers are the ones the
+    /// running app resolves, and the dialogs they show are answered on the host.
+    /// </summary>
+    [Collection(AppFixture.Collection)]
+    public class AndroidPartTests
+    {
+        readonly AppFixture app;
+
+        public AndroidPartTests(AppFixture app)
+        {
+            this.app = app;
+        }
+
+        [Fact]
+        public async Task TheAppResolvesTheAndroidServicesAndAConfirmAnsweredOnTheHostReachesThePage()
+        {
+            await AppSteps.LoggedIn(app, "anna", "anna123");
+            var services = await Host.Invoke(() => new object[]
+            {
+                Resolver.Resolve<ILogWriter>(), Resolver.Resolve<ISQLite>(), Resolver.Resolve<INotification>(), Resolver.Resolve<IFileSystem>(),
+                Resolver.Resolve<ISaveGallery>(), Resolver.Resolve<ILocale>(), Resolver.Resolve<IReachability>(), Resolver.Resolve<IKeyboardHelper>(),
+                Resolver.Resolve<IBarCodeScannerWrapper>(), Resolver.Resolve<IDialogs>(), Resolver.Resolve<ICrossMediaWrapper>(),
+                Resolver.Resolve<IMiraclePhoneManager>(), Resolver.Resolve<IDocumentViewer>(), Resolver.Resolve<IImageLibrary>(),
+                Resolver.Resolve<IDeviceInfo>(), Resolver.Resolve<IMemoryInfo>(), Resolver.Resolve<ICustomHttpHandler>(), Resolver.Resolve<IToastNotificator>()
+            });
+            Assert.All(services, service => Assert.Equal(typeof(MainApplication).Assembly, service?.GetType().Assembly));
+
+            await Screen.Tap("Orders");
+            await AppFixture.WaitForView("ORDERS");
+            await Screen.Tap("ORDERS");
+            await AppFixture.WaitForView("confirmButton");
+            var context = await Host.Invoke(() => (PageContext)Host.CurrentPage.BindingContext);
+            await Screen.Tap("confirmButton");
+            var confirm = await AppFixture.WaitForDialog("Close the orders page?");
+            var status = await Host.Invoke(() => context.TriggerStatus.Running);
+            Assert.Equal("Confirm", status.Trigger.TriggerName);
+            await Screen.Choose(confirm.Choices.ToList().IndexOf("Yes"));
+            await AppFixture.WaitFor(() => Host.Invoke(() => !status.Running), "the confirm's answer");
+            Assert.Equal(true, status.Result);
+            await AppFixture.WaitForView("ORDERS");
+        }
+    }
+}
