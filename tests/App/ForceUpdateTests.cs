@@ -32,7 +32,8 @@ namespace BraraTor.Tests.App
             await Screen.Tap("submitButton");
         }
 
-        static Task Toasted(string text) => AppFixture.WaitFor(() => Task.FromResult(Host.Toasts.Any(t => t.Contains(text))), "the toast " + text);
+        /// <summary>A toast with this text is shown after the first toasts shown.</summary>
+        static Task Toasted(string text, int shown) => AppFixture.WaitFor(() => Task.FromResult(Host.Toasts.Skip(shown).Any(t => t.Contains(text))), "the toast " + text);
 
         [Fact]
         public async Task AFormChangedOnTheServerForcesTheUpdateWhichRetriesOnceTheServerIsReachable()
@@ -46,20 +47,23 @@ namespace BraraTor.Tests.App
             try
             {
                 await AppFixture.WaitForView("retryButtonId");
+                int shown = Host.Toasts.Count;
                 await Screen.Tap("retryButtonId");
-                await Toasted("You must be connected to the internet in order to processes");
+                await Toasted("You must be connected to the internet in order to processes", shown);
                 Assert.IsType<ForceUpdatePage>(await Host.Invoke(() => Host.CurrentPage));
             }
             finally
             {
                 Host.AirplaneMode = false;
             }
+            int toasts = Host.Toasts.Count;
             await Screen.Tap("retryButtonId");
-            await Toasted("Force app update completed");
+            await Toasted("Force app update completed", toasts);
             await AppFixture.WaitForView("Orders");
 
+            toasts = Host.Toasts.Count;
             await SubmitOrder("New form");
-            await Toasted("Data Submitted Successfully");
+            await Toasted("Data Submitted Successfully", toasts);
             lock (app.Server.Store.Sync)
                 Assert.Contains(app.Server.Store.Records[2], r => Equals(r["Customer"], "New form"));
             await Screen.Back();

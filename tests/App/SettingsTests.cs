@@ -33,8 +33,9 @@ namespace BraraTor.Tests.App
         {
             await OpenSettings(app);
             await Screen.Type("region", "South");
+            int shown = Host.Toasts.Count;
             await Screen.Tap("saveSettingsId");
-            await AppFixture.WaitFor(() => Task.FromResult(Host.Toasts.Any(t => t.Contains("settings have been saved"))), "the saved toast");
+            await AppFixture.WaitFor(() => Task.FromResult(Host.Toasts.Skip(shown).Any(t => t.Contains("settings have been saved"))), "the saved toast");
             await app.Restart();
             await OpenSettings(app);
             var region = (MiracleEntry)await Screen.Find("region");
