@@ -98,7 +98,7 @@ namespace MMPServer
                 Func<List<Page>, List<AppPage>> appPages = list => store.App.appPages.OfType<ContentPage>().Where(a => list.Contains(a.page)).Cast<AppPage>().ToList();
                 return Clone(new PageUpdateResult
                 {
-                    AllCategoryPageIDs = category.pages.Select(p => p.ID).ToList(),
+                    AllCategoryPageIDs = category.pages.Select(p => p.pageID).ToList(),
                     CategoryPagesAdded = added ? Added(category.pages, since) : new List<CategoryPage>(),
                     CategoryPagesUpdated = updated ? Updated(category.pages, since) : new List<CategoryPage>(),
                     PagesAdded = pagesAdded,

@@ -839,7 +839,8 @@ namespace BraraTor.UI.Pages
 
 			// The outbox banner is refreshed after every pop, because drafts, sync and other pages
 			// can change the pending submissions.
-			this.CheckPendingSubmissionsStatus(finalLayout, headerInner, showUserImage, userImage, pageContext);
+			if (showCategoryHeader)
+				this.CheckPendingSubmissionsStatus(finalLayout, headerInner, showUserImage, userImage, pageContext);
 		}
 
 		/// <summary>
