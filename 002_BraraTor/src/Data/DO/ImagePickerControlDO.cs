@@ -307,9 +307,8 @@ namespace BraraTor.Data.DO
 
 
         /// <summary>
-        /// The first four entries are added even when null, while remove and annotate are added
-        /// only when present. When the textbox is hidden, TextBox on the view is null and the view
-        /// list is one shorter, so index pairing shifts for remove and annotate.
+        /// The buttons and the image are always rendered; the textbox only when the file name is
+        /// shown, and remove and annotate only when present, as in the view list.
         /// </summary>
         private List<ControlDO> GetChildren(ImagePickerControlDO mip)
         {
@@ -319,9 +318,12 @@ namespace BraraTor.Data.DO
                 {
                     CameraButtonControlDO,
                     GalleryButtonControlDO,
-                    ImageControlDO,
-                    TextboxControlDO
+                    ImageControlDO
                 };
+                if (ShowFileName)
+                {
+                    dos.Add(TextboxControlDO);
+                }
                 if (RemoveButtonControlDO != null)
                 {
                     dos.Add(RemoveButtonControlDO);
