@@ -222,6 +222,14 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        /// <summary>Its window goes: the page it showed disappears and the platform lets go of the app.</summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (application != null)
+                Platform.Hide(application);
+        }
+
         /// <summary>The shown page handles the back key first (a navigation page pops); else the activity ends.</summary>
         public override void OnBackPressed()
         {
@@ -250,16 +258,31 @@ namespace Xamarin.Forms.Platform.Android
                 app.ModalPushed -= Changed;
                 app.ModalPopped -= Changed;
                 app.DescendantAdded -= Added;
-                app.DescendantRemoved -= Changed;
+                app.DescendantRemoved -= Removed;
             }
             app = application;
             app.PropertyChanged += MainPageChanged;
             app.ModalPushed += Changed;
             app.ModalPopped += Changed;
             app.DescendantAdded += Added;
-            app.DescendantRemoved += Changed;
+            app.DescendantRemoved += Removed;
             Enable(app);
             Refresh();
+        }
+
+        internal static void Hide(Application application)
+        {
+            if (app != application)
+                return;
+            app.PropertyChanged -= MainPageChanged;
+            app.ModalPushed -= Changed;
+            app.ModalPopped -= Changed;
+            app.DescendantAdded -= Added;
+            app.DescendantRemoved -= Removed;
+            app = null;
+            shown?.SendDisappearing();
+            shown = null;
+            shownLeaf = null;
         }
 
         static void MainPageChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -274,6 +297,18 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (e.Element is VisualElement visual)
                 visual.IsPlatformEnabled = true;
+            Host.Post(Refresh);
+        }
+
+        /// <summary>A page taken off the screen disappears then, as its renderer detaches, before the navigation
+        /// reports it popped (and the app disposes it).</summary>
+        static void Removed(object sender, ElementEventArgs e)
+        {
+            if (e.Element == shownLeaf)
+            {
+                shownLeaf = null;
+                ((Page)e.Element).SendDisappearing();
+            }
             Host.Post(Refresh);
         }
 
