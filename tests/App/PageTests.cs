@@ -84,7 +84,6 @@ namespace BraraTor.Tests.App
             await AppSteps.LoggedOut(app);
             await Screen.Tap("registerLink");
             await AppFixture.WaitForPage("Register");
-            await Screen.Back();
 
             await SubmitTests.OnPage(app, "Orders", "ORDERS");
             Assert.Equal("", (await View<MiracleLabel>("regionLabel")).Text ?? "");

@@ -167,7 +167,7 @@ namespace BraraTor.BL
                     {
                         navigating = true;
 
-                        await ShowNavigationPage(page, modal, asMainPage);
+                        await ShowNavigationPage(page, asMainPage, modal);
                     }
                     finally
                     {
