@@ -112,11 +112,9 @@ namespace BraraTor.Tests.App
             await Screen.Type("profileFirstName", "Hugh");
             await Screen.Tap("profileButton");
             await AppFixture.WaitFor(() => Task.FromResult(AppController.GetInstance().LoggedInUser.FirstName == "Hugh"), "the update");
-            await Screen.Back();
-            await AppFixture.WaitForView("MY ACCOUNT");
-            await Screen.Tap("MY ACCOUNT");
-            var welcome = (Xamarin.Forms.Label)await AppFixture.WaitForView("welcome");
-            Assert.Equal("Hugh", await Host.Invoke(() => welcome.Text));
+            // The open page's label bound to Login.FirstName shows the new name.
+            var welcome = (Xamarin.Forms.Label)await Screen.Find("welcome");
+            await AppFixture.WaitFor(() => Host.Invoke(() => welcome.Text == "Hugh"), "the new name on the page", 10);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.StandIn;
 using BraraTor.BL;
+using BraraTor.Data.Bindings;
 using BraraTor.Droid.Platform.FCMClient;
 using BraraTor.UI.Pages;
 using Firebase.Messaging;
@@ -53,8 +54,12 @@ namespace BraraTor.Tests.App
             await AppSteps.CategoryPage(app);
 
             await ToolbarPage("Notification", "Notifications");
+            var orders = await Host.Invoke(() => DataContext.GetInstance().Entity["Orders"]);
             await Screen.Tap("Urgent orders");
             await AppFixture.WaitForPage("Orders");
+            // Its "Orders" sync runs while the page opens: the open list shows the synced rows.
+            await AppFixture.WaitFor(() => Host.Invoke(() => DataContext.GetInstance().Entity["Orders"] != orders), "the orders to sync");
+            await AppFixture.WaitForView("orderList#0", 10);
             await Screen.Back();
             await AppFixture.WaitForPage("Notifications");
 

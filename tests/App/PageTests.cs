@@ -93,14 +93,19 @@ namespace BraraTor.Tests.App
             Assert.Equal("Help", prompt.Title);
             await Screen.Choose(prompt.Choices.ToList().IndexOf("OK"));
             await Screen.Tap("rememberButton");
+            // The open page's label bound to the global variable shows what the "Remember region" button set.
+            await AppFixture.WaitFor(async () => (await View<MiracleLabel>("regionLabel")).Text == "North", "the region label", 10);
 
             await Screen.Tap("confirmButton");
             var confirm = await AppFixture.WaitForDialog("Close the orders page?");
+            // "No" ends the action there: its "Close" trigger does not run.
+            await Screen.Choose(confirm.Choices.ToList().IndexOf("No"));
+            await Task.Delay(1000);
+            Assert.NotNull(await Screen.Find("confirmButton"));
+            await Screen.Tap("confirmButton");
+            confirm = await AppFixture.WaitForDialog("Close the orders page?");
             await Screen.Choose(confirm.Choices.ToList().IndexOf("Yes"));
             await AppFixture.WaitForPage(nameof(CategoryChildSelectorPage));
-            // The page opened again binds the global variable the "Remember region" button set.
-            await Screen.Tap("ORDERS");
-            Assert.Equal("North", (await AppFixture.WaitFor(async () => await Screen.Find("regionLabel") as MiracleLabel, "the orders page")).Text);
         }
     }
 }

@@ -1097,6 +1097,9 @@ namespace BraraTor.BL
 							{
 								triggerStatus.Success = true;
 								triggerStatus.Failed = false;
+								// A confirm answered with its negative choice ends the chain there.
+								if (text == "confirm" && false.Equals(triggerStatus.Result))
+									break;
 								continue;
 							}
 							triggerStatus.Success = false;

@@ -277,7 +277,15 @@ namespace BraraTor.Data.DO
                         continue;
 
                     var data = new ExpressionData(UIUtils.EscapeBinding(bindingDO.Value), context, DataContext.GetInstance(), bindingDO.LegacyMode, true) { MonitorExpression = true };
-                    view.SetBinding(property, new Xamarin.Forms.Binding(".", BindingMode.OneWay, new ExpressionValueConverter(), data, string.IsNullOrEmpty(bindingDO.StringFormat) ? null : bindingDO.StringFormat));
+                    var binding = new Xamarin.Forms.Binding(".", BindingMode.OneWay, new ExpressionValueConverter(), data, string.IsNullOrEmpty(bindingDO.StringFormat) ? null : bindingDO.StringFormat);
+                    // When what the expression read changes, the binding is applied again and so
+                    // evaluated anew; once the page is gone (no binding context) it lets go instead.
+                    data.Changed += (outer, sub, name, expression) => Device.BeginInvokeOnMainThread(() =>
+                    {
+                        if (view.BindingContext == null) data.Destroy();
+                        else view.SetBinding(property, binding);
+                    });
+                    view.SetBinding(property, binding);
                 }
             }
             OnChildrenInitialized(view, context);
