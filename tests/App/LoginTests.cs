@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.StandIn;
+using BraraTor.Data.Bindings;
 using Xunit;
 
 namespace BraraTor.Tests.App
@@ -44,6 +45,8 @@ namespace BraraTor.Tests.App
             await Screen.Tap("loginButton");
             await AppSteps.CategoryPage(app);
             Assert.Equal("anna", AppSteps.User());
+            // The login downloads the entities that need one (the logout dropped their rows).
+            await AppFixture.WaitFor(() => Host.Invoke(() => DataContext.GetInstance().Entity["Orders"]?.Count > 0), "the orders");
         }
 
         [Fact]

@@ -679,7 +679,8 @@ namespace BraraTor.BL
 
         /// <summary>
         /// Puts the stored data of every entity into the data context; false while the entity
-        /// data has not been downloaded yet.
+        /// data has not been downloaded yet, or, for a logged-in user, while an entity that needs
+        /// a login holds no rows or an entity syncs at each login.
         /// </summary>
         private async Task<bool> LoadEntitiesFromDB()
         {
@@ -690,7 +691,7 @@ namespace BraraTor.BL
                 entity.Data = await db.LoadEntityData(loggedInUser, entity);
                 await LoadEntityToContext(entity);
             }
-            return metaData.EntitiesDownloaded;
+            return metaData.EntitiesDownloaded && !(IsLoggedIn(false) && metaData.AppEntities.Any(e => e.SyncAtLogin || e.RequiresLogin && (e.Data == null || e.Data.Count == 0)));
         }
 
         public async Task SetPushNotificationToken(String token)
