@@ -28,7 +28,7 @@ namespace Android.StandIn
                 foreach (var element in Walk(page).Skip(1))
                 {
                     if (element is Cell cell)
-                        text.AppendLine($"    #{Rows((ListView)cell.Parent).IndexOf(cell)} " + string.Join(" ", Walk(cell).Where(Shows).Select(e => (e.AutomationId + " \"" + TextOf(e) + "\"").Trim())));
+                        text.AppendLine($"    #{Rows((ListView)cell.Parent).IndexOf(cell)} " + string.Join(" ", Walk(cell).Where(e => Shows(e) || e is Cell && !(e is ViewCell)).Select(e => (e.AutomationId + " \"" + TextOf(e) + "\"").Trim())));
                     else if (Shows(element) && !element.Ancestors().OfType<Cell>().Any())
                         text.AppendLine($"  {element.GetType().Name} {element.AutomationId} \"{TextOf(element)}\"" + (((VisualElement)element).IsEnabled ? "" : " (disabled)"));
                 }
@@ -209,7 +209,7 @@ namespace Android.StandIn
                 case TimePicker time: return time.Time.ToString();
                 case Switch toggle: return toggle.IsToggled ? "on" : "off";
                 case CheckBox box: return box.IsChecked ? "checked" : "unchecked";
-                case TextCell cell: return cell.Text + " " + cell.Detail;
+                case TextCell cell: return (cell.Text + " " + cell.Detail).Trim();
             }
             return element.GetType().GetProperty("Text")?.GetValue(element) as string;
         }

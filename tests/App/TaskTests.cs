@@ -68,14 +68,7 @@ namespace BraraTor.Tests.App
         static Task Shows(string name, string status) => AppFixture.WaitFor(async () =>
         {
             await AppFixture.WaitForPage("My Tasks");
-            for (int i = 0; ; i++)
-            {
-                var cell = await Screen.Find("tasksListViewId#" + i) as TextCell;
-                if (cell == null)
-                    return false;
-                if (await Host.Invoke(() => cell.Text == name && cell.Detail == status))
-                    return true;
-            }
+            return (await Screen.Render()).Contains($"\"{name} {status}\"");
         }, name + " " + status);
 
         static async Task MyTasks()
