@@ -156,7 +156,7 @@ namespace BraraTor.BL
         /// <param name="pageID">Page I.</param>
         public async Task<bool> PrepareAndShowPage(int pageID, PageContext lastPageContext = null,
                                                    PendingSubmissionDO pendingDO = null,
-                                                   bool modal = false, bool resetNavigation = false, bool asMainPage = false)
+                                                   bool modal = false, bool asMainPage = false, bool resetNavigation = false)
         {
             try
             {
