@@ -112,17 +112,20 @@ namespace BraraTor.Tests.App
         public async Task ARefusedSubmissionGetsATicketIsOverwrittenOrIsDiscardedToTheDrafts()
         {
             var customers = new[] { SubmitTests.NewCustomer(), SubmitTests.NewCustomer() };
-            // Someone else changes order 1 meanwhile: the server refuses both changes (whenever the
-            // background service's tick sends them).
-            lock (app.Server.Store.Sync)
-                app.Server.Store.Records[2].Single(r => Equals(r["ID"], 1))["Notes"] = "Changed " + DateTime.Now.Ticks;
+            // The server is down while both are queued, so the background service's tick sends neither.
             foreach (var customer in customers)
             {
                 await SubmitTests.OnPage(app, "Orders", "NEW ORDER");
                 await SubmitTests.FillOrder(customer, "12");
                 await Screen.Type("orderNo", "1");
+                if (customer == customers[0])
+                    app.Server.Stop();
                 await SubmitTests.TapForToast("laterButton", "Now waiting for submission");
             }
+            // Someone else changes order 1 meanwhile: the server refuses both changes.
+            lock (app.Server.Store.Sync)
+                app.Server.Store.Records[2].Single(r => Equals(r["ID"], 1))["Notes"] = "Changed " + DateTime.Now.Ticks;
+            app.Server.Restart();
             int queued = await SyncPageFromTheForm();
             await Screen.Tap("buttonSyncId");
             await AppFixture.WaitFor(() => Host.Invoke(() => DataContext.GetInstance().PendingSubmissions["Miscellaneous"].Count(p => p.HasFatalError) >= 2), "the refusals");
