@@ -156,7 +156,7 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitForView("Sync");
             await Screen.Tap("Sync");
             await AppFixture.WaitForPage("Sync");
-            Assert.Equal(queued - 2, await Queued());
+            await AppFixture.WaitFor(async () => await Queued() == queued - 2, "the two to leave the queue");
         }
     }
 }
