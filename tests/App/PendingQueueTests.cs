@@ -81,10 +81,13 @@ namespace BraraTor.Tests.App
             await SubmitTests.FillOrder(customer, "6");
             await SubmitTests.TapForToast("laterButton", "Now waiting for submission");
 
-            // What MiracleBackgroundService does at each tick.
-            await AppController.GetInstance().BackgroundServicePing();
-            lock (app.Server.Store.Sync)
-                Assert.Single(app.Server.Store.Records[2], r => Equals(r.GetValueOrDefault("Customer"), customer));
+            // What MiracleBackgroundService does at each tick (a ping while its own tick runs returns at once).
+            await AppFixture.WaitFor(async () =>
+            {
+                await AppController.GetInstance().BackgroundServicePing();
+                lock (app.Server.Store.Sync)
+                    return app.Server.Store.Records[2].Count(r => Equals(r.GetValueOrDefault("Customer"), customer)) == 1;
+            }, "the order on the server");
         }
 
         /// <summary>From the queue, the refused submission in row n: its details, then its Resolve Problem page.</summary>
