@@ -138,7 +138,7 @@ namespace BraraTor.Droid.UI.Renderers
         /// <summary>
         /// Chooses the handler by source type. Any other type gives null.
         /// </summary>
-        private static IImageSourceHandler GetHandler(ImageSource source)
+        internal static IImageSourceHandler GetHandler(ImageSource source)
         {
             IImageSourceHandler returnValue = null;
 

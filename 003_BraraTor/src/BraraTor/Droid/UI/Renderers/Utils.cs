@@ -1,32 +1,16 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using AImageSourceHandler = Xamarin.Forms.Platform.Android.FileImageSourceHandler;
 
 namespace BraraTor.Droid.UI.Renderers
 {
     public static class Utils
     {
         /// <summary>
-        /// Chooses the handler by source type. Any other type gives null.
+        /// The page renderer's choice of handler by source type.
         /// </summary>
         public static IImageSourceHandler GetHandler(this ImageSource source)
         {
-            IImageSourceHandler returnValue = null;
-
-            if (source is UriImageSource)
-            {
-                returnValue = new ImageLoaderSourceHandler();
-            }
-            else if (source is FileImageSource)
-            {
-                returnValue = new AImageSourceHandler();
-            }
-            else if (source is StreamImageSource)
-            {
-                returnValue = new StreamImagesourceHandler();
-            }
-
-            return returnValue;
+            return MiracleContentPageRenderer.GetHandler(source);
         }
 
         /// <summary>
