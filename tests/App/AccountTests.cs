@@ -51,6 +51,11 @@ namespace BraraTor.Tests.App
         public async Task ARegisteredUserLogsIn()
         {
             await AppSteps.LoggedOut(app);
+            // The login page is the root of a navigation page: back from Register returns to it.
+            await Screen.Tap("registerLink");
+            await AppFixture.WaitForView("registerButton");
+            await Screen.Back();
+            await AppFixture.WaitForView("loginButton");
             await Screen.Tap("registerLink");
             await AppFixture.WaitForView("registerButton");
             await Screen.Type("regFirstName", "Carl");
@@ -80,6 +85,16 @@ namespace BraraTor.Tests.App
             await Screen.Tap("forgotButton");
             await Toast(shown, "new password has been sent to fred@example.org");
             Assert.Contains(app.Server.Store.Outbox, m => m.To == "fred@example.org" && m.Body.EndsWith(user.Password));
+            // The action ends (its button comes back) once its toast has gone; back then returns to the login page.
+            var button = (Xamarin.Forms.Button)await Screen.Find("forgotButton");
+            await AppFixture.WaitFor(() => Host.Invoke(() => button.IsEnabled), "the action to end");
+            await Screen.Back();
+            await AppFixture.WaitForView("loginButton");
+            await Screen.Type("username", "fred");
+            await Screen.Type("password", user.Password);
+            await Screen.Tap("loginButton");
+            await AppSteps.CategoryPage(app);
+            Assert.Equal("fred", AppSteps.User());
         }
 
         [Fact]
