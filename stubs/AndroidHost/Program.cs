@@ -2,7 +2,8 @@
 // application's OnCreate, then the launcher activity, SplashActivity, which starts MainActivity), and lets a
 // person use the shown page from the terminal. The app's own Console output goes to logcat, as on Android.
 //   tap <id>  type <id> <text>  choose <n>  pull <id>  open <notification>  back  quit
-// <id> is an AutomationId, a toolbar item or a text shown; "list#n" (or "#n") is row n of a list.
+// <id> is an AutomationId, a toolbar item or a text shown; "list#n" (or "#n") is row n of a list, "list#n/<id>" a view
+// in it, "list#" (or "#") the list.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,12 +1,14 @@
 // Stands in for the Android host: the device's screen as a person reads it and works it with a finger and the
 // keyboard, on the stand-in's UI thread (Android.StandIn.Host). Each act takes the path a device's renderer
-// takes: a button's SendClicked, a list's NotifyRowTapped, an entry's Text and Completed, a gesture's SendTapped.
+// takes: a button's SendClicked, a list's NotifyRowTapped, an entry's Text and Completed, a gesture's SendTapped,
+// a segment's SelectedValue(s), a pager title's SelectedPage.
 // The host program (Program.cs) and the app tests (tests/App) act through it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using BraraTor.UI.Controls;
 using Xamarin.Forms;
 
 namespace Android.StandIn
@@ -45,7 +47,8 @@ namespace Android.StandIn
         });
 
         /// <summary>The view with this AutomationId (else the toolbar item, else the view, with this text) on the
-        /// shown page; "list#n" (or "#n" for the first list) is row n of a list.</summary>
+        /// shown page; "list#n" (or "#n" for the first list) is row n of a list, "list#n/id" the view id in that
+        /// row, "list#" (or "#") the list.</summary>
         public static Task<Element> Find(string id) => Host.Invoke(() => FindOnUi(id));
 
         /// <summary>A finger on the view: the innermost button, switch, tappable view or list row under it answers.</summary>
@@ -81,7 +84,8 @@ namespace Android.StandIn
         });
 
         /// <summary>The keyboard: an entry or editor gets the text and then Done (Completed); a picker, date or time
-        /// picker gets the item or value picked.</summary>
+        /// picker gets the item or value picked; a segmented control's segment is clicked; a pager shows the page
+        /// of that title.</summary>
         public static Task Type(string id, string text) => Host.Invoke(() =>
         {
             switch (Usable(id))
@@ -108,15 +112,35 @@ namespace Android.StandIn
                 case TimePicker time:
                     time.Time = TimeSpan.Parse(text);
                     break;
+                case MiracleSegmentedControl segments:
+                    var items = new List<MiracleSegmentedControl.SegmentItem>();
+                    segments.GetItems(items);
+                    var value = (items.FirstOrDefault(i => i.Display == text) ?? throw new ArgumentException(id + " has no segment " + text)).Value;
+                    // As the renderer's click: a segment not chosen is chosen (alone, unless MultiSelect), a chosen one is let go.
+                    var chosen = segments.MultiSelect ? segments.SelectedValues?.ToList() ?? new List<object>() : new List<object> { segments.SelectedValue };
+                    if (!chosen.Remove(value))
+                    {
+                        if (!segments.MultiSelect)
+                            chosen.Clear();
+                        chosen.Add(value);
+                    }
+                    segments.SelectedValue = chosen.LastOrDefault();
+                    segments.SelectedValues = chosen.Count > 0 ? chosen : null;
+                    break;
+                case MiraclePagerView pager:
+                    int page = pager.Titles.IndexOf(text);
+                    pager.SelectedPage = page >= 0 ? page : throw new ArgumentException(id + " has no page " + text);
+                    break;
                 default:
                     throw new InvalidOperationException("no keyboard for " + id);
             }
         });
 
-        /// <summary>Pull to refresh on a list.</summary>
+        /// <summary>Pull to refresh on a list (or the list of a row).</summary>
         public static Task Pull(string id) => Host.Invoke(() =>
         {
-            if (!(Usable(id) is ListView list) || !list.IsPullToRefreshEnabled)
+            var target = Usable(id);
+            if (!(((target as Cell)?.Parent ?? target) is ListView list) || !list.IsPullToRefreshEnabled)
                 throw new InvalidOperationException(id + " does not refresh");
             ((IListViewController)list).SendRefreshing();
         });
@@ -157,10 +181,12 @@ namespace Android.StandIn
             if (page == null)
                 return null;
             int hash = id.LastIndexOf('#');
-            if (hash >= 0 && int.TryParse(id.Substring(hash + 1), out int row))
+            var inRow = id.Substring(hash + 1).Split(new[] { '/' }, 2);
+            if (hash >= 0 && (int.TryParse(inRow[0], out int row) || id.EndsWith("#")))
             {
                 var list = Walk(page).OfType<ListView>().FirstOrDefault(l => hash == 0 || l.AutomationId == id.Substring(0, hash));
-                return list == null ? null : Rows(list).ElementAtOrDefault(row);
+                var cell = list == null || id.EndsWith("#") ? null : Rows(list).ElementAtOrDefault(row);
+                return id.EndsWith("#") ? list : cell == null || inRow.Length == 1 ? cell : Walk(cell).FirstOrDefault(e => e.AutomationId == inRow[1]);
             }
             return Walk(page).FirstOrDefault(e => e.AutomationId == id)
                 ?? (Element)Toolbar(page).FirstOrDefault(t => t.AutomationId == id || t.Text == id)
@@ -175,6 +201,7 @@ namespace Android.StandIn
             yield return element;
             var children = element is ListView list ? Rows(list)
                 : element is ViewCell cell ? new Element[] { cell.View }
+                : element is MiraclePagerView pager ? new Element[] { pager.Children.ElementAtOrDefault(pager.SelectedPage) }
                 : ((IElementController)element).LogicalChildren;
             foreach (var child in children.Where(c => c != null).ToList())
                 foreach (var shown in Walk(child))
@@ -210,6 +237,11 @@ namespace Android.StandIn
                 case Switch toggle: return toggle.IsToggled ? "on" : "off";
                 case CheckBox box: return box.IsChecked ? "checked" : "unchecked";
                 case TextCell cell: return (cell.Text + " " + cell.Detail).Trim();
+                case MiraclePagerView pager: return string.Join(" | ", pager.Titles.Select((t, i) => i == pager.SelectedPage ? "*" + t : t));
+                case MiracleSegmentedControl segments:
+                    var items = new List<MiracleSegmentedControl.SegmentItem>();
+                    segments.GetItems(items);
+                    return string.Join(" | ", items.Select(i => (segments.MultiSelect ? segments.SelectedValues?.Contains(i.Value) == true : Equals(i.Value, segments.SelectedValue)) ? "*" + i.Display : i.Display));
             }
             return element.GetType().GetProperty("Text")?.GetValue(element) as string;
         }

@@ -55,13 +55,6 @@ namespace BraraTor.Tests.App
         static Task WaitForRows(params string[] rows) =>
             AppFixture.WaitFor(async () => (await Rows()).SequenceEqual(rows), "the rows " + string.Join(", ", rows));
 
-        /// <summary>Pulls the first list shown, as a finger does.</summary>
-        static async Task Pull()
-        {
-            var row = await Screen.Find("#0");
-            await Host.Invoke(() => ((IListViewController)row.Parent).SendRefreshing());
-        }
-
         [Fact]
         public async Task TheUsersCategoriesOpenTheirPagesAndTheSearchFindsForms()
         {
@@ -99,21 +92,21 @@ namespace BraraTor.Tests.App
             {
                 await AppSteps.LoggedIn(app, "anna", "anna123");
                 store.Change(a => a.appCategories.Add(reports), reports, reports.pages[0]);
-                await Pull();
+                await Screen.Pull("#");
                 await WaitForRows("Orders", "Documents", "Account", "Reports");
 
                 await Screen.Tap("Reports");
                 await WaitForRows("NEW TASK");
                 store.Change(a => reports.pages.Add(orders), orders);
-                await Pull();
+                await Screen.Pull("#");
                 await WaitForRows("NEW TASK", "ORDERS");
                 store.Change(a => reports.pages.RemoveAt(0));
-                await Pull();
+                await Screen.Pull("#");
                 await WaitForRows("ORDERS");
 
                 await Home(app);
                 store.Change(a => a.appCategories.Remove(reports));
-                await Pull();
+                await Screen.Pull("#");
                 await WaitForRows("Orders", "Documents", "Account");
             }
             finally

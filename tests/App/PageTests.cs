@@ -49,9 +49,12 @@ namespace BraraTor.Tests.App
             Assert.Contains(await View<MiracleEntry>("contactPhone"), (await View<MiracleStackLayout>("contact")).Children);
             var pager = await View<MiraclePagerView>("help");
             Assert.Equal(new[] { "Products", "Terms" }, pager.Titles);
-            var products = Assert.IsType<MiracleListView>(pager.Children[0]);
+            var products = await View<MiracleListView>("productList");
             Assert.Equal(new[] { "Apples", "Pears", "Plums" }, await Host.Invoke(() =>
                 ((ITemplatedItemsView<Cell>)products).TemplatedItems.Select(c => ((Label)((ViewCell)c).View).Text).ToList()));
+            await Screen.Type("help", "Terms");
+            Assert.Equal("Orders placed before noon are delivered the next day.", (await View<MiracleLabel>("terms")).Text);
+            Assert.Null(await Screen.Find("productList"));
 
             // Not preloaded: the page's controls come with getPageMetaData when it opens.
             Assert.Equal("Documents", (await SubmitTests.OnPage(app, "Documents", "DOCUMENTS")).Title);

@@ -104,6 +104,7 @@ namespace BraraTor.Tests.App
             await OnPage(app, "Orders", "NEW ORDER");
             string customer = NewCustomer();
             await FillOrder(customer, "5");
+            await Screen.Type("payment", "Card");
             await TapForToast("draftButton", "Draft saved Successfully");
 
             await OnPage(app, "Account", "MY ACCOUNT");
@@ -117,6 +118,7 @@ namespace BraraTor.Tests.App
             await Screen.Tap("#0");
             await AppFixture.WaitFor(async () => (await Screen.Find("customer") as Entry)?.Text == customer, "the draft's values");
             Assert.Equal("5", ((Entry)await Screen.Find("quantity")).Text);
+            Assert.Equal("Card", ((BraraTor.UI.Controls.MiracleSegmentedControl)await Screen.Find("payment")).SelectedValue);
             await Screen.Back();
             await AppFixture.WaitForPage("Drafts");
 

@@ -40,10 +40,10 @@ namespace BraraTor.Tests.App
                     if (cell == null)
                         return null;
                     if (await Host.Invoke(() => cell.View.Descendants().OfType<Label>().Any(l => l.Text == text)))
-                        return cell;
+                        return await Screen.Find(list + "#" + i + "/" + id) != null ? list + "#" + i + "/" + id : null;
                 }
             }, "the row " + text);
-            await Host.Invoke(() => ((IButtonController)row.View.Descendants().OfType<Button>().First(b => b.AutomationId == id)).SendClicked());
+            await Screen.Tap(row);
         }
 
         /// <summary>The customers of the orders the app holds.</summary>
