@@ -641,7 +641,8 @@ namespace MMPServer
                 FirstName = user.FirstName,
                 LastName = user.LastName,
                 LoginToken = token ?? store.OpenSession(user, out expires),
-                LoginTokenExpireTime = expires
+                LoginTokenExpireTime = expires,
+                roles = user.Roles.Select(r => new UserRole { name = r }).ToList()
             };
         }
 

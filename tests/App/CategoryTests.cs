@@ -86,6 +86,36 @@ namespace BraraTor.Tests.App
         }
 
         [Fact]
+        public async Task TheRolesOfTheLoginShowTheAdminsCategoryAlsoAfterAnOfflineLogin()
+        {
+            await AppSteps.LoggedIn(app, "ben", "ben123");
+            await WaitForRows("Orders", "Documents", "Account", "Administration");
+            await Screen.Tap("Administration");
+            await WaitForRows("ORDERS");
+            await Screen.Tap("ORDERS");
+            Assert.IsType<MiracleDynamicContentPage>(await AppFixture.WaitForPage("Orders"));
+            await AppFixture.WaitForView("orderList");
+
+            await AppSteps.LoggedOut(app);
+            Host.AirplaneMode = true;
+            try
+            {
+                await Screen.Type("username", "ben");
+                await Screen.Type("password", "ben123");
+                await Screen.Tap("loginButton");
+                await AppSteps.CategoryPage(app);
+                await WaitForRows("Orders", "Documents", "Account", "Administration");
+            }
+            finally
+            {
+                Host.AirplaneMode = false;
+            }
+
+            await AppSteps.LoggedIn(app, "anna", "anna123");
+            await WaitForRows("Orders", "Documents", "Account");
+        }
+
+        [Fact]
         public async Task PullingAListBringsTheCategoriesAndPagesAddedAndRemovedOnTheServer()
         {
             var reports = new Contract.AppCategory

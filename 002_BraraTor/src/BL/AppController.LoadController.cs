@@ -824,6 +824,7 @@ namespace BraraTor.BL
             loggedInUser.IsRetained = connectorSubmitDataSource.IsPersistent;
             loggedInUser.IsAnonymous = false;
             loggedInUser.LoginTokenExpireTime = loginInfo.LoginTokenExpireTime.Value;
+            loggedInUser.Roles = loginInfo.roles?.Select(role => new UserRoleDO(role, loggedInUser.AppID, loggedInUser.LoginID)).ToList();
 
             await db.SaveUser(loggedInUser);
         }

@@ -589,6 +589,8 @@ namespace BraraTor.MMPServiceClient {
         
         private string UserNameField;
         
+        private System.Collections.Generic.List<BraraTor.MMPServiceClient.UserRole> rolesField;
+        
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string FirstName {
             get {
@@ -650,6 +652,19 @@ namespace BraraTor.MMPServiceClient {
                 if ((object.ReferenceEquals(this.UserNameField, value) != true)) {
                     this.UserNameField = value;
                     this.RaisePropertyChanged("UserName");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Collections.Generic.List<BraraTor.MMPServiceClient.UserRole> roles {
+            get {
+                return this.rolesField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.rolesField, value) != true)) {
+                    this.rolesField = value;
+                    this.RaisePropertyChanged("roles");
                 }
             }
         }
