@@ -142,11 +142,41 @@ namespace BraraTor.Tests.App
             await Screen.Back();
         }
 
+        /// <summary>From the category list, opens the page and waits until it shows as it did before (if it did);
+        /// gives what it shows.</summary>
+        static async Task<string> Visit(string category, string page, string row, string before)
+        {
+            await Screen.Tap(category);
+            await AppFixture.WaitForView(page);
+            await Screen.Tap(page);
+            await AppFixture.WaitForView(row);
+            return await AppFixture.WaitFor(async () => await Screen.Render() is string now && (before == null || now == before) ? now : null, page + " as at its first visit");
+        }
+
+        static async Task BackToCategories(string page)
+        {
+            await Screen.Back();
+            await AppFixture.WaitForView(page);
+            await Screen.Back();
+            await AppFixture.WaitForView("Orders");
+        }
+
         [Fact]
         public async Task ADocumentIsDownloadedAndOpenedInAViewer()
         {
             await Loaded(app, "Documents");
-            await OnPage(app, "Documents", "DOCUMENTS", "documentList#0");
+            await Loaded(app, "Orders");
+            // A list page shows the same rows at each visit (its first visit's destroyed definition is not reused).
+            await AppSteps.CategoryPage(app);
+            string orders = null, documents = null;
+            for (int visit = 1; visit <= 3; visit++)
+            {
+                if (visit > 1)
+                    await BackToCategories("DOCUMENTS");
+                orders = await Visit("Orders", "ORDERS", "orderList#0", orders);
+                await BackToCategories("ORDERS");
+                documents = await Visit("Documents", "DOCUMENTS", "documentList#0", documents);
+            }
             int opened = Host.OutsideIntents.Count;
             await Screen.Tap("documentList#0");
             var intent = await AppFixture.WaitFor(() => Task.FromResult(Host.OutsideIntents.Skip(opened).FirstOrDefault()), "the viewer");

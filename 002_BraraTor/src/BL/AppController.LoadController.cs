@@ -540,6 +540,10 @@ namespace BraraTor.BL
                 {
                     e.Context.SubmissionDO.Editing = false;
                 }
+                // The destroyed page's controls let go of their definitions' data (ControlDO.OnDestroy),
+                // so its next visit loads the definition again rather than taking it from pageCache.
+                if (e.Context.PageDO != null)
+                    pageCache.Remove(e.Context.PageDO.PageID);
             }
             catch (Exception ex)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using BraraTor.Data;
 using BraraTor.Data.Bindings;
@@ -24,6 +25,9 @@ namespace BraraTor.UI.Pages.Dynamic
 
         private readonly List<KeyValuePair<ControlDO, View>> renderedControls = new List<KeyValuePair<ControlDO, View>>();
         private bool renderCompleted;
+        // The metadata's page holds the controls' definitions (a preloaded or downloaded page): they render
+        // the page at each visit.
+        private readonly bool sharedDefinition;
 
         public event EventHandler<PageEventArgs> SaveDraftButton;
         public event EventHandler<PageEventArgs> RenderComplete;
@@ -38,6 +42,8 @@ namespace BraraTor.UI.Pages.Dynamic
         public MiracleDynamicContentPage(AppMetaDataDO metaData, PageDO pageDO, PageContext lastPageContext, PageContext context)
         {
             PageDO = pageDO;
+            sharedDefinition = (metaData.AppPages ?? new List<AppPageDO>()).Concat(new AppPageDO[] { metaData.LoginPage })
+                .Any(p => p?.Children?.Any(page => page.PageLayouts == pageDO.PageLayouts) == true);
             PageID = pageDO.PageID.ToString();
             AppID = context.AppID.ToString();
             Title = pageDO.PageTitle;
@@ -144,8 +150,12 @@ namespace BraraTor.UI.Pages.Dynamic
             base.OnDestroy();
             try
             {
+                // A shared definition keeps its controls' data (ControlDO.OnDestroy lets go of it) for the next visit.
                 foreach (var control in renderedControls)
-                    control.Key.OnDestroy(control.Value, PageContext);
+                    if (sharedDefinition)
+                        control.Key.OnDisappearing(control.Value, PageContext);
+                    else
+                        control.Key.OnDestroy(control.Value, PageContext);
             }
             catch (Exception ex)
             {
