@@ -1,7 +1,7 @@
 // Stands in for the MMP service: the program that serves it on 127.0.0.1. The SOAP service sits at
 // the address 002's AppConfig.xml names (InstanceUrl, /MMPServices/v1/Service.svc) and beside it
 // the plain HTTP endpoints the client calls: FileUpload, Document and the notification API.
-//   dotnet run --project stubs/MMPServer [--urls http://127.0.0.1:5080] [--data <folder>]
+//   dotnet run --project stubs/MMPServer [--urls http://127.0.0.1:5080] [--data <folder>] [--state <folder>]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,13 +45,14 @@ namespace MMPServer
         }
 
         /// <summary>
-        /// Serves the data folder's state on 127.0.0.1:port (0: a free port) until disposed.
+        /// Serves the data folder's state (or the state folder's, once saved there) on 127.0.0.1:port (0: a free
+        /// port) until disposed.
         /// </summary>
-        public static MMPServerHost Start(string dataFolder, int port)
+        public static MMPServerHost Start(string dataFolder, int port, string stateFolder = null)
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.WebHost.UseUrls("http://127.0.0.1:" + port);
-            return Start(builder, dataFolder);
+            return Start(builder, dataFolder, stateFolder);
         }
 
         public static void Main(string[] args)
@@ -60,16 +61,16 @@ namespace MMPServer
             if (builder.Configuration["urls"] == null)
                 builder.WebHost.UseUrls(DefaultUrl);
             string data = builder.Configuration["data"] ?? DefaultDataFolder;
-            using (var host = Start(builder, data))
+            using (var host = Start(builder, data, builder.Configuration["state"]))
             {
                 Console.WriteLine("MMP service stand-in: " + host.BaseUrl + "/MMPServices/v1/Service.svc (app code " + host.Store.App.app.appCode + ", data " + data + ")");
                 host.app.WaitForShutdown();
             }
         }
 
-        static MMPServerHost Start(WebApplicationBuilder builder, string dataFolder)
+        static MMPServerHost Start(WebApplicationBuilder builder, string dataFolder, string stateFolder)
         {
-            var store = MMPStore.Load(dataFolder);
+            var store = MMPStore.Load(dataFolder, stateFolder);
             return new MMPServerHost(Serve(builder, store), store);
         }
 
@@ -80,6 +81,9 @@ namespace MMPServer
             builder.Services.AddSoapCore();
             builder.Services.AddSingleton<IMMPService>(new MMPService(store));
             var app = builder.Build();
+            // With a state folder, the state is written there before each answer goes out.
+            if (store.StateFolder != null)
+                app.Use((context, next) => { context.Response.OnStarting(() => { store.Save(); return Task.CompletedTask; }); return next(context); });
             ((IApplicationBuilder)app).UseSoapEndpoint<IMMPService>("/MMPServices/v1/Service.svc", new SoapEncoderOptions(), SoapSerializer.DataContractSerializer);
             app.MapPost("/MMPServices/{version}/FileUpload", context => Upload(context, store));
             app.MapGet("/MMPServices/{version}/Document", context => Document(context, store));

@@ -1,6 +1,7 @@
 // Stands in for the MMP service: its state. Read once from the data folder (plain JSON, into the
 // client's own contract classes where one exists) and then kept in memory; every answer of the
-// service and of the HTTP endpoints is computed from it.
+// service and of the HTTP endpoints is computed from it. With a state folder, it is read from there
+// when that holds a saved state, and written back there (Save) after each request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +9,7 @@ using System.Linq;
 using BraraTor.Data.Models;
 using BraraTor.MMPServiceClient;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
@@ -69,13 +71,21 @@ namespace MMPServer
         public DateTime MetaDataModified { get; private set; }
         public DateTime RecordsModified { get; set; }
 
-        public static MMPStore Load(string dataFolder)
+        /// <summary>
+        /// Where Save writes the state, or null: kept in memory only.
+        /// </summary>
+        public string StateFolder { get; private set; }
+
+        public static MMPStore Load(string dataFolder, string stateFolder = null)
         {
-            var store = new MMPStore();
+            var store = new MMPStore { StateFolder = stateFolder };
             store.App = ReadJson<AppMetaData>(dataFolder, "app.json");
             // The login page is written once, in appPages; loginPage names it by its appPageID.
             int loginPageID = store.App.loginPage.appPageID;
             store.App.loginPage = store.App.appPages.OfType<ContentPage>().First(p => p.appPageID == loginPageID);
+            // The rest comes from the state folder when Save has written it there (users.json goes last).
+            if (stateFolder != null && File.Exists(Path.Combine(stateFolder, "users.json")))
+                dataFolder = stateFolder;
             store.Users = ReadJson<List<MMPUser>>(dataFolder, "users.json");
             store.Tasks = ReadJson<List<MMPTask>>(dataFolder, "tasks.json");
             store.Notifications = ReadJson<List<Notification>>(dataFolder, "notifications.json");
@@ -91,8 +101,15 @@ namespace MMPServer
             string documents = Path.Combine(dataFolder, "documents");
             if (Directory.Exists(documents))
             {
-                foreach (var file in Directory.GetFiles(documents))
-                    store.Documents[Path.GetFileName(file)] = File.ReadAllBytes(file);
+                foreach (var file in Directory.GetFiles(documents, "*", SearchOption.AllDirectories))
+                    store.Documents[Path.GetRelativePath(documents, file)] = File.ReadAllBytes(file);
+            }
+            if (File.Exists(Path.Combine(dataFolder, "sessions.json")))
+            {
+                foreach (var session in ReadJson<Dictionary<string, JObject>>(dataFolder, "sessions.json"))
+                    store.sessions[session.Key] = (store.FindUser((string)session.Value["User"]), (DateTime)session.Value["Expires"]);
+                foreach (var device in ReadJson<List<JObject>>(dataFolder, "devices.json"))
+                    store.Devices.Add((device["Device"].ToObject<DeviceInstance>(), (string)device["UserName"], (bool)device["Active"]));
             }
             store.MetaDataModified = store.RecordsModified = store.App.timeStamp;
             foreach (var item in store.App.appCategories.Cast<object>()
@@ -104,6 +121,38 @@ namespace MMPServer
             foreach (var page in store.AllPages())
                 store.added[page] = store.modified[page] = page.timeStamp;
             return store;
+        }
+
+        /// <summary>
+        /// Writes the state to the state folder in the JSON that Load reads (app.json stays the data folder's).
+        /// </summary>
+        public void Save()
+        {
+            lock (Sync)
+            {
+                var serializer = JsonSerializer.Create(JsonSettings);
+                serializer.Formatting = Formatting.Indented;
+                serializer.Converters.Add(new StringEnumConverter());
+                void Write(string file, object value)
+                {
+                    using (var writer = File.CreateText(Path.Combine(StateFolder, file)))
+                        serializer.Serialize(writer, value);
+                }
+                Directory.CreateDirectory(StateFolder);
+                foreach (var document in Documents)
+                {
+                    string file = Path.Combine(StateFolder, "documents", document.Key);
+                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    File.WriteAllBytes(file, document.Value);
+                }
+                Write("records.json", Records.ToDictionary(r => FindEntity(r.Key).entityName, r => r.Value));
+                Write("tasks.json", Tasks);
+                Write("notifications.json", Notifications);
+                Write("push.json", PushMessages);
+                Write("sessions.json", sessions.ToDictionary(s => s.Key, s => new { User = s.Value.User.Login, s.Value.Expires }));
+                Write("devices.json", Devices.Select(d => new { d.Device, d.UserName, d.Active }));
+                Write("users.json", Users);
+            }
         }
 
         /// <summary>

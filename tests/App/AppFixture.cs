@@ -68,7 +68,7 @@ namespace BraraTor.Tests.App
 
         public AppFixture()
         {
-            Server = MMPServerHost.Start(MMPServerHost.DefaultDataFolder, port);
+            Server = MMPServerHost.Start(MMPServerHost.DefaultDataFolder, port, Path.Combine(Host.Home, "mmpserver"));
             application = Host.Invoke(() => new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer)).Result;
             Host.Start(application);
             FirstPage = Started().Result;

@@ -1,3 +1,5 @@
+extern alias mmpserver;
+
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +9,7 @@ using Android.StandIn;
 using BraraTor.BL;
 using BraraTor.Data.Bindings;
 using Xunit;
+using mmpserver::MMPServer;
 
 namespace BraraTor.Tests.App
 {
@@ -71,6 +74,9 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitFor(async () => await Queued() == before - 1, "the queue to drop");
             lock (app.Server.Store.Sync)
                 Assert.Single(app.Server.Store.Records[2], r => Equals(r.GetValueOrDefault("Customer"), customer));
+            // A server started again from its state folder (as start.sh's next run) still has the order.
+            lock (app.Server.Store.Sync)
+                Assert.Single(MMPStore.Load(MMPServerHost.DefaultDataFolder, app.Server.Store.StateFolder).Records[2], r => Equals(r.GetValueOrDefault("Customer"), customer));
         }
 
         [Fact]
