@@ -38,8 +38,8 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitFor(() => Task.FromResult(Host.Toasts.Skip(shown).Any(t => t.Contains("settings have been saved"))), "the saved toast");
             await app.Restart();
             await OpenSettings(app);
-            var region = (MiracleEntry)await Screen.Find("region");
-            Assert.Equal("South", await Host.Invoke(() => region.Text));
+            // The page shows the settings it was made with, then again once their stored values are loaded.
+            await AppFixture.WaitFor(async () => await Screen.Find("region") is MiracleEntry region && await Host.Invoke(() => region.Text == "South"), "the saved region", 10);
         }
 
         [Fact]
