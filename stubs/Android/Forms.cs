@@ -1,7 +1,8 @@
 // Stands in for the Android host: Xamarin.Forms.Platform.Android's Forms (Init), FormsApplicationActivity and
 // Platform, with the platform services that Xamarin.Forms needs to run (Device.PlatformServices: the UI thread
 // of Android.StandIn.Host, timers, sizes) and the platform's part in showing pages: the shown page is laid
-// out on the screen and told that it appears, and page alerts and action sheets become AlertDialogs.
+// out on the screen and told that it appears, each element of it gets its renderer (CreateRendererWithContext),
+// disposed when the element or its page goes, and page alerts and action sheets become AlertDialogs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,15 +28,17 @@ namespace Xamarin.Forms
         public static void Init(AContext activity, global::Android.OS.Bundle bundle)
         {
             Context = activity;
-            if (IsInitialized)
-                return;
-            Device.PlatformServices = new Platform.Android.PlatformServices();
-            Device.Info = new Platform.Android.ScreenInfo();
-            Device.SetIdiom(TargetIdiom.Phone);
-            DependencyService.RegisterSingleton<ISystemResourcesProvider>(new Platform.Android.SystemResources());
+            if (!IsInitialized)
+            {
+                Device.PlatformServices = new Platform.Android.PlatformServices();
+                Device.Info = new Platform.Android.ScreenInfo();
+                Device.SetIdiom(TargetIdiom.Phone);
+                DependencyService.RegisterSingleton<ISystemResourcesProvider>(new Platform.Android.SystemResources());
+                Platform.Android.Platform.SubscribePopups();
+                IsInitialized = true;
+            }
+            // Each init registers the renderers exported by the assemblies loaded by then (the app's, when its activity inits).
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
-            Platform.Android.Platform.SubscribePopups();
-            IsInitialized = true;
         }
     }
 }
@@ -250,20 +253,50 @@ namespace Xamarin.Forms.Platform.Android
             return renderer;
         }
 
+        /// <summary>The renderer that the platform made for an element it shows, kept with the element.</summary>
+        public static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null);
+
+        public static IVisualElementRenderer GetRenderer(VisualElement bindable) => (IVisualElementRenderer)bindable.GetValue(RendererProperty);
+
+        public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value) => bindable.SetValue(RendererProperty, value);
+
+        /// <summary>The element and the elements inside it that have no renderer get one.</summary>
+        internal static void Render(Element element)
+        {
+            if (element is VisualElement visual && GetRenderer(visual) == null)
+                SetRenderer(visual, CreateRendererWithContext(visual, Forms.Context));
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                Render(child);
+        }
+
+        /// <summary>The renderers of the element and of the elements inside it are disposed.</summary>
+        internal static void Unrender(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                Unrender(child);
+            if (element is VisualElement visual && GetRenderer(visual) is IVisualElementRenderer renderer)
+            {
+                renderer.Dispose();
+                SetRenderer(visual, null);
+            }
+        }
+
         internal static void Show(Application application)
         {
             if (app != null)
             {
                 app.PropertyChanged -= MainPageChanged;
+                app.PropertyChanging -= MainPageChanging;
                 app.ModalPushed -= Changed;
-                app.ModalPopped -= Changed;
+                app.ModalPopped -= Popped;
                 app.DescendantAdded -= Added;
                 app.DescendantRemoved -= Removed;
             }
             app = application;
             app.PropertyChanged += MainPageChanged;
+            app.PropertyChanging += MainPageChanging;
             app.ModalPushed += Changed;
-            app.ModalPopped += Changed;
+            app.ModalPopped += Popped;
             app.DescendantAdded += Added;
             app.DescendantRemoved += Removed;
             Enable(app);
@@ -275,12 +308,16 @@ namespace Xamarin.Forms.Platform.Android
             if (app != application)
                 return;
             app.PropertyChanged -= MainPageChanged;
+            app.PropertyChanging -= MainPageChanging;
             app.ModalPushed -= Changed;
-            app.ModalPopped -= Changed;
+            app.ModalPopped -= Popped;
             app.DescendantAdded -= Added;
             app.DescendantRemoved -= Removed;
             app = null;
             shown?.SendDisappearing();
+            foreach (var modal in application.NavigationProxy.ModalStack)
+                Unrender(modal);
+            Unrender(application);
             shown = null;
             shownLeaf = null;
         }
@@ -291,12 +328,29 @@ namespace Xamarin.Forms.Platform.Android
                 Host.Post(Refresh);
         }
 
+        /// <summary>The main page that another replaces goes: its renderers are disposed.</summary>
+        static void MainPageChanging(object sender, PropertyChangingEventArgs e)
+        {
+            if (e.PropertyName == nameof(Application.MainPage) && app.MainPage != null)
+                Unrender(app.MainPage);
+        }
+
         static void Changed(object sender, EventArgs e) => Host.Post(Refresh);
+
+        static void Popped(object sender, ModalPoppedEventArgs e)
+        {
+            Unrender(e.Modal);
+            Host.Post(Refresh);
+        }
 
         static void Added(object sender, ElementEventArgs e)
         {
             if (e.Element is VisualElement visual)
+            {
                 visual.IsPlatformEnabled = true;
+                if (visual.Parent is VisualElement parent && GetRenderer(parent) != null)
+                    Render(visual);
+            }
             Host.Post(Refresh);
         }
 
@@ -309,6 +363,7 @@ namespace Xamarin.Forms.Platform.Android
                 shownLeaf = null;
                 ((Page)e.Element).SendDisappearing();
             }
+            Unrender(e.Element);
             Host.Post(Refresh);
         }
 
@@ -338,6 +393,7 @@ namespace Xamarin.Forms.Platform.Android
                 if (top != null)
                 {
                     Enable(top);
+                    Render(top);
                     top.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
                     top.SendAppearing();
                 }

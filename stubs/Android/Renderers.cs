@@ -4,7 +4,10 @@
 // (OnElementChanged, OnElementPropertyChanged) and holds its native control; the stock renderers copy the
 // element's text into it; nothing is drawn.
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms.Platform.Android;
@@ -230,11 +233,46 @@ namespace Xamarin.Forms.Platform.Android
         protected override ImageView CreateNativeControl() => new ImageView(Context);
     }
 
+    /// <summary>Makes the list's rows: the view of each row gets its renderer, and lets go of it when the row goes.</summary>
     public class ListViewRenderer : ViewRenderer<ListView, global::Android.Widget.ListView>
     {
+        List<View> rows = new List<View>();
+
         public ListViewRenderer(AContext context) : base(context) { }
 
         protected override global::Android.Widget.ListView CreateNativeControl() => new global::Android.Widget.ListView(Context);
+
+        static ITemplatedItemsList<Cell> Cells(ListView list) => ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+
+        protected override void OnElementChanged(ElementChangedEventArgs<ListView> e)
+        {
+            base.OnElementChanged(e);
+            if (e.OldElement != null)
+                Cells(e.OldElement).CollectionChanged -= MakeRows;
+            if (e.NewElement != null)
+                Cells(e.NewElement).CollectionChanged += MakeRows;
+            MakeRows(null, null);
+        }
+
+        void MakeRows(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            var now = Element == null ? new List<View>() : Cells(Element).OfType<ViewCell>().Select(cell => cell.View).Where(view => view != null).ToList();
+            foreach (var row in rows.Except(now))
+                Platform.Unrender(row);
+            foreach (var row in rows = now)
+                Platform.Render(row);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Element != null)
+            {
+                Cells(Element).CollectionChanged -= MakeRows;
+                rows.ForEach(Platform.Unrender);
+                rows.Clear();
+            }
+            base.Dispose(disposing);
+        }
     }
 
     public class PageRenderer : VisualElementRenderer<Page>

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Android.StandIn;
 using BraraTor.Data;
@@ -12,8 +13,10 @@ using BraraTor.Telephony;
 using BraraTor.Transport;
 using BraraTor.UI;
 using Toasts.Forms.Plugin.Abstractions;
+using Xamarin.Forms;
 using Xunit;
 using XLabs.Ioc;
+using AndroidPlatform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace BraraTor.Tests.App
 {
@@ -58,6 +61,25 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitFor(() => Host.Invoke(() => !status.Running), "the confirm's answer");
             Assert.Equal(true, status.Result);
             await AppFixture.WaitForView("ORDERS");
+        }
+
+        /// <summary>Issue 33: the platform creates the renderer of each element of the shown page.</summary>
+        [Fact]
+        public async Task EachControlOfTheShownOrderFormHasItsExportedRendererWithItsNativeControl()
+        {
+            var page = await SubmitTests.OnPage(app, "Orders", "NEW ORDER");
+            var rendered = await Host.Invoke(() => page.Descendants().OfType<VisualElement>().Prepend(page)
+                .Select(element => (exported: Xamarin.Forms.Internals.Registrar.Registered.GetHandlerType(element.GetType()), renderer: (object)AndroidPlatform.GetRenderer(element)))
+                .Where(r => r.exported?.Assembly == typeof(MainApplication).Assembly).ToList());
+            Assert.All(rendered, r =>
+            {
+                Assert.IsType(r.exported, r.renderer);
+                if (r.renderer.GetType().GetProperty("Control") is PropertyInfo control)
+                    Assert.NotNull(control.GetValue(r.renderer));
+            });
+            Assert.Superset(new[] { "MiracleContentPageRenderer", "MiracleStackLayoutRenderer", "MiracleLabelRenderer", "MiracleDatePickerRenderer",
+                "MiracleEditorRenderer", "MiracleTimePickerRenderer", "MiracleSegmentedControlRenderer", "MiraclePagerViewRenderer", "MiracleButtonRenderer" }.ToHashSet(),
+                rendered.Select(r => r.renderer.GetType().Name).ToHashSet());
         }
     }
 }

@@ -322,8 +322,9 @@ namespace BraraTor.Droid.UI.Renderers {
 			if (Element != null && Element.Children != null) {
 				for (int i = 0; i < Element.Children.Count; i++) {
 					// Element.Titles must have at least as many entries as Children, or indexing
-					// throws. Each page title also becomes its AutomationId.
-					Element.Children [i].AutomationId = Element.Titles [i];
+					// throws. A page without an AutomationId takes its title as one (it can be set only once).
+					if (Element.Children [i].AutomationId == null)
+						Element.Children [i].AutomationId = Element.Titles [i];
 					pages.Add (Element.Children [i]);
 					titles.Add (Element.Titles [i]);
 				}

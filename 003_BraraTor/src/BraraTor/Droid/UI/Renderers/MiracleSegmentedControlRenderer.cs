@@ -661,7 +661,8 @@ namespace BraraTor.Droid.UI.Renderers
 
         private void SetSelectedColorToButton(Button button)
         {
-            if (this.Element != null)
+            // Without selected colours (an empty list) the button keeps its normal colours.
+            if (this.Element != null && this.Element.SelectedColors.Count > 0 && this.Element.SelectedTextColors.Count > 0)
             {
                 var element = this.Element;
 
