@@ -1,7 +1,7 @@
 // Stands in for the Android host: the device's screen as a person reads it and works it with a finger and the
 // keyboard, on the stand-in's UI thread (Android.StandIn.Host). Each act takes the path a device's renderer
 // takes: a button's SendClicked, a list's NotifyRowTapped, an entry's Text and Completed, a gesture's SendTapped,
-// a segment's SelectedValue(s), a pager title's SelectedPage.
+// a segment's button (made by its renderer) PerformClick, a pager title's SelectedPage.
 // The host program (Program.cs) and the app tests (tests/App) act through it.
 using System;
 using System.Collections.Generic;
@@ -10,6 +10,7 @@ using System.Text;
 using System.Threading.Tasks;
 using BraraTor.UI.Controls;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
 namespace Android.StandIn
 {
@@ -113,19 +114,9 @@ namespace Android.StandIn
                     time.Time = TimeSpan.Parse(text);
                     break;
                 case MiracleSegmentedControl segments:
-                    var items = new List<MiracleSegmentedControl.SegmentItem>();
-                    segments.GetItems(items);
-                    var value = (items.FirstOrDefault(i => i.Display == text) ?? throw new ArgumentException(id + " has no segment " + text)).Value;
-                    // As the renderer's click: a segment not chosen is chosen (alone, unless MultiSelect), a chosen one is let go.
-                    var chosen = segments.MultiSelect ? segments.SelectedValues?.ToList() ?? new List<object>() : new List<object> { segments.SelectedValue };
-                    if (!chosen.Remove(value))
-                    {
-                        if (!segments.MultiSelect)
-                            chosen.Clear();
-                        chosen.Add(value);
-                    }
-                    segments.SelectedValue = chosen.LastOrDefault();
-                    segments.SelectedValues = chosen.Count > 0 ? chosen : null;
+                    // A finger on the segment's button that the control's renderer made: its click chooses or lets go of it.
+                    var segment = NativeViews(Platform.GetRenderer(segments)?.View).OfType<global::Android.Widget.Button>().FirstOrDefault(b => b.Text == text);
+                    (segment ?? throw new ArgumentException(id + " has no segment " + text)).PerformClick();
                     break;
                 case MiraclePagerView pager:
                     int page = pager.Titles.IndexOf(text);
@@ -207,6 +198,10 @@ namespace Android.StandIn
                 foreach (var shown in Walk(child))
                     yield return shown;
         }
+
+        /// <summary>A native view and the views inside it.</summary>
+        static IEnumerable<global::Android.Views.View> NativeViews(global::Android.Views.View view) => view == null ? Enumerable.Empty<global::Android.Views.View>()
+            : Enumerable.Repeat(view, 1).Concat(view is global::Android.Views.ViewGroup group ? Enumerable.Range(0, group.ChildCount).SelectMany(i => NativeViews(group.GetChildAt(i))) : Enumerable.Empty<global::Android.Views.View>());
 
         static IList<Element> Rows(ListView list) => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Element>().ToList();
 

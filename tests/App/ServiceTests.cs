@@ -150,6 +150,7 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitForView(page);
             await Screen.Tap(page);
             await AppFixture.WaitForView(row);
+            await AppSteps.Settled();
             return await AppFixture.WaitFor(async () => await Screen.Render() is string now && (before == null || now == before) ? now : null, page + " as at its first visit");
         }
 

@@ -83,7 +83,7 @@ namespace BraraTor.Droid.UI.Renderers{
         private void Cleanup(){           
             fileSystem=null;
 
-            if(Element!=null){
+            if(Element!=null && Element.AnnotateButton!=null){
                 Element.AnnotateButton.Clicked-=this.AnnotateButton_Clicked;
 
             }
