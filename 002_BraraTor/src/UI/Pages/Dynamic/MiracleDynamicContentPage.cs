@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using BraraTor.Data;
 using BraraTor.Data.Bindings;
@@ -42,8 +41,7 @@ namespace BraraTor.UI.Pages.Dynamic
         public MiracleDynamicContentPage(AppMetaDataDO metaData, PageDO pageDO, PageContext lastPageContext, PageContext context)
         {
             PageDO = pageDO;
-            sharedDefinition = (metaData.AppPages ?? new List<AppPageDO>()).Concat(new AppPageDO[] { metaData.LoginPage })
-                .Any(p => p?.Children?.Any(page => page.PageLayouts == pageDO.PageLayouts) == true);
+            sharedDefinition = metaData.AppPages != null && metaData.FindPage(pageDO.PageID)?.PageLayouts == pageDO.PageLayouts;
             PageID = pageDO.PageID.ToString();
             AppID = context.AppID.ToString();
             Title = pageDO.PageTitle;
