@@ -79,7 +79,7 @@ namespace BraraTor.Tests.App
         }
 
         [Fact]
-        public async Task TheRolesOfTheLoginShowTheAdminsCategoryAlsoAfterAnOfflineLogin()
+        public async Task TheRolesOfTheLoginShowTheAdminsCategoryAlsoAfterARestartAndAnOfflineLogin()
         {
             await AppSteps.LoggedIn(app, "ben", "ben123");
             await WaitForRows("Orders", "Documents", "Account", "Administration");
@@ -89,6 +89,8 @@ namespace BraraTor.Tests.App
             Assert.IsType<MiracleDynamicContentPage>(await AppFixture.WaitForPage("Orders"));
             await AppFixture.WaitForView("orderList");
 
+            await app.Restart();
+            await WaitForRows("Orders", "Documents", "Account", "Administration");
             await AppSteps.LoggedOut(app);
             Host.AirplaneMode = true;
             try

@@ -350,7 +350,8 @@ namespace BraraTor.Data
         public async Task<LoginUserDO> GetCurrentUser(int appID)
         {
             string strAppID = appID.ToString();
-            return database.Table<LoginUserDO>().Where(p=> p.AppID == strAppID).OrderByDescending(p => p.LastLoginTime).FirstOrDefault();
+            LoginUserDO user = database.Table<LoginUserDO>().Where(p=> p.AppID == strAppID).OrderByDescending(p => p.LastLoginTime).FirstOrDefault();
+            return user == null ? null : await LoadExistingUser(appID, user.LoginID);
         }
 
         
