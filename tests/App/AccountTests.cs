@@ -47,15 +47,27 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitForView("passwordButton");
         }
 
+        /// <summary>
+        /// The login page is the root of a navigation page: Register and Forgot password are pushed onto it and
+        /// back returns to it; the pages' titles (expressions) are evaluated.
+        /// </summary>
+        static async Task BackFromRegisterAndForgotPasswordToLogin()
+        {
+            await AppFixture.WaitForPage("Log in");
+            foreach (var (link, title) in new[] { ("registerLink", "Register"), ("forgotLink", "Forgot password") })
+            {
+                await Screen.Tap(link);
+                await AppFixture.WaitForPage(title);
+                await Screen.Back();
+                await AppFixture.WaitForPage("Log in");
+            }
+        }
+
         [Fact]
-        public async Task ARegisteredUserLogsIn()
+        public async Task ARegisteredUserLogsInOnEachPathToTheLoginPage()
         {
             await AppSteps.LoggedOut(app);
-            // The login page is the root of a navigation page: back from Register returns to it.
-            await Screen.Tap("registerLink");
-            await AppFixture.WaitForView("registerButton");
-            await Screen.Back();
-            await AppFixture.WaitForView("loginButton");
+            await BackFromRegisterAndForgotPasswordToLogin();
             await Screen.Tap("registerLink");
             await AppFixture.WaitForView("registerButton");
             await Screen.Type("regFirstName", "Carl");
@@ -67,6 +79,16 @@ namespace BraraTor.Tests.App
             await AppSteps.Settled();
             await AppSteps.LoggedIn(app, "carl", "carl123");
             Assert.Equal("carl", AppSteps.User());
+
+            // My account's Log out (the Logout trigger), and a start while logged out.
+            await MyAccount(app);
+            await Screen.Tap("logoutButton");
+            await BackFromRegisterAndForgotPasswordToLogin();
+            await AppSteps.LoggedIn(app, "carl", "carl123");
+            await AppSteps.LoggedOut(app);
+            await app.Restart();
+            await BackFromRegisterAndForgotPasswordToLogin();
+            await AppSteps.LoggedIn(app, "carl", "carl123");
         }
 
         [Fact]

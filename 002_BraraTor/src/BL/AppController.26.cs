@@ -228,7 +228,7 @@ namespace BraraTor.BL
 					return null;
 
 				var currentPageContext = (nextPage.BindingContext as PageContext);
-				MiracleContentPage contentPage = nextPage as MiracleContentPage;
+				MiracleContentPage contentPage = nextPage as MiracleContentPage ?? (nextPage as Xamarin.Forms.NavigationPage)?.CurrentPage as MiracleContentPage;
 
 				if (pendingDO != null && currentPageContext != null)
 				{
@@ -323,7 +323,7 @@ namespace BraraTor.BL
 				if (contentPage != null)
 				{
 					// Set title with bindings on Init
-					contentPage.Title = ExpressionEngine.Eval<string>(currentPageContext, contentPage.Title, currentPageContext, true);
+					contentPage.Title = ExpressionEngine.Eval<string>(contentPage.BindingContext as PageContext, contentPage.Title, contentPage.BindingContext as PageContext, true);
 				}
 
 				return nextPage;

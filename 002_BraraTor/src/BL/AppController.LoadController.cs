@@ -206,6 +206,9 @@ namespace BraraTor.BL
         public async Task<Page> LaunchApp(bool reLogin, bool reloadData = false, bool forceShowCategory = false, int navigationPageID = -1)
         {
             using (var _ = InsightsFacade.TrackTime("LaunchApp")) {
+                // Its page becomes the main page, so it is built as one, not for the stack shown
+                // now (a navigation page's root comes wrapped in its navigation page).
+                navigation = null;
                 try
                 {
                     // try to load last session...
