@@ -83,6 +83,16 @@ namespace BraraTor.Tests.App
             // My account's Log out (the Logout trigger), and a start while logged out.
             await MyAccount(app);
             await Screen.Tap("logoutButton");
+            // The trigger's login page can be followed by the one of the app load that Logout's InitMainPage
+            // started, which takes no tap made on the first: the person waits until the page stays.
+            Xamarin.Forms.Page main = null;
+            var since = DateTime.UtcNow;
+            await AppFixture.WaitFor(() => Host.Invoke(() =>
+            {
+                if (Xamarin.Forms.Application.Current.MainPage != main)
+                    (main, since) = (Xamarin.Forms.Application.Current.MainPage, DateTime.UtcNow);
+                return DateTime.UtcNow - since > TimeSpan.FromSeconds(3);
+            }), "the main page to stay");
             await BackFromRegisterAndForgotPasswordToLogin();
             await AppSteps.LoggedIn(app, "carl", "carl123");
             await AppSteps.LoggedOut(app);
