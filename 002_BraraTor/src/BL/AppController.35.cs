@@ -50,7 +50,8 @@ namespace BraraTor.BL
                 // they are not counted as pending below.
                 await db.ClearPastSubmittedPendingSubmissions(loggedInUser, false);
 
-                await db.LoadPendingSubmissions(loggedInUser, metaData.AppEntities, dataContext.PendingSubmissions, false);
+                // Pages show these collections: they are refilled on the main thread.
+                await Device.InvokeOnMainThreadAsync(() => db.LoadPendingSubmissions(loggedInUser, metaData.AppEntities, dataContext.PendingSubmissions, false));
 
                 // The flag is reset before the scan so a user with nothing left unsynced ends up
                 // with false.

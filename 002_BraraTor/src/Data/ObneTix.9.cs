@@ -92,7 +92,9 @@ namespace BraraTor.Data
 
         public async Task<Dictionary<string, ObservableCollection<PendingSubmissionDO>>> LoadPendingSubmissions(LoginUserDO login, IEnumerable<AppEntityDO> entities, Dictionary<string, ObservableCollection<PendingSubmissionDO>> result = null, bool drafts = false)            
         {
-            return await Task.Run(async () =>
+            // Runs in the caller's context: a passed dictionary's collections are refilled there
+            // (the shown ones on the main thread, AppController.LoadPendingSubmissions); each query
+            // runs on a pool thread.
             {                
                 // A passed dictionary is filled in place; null starts a new one.
                 if (result == null)
@@ -110,7 +112,7 @@ namespace BraraTor.Data
                 await LoadPendingSubmissions(result, "Miscellaneous", login, 0, drafts);
 
                 return result;
-            });
+            }
             
         }
 
