@@ -101,9 +101,6 @@ namespace BraraTor.BL
 
                     await navigation.PopToRootAsync(false);
                     await navigation.PopAsync(false);
-                    // The torn-down stack takes no more pages: the first page is built as a new
-                    // main page (a navigation page's root comes wrapped in its navigation page).
-                    navigation = null;
                 }
 
                 try
