@@ -7,6 +7,7 @@ using BraraTor.Data.Bindings.Expressions.Compiler;
 using Miracle.Expressions.Operators;
 using Miracle.Expressions.Functions;
 using System.Linq;
+using System.Globalization;
 using Miracle.Expressions.Error;
 using Miracle.Expressions.Types;
 
@@ -150,9 +151,9 @@ namespace Miracle.Expressions.Compiler
                                         // Only the lowercase suffixes set isFloatingPoint above,
                                         // so "2F" reaches int.Parse with its suffix and fails as a
                                         // bad numeric literal.
-                                        if (partText.EndsWith("f") || partText.EndsWith("F")) value = float.Parse(partText.Substring(0, partText.Length - 1));
-                                        else if (partText.EndsWith("d") || partText.EndsWith("D")) value = double.Parse(partText.Substring(0, partText.Length - 1));
-                                        else value = double.Parse(partText);
+                                        if (partText.EndsWith("f") || partText.EndsWith("F")) value = float.Parse(partText.Substring(0, partText.Length - 1), CultureInfo.InvariantCulture);
+                                        else if (partText.EndsWith("d") || partText.EndsWith("D")) value = double.Parse(partText.Substring(0, partText.Length - 1), CultureInfo.InvariantCulture);
+                                        else value = double.Parse(partText, CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
