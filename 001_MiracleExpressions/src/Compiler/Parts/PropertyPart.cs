@@ -93,13 +93,14 @@ namespace Miracle.Expressions.Compiler.Parts
 
                                 if (dynamicContext != null)
                                 {
-                                    // A dynamic set reports resolved but does not return; the loop
-                                    // goes on and the method ends up returning null with resolved
-                                    // false.
+                                    // A dynamic set reports resolved and returns the value that was
+                                    // set.
                                     if (setValue != null)
                                     {
                                         resolved = true;
                                         Dynamitey.Dynamic.InvokeSet(dynamicContext, this.PropertyName, setValue);
+                                        rootExpressionData.ResultCache[cacheKey] = setValue;
+                                        return rootExpressionData.ResultCache[cacheKey];
                                     }
                                     else if (names != null && names.Contains(this.PropertyName))
                                     {
