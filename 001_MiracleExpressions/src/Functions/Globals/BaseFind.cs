@@ -28,15 +28,22 @@ namespace Miracle.Expressions.Functions.Globals
                 {
                     // Clears partial results from a failed pass so matches are not added twice.
                     ret.RemoveAll(x=>true);
+                    bool inFilter = false;
                     try {
                         foreach (var v in obj as IEnumerable)
                         {
                             ed.Contexts.Push(v);
                             bool resOk;
-                            bool found = filter.Resolve<bool>(ed, out resOk, running, true);
-                            // Pop must follow every Push, or later items would be evaluated
-                            // against a stale context.
-                            ed.Contexts.Pop();
+                            bool found;
+                            inFilter = true;
+                            try {
+                                found = filter.Resolve<bool>(ed, out resOk, running, true);
+                            } finally {
+                                // Pop must follow every Push, or later items would be evaluated
+                                // against a stale context.
+                                ed.Contexts.Pop();
+                            }
+                            inFilter = false;
                             // Items whose filter does not resolve are treated as non-matches.
                             if (resOk && found)
                             {
@@ -51,7 +58,8 @@ namespace Miracle.Expressions.Functions.Globals
                         }
                         success = true;
                     } catch (InvalidOperationException) {
-
+                        if (inFilter)
+                            throw;
                     }
                 }
             }
