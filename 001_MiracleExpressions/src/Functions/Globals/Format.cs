@@ -28,9 +28,12 @@ namespace Miracle.Expressions.Functions.Globals
             if (current != null && parameters.Count == 1)
             {
                 string format = parameters[0].Resolve<string>(expressionData,out resolved, running);
-                // Resolved is forced to true whatever the format resolution reported.
-                resolved = true;
-                return string.Format(format,current);
+                // Resolved is true only when the format resolved to a value.
+                if (resolved && format != null)
+                {
+                    resolved = true;
+                    return string.Format(format,current);
+                }
             }
             resolved = false;
 
