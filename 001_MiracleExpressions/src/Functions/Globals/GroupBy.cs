@@ -65,6 +65,7 @@ namespace Miracle.Expressions.Functions.Globals
                 while (!success)
                 {
                     result.RemoveAll(x => true);
+                    bool inItem = false;
                     try
                     {
                         Dictionary<string, object[]> groupedResults = new Dictionary<string, object[]>();
@@ -75,6 +76,7 @@ namespace Miracle.Expressions.Functions.Globals
                             StringBuilder groupKey = new StringBuilder();
                             object[] selection = new object[parameters.Count];
                             ed.Contexts.Push(v);
+                            inItem = true;
                             for (int i = 0; i < parameters.Count; i++)
                             {
                                 ExpressionPart param = parameters[i];
@@ -103,10 +105,13 @@ namespace Miracle.Expressions.Functions.Globals
                                         v2 = v1;
                                     }
                                     selection[i] = v1;
-                                    // The key joins the values with commas, so values 1 and "a"
-                                    // give "1,a,". Values whose text contains commas can merge
-                                    // distinct groups.
-                                    if (resOk) groupKey.Append(v2).Append(",");
+                                    // The key joins length-prefixed values with commas, so values
+                                    // 1 and "a" give "1:1,1:a,", and null gives "-1:,".
+                                    if (resOk)
+                                    {
+                                        string s = v2 == null ? null : v2.ToString();
+                                        groupKey.Append(s == null ? -1 : s.Length).Append(":").Append(s).Append(",");
+                                    }
                                 }
                             }
                             string strKey = groupKey.ToString();
@@ -158,6 +163,7 @@ namespace Miracle.Expressions.Functions.Globals
                             // Pop must match the Push above for every item, including items that
                             // were skipped.
                             ed.Contexts.Pop();
+                            inItem = false;
                         }
                         // Dictionary order is not guaranteed, so callers should not rely on the
                         // order of groups.
@@ -179,7 +185,11 @@ namespace Miracle.Expressions.Functions.Globals
                     }
                     catch (InvalidOperationException)
                     {
-
+                        if (inItem)
+                        {
+                            ed.Contexts.Pop();
+                            throw;
+                        }
                     }
                 }
                 return result;
