@@ -20,8 +20,8 @@ namespace Miracle.Expressions.Functions.Globals
             bool exactDay = true;
             if (parameters.Count > 0)
             {
-                // The first parameter is trimmed, so a null result from Resolve would throw here.
-                dataStamp = parameters.Count > 0 ? parameters[0].Resolve<string>(expressionData, out resolved, running, true).Trim() : DateTime.Now.ToString();
+                // The first parameter is trimmed; a null result from Resolve stays null.
+                dataStamp = parameters.Count > 0 ? parameters[0].Resolve<string>(expressionData, out resolved, running, true)?.Trim() : DateTime.Now.ToString();
                 // exactDay defaults to true; both parameters must resolve.
                 bool exactResolved = true;
                 if (parameters.Count > 1) exactDay = parameters[1].Resolve<bool>(expressionData, out exactResolved, running, true);
