@@ -39,7 +39,7 @@ namespace Miracle.Expressions.Functions.Globals {
                 foreach (ExpressionPart part in parameters) {
                     object subresult = part.Resolve<object>(expressionData, out resolved, running);
                     if (resolved) {
-                        if (subresult is IEnumerable) {
+                        if (subresult is IEnumerable && !(subresult is string)) {
                             IEnumerable enumerable = subresult as IEnumerable;
                             IEnumerator enumerator = enumerable.GetEnumerator();
 
@@ -84,7 +84,7 @@ namespace Miracle.Expressions.Functions.Globals {
                 foreach (ExpressionPart part in parameters) {
                     object subresult = part.Resolve<object>(expressionData, out resolved, running);
                     if (resolved) {
-                        if (subresult is IEnumerable) {
+                        if (subresult is IEnumerable && !(subresult is string)) {
                             IEnumerable enumerable = subresult as IEnumerable;
                             IEnumerator enumerator = enumerable.GetEnumerator();
 
@@ -130,7 +130,7 @@ namespace Miracle.Expressions.Functions.Globals {
                 foreach (ExpressionPart part in parameters) {
                     object subresult = part.Resolve<object>(expressionData, out resolved, running);
                     if (resolved) {
-                        if (subresult is IEnumerable) {
+                        if (subresult is IEnumerable && !(subresult is string)) {
                             IEnumerable enumerable = subresult as IEnumerable;
                             IEnumerator enumerator = enumerable.GetEnumerator();
 
