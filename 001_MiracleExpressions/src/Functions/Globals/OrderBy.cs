@@ -84,10 +84,10 @@ namespace Miracle.Expressions.Functions.Globals {
                 if (ascending) return (items as IOrderedEnumerable<object>).ThenBy(func);
                 else return (items as IOrderedEnumerable<object>).ThenByDescending(func);
             } else {
-                // The items must already be IEnumerable<object>. Otherwise the cast gives null and
-                // the call throws.
-                if (ascending) return (items as IEnumerable<object>).OrderBy(func);
-                else return (items as IEnumerable<object>).OrderByDescending(func);
+                // The items are cast element by element to object, so sequences of value types
+                // sort as well.
+                if (ascending) return items.Cast<object>().OrderBy(func);
+                else return items.Cast<object>().OrderByDescending(func);
             }
         }
     }
