@@ -47,6 +47,7 @@ namespace Miracle.Expressions.Functions.Globals {
             if (value is IEnumerable) {
                 List<object> result = new List<object>();
                 bool readed = false;
+                bool inItem = false;
 
                 while (!readed) {
                     // The result is cleared at the start of each attempt. If enumeration throws
@@ -57,6 +58,7 @@ namespace Miracle.Expressions.Functions.Globals {
                         foreach (object item in (value as IEnumerable)) {
                             object[] vals = new object[parameters.Count];
                             subData.Contexts.Push(item);
+                            inItem = true;
 
                             for (int i = 0; i < parameters.Count; i++) {
                                 bool subResolved;
@@ -81,10 +83,16 @@ namespace Miracle.Expressions.Functions.Globals {
                             }
 
                             subData.Contexts.Pop();
+                            inItem = false;
                         }
 
                         readed = true;
-                    } catch (InvalidOperationException) { }
+                    } catch (InvalidOperationException) {
+                        if (inItem) {
+                            subData.Contexts.Pop();
+                            throw;
+                        }
+                    }
                 }
 
                 return result;
