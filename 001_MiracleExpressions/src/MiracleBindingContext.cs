@@ -68,7 +68,7 @@ namespace Miracle.Expressions
         public override bool TrySetMember(SetMemberBinder binder, object value)
         {
             bool resolved = false;
-            object result = ResolveIndexer(binder.Name, out resolved, value,false);
+            object result = ResolveIndexer(binder.Name, out resolved, value,true);
 
 
             return resolved;
