@@ -129,8 +129,8 @@ namespace Miracle.Expressions.Types
                         }
 
 
-                        // Only strings reach this parsing; any other non-numeric item drops to the
-                        // end and is returned unchanged, with success left true.
+                        // Only strings reach this parsing; any other non-numeric item goes through
+                        // Convert.ChangeType below, and a failed conversion is caught as failure.
                         if (item is string)
                         {
                             // string to numeric
@@ -266,6 +266,8 @@ namespace Miracle.Expressions.Types
                             // Unreachable while each numeric target returns above.
                             return Convert.ChangeType(item, targetType);
                         }
+
+                        return Convert.ChangeType(item, targetType);
                     }
                     else
                     {
@@ -402,6 +404,8 @@ namespace Miracle.Expressions.Types
                 return 0;
             if (targetType == typeof(Byte))
                 return (byte)0;
+            if (targetType == typeof(SByte))
+                return (sbyte)0;
             if (targetType == typeof(Int64))
                 return 0L;
             if (targetType == typeof(Int16))
@@ -427,8 +431,8 @@ namespace Miracle.Expressions.Types
             return null;
         }
         /// <summary>
-        /// Null or whitespace input yields null, not an empty array. Items are not trimmed, so " 2"
-        /// relies on the element parse tolerating spaces.
+        /// Null or whitespace input yields null, not an empty array. Each item is trimmed before
+        /// conversion.
         /// </summary>
         public virtual T[] ToArray<T>(string str)
         {
@@ -440,7 +444,7 @@ namespace Miracle.Expressions.Types
                 {
                     // Each element goes through the non-failing overload, so a bad element becomes
                     // its default (0 for int) instead of aborting.
-                    result.Add((T)ToType(val, typeof(T)));
+                    result.Add((T)ToType(val.Trim(), typeof(T)));
                 }
                 return result.ToArray();
             }
@@ -492,9 +496,9 @@ namespace Miracle.Expressions.Types
         /// <returns></returns>
         private string[] SplitValues(string str)
         {
-            // Empty entries are kept, so "1,,2" yields three items and a CRLF line break adds an
-            // empty item between lines.
-            return str.Split(new char[] { ',', ('\r'), ('\n'), (';') });
+            // Empty entries are kept, so "1,,2" yields three items; a CRLF line break counts as a
+            // single separator.
+            return str.Replace("\r\n", "\n").Split(new char[] { ',', ('\r'), ('\n'), (';') });
         }
     }
 }
