@@ -108,9 +108,10 @@ namespace BraraTor.BL
                 return;
             }
 
-            // This reads metaData.AppID without a null check, so reaching here with metaData null
-            // throws, unlike the guarded block above.
-            await TriggerAppNotificationsIfAny(metaData.AppID);
+            // This reads metaData.AppID, so app notifications are triggered only when metaData is
+            // set, like the guarded block above.
+            if (metaData != null)
+                await TriggerAppNotificationsIfAny(metaData.AppID);
             await LoadAppNotificationInstances(appID, true);
 
             try
