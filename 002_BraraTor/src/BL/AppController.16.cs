@@ -184,7 +184,7 @@ namespace BraraTor.BL
                 }
                 await LoadPendingSubmissions();
 
-                control.ClearImage();
+                control?.ClearImage();
                 return result;
             } catch (Exception ex) {
                 throw new UploadFailureException("Could not upload file", ex);
