@@ -87,9 +87,10 @@ namespace BraraTor.BL
             catch (Exception oException)
             {
 
-                // Only connection failures, found as the inner-inner message text or as a
-                // NotConnectedException, set errorinSaveData; any other exception is just logged
-                // and the success toast still shows.
+                // Any exception sets errorinSaveData, so the success toast is not shown; only
+                // connection failures, found as the inner-inner message text or as a
+                // NotConnectedException, also run the connection error handling.
+                errorinSaveData = true;
                 if ((oException.InnerException != null
                     && oException.InnerException.InnerException != null
                     && (oException.InnerException.InnerException.Message.ToLower().Contains("connectfailure")
