@@ -155,7 +155,7 @@ namespace BraraTor.BL
         /// <summary>
         /// Uploads queued submissions first, then downloads entity data, collecting one status per
         /// phase. Returns a non-null list on every path shown; an exception escaping both phases is
-        /// logged and yields whatever statuses were gathered so far.
+        /// logged and adds an error status to whatever statuses were gathered so far.
         /// </summary>
         public async Task<List<SyncEntityStatus>> SyncEntityAndSubmissions(AppEntityDO entity, Action<float, string> progressUpdate, Dictionary<string, string> filters = null)
         {
@@ -282,6 +282,11 @@ namespace BraraTor.BL
                             });
                     }
                     log.error($"Error occured while syncing entity, {entity.Name}", ex);
+                    statusList.Add(new SyncEntityStatus
+                    {
+                        SyncType = SyncType.Error,
+                        SyncMessage = ex.Message
+                    });
                 }
 
                 return statusList;
