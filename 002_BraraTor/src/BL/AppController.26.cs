@@ -261,7 +261,7 @@ namespace BraraTor.BL
                             // Several controls can share one field ID. The x-th matching control
                             // receives the x-th stored value, so Data[id] needs at least as many
                             // entries as there are matching controls.
-                            var entityUIDs = currentPageContext.Controls.Where(p => (p.Value as IMiracleBindableObject).ID == id).ToList();
+                            var entityUIDs = currentPageContext.Controls.Where(p => (p.Value as IMiracleBindableObject)?.ID == id).ToList();
                             for (int x = 0; x < entityUIDs.Count; x++)
                             {
                                 View entityUIView = entityUIDs[x].Value;
