@@ -178,12 +178,14 @@ namespace BraraTor.BL
                         var existingAsset = this.metaData.Assets.FirstOrDefault(x => x.ID == asset.ID);
                         if (existingAsset != null)
                         {
-                            this.metaData.Assets[this.metaData.Assets.IndexOf(existingAsset)] = new AssetDO(asset);
+                            var existingIndex = this.metaData.Assets.IndexOf(existingAsset);
+                            existingAsset = new AssetDO(asset);
+                            this.metaData.Assets[existingIndex] = existingAsset;
                         }
                         else
                         {
-                            this.metaData.Assets.Add(new AssetDO(asset));
                             existingAsset = new AssetDO(asset);
+                            this.metaData.Assets.Add(existingAsset);
                         }
                         await AssetManager.DownloadAsset(this.metaData, existingAsset).ConfigureAwait(false);
                     }
