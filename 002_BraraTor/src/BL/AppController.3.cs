@@ -169,7 +169,7 @@ namespace BraraTor.BL {
 								// ParentRefField value, so a reference written before or after the
 								// parent synced both resolve.
 								var parentData = parentEntity.Data.Where(x => x.Data.ContainsKey("guid") && (string)x.Data["guid"] == foreignkeyValue
-									|| x.Data.ContainsKey(entity.ParentRefField) && x.Data[entity.ParentRefField].ToString() == foreignkeyValue).FirstOrDefault();
+									|| x.Data.ContainsKey(entity.ParentRefField) && x.Data[entity.ParentRefField]?.ToString() == foreignkeyValue).FirstOrDefault();
 								if (parentData == null) {
 									try {
 										InsightsFacade.TrackEventInLocalDB(db, submissionDO, submissionDO.TrackingID, "3329 Parent Entity not present", loggedInUser, dataContext.AppData, submissionDO.PageTitle, submissionDO.PageVersion, null);
@@ -245,10 +245,10 @@ namespace BraraTor.BL {
 
 											var parentData = parentEntity.Data.Where(x => x.Data.ContainsKey("guid") && (string)x.Data["guid"] == foreignkeyValue
 												|| x.Data.ContainsKey(entity.ParentRefField) && x.Data[entity.ParentRefField].ToString() == foreignkeyValue).FirstOrDefault();
-											object parentId;
-											parentData.Data.TryGetValue(entity.ParentRefField, out parentId);
-											object parentGuid;
-											parentData.Data.TryGetValue("guid", out parentGuid);
+											object parentId = null;
+											parentData?.Data.TryGetValue(entity.ParentRefField, out parentId);
+											object parentGuid = null;
+											parentData?.Data.TryGetValue("guid", out parentGuid);
 											// The parent's local guid is replaced by its server id
 											// in every submission data entry.
 											if (parentId != null && parentGuid != null && submissionDO.DataDO.Data != null) {
@@ -266,7 +266,7 @@ namespace BraraTor.BL {
 
 									// The record's own guid is replaced by its primary key value
 									// wherever it appears in the submission data.
-									if (entity.GetPrimaryKey() != null && entityData.Data != null && entityData.Data.ContainsKey(entity.GetPrimaryKey()) && entityData.Data[entity.GetPrimaryKey()] != null) {
+									if (entityData != null && entity.GetPrimaryKey() != null && entityData.Data != null && entityData.Data.ContainsKey(entity.GetPrimaryKey()) && entityData.Data[entity.GetPrimaryKey()] != null) {
 										var id = entityData.Data[entity.GetPrimaryKey()].ToString();
 										if (submissionDO.DataDO.Data != null) {
 											foreach (var keyValue in submissionDO.DataDO.Data) {
@@ -325,9 +325,10 @@ namespace BraraTor.BL {
 			string id = "";
 			foreach (var value in values) {
 				if (value is string) {
-					guidToReplace = (string)value;
-					var entityData = entity.Data.Where(x => x.Data.ContainsKey("guid") && (string)x.Data["guid"] == guidToReplace).FirstOrDefault();
+					var candidate = (string)value;
+					var entityData = entity.Data.Where(x => x.Data.ContainsKey("guid") && (string)x.Data["guid"] == candidate).FirstOrDefault();
 					if (entityData != null && entity.GetPrimaryKey() != null && entityData.Data != null && entityData.Data.ContainsKey(entity.GetPrimaryKey()) && entityData.Data[entity.GetPrimaryKey()] != null) {
+						guidToReplace = candidate;
 						id = entityData.Data[entity.GetPrimaryKey()].ToString();
 						isGuidFound = true;
 					}
