@@ -209,7 +209,15 @@ namespace BraraTor.BL
                 }
 
                 //wait for the entity downloads to finish
-                Task.WhenAll(tasks).Wait();
+                try
+                {
+                    await Task.WhenAll(tasks);
+                }
+                catch (Exception ex)
+                {
+                    log.warn("Error occured in LoadAppEntitiesFromServer while waiting for entity downloads", ex);
+                    isEntityDownloadFailed = true;
+                }
 
             //only set the entity download status to true on a foreground download
             try
