@@ -84,13 +84,17 @@ namespace BraraTor.BL
 
                             if(kv.Key == primaryKeyName) {
                                 // A blank key ends the scan early. Such a row still gets added
-                                // with key -1, and a second blank row throws on the duplicate key.
+                                // with key -1, and a later blank row replaces that entry.
                                 if(kv.Value == null || kv.Value.ToString().Trim()=="")//these is a workaround for server sending back blank objects {"ID":"","developerName":""}
                                     break;
 
-                                // The primary key must parse as an int, or int.Parse throws and
-                                // ends the sync.
-                                pKey = int.Parse(kv.Value.ToString());
+                                // A primary key that does not parse as an int is treated like a
+                                // blank key.
+                                if (!int.TryParse(kv.Value.ToString(), out pKey))
+                                {
+                                    pKey = -1;
+                                    break;
+                                }
                             }
 
 
@@ -117,9 +121,8 @@ namespace BraraTor.BL
                                 hash ^= 0;
                         }
 
-                        // Add throws on a duplicate key, which ends the whole sync before any
-                        // request is sent.
-                        dataHashes.Add(pKey, hash);
+                        // A duplicate key replaces the earlier entry.
+                        dataHashes[pKey] = hash;
 
                     }
                 }
@@ -189,11 +192,10 @@ namespace BraraTor.BL
                             {
 
                                 int pkID = 0;
-                                // A non-numeric id stops processing of all remaining rows, not
-                                // just this one.
+                                // A non-numeric id skips only this row.
                                 if (!int.TryParse(id, out pkID))
                                 {
-                                    break;
+                                    continue;
                                 }
                                 if (dataHashes.ContainsKey(pkID))
                                 {
