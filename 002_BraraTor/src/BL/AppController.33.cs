@@ -78,9 +78,12 @@ namespace BraraTor.BL
 			{
 				if (sendMultipart)
 				{
-					// In multipart mode the form part is added empty, so parameters are not
-					// included in the request.
+					// In multipart mode parameters are added as form-data fields of the form part;
+					// null parameters produce an empty form part.
 					var nameContent = new MultipartFormDataContent();
+					if (parameters != null)
+						foreach (var parameter in parameters)
+							nameContent.Add(new StringContent(parameter.Value ?? ""), parameter.Key);
 					content.Add(nameContent);
 				}
 				else
