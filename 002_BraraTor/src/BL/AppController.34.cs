@@ -154,6 +154,8 @@ namespace BraraTor.BL
                                                 var wait = SubmitSupportTicket(pendingSubmission, loggedInUser.Token);
                                                 Task.WaitAll(wait);
                                             }
+                                            if (t.IsFaulted)
+                                                t.GetAwaiter().GetResult();
                                         });
                                     else if (pendingSubmission.DataType == SubmissionType.File)
                                     {
@@ -170,6 +172,8 @@ namespace BraraTor.BL
                                                 var wait = SubmitSupportTicket(pendingSubmission, loggedInUser.Token);
                                                 Task.WaitAll(wait);
                                             }
+                                            if (t.IsFaulted)
+                                                t.GetAwaiter().GetResult();
                                         });
                                     }
                                     else if (pendingSubmission.DataType == SubmissionType.Mixed)
@@ -190,6 +194,8 @@ namespace BraraTor.BL
                                                 var wait = SubmitSupportTicket(pendingSubmission, loggedInUser.Token);
                                                 Task.WaitAll(wait);
                                             }
+                                            if (t.IsFaulted)
+                                                t.GetAwaiter().GetResult();
                                         });
                                     }
                                 }
