@@ -100,8 +100,8 @@ namespace BraraTor.BL
                             });
 
                             // Action holds JSON for TaskActionData. Malformed JSON throws here and
-                            // lands in the catch below, which logs it. In that case the loader
-                            // shown above is never hidden.
+                            // lands in the catch below, which logs it and hides the loader shown
+                            // above.
                             TaskActionData taskActionData = Newtonsoft.Json.JsonConvert.DeserializeObject<TaskActionData>(pushNotification.Action);
 
                             // The server task list is refreshed first so that the local query
@@ -115,9 +115,8 @@ namespace BraraTor.BL
                             {
                                 var task = tasks[0];
 
-                                // This lambda is async void, so the rethrow below does not reach
-                                // the outer catch and is not logged there. The loader is hidden
-                                // before the exception leaves the lambda.
+                                // This lambda is async void, so errors are logged here rather
+                                // than in the outer catch. The loader is hidden in either case.
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     try
@@ -125,10 +124,10 @@ namespace BraraTor.BL
                                         await TaskPage_OnTaskSelected(task);                                    
                                         Resolver.Resolve<UI.IDialogs>().HideLoader();
                                     }
-                                    catch (Exception)
+                                    catch (Exception ex)
                                     {
                                         Resolver.Resolve<UI.IDialogs>().HideLoader();
-                                        throw;
+                                        this.log.log(Logger.LogLevel.ERROR, "Unable to open task" + pushNotification.Action, ex);
                                     }
                                     
                                 });                                                                                                            
@@ -146,6 +145,10 @@ namespace BraraTor.BL
                         catch (Exception e)
                         {
                             this.log.log(Logger.LogLevel.ERROR, "Unable to open task" + pushNotification.Action, e);
+                            Device.BeginInvokeOnMainThread(() =>
+                            {
+                                Resolver.Resolve<UI.IDialogs>().HideLoader();
+                            });
                         }
                     }
                     else
