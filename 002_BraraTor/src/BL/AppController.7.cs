@@ -684,7 +684,7 @@ namespace BraraTor.BL
                                 if (appNotification.NotificationMessageType == Convert.ToInt32(NotificationMessageTypes.Command) && isSynchronized)
                                 {
                                     //If command is execution, dont notifiy, only process here
-                                    switch (data)
+                                    switch (data.TrimEnd(','))
                                     {
                                         case "C":
                                             DataContext.GetInstance().ClearTransactionDB(appID, loggedInUser.Username);
@@ -945,14 +945,15 @@ namespace BraraTor.BL
                             DataContext dbContext = DataContext.GetInstance();
                             dbContext.AppConfigCode = code;
                         }
-                        var updated = await LaunchApp(IsLoggedIn(), isNavigationReset, navigationPageID: navigationPageID);
+                        var updated = await LaunchApp(false, isNavigationReset, navigationPageID: navigationPageID);
                         await uiProcessor.NavigateTo(updated);
                     }
                     else
                     {
                         if (IsLoggedIn(true))
                         {
-                            await LaunchApp(false, isNavigationReset, navigationPageID: navigationPageID);
+                            var landingPage = await LaunchApp(false, isNavigationReset, navigationPageID: navigationPageID);
+                            await uiProcessor.NavigateTo(landingPage);
                         }
                         else
                         {
@@ -1022,7 +1023,7 @@ namespace BraraTor.BL
                     if (actionType == GetAppIDPage.actionTypes.UPDATE)
                     { 
 
-                     if (Device.OS == TargetPlatform.Android)
+                     if (Device.OS == TargetPlatform.Android && loadAppPage != null)
                       { 
                         loadAppPage.ChangeLoaderPage(true);
 
@@ -1040,6 +1041,8 @@ namespace BraraTor.BL
                     else
                     {
 
+                     if (loadAppPage == null)
+                         return;
                      loadAppPage.Navigation.PushAsync(loadAppPage);
 
                                     
@@ -1273,12 +1276,17 @@ namespace BraraTor.BL
                         var pushNotification = new PushNotificationDO((String)option);
                         if (pushNotification.IsSynchronized || metaData != null)
                         {
-                            while (!await pushNotification.LoadMetadataFromDevice())
+                            if (!await pushNotification.LoadMetadataFromDevice())
                             {
                                 await GetPushNotificationsFromServer();
 
                                 var optionNew = obj["notification"];
-                                pushNotification = new PushNotificationDO((String)option);
+                                pushNotification = new PushNotificationDO((String)optionNew);
+                                if (!await pushNotification.LoadMetadataFromDevice())
+                                {
+                                    log.warn("Notification metadata is not available on the device");
+                                    return;
+                                }
                             }
                             
                             //Need to be enclosed in try/catch so that, notifications goes through in case of exception
@@ -1321,9 +1329,14 @@ namespace BraraTor.BL
                         {
                             log.info("Sync required. Syncing notifications from serrver");
                             await this.SyncNotifications();
+                            if (pushData.DataType == NotificationDataType.EMAIL_ATTACHMENT)
+                                notify = await DataContext.GetInstance().GetDeviceNotificationInstanceNotBySyncAsync((String)option, this.appID);
+                            else
+                                notify = await DataContext.GetInstance().GetDeviceNotificationInstanceNotByMsgAsync((String)option, this.appID);
                         }
 
-                        HandeLocalNotification(notify);
+                        if (notify != null)
+                            await HandeLocalNotification(notify);
                     }
 
                 }
@@ -1369,9 +1382,11 @@ namespace BraraTor.BL
                             {
                                 log.info("Sync required. Syncing notifications from serrver");
                                 await this.SyncNotifications();
+                                notify = await DataContext.GetInstance().GetDeviceNotificationInstanceNotByMsgAsync((String)option, this.appID);
                             }
 
-                            HandeLocalNotification(notify);
+                            if (notify != null)
+                                await HandeLocalNotification(notify);
                         }
                     }
                     catch (Exception ex)
