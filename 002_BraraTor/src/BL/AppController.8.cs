@@ -223,6 +223,8 @@ namespace BraraTor.BL
 				dialogs.ShowLoader("Submitting", string.Format("{0}", ""), -1);
 			});
 
+			try
+			{
 			await Task.Run(async () =>
 			{
 
@@ -284,8 +286,9 @@ namespace BraraTor.BL
 
 				Task.WaitAll();
 
-				// Local attachments are removed whatever the result, even when the task is kept as
-				// a draft below.
+				// Local attachments are removed only when the task is accepted, so a draft keeps
+				// them.
+				if (ret.Successful)
 				foreach (var attachmentDO in attachmentDOs)
 				{
 					await attachmentDAO.RemoveAttachment(attachmentDO.Id);
@@ -310,6 +313,15 @@ namespace BraraTor.BL
 					return;
 				});
 			});
+			}
+			catch
+			{
+				Device.BeginInvokeOnMainThread(() =>
+				{
+					dialogs.HideLoader();
+				});
+				throw;
+			}
 		}
 
 		private async  Task CheckBackgroundServiceAsync(PendingSubmissionDO obj)
