@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 
 using Miracle.Expressions;
@@ -41,9 +42,10 @@ namespace BraraTor.BL
                     await navigation.PushModalAsync((Page)context.UIRootPage);
                     return true;
                 }else if (openMain) {
-                    if (resetNavigation)
-                        navigation.NavigationStack.Clear();
                     await navigation.PushAsync((Page)context.UIRootPage);
+                    if (resetNavigation)
+                        foreach (var page in navigation.NavigationStack.Take(navigation.NavigationStack.Count - 1).ToList())
+                            navigation.RemovePage(page);
                     return true;
                 }
                 await navigation.PushAsync((Page)context.UIRootPage);
