@@ -92,7 +92,7 @@ namespace BraraTor.BL
             foreach (var changedValue in submissionDO.ActionDO.ChangedValues) {
                 if (changedValue.Target is PropertyInfoDO) {
                     ((PropertyInfoDO)changedValue.Target).Assign(evalContext, changedValue.Value);
-                } else {
+                } else if (changedValue.Target != null) {
                     object value = changedValue.Target.LastAssignedValue;
                     string key = changedValue.Target.StringID;
                     if (recordUploader != null && changedValue.Target is IMiracleBindableObject && ((IMiracleBindableObject)changedValue.Target).ID == ((IMiracleBindableObject)changedValue.Target).MemberID) {
