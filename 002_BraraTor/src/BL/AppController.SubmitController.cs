@@ -65,6 +65,7 @@ namespace BraraTor.BL
                         return;
                     }
                 }
+                isUpdateRunning = true;
             }
             
             // The time is taken after the gate check, so a forced call counts 30 seconds from when
