@@ -139,9 +139,8 @@ namespace BraraTor.Config {
             set => this["MetadataUpdateTimestamp"] = value;
         }
         public bool MetadataUpdated {
-            // No default: the cast throws NullReferenceException when the key is missing, unlike
-            // AutoUpdateEnabled.
-            get => (bool)this["MetadataUpdated"];
+            // A missing key reads as false, like AutoUpdateEnabled.
+            get => (bool)(this["MetadataUpdated"] ?? false);
             set => this["MetadataUpdated"] = value;
         }
         public DateTime EntitiesUpdateTimestamp {
@@ -245,13 +244,15 @@ namespace BraraTor.Config {
         private void setField(string field, object value){
             if(configCache==null) loadFile();
             
-            // loadFile always leaves a non-null cache, so this check holds after the call above.
-            if(configCache!=null){
-                configCache[field] = value;
-            }
-            // Outside an edit every single set rewrites the whole file.
-            if (!processing) {
-                saveFile();
+            lock (mutex) {
+                // loadFile always leaves a non-null cache, so this check holds after the call above.
+                if(configCache!=null){
+                    configCache[field] = value;
+                }
+                // Outside an edit every single set rewrites the whole file.
+                if (!processing) {
+                    saveFile();
+                }
             }
         }
 
