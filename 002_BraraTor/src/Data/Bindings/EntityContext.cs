@@ -57,6 +57,10 @@ namespace BraraTor.Data.Bindings
         /// <returns>string enumeration of keys</returns>
         protected override IEnumerable<string> GetKeys()
         {
+            if (entityData == null)
+            {
+                return Enumerable.Empty<string>();
+            }
             return entityData.Keys;
         }
 
@@ -75,6 +79,12 @@ namespace BraraTor.Data.Bindings
              * and the calling expression will not evaluate this context as false
              * 
              */
+
+            if (entityData == null)
+            {
+                resolved = false;
+                return null;
+            }
 
             if (setValue != null || doSet)
             {
