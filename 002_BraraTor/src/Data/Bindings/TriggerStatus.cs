@@ -132,7 +132,7 @@ namespace BraraTor.Data.Bindings
                 {
                     submitTrigger = value;
                     if (PropertyChanged != null)
-                        PropertyChanged(this, new PropertyChangedEventArgs("IsSubmitTrigger"));
+                        PropertyChanged(this, new PropertyChangedEventArgs("SubmitTrigger"));
                 }
             }
         }
