@@ -58,11 +58,11 @@ namespace BraraTor.Data.DO
             retVal.Format = Format;
             // A date equal to DateTime.MinValue is treated as unset, so the picker keeps its own
             // default limit.
-            if (MinimumDate != DateTime.MinValue.ToUniversalTime())
+            if (MinimumDate != DateTime.MinValue && MinimumDate != DateTime.MinValue.ToUniversalTime())
             {
                 retVal.MinimumDate = MinimumDate;
             }
-            if (MaximumDate != DateTime.MinValue.ToUniversalTime())
+            if (MaximumDate != DateTime.MinValue && MaximumDate != DateTime.MinValue.ToUniversalTime())
             {
                 retVal.MaximumDate = MaximumDate;
             }
