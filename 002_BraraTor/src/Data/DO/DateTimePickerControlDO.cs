@@ -66,10 +66,10 @@ namespace BraraTor.Data.DO
             
             // An unset bound is taken to equal DateTime.MinValue; in that case the picker keeps
             // its own default bound.
-            if (this.MinimumDate != DateTime.MinValue.ToUniversalTime())
+            if (this.MinimumDate != DateTime.MinValue && this.MinimumDate != DateTime.MinValue.ToUniversalTime())
                 datetimePicker.MinimumDate = this.MinimumDate;
 
-            if (this.MaximumDate != DateTime.MinValue.ToUniversalTime())
+            if (this.MaximumDate != DateTime.MinValue && this.MaximumDate != DateTime.MinValue.ToUniversalTime())
                 datetimePicker.MaximumDate = this.MaximumDate;
 
             // Any type not listed in the switch falls back to the current time.
