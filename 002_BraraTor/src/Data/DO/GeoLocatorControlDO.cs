@@ -119,9 +119,11 @@ namespace BraraTor.Data.DO
             }
             if (context.ReadOnly)
             {
-                // Read-only mode reads both buttons directly, so it depends on RefreshButton
-                // having been set above.
-                geoLocator.RefreshButton.IsEnabled = false;
+                // Read-only mode disables both buttons; RefreshButton may be unset above.
+                if (geoLocator.RefreshButton != null)
+                {
+                    geoLocator.RefreshButton.IsEnabled = false;
+                }
                 geoLocator.MapButton.IsEnabled = false;
             }
 
