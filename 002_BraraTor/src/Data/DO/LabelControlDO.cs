@@ -54,7 +54,7 @@ namespace BraraTor.Data.DO {
             }
             else
             {
-                label.Font = GetFontSize(FontSize, FontName).WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), FontStyle == null ? "none" : FontStyle, true));
+                label.Font = GetFontSize(FontSize, FontName).WithAttributes(label.FontAttributes);
                 label.FontTypeFace = FontName;
             }
             // Underline is the only decoration acted on, compared case-insensitively; it is
