@@ -11,12 +11,12 @@ namespace BraraTor.Data.DO
         public int mappingID { get; set; }
 
         /// <summary>
-        /// These are public fields, not properties, so the mapping columns may not include them.
+        /// These are public properties, so the mapping columns include them.
         /// </summary>
-        public int entityIDField;
-        public int fieldIdField;
-        public int pageIDField;
-        public int page_ControlIDField;
+        public int entityIDField { get; set; }
+        public int fieldIdField { get; set; }
+        public int pageIDField { get; set; }
+        public int page_ControlIDField { get; set; }
 
         public MappingDO()
         {
