@@ -128,7 +128,7 @@ namespace BraraTor.Data.DO
                                                              out containsScrollViewChild,
                                                              out containsChartChild,
                                                              out lastChild,
-                                                             isListViewCell);
+                                                             isListViewCell, instanceID);
 
                 // The chart flag is recorded before the null check, so a page that renders nothing
                 // can still report a chart.
@@ -155,8 +155,8 @@ namespace BraraTor.Data.DO
                     pView2 = new MiracleScrollView() { Content = pView };
                 }
 
-                if (wrapInScrollView)
-                    containsScrollView = wrapInScrollView;
+                if (wrapInScrollView || containsScrollViewChild)
+                    containsScrollView = true;
 
                 pageView.Titles.Add(pageTitle);
                 pageView.Children.Add(pView2);
