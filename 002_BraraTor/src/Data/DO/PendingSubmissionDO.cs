@@ -486,6 +486,7 @@ namespace BraraTor.Data.DO
                         fileData.UniqueFileName = uniqueFileName;
                         fileData.FilePath = fileSystem.GetFilePath(uniqueFileName, false, false);
                         fileData.FileSize = fileSystem.GetFileSize(uniqueFileName, false);
+                        fileData.Stream = null;
                     }
 
                     // A file value goes both into PendingFiles, which is the upload queue, and
@@ -630,6 +631,7 @@ namespace BraraTor.Data.DO
                         fileData.UniqueFileName = uniqueFileName;
                         fileData.FilePath = fileSystem.GetFilePath(uniqueFileName, false, false);
                         fileData.FileSize = fileSystem.GetFileSize(uniqueFileName, false);
+                        fileData.Stream = null;
                     }
 
                     // Files are keyed by the child control ID from the row, not by the repeater's
@@ -1176,6 +1178,7 @@ namespace BraraTor.Data.DO
             clonedSubmissionDO.EntityInstanceID = this.EntityInstanceID;
             clonedSubmissionDO.EntityID = this.EntityID;
             clonedSubmissionDO.PageID = this.PageID;
+            clonedSubmissionDO.PageVersion = this.PageVersion;
             clonedSubmissionDO.PageTitle = this.PageTitle;
             clonedSubmissionDO.ConnectorID = this.ConnectorID;
             clonedSubmissionDO.CreatedOn = createdDate;
