@@ -159,6 +159,7 @@ namespace BraraTor.Data.DO
             var mSc = new MiracleSegmentedControl
             {
                 AutoSelectFirst = this.AutoSelectFirst,
+                SelectedValue = this.SelectedValue,
                 DisplayBinding = this.DisplayBinding,
                 ValueBinding = this.ValueBinding
             };
