@@ -50,11 +50,19 @@ namespace BraraTor.Data.DO
             }
 
             miracleStepper.stepper.Increment = this.Increment;
-            // Minimum is set before Maximum, so a range above the default one can fail if the new
-            // minimum exceeds the current maximum; the value is set last so it is checked against
+            // Maximum is set first when the new minimum exceeds the current maximum, so the range
+            // stays valid at each step; the value is set last so it is checked against
             // the final range.
-            miracleStepper.stepper.Minimum = this.Minimum;
-            miracleStepper.stepper.Maximum = this.Maximum;
+            if (this.Minimum > miracleStepper.stepper.Maximum)
+            {
+                miracleStepper.stepper.Maximum = this.Maximum;
+                miracleStepper.stepper.Minimum = this.Minimum;
+            }
+            else
+            {
+                miracleStepper.stepper.Minimum = this.Minimum;
+                miracleStepper.stepper.Maximum = this.Maximum;
+            }
             miracleStepper.stepper.Value = this.Value;
             // Updates the label on each step, for example 3 to 5 with an Increment of 2.
             miracleStepper.stepper.ValueChanged += delegate (object sender, ValueChangedEventArgs e)
