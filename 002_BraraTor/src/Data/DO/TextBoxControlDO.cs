@@ -205,6 +205,8 @@ namespace BraraTor.Data.DO
             {
 
                 case "completed":
+                    if (entry == null)
+                        break;
 
                     // The handler is returned so OnUnBindAction can remove this same delegate
                     // later.
@@ -242,7 +244,8 @@ namespace BraraTor.Data.DO
 
                 case "completed":
 
-                    entry.Completed -= handler as EventHandler;
+                    if (entry != null)
+                        entry.Completed -= handler as EventHandler;
                     break;
 
             }
