@@ -4,6 +4,8 @@ using System.Text;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
+using System.Reflection;
+using Newtonsoft.Json.Serialization;
 using BraraTor.MMPServiceClient;
 using Newtonsoft.Json;
 using Miracle.Collections;
@@ -46,8 +48,51 @@ namespace BraraTor.Data.DO.Utils
             return (T)JsonConvert.DeserializeObject(json, typeof(T), new JsonSerializerSettings
             {
                 TypeNameHandling = TypeNameHandling.All,
-                TypeNameAssemblyFormatHandling = TypeNameAssemblyFormatHandling.Full
+                TypeNameAssemblyFormatHandling = TypeNameAssemblyFormatHandling.Full,
+                SerializationBinder = new DOTypeBinder(typeof(T))
             });
+        }
+
+        private sealed class DOTypeBinder : ISerializationBinder
+        {
+            private readonly DefaultSerializationBinder inner = new DefaultSerializationBinder();
+            private readonly Assembly rootAssembly;
+
+            public DOTypeBinder(Type root)
+            {
+                rootAssembly = root.Assembly == typeof(object).Assembly ? null : root.Assembly;
+            }
+
+            public Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = inner.BindToType(assemblyName, typeName);
+                if (!IsAllowed(type))
+                    throw new JsonSerializationException("Type not allowed: " + type.FullName);
+                return type;
+            }
+
+            public void BindToName(Type serializedType, out string assemblyName, out string typeName)
+            {
+                inner.BindToName(serializedType, out assemblyName, out typeName);
+            }
+
+            private bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                {
+                    Type def = type.GetGenericTypeDefinition();
+                    return (def == typeof(Nullable<>) || def.Namespace == "System.Collections.Generic" || IsAllowed(def))
+                        && type.GetGenericArguments().All(IsAllowed);
+                }
+                if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+                    || type == typeof(DateTime) || type == typeof(DateTimeOffset) || type == typeof(TimeSpan)
+                    || type == typeof(Guid) || type == typeof(object))
+                    return true;
+                return type.Assembly == typeof(DOUtils).Assembly || type.Assembly == rootAssembly
+                    || (type.Namespace != null && (type.Namespace.StartsWith("BraraTor") || type.Namespace.StartsWith("Miracle")));
+            }
         }
 
         public static string SerializeXML<T>(T obj)
