@@ -125,21 +125,21 @@ namespace BraraTor.Data.DO
             cssQalifier.Append("(function(){");
             if (!String.IsNullOrWhiteSpace(this.UserNameCSSQualifier) && !String.IsNullOrWhiteSpace(this.UserName))
             {
-                cssQalifier.Append($"if(document.querySelector('{UserNameCSSQualifier}')!=null)");
-                cssQalifier.Append($"document.querySelector('{UserNameCSSQualifier}').value='{EscapeJavaScript(this.UserName)}';");
+                cssQalifier.Append($"if(document.querySelector('{EscapeJavaScript(UserNameCSSQualifier)}')!=null)");
+                cssQalifier.Append($"document.querySelector('{EscapeJavaScript(UserNameCSSQualifier)}').value='{EscapeJavaScript(this.UserName)}';");
             }
 
             if (!String.IsNullOrEmpty(this.PasswordCSSQualifier) && !String.IsNullOrWhiteSpace(this.PasswordCSSQualifier))
             {
-                cssQalifier.Append($"if(document.querySelector('{PasswordCSSQualifier}')!=null)");
+                cssQalifier.Append($"if(document.querySelector('{EscapeJavaScript(PasswordCSSQualifier)}')!=null)");
 
-                cssQalifier.Append($"document.querySelector('{PasswordCSSQualifier}').value=\"{EscapeJavaScript(this.Password)}\";");
+                cssQalifier.Append($"document.querySelector('{EscapeJavaScript(PasswordCSSQualifier)}').value=\"{EscapeJavaScript(this.Password)}\";");
             }
 
             if (!String.IsNullOrEmpty(this.LoginButtonCSSQualifier))
             {
-                cssQalifier.Append($"if(document.querySelector('{LoginButtonCSSQualifier}')!=null)");
-                cssQalifier.Append($"document.querySelector('{LoginButtonCSSQualifier}').click();");
+                cssQalifier.Append($"if(document.querySelector('{EscapeJavaScript(LoginButtonCSSQualifier)}')!=null)");
+                cssQalifier.Append($"document.querySelector('{EscapeJavaScript(LoginButtonCSSQualifier)}').click();");
             }
                 
             cssQalifier.Append("})();");
