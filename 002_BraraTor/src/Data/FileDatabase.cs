@@ -72,6 +72,7 @@ namespace BraraTor.Data
                             }
                             catch (Exception)
                             {
+                                throw;
                             }
                         }
                     }
