@@ -37,9 +37,9 @@ namespace BraraTor.Data.Models
 
         private void baseCollection_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            // Reset events carry no item lists and so cause no rebuild; a Clear on the source
-            // leaves this list stale.
-            if (e.NewItems != null || e.OldItems != null)
+            // Reset events carry no item lists, so they are recognised by their action and also
+            // cause a rebuild.
+            if (e.NewItems != null || e.OldItems != null || e.Action == NotifyCollectionChangedAction.Reset)
                 UpdateCollection(e);
         }
 
