@@ -41,9 +41,9 @@ namespace BraraTor.Data.Models
 
         private void baseCollection_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            // Reset events carry neither NewItems nor OldItems, so a Clear on the source is not
-            // mirrored here.
-            if (e.NewItems != null || e.OldItems != null)
+            // Reset events carry neither NewItems nor OldItems, so they are matched by action and
+            // trigger a full rebuild.
+            if (e.NewItems != null || e.OldItems != null || e.Action == NotifyCollectionChangedAction.Reset)
                 UpdateCollection(e);
         }
 
