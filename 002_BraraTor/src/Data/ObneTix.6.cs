@@ -162,10 +162,9 @@ namespace BraraTor.Data
         {
             return await System.Threading.Tasks.Task.Run(async () =>
             {
-                // Matches any row that is either not logged in or flagged anonymous, so a
-                // logged-out real user can be returned here; the result is null when no row
+                // Matches only rows flagged anonymous; the result is null when no row
                 // matches.
-                return database.Query<LoginUserDO>("SELECT * FROM LoginUserDO WHERE IsLoggedIn = 0 OR IsAnonymous = 1").FirstOrDefault();
+                return database.Query<LoginUserDO>("SELECT * FROM LoginUserDO WHERE IsAnonymous = 1").FirstOrDefault();
             });
         }
 
