@@ -58,9 +58,9 @@ namespace BraraTor.Data
                 if (!forceResync && metaDataList.Count() > 0 && this.database.Table<AppInfoDO>().Count() > 0)
                 {
                     metaData = metaDataList.First();
-                    // Get throws rather than returning null when no row has this key, so a missing
-                    // app row faults the task instead of reaching the null branch below.
-                    var app = this.database.Get<AppInfoDO>(appID);
+                    // Find returns null when no row has this key, so a missing app row
+                    // reaches the null branch below.
+                    var app = this.database.Find<AppInfoDO>(appID);
                     if (app != null)
                     {
                         metaData.App = app;
