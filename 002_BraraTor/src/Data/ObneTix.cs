@@ -178,10 +178,15 @@ namespace BraraTor.Data {
 			lock (this.mutex) {
 				int result = 0;
 				connection.BeginTransaction();
-				foreach (var obj in objects) {
-					result += connection.Delete(obj);
+				try {
+					foreach (var obj in objects) {
+						result += connection.Delete(obj);
+					}
+					connection.Commit();
+				} catch {
+					connection.Rollback();
+					throw;
 				}
-				connection.Commit();
 				return result;
 			}
 		}
@@ -457,7 +462,7 @@ namespace BraraTor.Data {
 			if (this.dbInfo.Version == 0) {
 				OnCreate(this.connection);
 			} else if (version > this.dbInfo.Version) {
-				OnUpgrade(this.connection, 0, version);
+				OnUpgrade(this.connection, this.dbInfo.Version, version);
 			}
 
 			// The version is saved only after OnCreate or OnUpgrade returns. If either throws, the
