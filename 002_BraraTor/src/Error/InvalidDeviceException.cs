@@ -26,7 +26,7 @@ namespace BraraTor.Error
             // is present in the exception message otherwise ignore this.
             if (ex.Message.ToLower().Contains("this device is blocked. please contact the administrator."))
             {
-                throw new InvalidDeviceIDException(errorMessage, ex);
+                throw new InvalidDeviceException(errorMessage, ex);
             }
 
             return false;
