@@ -33,6 +33,10 @@ namespace BraraTor.Security
 
                     foreach (PermissionDO permission in permissions.Where(item => item.Type == permissionType.ToString()).ToList())
                     {
+                        if (isAllowed)
+                        {
+                            break;
+                        }
                         string[] roles = permission.Roles.Split(';');
 
                         for (int i = 0; i < roles.Length; i++)
