@@ -148,7 +148,7 @@ namespace BraraTor.Security
 
             //STEP: 5 - Padded AES cipher in CBC mode
             var cipher = new Org.BouncyCastle.Crypto.Paddings.PaddedBufferedBlockCipher(
-                new Org.BouncyCastle.Crypto.Modes.CbcBlockCipher(aesEngine));
+                new Org.BouncyCastle.Crypto.Modes.CbcBlockCipher(new Org.BouncyCastle.Crypto.Engines.AesEngine()));
 
             //STEP: 6 - Wrap the derived key as a key parameter
             var keyParam = new Org.BouncyCastle.Crypto.Parameters.KeyParameter(derivedKey);
@@ -180,7 +180,7 @@ namespace BraraTor.Security
 
             //STEP: 5 - Padded AES cipher in CBC mode
             var cipher = new Org.BouncyCastle.Crypto.Paddings.PaddedBufferedBlockCipher(
-                new Org.BouncyCastle.Crypto.Modes.CbcBlockCipher(aesEngine));
+                new Org.BouncyCastle.Crypto.Modes.CbcBlockCipher(new Org.BouncyCastle.Crypto.Engines.AesEngine()));
 
 
             //STEP: 6 - Wrap the derived key as a key parameter
@@ -201,15 +201,11 @@ namespace BraraTor.Security
 
 
 
-        static Org.BouncyCastle.Crypto.Engines.AesEngine aesEngine = new Org.BouncyCastle.Crypto.Engines.AesEngine();
-        static Org.BouncyCastle.Crypto.Engines.RsaEngine rsaEngine = new Org.BouncyCastle.Crypto.Engines.RsaEngine();
-        static Org.BouncyCastle.Crypto.Digests.Sha1Digest sha1Digest = new Org.BouncyCastle.Crypto.Digests.Sha1Digest();
-
         public static string EncryptRSA(string data, string key)
         {
             var dataBytes = data != null ? System.Text.Encoding.UTF8.GetBytes(data) : new byte[] { };
 
-            var encryptEngine = new Org.BouncyCastle.Crypto.Encodings.OaepEncoding(rsaEngine, sha1Digest);
+            var encryptEngine = new Org.BouncyCastle.Crypto.Encodings.OaepEncoding(new Org.BouncyCastle.Crypto.Engines.RsaEngine(), new Org.BouncyCastle.Crypto.Digests.Sha1Digest());
 
             key = GetActualKey(key);
 
@@ -227,7 +223,7 @@ namespace BraraTor.Security
         {
             var dataBytes = Convert.FromBase64String(base64Data);
 
-            var encryptEngine = new Org.BouncyCastle.Crypto.Encodings.OaepEncoding(rsaEngine, sha1Digest);
+            var encryptEngine = new Org.BouncyCastle.Crypto.Encodings.OaepEncoding(new Org.BouncyCastle.Crypto.Engines.RsaEngine(), new Org.BouncyCastle.Crypto.Digests.Sha1Digest());
 
             key = GetActualKey(key);
             using (var txtreader = new StringReader(key))
