@@ -308,7 +308,7 @@ namespace BraraTor.UI.Controls
 
         /// <summary>
         /// Runs on a worker thread through Task.Run. When no file is set, Value is cleared, and
-        /// that write reaches the text field from this thread.
+        /// that write is posted to the main thread.
         /// </summary>
         private void HandleReceivedPhoto()
         {
@@ -323,7 +323,7 @@ namespace BraraTor.UI.Controls
             }
             else
             {
-                Value = null;
+                Device.BeginInvokeOnMainThread(() => Value = null);
             }
         }
 
@@ -378,6 +378,7 @@ namespace BraraTor.UI.Controls
                 if (filePath != null)
                 {
                     Logging.InsightsFacade.Track("ResizingImage");
+                    FilePath = filePath;
                     await Task.Run(HandleReceivedPhoto);
                 }
             }
@@ -407,13 +408,14 @@ namespace BraraTor.UI.Controls
         public string ValidationRegEx { get; set; }
 
         /// <summary>
-        /// Only the required check is made: a required control fails when FilePath is null.
-        /// ProcessControl sets FilePath to "NAN", so after that call the check passes.
+        /// Only the required check is made: a required control fails when it holds neither a
+        /// value nor a file (FilePath null or "NAN", the value ProcessControl sets when no file
+        /// is loaded).
         /// ValidationRegEx is not applied.
         /// </summary>
         public bool Validate()
         {
-            if (IsRequired && FilePath == null)
+            if (IsRequired && string.IsNullOrEmpty(Value) && (FilePath == null || FilePath == "NAN"))
                 return false;
             return true;
         }
