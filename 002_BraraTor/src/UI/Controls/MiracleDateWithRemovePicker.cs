@@ -61,7 +61,12 @@ namespace BraraTor.UI.Controls
 
         public static readonly BindableProperty ForegroundColorProperty =
             BindableProperty.Create("ForegroundColor", typeof(Color), typeof(MiracleDateWithRemovePicker), Color.Black,
-                BindingMode.OneWay);
+                BindingMode.OneWay, propertyChanged: OnForegroundColorChanged);
+
+        private static void OnForegroundColorChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((MiracleDateWithRemovePicker) bindable)._date.ForegroundColor = (Color) newValue;
+        }
 
         public Color ForegroundColor
         {
@@ -69,8 +74,8 @@ namespace BraraTor.UI.Controls
             set
             {
                 SetValue(ForegroundColorProperty, value);
-                // Pushed to the inner picker only through this setter, not when the bindable
-                // property changes by other means.
+                // Also pushed to the inner picker whenever the bindable property changes by
+                // other means.
                 _date.ForegroundColor = value;
             }
         }
