@@ -356,9 +356,9 @@ namespace BraraTor.UI.Pages.Base
 		{
 			// This uses log without the null checks found in Dispose.
 			log.debug("Entering destructor of a content page");
-			// Dispose is reached from the finalizer as well, so every step it runs must also work
-			// on the finalizer thread.
-			Dispose();
+			// Dispose is reached from the finalizer as well, so it is posted to the main thread
+			// where its UI steps may run.
+			Device.BeginInvokeOnMainThread(Dispose);
 		}
 	}
 }
