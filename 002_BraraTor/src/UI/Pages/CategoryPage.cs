@@ -611,12 +611,15 @@ namespace BraraTor.UI.Pages
 
 					if (hasErrors)
 					{
-						// Only the submissions under the "Miscellaneous" key of PendingSubmissions
-						// are opened from the error banner.
+						// The submissions under the "Miscellaneous" key of PendingSubmissions are
+						// opened from the error banner, or the errored ones from every key when
+						// that key is absent.
 						btnResolve.Clicked += (sender, e) =>
 						{
 							AppEntityDO entity = new AppEntityDO() { Name = "Miscellaneous", DisplayName = "Forms" };
-							ObservableCollection<PendingSubmissionDO> submissions = DataContext.Current.PendingSubmissions[entity.Name];
+							ObservableCollection<PendingSubmissionDO> submissions;
+							if (!DataContext.Current.PendingSubmissions.TryGetValue(entity.Name, out submissions))
+								submissions = new ObservableCollection<PendingSubmissionDO>(DataContext.Current.PendingSubmissions.SelectMany(x => x.Value).Where(y => y.HasFatalError));
 							OnShowPendingSubmissions(entity, submissions);
 						};
 
@@ -640,7 +643,7 @@ namespace BraraTor.UI.Pages
 						{
 							foreach (var submission in pending.Value)
 							{
-								if (!submission.Synced && (DateTime.UtcNow - submission.QueuedOn).TotalSeconds > seconds)
+								if (!submission.Synced && submission.QueuedOn != DateTime.MinValue && (DateTime.UtcNow - submission.QueuedOn).TotalSeconds > seconds)
 								{
 									delayedSubmissions.Add(submission);
 								}
@@ -753,8 +756,7 @@ namespace BraraTor.UI.Pages
 
 		/// <summary>
 		/// In list mode the list, its cells and the cached images are released while the page is
-		/// hidden. metaData is cleared here too, which is why later code checks it for null before
-		/// use.
+		/// hidden. metaData is kept, so the list can be rebuilt when the page appears again.
 		/// </summary>
 		protected override void OnDisappearing()
 		{
@@ -790,11 +792,9 @@ namespace BraraTor.UI.Pages
 				rightArrowSource = null;
 				searchField = null;
 				searchLayout = null;
-				notificationButton = null;
 				evc = null;
 				closeButton = null;
 				header = null;
-				metaData = null;
 			}
 		}
 
@@ -839,7 +839,7 @@ namespace BraraTor.UI.Pages
 
 			// The outbox banner of the header, when the page has one, is refreshed after every pop,
 			// because drafts, sync and other pages can change the pending submissions.
-			if (header != null)
+			if (header != null && finalLayout != null)
 				this.CheckPendingSubmissionsStatus(finalLayout, headerInner, showUserImage, userImage, pageContext);
 		}
 
@@ -908,6 +908,14 @@ namespace BraraTor.UI.Pages
 			catch(Exception e)
 			{
 				log.warn("Error occured while updating data on category page", e);
+			}
+			finally
+			{
+				Device.BeginInvokeOnMainThread(() =>
+				{
+					if (listView != null)
+						listView.IsRefreshing = false;
+				});
 			}
 		}
 
