@@ -251,11 +251,18 @@ namespace BraraTor.UI.Pages
                 // touching the page, and the retry button's own check shows the warning toast.
                 if (Reachability.IsServerReachable(null))
                 {
-                    await AppController.GetInstance().PerformForceUpdateProcess(forceUpdateFlags, UpdateProgress, this, action);
-                    // These flags are cleared only after a retried update completes without
-                    // throwing; OnDestroy clears them too when the page goes away.
-                    AppController.GetInstance().isForceUpdatePageOpen = false;
-                    AppController.GetInstance().EntityMetaDataExecuted = false;
+                    try
+                    {
+                        await AppController.GetInstance().PerformForceUpdateProcess(forceUpdateFlags, UpdateProgress, this, action);
+                        // These flags are cleared only after a retried update completes without
+                        // throwing; OnDestroy clears them too when the page goes away.
+                        AppController.GetInstance().isForceUpdatePageOpen = false;
+                        AppController.GetInstance().EntityMetaDataExecuted = false;
+                    }
+                    catch (Exception e)
+                    {
+                        ShowRetry(e.Message, action);
+                    }
                 }
             };
             // The first update runs off the UI thread so the constructor returns and the page can
@@ -271,12 +278,9 @@ namespace BraraTor.UI.Pages
                 }
                 catch(Exception e)
                 {
-                    // The retry callback given here is empty, so a failure of this first attempt
-                    // shows the message, but the button only swaps back to the progress view
-                    // unless an earlier ShowRetry call already bound a real action.
-                    ShowRetry(e.Message, async () =>
-                    {
-                    });
+                    // A failure of this first attempt shows the message and binds the retry
+                    // action, so the button restarts the update with the same flags.
+                    ShowRetry(e.Message, action);
                 }
             });
         }
