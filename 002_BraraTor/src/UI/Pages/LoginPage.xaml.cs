@@ -56,7 +56,7 @@ namespace BraraTor.UI.Pages
                  Analytics.TrackEvent(GlobalConsts.ANALYTIC_LOGIN_BTN_CLICK);
             } catch (Exception x) {
                 Console.WriteLine(x.Message);
-                throw (x);
+                await DisplayAlert("Login", x.Message, "OK");
             }
         }
        
