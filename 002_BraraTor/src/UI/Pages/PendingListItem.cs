@@ -97,7 +97,7 @@ namespace BraraTor.UI.Pages
             Update();
 
             // Assigned through the fields, so no PropertyChanged is raised for these two. Update
-            // does not recompute them, so they keep the values from construction.
+            // recomputes them through the properties when PendingDO changes.
             status = PendingQueueDetailPage.GetPendingDOStatus(pendingDO);
             statusImage = PendingQueueDetailPage.GetPendingDOStatusImage(pendingDO);
         }
@@ -133,6 +133,9 @@ namespace BraraTor.UI.Pages
             Partial = PendingDO.PartialSubmission;
 
             TrackingID = PendingDO.TrackingID;
+
+            Status = PendingQueueDetailPage.GetPendingDOStatus(PendingDO);
+            StatusImage = PendingQueueDetailPage.GetPendingDOStatusImage(PendingDO);
         }
 
         #region PROPERTIES
