@@ -338,6 +338,7 @@ namespace BraraTor.UI.Pages
                     if (!answer)
                         return;
 
+                    string errMsg = "";
                     try
                     {
                         // The loader is shown with BeginInvokeOnMainThread, so it is queued and
@@ -349,8 +350,8 @@ namespace BraraTor.UI.Pages
                         pendingDO.ForceSubmit = true;
 
                         // The loader is hidden only after this await completes. A fault goes to
-                        // the catch, which hides the loader and rethrows out of an async void
-                        // event handler, so nothing on this page reports the error.
+                        // the catch, which hides the loader, and the error message is then shown
+                        // in a toast on this page.
                         await OnSubmitPendingDO(pendingDO);
 
                         Device.BeginInvokeOnMainThread(() => Resolver.Resolve<IDialogs>().HideLoader());
@@ -361,10 +362,15 @@ namespace BraraTor.UI.Pages
                         await Navigation.PopAsync();
                         action();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         Device.BeginInvokeOnMainThread(() => Resolver.Resolve<IDialogs>().HideLoader());
-                        throw;
+                        errMsg = ex.Message;
+                    }
+
+                    if (!String.IsNullOrWhiteSpace(errMsg))
+                    {
+                        await UIUtils.ShowToastAsync("Error", errMsg, ToastNotificationType.Warning, 2000);
                     }
                 }
                 else if (switchFetch.IsToggled && OnCancelPendingDO != null)
@@ -443,7 +449,7 @@ namespace BraraTor.UI.Pages
             // Page Content
             var content = new StackLayout()
             {
-                Orientation = StackOrientation.Horizontal,
+                Orientation = StackOrientation.Vertical,
                 VerticalOptions = LayoutOptions.StartAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Padding = new Thickness(5),
