@@ -540,7 +540,7 @@ namespace BraraTor.UI.Pages
                 Children =
                 {
                     TaskNameLayout,
-                    TaskSeparator,
+                    new MiracleSeparator { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start, Color = sepColor },
                     AssignedLayout,
                     AssignedSeparator,
                     StartLayout,
