@@ -399,10 +399,18 @@ namespace BraraTor.UI
 			{
 				if (ex.Message.Equals("Page not found"))
 				{
+					if (loaderShowing)
+					{
+						Resolver.Resolve<IDialogs>().HideLoader();
+					}
 					throw new FormRemoveException("This form is no longer available. Please update the application from settings.");
 				}
 				else if (ex.Message.Equals("Page is inactive"))
 				{
+					if (loaderShowing)
+					{
+						Resolver.Resolve<IDialogs>().HideLoader();
+					}
 					throw new FormRemoveException("Access to this form has been disabled. Update the app to fetch the latest forms.");
 				}
 				else
