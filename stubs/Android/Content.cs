@@ -178,6 +178,8 @@ namespace Android.Content
 
         public string GetStringExtra(string name) => extras?.GetString(name);
 
+        public void RemoveExtra(string name) => extras?.Remove(name);
+
         public Intent AddFlags(ActivityFlags flags)
         {
             Flags |= flags;

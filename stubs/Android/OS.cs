@@ -24,6 +24,8 @@ namespace Android.OS
 
         internal void Put(string key, object value) => map[key] = value;
 
+        internal void Remove(string key) => map.Remove(key);
+
         public void PutString(string key, string value) => map[key] = value;
 
         public void PutBoolean(string key, bool value) => map[key] = value;

@@ -80,9 +80,9 @@ namespace BraraTor.Droid
 			// The splash theme is applied before the Forms application is loaded.
 			SetTheme(Resource.Style.Theme_OnSplashScreen);
 
-			((appController.AppManager as AndroidAppManager)).CurrentActivity = this;
 			if (appController != null)
 			{
+				((appController.AppManager as AndroidAppManager)).CurrentActivity = this;
 				using (InsightsFacade.TrackTime("StartingApp"))
 				{
 					var mApp = appController.App;
@@ -133,7 +133,8 @@ namespace BraraTor.Droid
 			AddContentView(toolbar, layoutParams);
 
 			// Subscription happens on each OnCreate, so a recreated activity adds another handler.
-			appController.OnProgressUpdate += new EventHandler(OnProgressUpdate);
+			if (appController != null)
+				appController.OnProgressUpdate += new EventHandler(OnProgressUpdate);
 		}
 
 		private void OnProgressUpdate(object sender, EventArgs e)
@@ -165,9 +166,11 @@ namespace BraraTor.Droid
 			base.OnResume();
 			if (loadingPage != null)
 			{
-				// This runs on every resume while the splash page is still set, not only the first
-				// one.
-				PostSplashInitialize(onCreateBundle, (progress, message) => loadingPage.UpdateProgress(progress, message));
+				// The splash page is taken here so that a later resume does not start the
+				// initialization again.
+				var splashPage = loadingPage;
+				loadingPage = null;
+				PostSplashInitialize(onCreateBundle, (progress, message) => splashPage.UpdateProgress(progress, message));
 			}
 
 			// A tapped notification that launched the activity arrives here in the launch intent;
@@ -177,6 +180,7 @@ namespace BraraTor.Droid
 				if (Intent.GetStringExtra("PushData") != null)
 				{
 					PushData objData = JsonConvert.DeserializeObject<PushData>(Intent.GetStringExtra("PushData"));
+					Intent.RemoveExtra("PushData");
 					PushDataDO pushData = new PushDataDO(objData);
 
 					await appController.NotificationsClickHandler(null, pushData);
