@@ -53,9 +53,10 @@ namespace BraraTor.Droid.Platform
                     }
                     else
                     {
-                        // A null result leaves the page set, so a later Disappearing would set the
-                        // finished task again and throw.
+                        // Clearing the page here too makes the Disappearing handler skip, so the
+                        // task is not set twice.
                         scanResult.SetResult("Not Scanned");
+                        scanPage = null; // Reset the scanPage
                     }
 
             };
