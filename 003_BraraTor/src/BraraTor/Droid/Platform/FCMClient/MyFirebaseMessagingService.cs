@@ -35,9 +35,9 @@ namespace BraraTor.Droid.Platform.FCMClient {
 
             var intent = new Intent(this, typeof(NotificationActivity));
             intent.PutExtra("PushData", JsonConvert.SerializeObject(data, Formatting.Indented));
-            // Request code 0 with OneShot: all push notifications share one pending intent slot,
-            // and it can fire only once.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot);
+            // The notification id is the request code, so each notification has its own pending
+            // intent slot carrying its current payload, and it can fire only once.
+            PendingIntent pendingIntent = PendingIntent.GetActivity(this, data.NotificationID, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
 
 
             // Ensures the general channel exists before building on Android 8 and later.
