@@ -67,8 +67,9 @@ namespace BraraTor.Droid.UI.Renderers
         }
 
         /// <summary>
-        /// A reload happens only when the width is positive and the size differs from the last
-        /// load. The size is stored before the await, so repeated events at that size start no
+        /// A reload happens only when the width is positive and either the size differs from the
+        /// last load or the image or its alignment changed. The size is stored before the await,
+        /// so repeated size events at that size start no
         /// second load. For example, 360x0 stores the size but loads nothing; a later 360x640
         /// differs and loads.
         /// </summary>
@@ -85,7 +86,9 @@ namespace BraraTor.Droid.UI.Renderers
                 var nh = (int)page.Height;
                 if (nw > 0)
                 {
-                    if (lastWidth != nw || lastHeight != nh)
+                    if (lastWidth != nw || lastHeight != nh ||
+                        e.PropertyName == Page.BackgroundImageProperty.PropertyName ||
+                        e.PropertyName == MiracleContentPage.BackgroundImageAlignProperty.PropertyName)
                     {
                         if (page.BackgroundImageSource != null)
                         {
@@ -114,6 +117,11 @@ namespace BraraTor.Droid.UI.Renderers
                 // A default CancellationToken never cancels, so a started load always runs to the
                 // end.
                 Bitmap btm = await GetHandler(source).LoadImageAsync(source, this.Context, new CancellationToken());
+                if (this.page == null)
+                {
+                    return null;
+                }
+
                 if (btm != null)
                 {
                     if (page.BackgroundImageStretch != Aspect.Fill)
