@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 
 using Android.App;
 using Android.Content;
@@ -37,7 +38,9 @@ namespace BraraTor.Droid.UI.Renderers {
 		protected override void Dispose (bool disposing) {
 			base.Dispose (disposing);
 
-			Cleanup ();
+			if (spinner != null) {
+				Cleanup ();
+			}
 		}
 
 		private void Cleanup () {
@@ -47,10 +50,17 @@ namespace BraraTor.Droid.UI.Renderers {
 
 			spinner.Dispose ();
 			adapter.Dispose ();
+
+			spinner = null;
+			adapter = null;
 		}
 
 		protected override void OnElementChanged (ElementChangedEventArgs<MiraclePicker> e) {
 			base.OnElementChanged (e);
+
+			if (e.OldElement != null) {
+				((INotifyCollectionChanged) e.OldElement.Items).CollectionChanged -= Items_CollectionChanged;
+			}
 
 			if (e.NewElement == null && spinner != null) {
 				Cleanup ();
@@ -73,6 +83,28 @@ namespace BraraTor.Droid.UI.Renderers {
 
 				SetFont (e.NewElement);
 				SetItems ();
+
+				if (e.NewElement.SelectedIndex >= 0) {
+					spinner.SetSelection (e.NewElement.SelectedIndex);
+				}
+
+				((INotifyCollectionChanged) e.NewElement.Items).CollectionChanged += Items_CollectionChanged;
+			}
+		}
+
+		private void Items_CollectionChanged (object sender, NotifyCollectionChangedEventArgs e) {
+			if (spinner == null) {
+				return;
+			}
+
+			var oldAdapter = adapter;
+			SetItems ();
+			if (oldAdapter != null) {
+				oldAdapter.Dispose ();
+			}
+
+			if (Element.SelectedIndex >= 0) {
+				spinner.SetSelection (Element.SelectedIndex);
 			}
 		}
 
@@ -109,7 +141,7 @@ namespace BraraTor.Droid.UI.Renderers {
 		}
 
 		private void SetItems () {
-			// Built once from Items, so later changes to Items are not reflected here.
+			// Built from a copy of Items; it is rebuilt whenever Items changes.
 			adapter = new PickerAdapter (Context, Resource.Layout.support_simple_spinner_dropdown_item, Element.Items);
 
 			if (Element.TextColor != Color.Default) {
