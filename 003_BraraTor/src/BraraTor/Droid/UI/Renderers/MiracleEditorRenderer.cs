@@ -36,11 +36,13 @@ namespace BraraTor.Droid.UI.Renderers {
             base.OnElementChanged (e);
             MiracleEditor view = (MiracleEditor)Element;
 
-            SetFont (view);
-            SetTextAlignment (view);
-            SetBorder (view);
-            SetTextColor (view);
-            SetPlaceholderTextColor (view);
+            if (view != null) {
+                SetFont (view);
+                SetTextAlignment (view);
+                SetBorder (view);
+                SetTextColor (view);
+                SetPlaceholderTextColor (view);
+            }
 
             // The touch handler is removed when the element goes away and added only on the first
             // attachment, so it is not attached twice.
@@ -50,7 +52,7 @@ namespace BraraTor.Droid.UI.Renderers {
             if (e.OldElement == null) {
                 this.Touch += HandleTouch;
             }
-            if (Control != null) {
+            if (Control != null && view != null) {
                 if (view.BackgroundColor != Xamarin.Forms.Color.Default) {
                     Control.SetBackgroundColor (view.BackgroundColor.ToAndroid ());
                 }
