@@ -181,7 +181,7 @@ namespace BraraTor.Droid.UI.Renderers{
                             return;
                         }
                         // Decoding, compressing and merging run off the UI thread. The element is
-                        // updated from this background task.
+                        // updated back on the UI thread.
                         Task.Run(()=>{
                             var isPng=Element.Value.FilePath.Contains(".png");
                             var sourcePath = fileSystem.GetFilePath(Element.Value.FilePath, isPublic: false, absolute: true);
@@ -194,10 +194,10 @@ namespace BraraTor.Droid.UI.Renderers{
                                     using (Stream writeStream = fileSystem.OpenWrite (annotationImagePath, isPublic: false)){                                        
                                         contentStream.CopyTo (writeStream);
                                         contentStream.Flush ();
-                                        // Clearing inside the write block means the pad is empty
-                                        // again as soon as the overlay file exists, even before
+                                        // Clearing is queued inside the write block, so the pad
+                                        // empties once the overlay file exists, even before
                                         // the merge finishes.
-                                        signaturePad.Clear();                                    
+                                        Device.BeginInvokeOnMainThread(() => signaturePad.Clear());
                                     }
                                 }
 
@@ -208,8 +208,10 @@ namespace BraraTor.Droid.UI.Renderers{
 
                                 // addToQueue is false, so the merged image replaces the current
                                 // one without being queued.
-                                Element.SetNewImage(mergedImagePath, addToQueue:false);
-                                Element.LoadFileData(Element.Value);                           
+                                Device.BeginInvokeOnMainThread(() => {
+                                    Element.SetNewImage(mergedImagePath, addToQueue:false);
+                                    Element.LoadFileData(Element.Value);
+                                });
                                 
                             }
                         });
@@ -402,13 +404,12 @@ namespace BraraTor.Droid.UI.Renderers{
         {
             // The stroke colour changes live while picking, including alpha, through the
             // StrokeColor setter.
-            using(var dialog = new MonoDroid.ColorPickers.ColorPickerDialog (Context, StrokeColor)) {
-                dialog.AlphaSliderVisible =true;   
-                dialog.ColorChanged += (o,args) => {
+            var dialog = new MonoDroid.ColorPickers.ColorPickerDialog (Context, StrokeColor);
+            dialog.AlphaSliderVisible =true;   
+            dialog.ColorChanged += (o,args) => {
                 StrokeColor=args.Color;
             };
             dialog.Show();
-        }
     }
 
         /// <summary>
