@@ -71,6 +71,8 @@ namespace Android.Graphics
 
         public static Typeface Create(string familyName, TypefaceStyle style) => new Typeface(familyName ?? Default.Family, style);
 
+        public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface((family ?? Default).Family, style);
+
         public static Typeface DefaultFromStyle(TypefaceStyle style) => new Typeface(Default.Family, style);
 
         /// <summary>A font of the app's assets; a missing asset throws, as on Android.</summary>

@@ -54,17 +54,17 @@ namespace BraraTor.Droid.UI.Renderers {
 				{
 					label.Typeface = font;
 				}
-				// Bold or Italic replaces the loaded font with one created from the family name;
+				// Bold or Italic applies that style to the loaded font;
 				// Bold wins when both are set.
 				if (lbl.FontAttributes.HasFlag(FontAttributes.Bold))
 				{
-					Control.Typeface = Typeface.Create(fontName, TypefaceStyle.Bold);
+					Control.Typeface = Typeface.Create(font, TypefaceStyle.Bold);
 					return;
 				}
 
 				if (lbl.FontAttributes.HasFlag(FontAttributes.Italic))
 				{
-					Control.Typeface = Typeface.Create(fontName, TypefaceStyle.Italic);
+					Control.Typeface = Typeface.Create(font, TypefaceStyle.Italic);
 					return;
 				}
 			}
