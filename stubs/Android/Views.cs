@@ -307,6 +307,8 @@ namespace Android.Views
                 view.Parent = null;
         }
 
+        public void RemoveViewAt(int index) => RemoveView(GetChildAt(index));
+
         public void RemoveAllViews()
         {
             foreach (var child in children)

@@ -68,26 +68,26 @@ namespace BraraTor.Droid.UI.Renderers {
 				pager.PageSelected -= pager_PageSelected;
 			}
 
-			// These dereferences assume OnElementChanged built the views; a renderer disposed
-			// before then reaches them while they are still null.
-			selectorContainer.Dispose ();
+			// The views may still be null when the renderer is disposed before OnElementChanged
+			// built them, or after an earlier Cleanup.
+			selectorContainer?.Dispose ();
 			selectorContainer = null;
 
 			selector = null;
 
-			pager.Dispose ();
+			pager?.Dispose ();
 			pager = null;
 
-			container.Dispose ();
+			container?.Dispose ();
 			container = null;
 
-			// Setting the lists to null means a later RenderPages on this instance would fail on
-			// Clear.
+			// The lists are replaced with empty ones so a later RenderPages on this instance can
+			// fill them again.
 			pages.Clear ();
-			pages = null;
+			pages = new List<Xamarin.Forms.View> ();
 
 			titles.Clear ();
-			titles = null;
+			titles = new List<string> ();
 		}
 
 		protected override void OnElementChanged (ElementChangedEventArgs<MiraclePagerView> e) {
@@ -196,6 +196,14 @@ namespace BraraTor.Droid.UI.Renderers {
 			if (selector != null) {
 				if (selector is Spinner) {
 					(selector as Spinner).ItemSelected -= selector_ItemSelected;
+				}
+			}
+
+			selectorContainer.RemoveAllViews ();
+			selectorContainer.Visibility = ViewStates.Visible;
+			for (int i = pager.ChildCount - 1; i >= 0; i--) {
+				if (pager.GetChildAt (i) is PagerTabStrip) {
+					pager.RemoveViewAt (i);
 				}
 			}
 
