@@ -57,8 +57,7 @@ namespace BraraTor.Droid.UI.Renderers
 
         protected override void Dispose(bool disposing)
         {
-            // Cleanup runs after the base dispose and sets buttons to null, so a later call that
-            // walks buttons (a second dispose, for example) would meet a null list.
+            // Cleanup runs after the base dispose and leaves buttons as an empty list.
             base.Dispose(disposing);
 
             Cleanup();
@@ -81,7 +80,7 @@ namespace BraraTor.Droid.UI.Renderers
             }
 
             this.buttons.Clear();
-            this.buttons = null;
+            this.buttons = new List<Button>();
 
             // container is disposed but keeps its reference; OnElementChanged replaces it with a
             // new LinearLayout right after cleanup.
@@ -98,8 +97,8 @@ namespace BraraTor.Droid.UI.Renderers
         {
             base.OnElementChanged(e);
 
-            // On a swap of elements the old buttons are disposed and buttons becomes null, so
-            // later steps that add to or walk buttons depend on that list being there.
+            // On a swap of elements the old buttons are disposed and buttons is left empty, so
+            // later steps that add to or walk buttons start from a fresh list.
             if (e.OldElement != null)
             {
                 this.Cleanup();
@@ -428,6 +427,8 @@ namespace BraraTor.Droid.UI.Renderers
 
             this.container.RemoveAllViews();
             this.buttons.Clear();
+            this.selectedButtons.Clear();
+            this.selectedButton = null;
             if (this.Element != null && this.items != null && items.Count > 0)
             {
                 int i = 0;
@@ -626,7 +627,7 @@ namespace BraraTor.Droid.UI.Renderers
                     // callback does not re-enter SetSelectedButton.
                     this.Element.SelectedValue = items[buttons.IndexOf(selectedButton)].Value;
                     if (!this.Element.MultiSelect)
-                        this.selectedButtons.RemoveAll();
+                        this.selectedButtons.Clear();
                     if (!this.selectedButtons.Contains(button))
                     {
                         this.selectedButtons.Add(button);
@@ -640,7 +641,7 @@ namespace BraraTor.Droid.UI.Renderers
                     if(this.selectedButtons.Contains(button))
                         this.selectedButtons.Remove(button);
                     if (!this.Element.MultiSelect)
-                        this.selectedButtons.RemoveAll();
+                        this.selectedButtons.Clear();
                     if (this.selectedButtons.Count == 0)
                     {
                         selectedButton = null;
