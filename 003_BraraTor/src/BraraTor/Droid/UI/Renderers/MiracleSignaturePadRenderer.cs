@@ -163,29 +163,40 @@ namespace BraraTor.Droid.UI.Renderers
                 //Creating Files
                 this.Element.GenerateImageFileName(this.Element.ID);
 
-                // The preview bitmap is taken before the background save, because the save clears
-                // the pad once the file is written.
+                // The preview bitmap is taken before the background save, because the pad is
+                // cleared before the file is written.
                 Bitmap bmp = signaturePad.GetImage(true, true);
                 signaturePad.FillColor = Color.White.ToAndroid();
                 preview.SetMinimumHeight(bmp.Height);
                 preview.SetMinimumWidth(bmp.Width);
                 preview.SetImageBitmap(bmp);
+                // The image is rendered and the pad cleared on the UI thread.
+                Stream stream;
+                try
+                {
+                    // GetImage is expected to route back to GetImageStream through the
+                    // delegate set in OnElementChanged, so it reads the pad's current strokes.
+                    stream = this.Element.GetImage(ImageFormatType.Png);
+                }
+                catch (Exception ex)
+                {
+                    log.log(Logger.LogLevel.ERROR, "Unable to set image in control during sign button click", ex);
+                    return;
+                }
+                string fileName = this.Element.SuggestedFileName;
+                signaturePad.Clear();
                 // File I/O runs off the UI thread; SetNewSignature is posted back to the main
                 // thread because it updates the bound element.
                 Task.Run(() =>
                 {
                     try
                     {
-                        // GetImage is expected to route back to GetImageStream through the
-                        // delegate set in OnElementChanged, so it reads the pad's current strokes.
-                        using (var stream = this.Element.GetImage(ImageFormatType.Png))
+                        using (stream)
                         {
-                            string fileName = this.Element.SuggestedFileName;
                             using (var newFile = fileSystem.OpenWrite(fileName, false))
                             {
                                 stream.CopyTo(newFile);
                                 stream.Flush();
-                                signaturePad.Clear();
                             }
                             Device.BeginInvokeOnMainThread(() => {
                                 this.Element.SetNewSignature(fileName, fileSystem.GetFilePath(fileName, false, true));
