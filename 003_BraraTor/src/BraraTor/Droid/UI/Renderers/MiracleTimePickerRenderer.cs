@@ -47,7 +47,7 @@ namespace BraraTor.Droid.UI.Renderers
             {
                 if (e.OldElement != null)
                 {
-                    element.Focused -= View_Focused;
+                    e.OldElement.Focused -= View_Focused;
                 }
             }
 
