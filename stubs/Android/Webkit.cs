@@ -126,6 +126,7 @@ namespace Android.Webkit
 
     public class JsPromptResult : JsResult
     {
+        public void Confirm(string result) => Confirm();
     }
 
     public class HttpAuthHandler : Java.Lang.Object

@@ -116,9 +116,12 @@ namespace BraraTor.Droid.UI.Renderers
                 AlertDialog.Builder alrt = new AlertDialog.Builder(context);
                 alrt.SetTitle("Alert");
                 alrt.SetMessage(message);
+                var input = new EditText(context);
+                input.Text = defaultValue;
+                alrt.SetView(input);
                 alrt.SetPositiveButton("Ok", (sender, args) =>
                 {
-                    result.Confirm();
+                    result.Confirm(input.Text);
                 });
 
                 alrt.SetNegativeButton("Cancel", (sender, args) =>
@@ -127,7 +130,6 @@ namespace BraraTor.Droid.UI.Renderers
                 });
                 alrt.SetCancelable(false);
                 alrt.Create();
-                alrt.Show();
                 alrt.SetOnCancelListener(new ProgressDialogCancel(context, Android.App.Application.Context as Android.App.Activity));
                 alrt.Show();
                 return true;
