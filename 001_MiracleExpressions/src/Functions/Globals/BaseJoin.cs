@@ -123,6 +123,7 @@ namespace Miracle.Expressions.Functions.Globals {
                 }
 
                 bool retried = false;
+                bool inItem = false;
 
                 // An InvalidOperationException raised while enumerating (for example, a collection
                 // modified during iteration) restarts the whole join with a fresh result list. The
@@ -145,6 +146,7 @@ namespace Miracle.Expressions.Functions.Globals {
                                     jc.item2 = type == JoinType.RIGHT ? left : right;
 
                                     subData.Contexts.Push(jc);
+                                    inItem = true;
 
                                     // With no predicate every pair matches; otherwise only a
                                     // resolved predicate that returns true yields a match.
@@ -162,6 +164,7 @@ namespace Miracle.Expressions.Functions.Globals {
                                     }
 
                                     subData.Contexts.Pop();
+                                    inItem = false;
                                     rightIndex++;
                                 }
 
@@ -200,7 +203,12 @@ namespace Miracle.Expressions.Functions.Globals {
                             return Normalize(result);
                         } 
                         retried = true;
-                    } catch (InvalidOperationException) {}
+                    } catch (InvalidOperationException) {
+                        if (inItem) {
+                            subData.Contexts.Pop();
+                            throw;
+                        }
+                    }
                 }
             }
 
