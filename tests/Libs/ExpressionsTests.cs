@@ -43,6 +43,9 @@ namespace BraraTor.Tests.Libs
                 new Row { Cat = "x", Name = "a", N = 1, H = 1 },
                 new Row { Cat = "x", Name = "b", N = null, H = 2 },
                 new Row { Cat = "y", Name = "c", N = 5, H = 3 } };
+            public List<Row> Addresses { get; set; } = new List<Row> {
+                new Row { Cat = "Main St,5", Name = "Oslo" },
+                new Row { Cat = "Main St", Name = "5,Oslo" } };
         }
 
         // Lists print as [a,b], everything else invariant.
@@ -84,6 +87,8 @@ namespace BraraTor.Tests.Libs
         [InlineData("Day.IsToday()", "True")]
         [InlineData("Day.IsToday(false)", "True")]
         [InlineData("Math_Pow(2, 3)", "8")]
+        [InlineData("Math_Sum(\"12\", 3)", "15")]
+        [InlineData("Math_Max(\"12\", 3)", "12")]
         [InlineData("Arr[0].Percent(30, 1)", "33.3")]
         public void Functions(string expression, string expected)
         {
@@ -96,12 +101,28 @@ namespace BraraTor.Tests.Libs
         [InlineData("Rows.GroupBy(Cat, GroupConcat(Name, \"+\"))", "[[x,a+b],[y,c]]")]
         [InlineData("Rows.GroupBy(Cat, Max(N), Min(N))", "[[x,1,1],[y,5,5]]")]
         [InlineData("Rows.GroupBy(Cat, Sum(H))", "[[x,3],[y,3]]")]
+        [InlineData("Addresses.GroupBy(Cat, Name, Count(Name))", "[[Main St,5,Oslo,1],[Main St,5,Oslo,1]]")]
         [InlineData("Tags.Join(Tags)", "[[p,p],[p,q],[q,p],[q,q]]")]
         [InlineData("Tags.FullJoin(Tags2, left = right)", "[[p,],[q,q],[,r]]")]
         [InlineData("Rows.OrderBy(Cat, Name desc, N)", "[b,a,c]")]
         public void ListQueries(string expression, string expected)
         {
             Assert.Equal(expected, Eval(expression));
+        }
+
+        [Fact]
+        public void DecimalLiteralsReadTheSameInEveryCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("3", Eval("1.5 * 2"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

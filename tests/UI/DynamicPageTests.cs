@@ -45,7 +45,9 @@ namespace BraraTor.Tests.UI
                             Control(new LabelControlDO { Text = "Visit report" }, 1, "lblTitle"),
                             Control(new TextBoxControlDO(), 2, "txtCustomer", binding: new BindingDO { ApplicableAttribute = "Text", Value = "Login.FirstName" }),
                             Control(new TextBoxControlDO(), 3, "txtNotes", required: true),
-                            Control(new ButtonControlDO { Text = "Save" }, 4, "btnSave", action: new ActionDO { ID = 40, ActionName = "Save", ActionType = "click", Triggers = new ObservableCollection<TriggerDO>() })
+                            Control(new ButtonControlDO { Text = "Save" }, 4, "btnSave", action: new ActionDO { ID = 40, ActionName = "Save", ActionType = "click", Triggers = new ObservableCollection<TriggerDO>() }),
+                            Control(new LabelControlDO { Text = "Notes", FontName = "Arial", FontStyle = "" }, 5, "lblNotes"),
+                            Control(new StepperControlDO { Minimum = 150, Maximum = 300, Value = 200, Increment = 10 }, 6, "stpVisitors")
                         }
                     }
                 }
@@ -83,7 +85,7 @@ namespace BraraTor.Tests.UI
         [Fact]
         public void ControlsRenderAsViewsWithTheirIdentifiersAndBoundValues()
         {
-            Assert.Equal(new[] { "lblTitle", "txtCustomer", "txtNotes", "btnSave" }, context.Controls.Keys);
+            Assert.Equal(new[] { "lblTitle", "txtCustomer", "txtNotes", "btnSave", "lblNotes", "stpVisitors" }, context.Controls.Keys);
             Assert.All(context.Controls, c => Assert.Equal(c.Key, c.Value.AutomationId));
             Assert.Equal("Visit report", ((MiracleLabel)context.Controls["lblTitle"]).Text);
             Assert.Equal("Ada", ((MiracleEntry)context.Controls["txtCustomer"]).Text);
