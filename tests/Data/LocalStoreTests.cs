@@ -11,7 +11,7 @@ using Xunit;
 namespace BraraTor.Tests.Data
 {
     /// <summary>
-    /// The local store (ObneTix on a SQLite file, MiracleFileDatabase on JSON files) in a temp
+    /// The local store (AppDatabase on a SQLite file, MiracleFileDatabase on JSON files) in a temp
     /// folder; each test uses its own app ID.
     /// </summary>
     public class LocalStoreTests
@@ -41,7 +41,7 @@ namespace BraraTor.Tests.Data
         [Fact]
         public async Task PendingSubmissionIsSavedAndLoadedBackWithItsData()
         {
-            var db = await ObneTix.GetInstance();
+            var db = await AppDatabase.GetInstance();
             var login = new LoginUserDO { AppID = "101", LoginID = "ann" };
             await db.SavePendingSubmission(Pending(1011, 101, "ann", 5), true);
 
@@ -55,7 +55,7 @@ namespace BraraTor.Tests.Data
         [Fact]
         public async Task PendingSubmissionsAreGroupedByEntityAndKeptApartFromDraftsAndOtherUsers()
         {
-            var db = await ObneTix.GetInstance();
+            var db = await AppDatabase.GetInstance();
             var login = new LoginUserDO { AppID = "102", LoginID = "bob" };
             await db.SavePendingSubmission(Pending(1021, 102, "bob", 7), false);
             await db.SavePendingSubmission(Pending(1022, 102, "bob", 0), false);
@@ -76,7 +76,7 @@ namespace BraraTor.Tests.Data
         [Fact]
         public async Task LoggedInUserIsFoundAgainByAppWithRolesAndVariables()
         {
-            var db = await ObneTix.GetInstance();
+            var db = await AppDatabase.GetInstance();
             var user = new LoginUserDO
             {
                 AppID = "103",
@@ -104,7 +104,7 @@ namespace BraraTor.Tests.Data
         [Fact]
         public async Task CredentialsAreStoredEncryptedAndReadBack()
         {
-            var db = await ObneTix.GetInstance();
+            var db = await AppDatabase.GetInstance();
             var user = new LoginUserDO { AppID = "108", LoginID = "fay" };
             await db.SaveWebViewCredentials(user, "https://intranet.example", "Fay", "s3cret");
 
@@ -117,7 +117,7 @@ namespace BraraTor.Tests.Data
         [Fact]
         public async Task EntityRowsOfAUserAreStoredAndStaleOnesDropped()
         {
-            var db = await ObneTix.GetInstance();
+            var db = await AppDatabase.GetInstance();
             var user = new LoginUserDO { AppID = "105", LoginID = "dan" };
             var entity = new AppEntityDO { ID = 105, Name = "Stock", RequiresLogin = true, Fields = new ObservableCollection<AppEntityFieldDO> { new AppEntityFieldDO { FieldName = "[ID]", IsPrimaryKey = true } } };
             entity.Data = new ObservableCollection<AppEntityDataDO>

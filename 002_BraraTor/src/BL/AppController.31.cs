@@ -69,7 +69,7 @@ namespace BraraTor.BL
             }
             else
             {
-                var localDB = await ObneTix.GetInstance();
+                var localDB = await AppDatabase.GetInstance();
                 var allUsers = await localDB.LoadSearchUsersInstances(this.metaData.AppID);
 
                 // With no field name, every cached user is returned and the keyword is ignored.

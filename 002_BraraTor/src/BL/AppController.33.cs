@@ -150,7 +150,7 @@ namespace BraraTor.BL
 
                             // The database must be open before LocalConfig values are updated,
                             // since the steps below depend on it.
-                            db = await ObneTix.GetInstance();
+                            db = await AppDatabase.GetInstance();
                             filedb = MiracleFileDatabase.GetInstance();
 
                             TypeMapperRegistry.RegisterTypeMapper(new MiracleTypeMapper());

@@ -773,7 +773,7 @@ namespace BraraTor.BL
 
 		private static AppController instance;
 		private IAppManager manager;
-		private ObneTix db;
+		private AppDatabase db;
 		private MiracleFileDatabase filedb;
 		private AppMetaDataDO metaData;
 		private AppMetaDataDO bkpMeta;

@@ -221,7 +221,7 @@ namespace BraraTor.Logging
 			}
 		}
 
-		public static async Task TrackEventInLocalDB(ObneTix db, PendingSubmissionDO pending, String guid, String message, LoginUserDO loggedInUser = null,
+		public static async Task TrackEventInLocalDB(AppDatabase db, PendingSubmissionDO pending, String guid, String message, LoginUserDO loggedInUser = null,
 			AppMetaDataDO appMetaDataDO = null,
 													  string formName = null, int formVersion = 0, IDictionary<string, string> table = null)
 		{

@@ -99,7 +99,7 @@ namespace BraraTor.Data.DO
         /// </summary>
         public void DLSave()
         {
-            ObneTix.Instance.SaveEntityDataSync(this, AppController.GetInstance().LoggedInUser);
+            AppDatabase.Instance.SaveEntityDataSync(this, AppController.GetInstance().LoggedInUser);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace BraraTor.Data.DO
         /// </summary>
         public static async Task AddHttpAuthCredentialInfo(string userName, string password, string url)
         {
-            await (await ObneTix.GetInstance()).SaveWebViewCredentials(AppController.GetInstance().LoggedInUser, url, userName, password);
+            await (await AppDatabase.GetInstance()).SaveWebViewCredentials(AppController.GetInstance().LoggedInUser, url, userName, password);
         }
 
         /// <summary>
@@ -38,12 +38,12 @@ namespace BraraTor.Data.DO
         /// </summary>
         public static async Task<WebViewCredentialsDO> GetHttpAuthCredential(string url)
         {
-            return await (await ObneTix.GetInstance()).GetWebViewCredentials(AppController.GetInstance().LoggedInUser, url);
+            return await (await AppDatabase.GetInstance()).GetWebViewCredentials(AppController.GetInstance().LoggedInUser, url);
         }
 
         public static async Task<WebViewCredentialsDO> GetHttpAuthCredentialByUserName(string userName)
         {
-            return await (await ObneTix.GetInstance()).GetWebViewCredentials(userName);
+            return await (await AppDatabase.GetInstance()).GetWebViewCredentials(userName);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace BraraTor.Data
     /// <summary>
     /// Represents a container for application information.
     /// </summary>
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
 
         #region LocalDatabase Overrride

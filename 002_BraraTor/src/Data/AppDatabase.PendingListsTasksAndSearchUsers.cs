@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 
 namespace BraraTor.Data
 {
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
         /// <summary>
         /// Fills result[entityName] with the user's pending submissions of every type for entityID.

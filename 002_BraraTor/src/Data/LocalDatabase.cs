@@ -389,14 +389,14 @@ namespace BraraTor.Data {
 
 
 	/// <summary>
-	/// Opens the database file and keeps its schema version in a single QuariroDBInfo row.
+	/// Opens the database file and keeps its schema version in a single DatabaseInfo row.
 	/// Subclasses supply OnCreate for a fresh database and OnUpgrade for a version rise; both run
 	/// inside the constructor.
 	/// </summary>
 	public abstract class LocalDatabase {
 		private int version;
 		private string dbFileName;
-		private QuariroDBInfo dbInfo;
+		private DatabaseInfo dbInfo;
 		private SQLiteConnectionWrapper connection;
 
 		protected static T GetInstanceInternal<T>() where T : LocalDatabase {
@@ -417,9 +417,9 @@ namespace BraraTor.Data {
 		/// Returns a copy, so a subclass cannot change the cached row that the constructor wrote
 		/// back.
 		/// </summary>
-		protected QuariroDBInfo DBInfo {
+		protected DatabaseInfo DBInfo {
 			get {
-				return new QuariroDBInfo {
+				return new DatabaseInfo {
 					ID = dbInfo.ID,
 					Version = dbInfo.Version,
 					CreatedOn = dbInfo.CreatedOn,
@@ -437,9 +437,9 @@ namespace BraraTor.Data {
 			// An empty column list means the table does not exist yet. Creating it here lets the
 			// Table query below, and the final InsertOrReplace, find the table.
 			if (this.connection.GetTableInfo("QuariroDBInfo").Count == 0) {
-				this.connection.CreateTable<QuariroDBInfo>();
+				this.connection.CreateTable<DatabaseInfo>();
 			} else {
-				var list = this.connection.Table<QuariroDBInfo>();
+				var list = this.connection.Table<DatabaseInfo>();
 				// The table can exist with no rows. In that case dbInfo stays null and the default
 				// row below is used.
 				if (list.Count() > 0) {
@@ -449,7 +449,7 @@ namespace BraraTor.Data {
 			// ID is fixed at 1 so the InsertOrReplace at the end always overwrites the same row
 			// instead of adding another.
 			if (this.dbInfo == null) {
-				this.dbInfo = new QuariroDBInfo {
+				this.dbInfo = new DatabaseInfo {
 					ID = 1,
 					CreatedOn = default(System.DateTime),
 					Version = 0
@@ -481,7 +481,7 @@ namespace BraraTor.Data {
 	/// constructor; both must change together.
 	/// </summary>
 	[SQLite.Net.Attributes.Table("QuariroDBInfo")]
-	public class QuariroDBInfo {
+	public class DatabaseInfo {
 		[SQLite.Net.Attributes.PrimaryKey]
 		public int ID { get; set; }
 		public int Version { get; set; }
@@ -489,8 +489,8 @@ namespace BraraTor.Data {
 		public System.DateTime ModifiedOn { get; set; }
 	}
 
-	static class ObneTixHolder {
-		internal static ObneTix instance;
+	static class AppDatabaseHolder {
+		internal static AppDatabase instance;
 		internal static object mutex = new object();
 	}
 }

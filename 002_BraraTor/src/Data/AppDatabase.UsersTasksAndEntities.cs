@@ -13,23 +13,23 @@ using BraraTor.Data.DO.Enums;
 
 namespace BraraTor.Data
 {
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
         /// <summary>
         /// Returns the one shared instance. The null check runs inside the lock, so callers racing
         /// on the thread pool still build the database only once.
         /// </summary>
-        public async Task<ObneTix> Create()
+        public async Task<AppDatabase> Create()
         {
             return await Task.Run(() =>
             {
-                lock (ObneTixHolder.mutex)
+                lock (AppDatabaseHolder.mutex)
                 {
-                    if (ObneTixHolder.instance == null)
+                    if (AppDatabaseHolder.instance == null)
                     {
-                        ObneTixHolder.instance = new ObneTix();
+                        AppDatabaseHolder.instance = new AppDatabase();
                     }
-                    return ObneTixHolder.instance;
+                    return AppDatabaseHolder.instance;
                 }
             });
         }

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace BraraTor.Data
 {
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
         /// <summary>
         /// Collects the direct children of the parent across every control table into one list,

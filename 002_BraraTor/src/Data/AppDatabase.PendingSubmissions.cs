@@ -16,7 +16,7 @@ using XLabs.Ioc;
 
 namespace BraraTor.Data
 {
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
         public async Task LoadRelatedEntities(AppMetaDataDO md)
         {

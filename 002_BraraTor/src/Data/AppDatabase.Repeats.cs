@@ -1,5 +1,5 @@
-// Out of the build (README): the other version's copies of ObneTix methods, moved out of
-// ObneTix.2-.7.cs, where the copy that fits the DOs and the callers is built.
+// Out of the build (README): the other version's copies of AppDatabase methods, moved out of
+// the built AppDatabase files, where the copy that fits the DOs and the callers is built.
 using BraraTor.BL;
 using BraraTor.Config;
 using BraraTor.Data.DO.Enums;
@@ -28,9 +28,9 @@ using XLabs.Ioc;
 
 namespace BraraTor.Data
 {
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
-        // ---- from ObneTix.2.cs ----
+        // ---- from AppDatabase.cs ----
         public async Task SaveUser(LoginUserDO loginUser)
         {
             database.InsertOrReplace(loginUser);
@@ -292,7 +292,7 @@ namespace BraraTor.Data
             database.InsertOrReplace(data);
         }
 
-        // ---- from ObneTix.3.cs ----
+        // ---- from AppDatabase.PagesAndSettings.cs ----
         /// <summary>
         /// Reads the app from the local database first. When no row exists, it falls back to
         /// LoadApp, and it returns null only if that also gives nothing.
@@ -387,7 +387,7 @@ namespace BraraTor.Data
             md.InitializePageInheritance();
         }
 
-        // ---- from ObneTix.4.cs ----
+        // ---- from AppDatabase.ControlLoading.cs ----
         public async Task SavePendingSubmission(BraraTor.Data.DO.PendingSubmissionDO submissionDO, bool serialize = true)
         {
             // A zero LoggedId is rejected because loading and clearing filter by the login's ID,
@@ -509,7 +509,7 @@ namespace BraraTor.Data
             return result;
         }
 
-        // ---- from ObneTix.5.cs ----
+        // ---- from AppDatabase.UsersTasksAndEntities.cs ----
         private async Task LoadToDictionary(LoginUserDO login, string entityName, int entityID, Dictionary<string, ObservableCollection<PendingSubmissionDO>> result, bool drafts)
         {
             // AppID is nullable and is read with Value, so a login without an AppID throws here.
@@ -653,7 +653,7 @@ namespace BraraTor.Data
             return new ObservableCollection<SearchUserDO>(await database.Table<SearchUserDO>().Where(p => p.AppID == appID).ToListAsync());
         }
 
-        // ---- from ObneTix.7.cs ----
+        // ---- from AppDatabase.MetaDataAndCredentials.cs ----
         /// <summary>
         /// Gets the notifications.
         /// </summary>

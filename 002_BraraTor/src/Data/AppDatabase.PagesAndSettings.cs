@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace BraraTor.Data
 {
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
         private ObservableCollection<AppSettingDO> m_AppSettings = new ObservableCollection<AppSettingDO>();
 

@@ -11,20 +11,20 @@ using SQLite.Net.Interop;
 
 namespace BraraTor.Data
 {
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
-        private BraraTor.Logging.Logger log = BraraTor.Logging.Logger.GetInstance("ObneTix");
+        private BraraTor.Logging.Logger log = BraraTor.Logging.Logger.GetInstance("AppDatabase");
         private SQLiteConnectionWrapper database;
         private bool forceResync = false;
 
-        public static ObneTix Instance
+        public static AppDatabase Instance
         {
-            get { return ObneTixHolder.instance; }
-            private set { ObneTixHolder.instance = value; }
+            get { return AppDatabaseHolder.instance; }
+            private set { AppDatabaseHolder.instance = value; }
         }
 
-        private ObneTix()
-            : base("ObneTix.db3", AppShellConfig.Settings.VersionCode)
+        private AppDatabase()
+            : base("AppDatabase.db3", AppShellConfig.Settings.VersionCode)
         { 
             database = Connection;
         }
@@ -33,13 +33,13 @@ namespace BraraTor.Data
         /// Creates the shared instance on first call; the check is not locked, so concurrent first
         /// calls can each build one.
         /// </summary>
-        public async static Task<ObneTix> GetInstance()
+        public async static Task<AppDatabase> GetInstance()
         {
-            if (ObneTix.Instance == null)
+            if (AppDatabase.Instance == null)
             {
-                ObneTix.Instance = GetInstanceInternal<ObneTix>();
+                AppDatabase.Instance = GetInstanceInternal<AppDatabase>();
             }
-            return (ObneTix)ObneTix.Instance;
+            return (AppDatabase)AppDatabase.Instance;
         }
 
         /// <summary>

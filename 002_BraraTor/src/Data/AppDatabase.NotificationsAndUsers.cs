@@ -6,7 +6,7 @@ using BraraTor.Data.DO;
 
 namespace BraraTor.Data
 {
-    public partial class ObneTix : LocalDatabase
+    public partial class AppDatabase : LocalDatabase
     {
         /// <summary>
         /// Save App Notification Instance
