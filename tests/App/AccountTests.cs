@@ -11,7 +11,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 14: the "registeruser", "forgotpassword", "changepassword" and "updateprofile" triggers of the
+    /// The "registeruser", "forgotpassword", "changepassword" and "updateprofile" triggers of the
     /// sample app's pages, through the client's handlers to the server.
     /// </summary>
     [Collection(AppFixture.Collection)]

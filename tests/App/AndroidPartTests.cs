@@ -21,7 +21,7 @@ using AndroidPlatform = Xamarin.Forms.Platform.Android.Platform;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 26: the Android part is joined: the services AndroidAppInitializer registers are the ones the
+    /// The Android part is joined: the services AndroidAppInitializer registers are the ones the
     /// running app resolves, and the dialogs they show are answered on the host.
     /// </summary>
     [Collection(AppFixture.Collection)]
@@ -63,7 +63,7 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitForView("ORDERS");
         }
 
-        /// <summary>Issue 33: the platform creates the renderer of each element of the shown page.</summary>
+        /// <summary>The platform creates the renderer of each element of the shown page.</summary>
         [Fact]
         public async Task EachControlOfTheShownOrderFormHasItsExportedRendererWithItsNativeControl()
         {

@@ -7,7 +7,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 12: the app code loads the app from the server into the local store; started again, the app
+    /// The app code loads the app from the server into the local store; started again, the app
     /// comes from the store, with the server stopped too.
     /// </summary>
     [Collection(AppFixture.Collection)]

@@ -13,7 +13,7 @@ using Contract = mmpserver::BraraTor.MMPServiceClient;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 15: the CategoryPage lists the categories the user may see, a category opens its
+    /// The CategoryPage lists the categories the user may see, a category opens its
     /// CategoryChildSelectorPage, a page there opens the form; the search lists matching forms; pulling a
     /// list brings the categories (GetUpdatedCategories) and a category's pages (GetUpdatedPages) changed
     /// on the server.

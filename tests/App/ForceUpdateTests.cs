@@ -7,7 +7,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 25: the server refuses a form older than its page with the force-update text; ForceUpdatePage
+    /// The server refuses a form older than its page with the force-update text; ForceUpdatePage
     /// opens and its update (PerformForceUpdateProcess) downloads the metadata again and goes back to the app.
     /// </summary>
     [Collection(AppFixture.Collection)]

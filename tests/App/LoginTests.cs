@@ -8,7 +8,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 13: the login page's "submitlogin" trigger logs a user in through the server, or offline with
+    /// The login page's "submitlogin" trigger logs a user in through the server, or offline with
     /// the credentials stored at an earlier login; the "logout" trigger and the settings page log out.
     /// </summary>
     [Collection(AppFixture.Collection)]

@@ -12,7 +12,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 21: the app's notifications (getAppNotifications, TriggerAppNotificationsIfAny, raised through
+    /// The app's notifications (getAppNotifications, TriggerAppNotificationsIfAny, raised through
     /// INotification), the notification page, and a push message tapped in the status bar.
     /// </summary>
     [Collection(AppFixture.Collection)]

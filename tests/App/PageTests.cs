@@ -10,7 +10,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 16: a page opened from its category is rendered from metadata (UIProcessor.ProcessPage,
+    /// A page opened from its category is rendered from metadata (UIProcessor.ProcessPage,
     /// MiracleDynamicContentPage), one view per control through its ControlDO, with its bindings evaluated
     /// against the page context; its validations stop a submit; the local triggers do what they say.
     /// </summary>

@@ -14,7 +14,7 @@ using mmpserver::MMPServer;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 19: the pending queue. "Submit later" queues an order; the Sync page counts the queue and
+    /// The pending queue. "Submit later" queues an order; the Sync page counts the queue and
     /// "sync now" sends it (SubmitPendingDOs); a submission the server refuses is resolved on its Resolve
     /// Problem page.
     /// </summary>

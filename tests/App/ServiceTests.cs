@@ -16,7 +16,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 23: the triggers that have the server do the work — the user search of a user control,
+    /// The triggers that have the server do the work — the user search of a user control,
     /// "emailpdf", "callservice", "getdata", "downloadservice" and "uploadservice" — each through the client's
     /// own handler to the MMP stand-in.
     /// </summary>
@@ -45,7 +45,7 @@ namespace BraraTor.Tests.App
 
         /// <summary>
         /// The entity's records are in the app. A login does not fetch the entities that need one when the
-        /// download at the start has passed them already (issue 13); then the entity's button on the Sync page does.
+        /// download at the start has passed them already; then the entity's button on the Sync page does.
         /// </summary>
         static async Task Loaded(AppFixture app, string entity)
         {

@@ -8,7 +8,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 24: the settings page shows the app's settings with their stored values; save stores them, clear
+    /// The settings page shows the app's settings with their stored values; save stores them, clear
     /// application forgets the app.
     /// </summary>
     [Collection(AppFixture.Collection)]

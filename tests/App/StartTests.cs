@@ -4,7 +4,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// The start as on a device (issue 11): MainApplication, SplashActivity, MainActivity, Initialize,
+    /// The start as on a device: MainApplication, SplashActivity, MainActivity, Initialize,
     /// InitMainPage and LaunchApp, with the MMP stand-in in-process.
     /// </summary>
     [Collection(AppFixture.Collection)]

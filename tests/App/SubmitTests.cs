@@ -9,7 +9,7 @@ using Xunit;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issues 17 and 18: the sample form "New order" (page 4) submits an order ("submitdata") and saves it as
+    /// The sample form "New order" (page 4) submits an order ("submitdata") and saves it as
     /// a draft ("savedraft"), which the drafts page ("showdrafts") lists, reopens and removes.
     /// </summary>
     [Collection(AppFixture.Collection)]

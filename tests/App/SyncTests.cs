@@ -14,7 +14,7 @@ using MMPStore = mmpserver::MMPServer.MMPStore;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 20: "sync now" on the Sync page (getEntityData with the local row hashes) and the app update
+    /// "Sync now" on the Sync page (getEntityData with the local row hashes) and the app update
     /// found by CheckAppUpdates at the start.
     /// </summary>
     [Collection(AppFixture.Collection)]

@@ -12,7 +12,7 @@ using MMPTask = mmpserver::BraraTor.MMPServiceClient.MMPTask;
 namespace BraraTor.Tests.App
 {
     /// <summary>
-    /// Issue 22: the user's tasks (GetAppTasks) on My Tasks, a task's page with complete, approve and reject
+    /// The user's tasks (GetAppTasks) on My Tasks, a task's page with complete, approve and reject
     /// (CompleteTask, ApproveTask, RejectTask) and "open form", and the "createtask" trigger (CreateTasks).
     /// </summary>
     [Collection(AppFixture.Collection)]
