@@ -113,9 +113,9 @@ namespace BraraTor.Data.DO
             // outer placement.
             suggestionsEnt.TextHorizontalOptions = GetLayoutOption(HorizontalOptions);
             suggestionsEnt.TextVerticalOptions = GetLayoutOption(VerticalOptions);
-            // A null FontStyle falls back to "none"; parsing ignores case, but a name that is not
+            // A null or empty FontStyle falls back to "none"; parsing ignores case, but a name that is not
             // a FontAttributes member throws. FontSize is cut to an int, so 14.7 becomes 14.
-            suggestionsEnt.Font = FontManager.FontByDevice((int)this.FontSize, this.FontName).WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), this.FontStyle ?? "none", true));
+            suggestionsEnt.Font = FontManager.FontByDevice((int)this.FontSize, this.FontName).WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), string.IsNullOrEmpty(this.FontStyle) ? "none" : this.FontStyle, true));
 
             return new ViewRendereResult() { View = suggestionsEnt };
         }

@@ -55,9 +55,9 @@ namespace BraraTor.Data.DO
                 var contentButton = new BraraTor.UI.Controls.MiracleButton();
                 contentButton.Text = this.Text;
                 contentButton.TextColor = ColorFromHex(this.TextColor, default(Color));
-                // A null style is mapped to "none", and the parse ignores case. Any other string
+                // A null or empty style is mapped to "none", and the parse ignores case. Any other string
                 // that is not a FontAttributes name makes Enum.Parse throw.
-                contentButton.FontAttributes = (FontAttributes)Enum.Parse(typeof(FontAttributes), this.FontStyle == null ? "none" : this.FontStyle, true);
+                contentButton.FontAttributes = (FontAttributes)Enum.Parse(typeof(FontAttributes), string.IsNullOrEmpty(this.FontStyle) ? "none" : this.FontStyle, true);
                 // The font is built after FontAttributes is set, so that WithAttributes carries
                 // the parsed style.
                 contentButton.Font = GetFontSize(this.FontSize, "").WithAttributes(contentButton.FontAttributes);
@@ -76,7 +76,7 @@ namespace BraraTor.Data.DO
                 var button = new MiracleImageButton();
                 button.Text = this.Text;
                 button.TextColor = ColorFromHex(this.TextColor, default(Color));
-                button.FontAttributes = (FontAttributes)Enum.Parse(typeof(FontAttributes), this.FontStyle == null ? "none" : this.FontStyle, true);
+                button.FontAttributes = (FontAttributes)Enum.Parse(typeof(FontAttributes), string.IsNullOrEmpty(this.FontStyle) ? "none" : this.FontStyle, true);
                 button.Font = GetFontSize(this.FontSize, "").WithAttributes(button.FontAttributes);
                 button.Source = AssetManager.ResolveFile(context.AppID, this.Icon);
                 // The cast truncates toward zero; for example, a Height of 40.7 gives an image

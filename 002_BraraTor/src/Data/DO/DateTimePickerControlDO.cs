@@ -104,7 +104,7 @@ namespace BraraTor.Data.DO
             if (!string.IsNullOrEmpty(this.BackgroundColor))
                 datetimePicker.BackgroundColor = ColorFromHex(this.BackgroundColor);
 
-            datetimePicker.Font = FontManager.FontByDevice((int)this.FontSize, this.FontName).WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), this.FontStyle ?? "none", true));
+            datetimePicker.Font = FontManager.FontByDevice((int)this.FontSize, this.FontName).WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), string.IsNullOrEmpty(this.FontStyle) ? "none" : this.FontStyle, true));
 
             datetimePicker.IsEnabledField = Enabled;
             // Read-only pages always disable the picker.

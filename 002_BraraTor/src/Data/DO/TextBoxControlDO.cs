@@ -120,9 +120,9 @@ namespace BraraTor.Data.DO
                 }
 
                 // FontStyle is parsed case-insensitively, so "bold" and "Bold" both work. A null
-                // style means none, but a name that is not a FontAttributes value throws.
+                // or empty style means none, but a name that is not a FontAttributes value throws.
                 editor.Font = FontManager.FontByDevice((int)FontSize, FontName)
-                    .WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), FontStyle ?? "none", true));
+                    .WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), string.IsNullOrEmpty(FontStyle) ? "none" : FontStyle, true));
             }
             else
             {
@@ -148,7 +148,7 @@ namespace BraraTor.Data.DO
                 }
 
                 entry.Font = FontManager.FontByDevice((int)FontSize, FontName)
-                        .WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), FontStyle ?? "none", true));
+                        .WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), string.IsNullOrEmpty(FontStyle) ? "none" : FontStyle, true));
 
                 // A password entry keeps the default keyboard, and the editor never becomes a
                 // password field.

@@ -90,7 +90,7 @@ namespace BraraTor.Data.DO
                 timePicker.IsEnabled = !context.ReadOnly;
             }
 
-            timePicker.Font = FontManager.FontByDevice((int)FontSize, FontName).WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), FontStyle == null ? "none" : FontStyle, true));
+            timePicker.Font = FontManager.FontByDevice((int)FontSize, FontName).WithAttributes((FontAttributes)Enum.Parse(typeof(FontAttributes), string.IsNullOrEmpty(FontStyle) ? "none" : FontStyle, true));
 
             return new ViewRendereResult()
             {
