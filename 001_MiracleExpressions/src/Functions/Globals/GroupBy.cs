@@ -109,7 +109,7 @@ namespace Miracle.Expressions.Functions.Globals
                                     // 1 and "a" give "1:1,1:a,", and null gives "-1:,".
                                     if (resOk)
                                     {
-                                        string s = v2 == null ? null : v2.ToString();
+                                        string s = v2?.ToString();
                                         groupKey.Append(s == null ? -1 : s.Length).Append(":").Append(s).Append(",");
                                     }
                                 }

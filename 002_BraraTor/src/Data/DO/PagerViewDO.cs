@@ -155,8 +155,8 @@ namespace BraraTor.Data.DO
                     pView2 = new MiracleScrollView() { Content = pView };
                 }
 
-                if (wrapInScrollView || containsScrollViewChild)
-                    containsScrollView = true;
+                // The page is a scroll view or is wrapped in one, so the pager holds a scroll view.
+                containsScrollView = true;
 
                 pageView.Titles.Add(pageTitle);
                 pageView.Children.Add(pView2);

@@ -4,7 +4,6 @@ using System.Text;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
-using System.Reflection;
 using Newtonsoft.Json.Serialization;
 using BraraTor.MMPServiceClient;
 using Newtonsoft.Json;
@@ -49,34 +48,21 @@ namespace BraraTor.Data.DO.Utils
             {
                 TypeNameHandling = TypeNameHandling.All,
                 TypeNameAssemblyFormatHandling = TypeNameAssemblyFormatHandling.Full,
-                SerializationBinder = new DOTypeBinder(typeof(T))
+                SerializationBinder = new DOTypeBinder()
             });
         }
 
-        private sealed class DOTypeBinder : ISerializationBinder
+        private sealed class DOTypeBinder : DefaultSerializationBinder
         {
-            private readonly DefaultSerializationBinder inner = new DefaultSerializationBinder();
-            private readonly Assembly rootAssembly;
-
-            public DOTypeBinder(Type root)
+            public override Type BindToType(string assemblyName, string typeName)
             {
-                rootAssembly = root.Assembly == typeof(object).Assembly ? null : root.Assembly;
-            }
-
-            public Type BindToType(string assemblyName, string typeName)
-            {
-                Type type = inner.BindToType(assemblyName, typeName);
+                Type type = base.BindToType(assemblyName, typeName);
                 if (!IsAllowed(type))
                     throw new JsonSerializationException("Type not allowed: " + type.FullName);
                 return type;
             }
 
-            public void BindToName(Type serializedType, out string assemblyName, out string typeName)
-            {
-                inner.BindToName(serializedType, out assemblyName, out typeName);
-            }
-
-            private bool IsAllowed(Type type)
+            private static bool IsAllowed(Type type)
             {
                 if (type.IsArray)
                     return IsAllowed(type.GetElementType());
@@ -90,8 +76,7 @@ namespace BraraTor.Data.DO.Utils
                     || type == typeof(DateTime) || type == typeof(DateTimeOffset) || type == typeof(TimeSpan)
                     || type == typeof(Guid) || type == typeof(object))
                     return true;
-                return type.Assembly == typeof(DOUtils).Assembly || type.Assembly == rootAssembly
-                    || (type.Namespace != null && (type.Namespace.StartsWith("BraraTor") || type.Namespace.StartsWith("Miracle")));
+                return type.Namespace != null && (type.Namespace.StartsWith("BraraTor") || type.Namespace.StartsWith("Miracle"));
             }
         }
 
