@@ -63,6 +63,17 @@ namespace BraraTor.Tests.App
             await AppFixture.WaitForView("ORDERS");
         }
 
+        /// <summary>A picked image with no EXIF orientation, such as a PNG, keeps its shape when resized.</summary>
+        [Fact]
+        public void AnImageWithoutOrientationIsNotTurned()
+        {
+            var png = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(png, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 4, 0, 0, 0, 2 });
+            var load = typeof(MainApplication).Assembly.GetType("BraraTor.Droid.UI.ImageLibrary").GetMethod("LoadAndResizeBitmap");
+            var bitmap = (Android.Graphics.Bitmap)load.Invoke(null, new object[] { png, 100, 100 });
+            Assert.Equal((4, 2), (bitmap.Width, bitmap.Height));
+        }
+
         /// <summary>The platform creates the renderer of each element of the shown page.</summary>
         [Fact]
         public async Task EachControlOfTheShownOrderFormHasItsExportedRendererWithItsNativeControl()

@@ -103,9 +103,7 @@ namespace BraraTor.Droid.UI
             }
             else
             {
-                // A file with no orientation tag is also rotated 90 degrees.
-                mtx.PreRotate(90);
-                resizedBitmap = Bitmap.CreateBitmap(resizedBitmap, 0, 0, resizedBitmap.Width, resizedBitmap.Height, mtx, false);
+                // A file with no orientation tag, such as a PNG, is upright and left as it is.
                 mtx.Dispose();
                 mtx = null;
             }
