@@ -409,6 +409,7 @@ namespace BraraTor.BL
                             // Starts at 1 and grows to the longest field value list seen, so the
                             // loop runs once for each submitted row.
                             var itemCount = 1;
+                            validAction = true;
                             for (int idsCount = 0; idsCount < itemCount; idsCount++)
                             {
                                 var guid = "";
