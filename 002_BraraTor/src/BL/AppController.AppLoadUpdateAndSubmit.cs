@@ -89,7 +89,7 @@ namespace BraraTor.BL
                     }
                     // Any entity report makes the submission invalid, even after a successful
                     // submit.
-                    submissionDO.isValid = (res.entityReports == null || res.entityReports.Count == 0);
+                    submissionDO.isValid = submissionDO.isValid && (res.entityReports == null || res.entityReports.Count == 0);
 
                     // With auto-preload, reported rows are rebuilt from the server's clean data
                     // and opened in a new workbench page. Marking the submission invalid stops the
@@ -170,14 +170,16 @@ namespace BraraTor.BL
                     BeginInvokeOnMainThread(() => { CreatePage(submissionDO.redirectPageID); });
                 }
 
-                if (deleteOnCompletion == true)
+                // Files are deleted only with a pending record that a successful submit removed;
+                // a kept or failed submission still needs them.
+                if (deleteOnCompletion == true && !retainSubmission && success == true)
                 {
                     // Awaiting a task inside finally works here because the method is async. A
                     // faulted upload is skipped, so its files are not deleted.
                     if (sendFilesTask != null && sendFilesTask.IsFaulted == false)
                     {
                         Stream[] data = await sendFilesTask;
-                        foreach (Stream stm in data)
+                        foreach (Stream stm in data ?? new Stream[0])
                         {
                             if (stm != null)
                             {
@@ -255,18 +257,25 @@ namespace BraraTor.BL
                 MMPServiceClient.LoginUserInfo userInfo = null;
                 if (LoggedInUser.IsLoggedIn)
                 {
-                    UpdateLogin((progress, message) =>
+                    try
                     {
-                        // Login progress is mapped into the 0.01 to 0.25 part of the bar. For
-                        // example, progress 0.5 shows as 0.13.
-                        appLoad.UpdateProgress(0.01f + 0.24f * progress, message);
-                    }, (ex) =>
+                        UpdateLogin((progress, message) =>
+                        {
+                            // Login progress is mapped into the 0.01 to 0.25 part of the bar. For
+                            // example, progress 0.5 shows as 0.13.
+                            appLoad.UpdateProgress(0.01f + 0.24f * progress, message);
+                        }, (ex) =>
+                        {
+                            errorMessage = UnWrapExceptionMessage(ex);
+                        }, (success, info) =>
+                        {
+                            userInfo = info;
+                        });
+                    }
+                    catch (NotConnectedException)
                     {
-                        errorMessage = UnWrapExceptionMessage(ex);
-                    }, (success, info) =>
-                    {
-                        userInfo = info;
-                    });
+                        // Offline: the unreachable branch below reports the network error.
+                    }
 
                     appLoad.UpdateProgress(0.4f, Strings.logged_in);
                 }
