@@ -477,8 +477,8 @@ namespace BraraTor.BL
                     else
                     {
                         // With no loaded entity data, a submit task is created and given an empty
-                        // pending list; Dictionary.Add throws if that key is already present.
-                        if (entity == null)
+                        // pending list, once: a rebuild or an already loaded list keeps its own.
+                        if (entity == null && !dataContext.PendingSubmissions.ContainsKey(AppController.SubmitTaskName))
                         {
                             var taskId = await db.CreateTask(LoggedInUserId, AppEntityDO.AppEntitySubmitType.FORM, AppController.SubmitTaskName);
                             dataContext.PendingSubmissions.Add(AppController.SubmitTaskName, new ObservableCollection<PendingSubmissionDO>());
@@ -1117,7 +1117,7 @@ namespace BraraTor.BL
 #endif
                 }
 
-                return exception == null;
+                return exception == null && submissionDO.Synced;
             }
             finally
             {
