@@ -795,6 +795,9 @@ namespace BraraTor.BL
                     }
 
                 }
+                // The draft kept through the checks and dialogs above is the one the page opens.
+                if (pendingData != null)
+                    pendingDO = pendingData;
             }
 
             returnResult =
