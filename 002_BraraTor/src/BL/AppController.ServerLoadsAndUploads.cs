@@ -210,7 +210,7 @@ namespace BraraTor.BL
                             {
                                 if (loggedInUser.Variables != null)
                                 {
-                                    Dictionary<string, object> dictCategoriesAssignments = loggedInUser.Variables["LastUpdatedTimes"];
+                                    Dictionary<string, object> dictCategoriesAssignments = loggedInUser.Variables.ContainsKey("LastUpdatedTimes") ? loggedInUser.Variables["LastUpdatedTimes"] : new Dictionary<string, object>();
 
                                     if (dictCategoriesAssignments != null)
                                     {
@@ -241,7 +241,7 @@ namespace BraraTor.BL
                             {
                                 if (loggedInUser.Variables != null)
                                 {
-                                    Dictionary<string, object> dictCategoriesAssignments = loggedInUser.Variables["LastUpdatedTimes"];
+                                    Dictionary<string, object> dictCategoriesAssignments = loggedInUser.Variables.ContainsKey("LastUpdatedTimes") ? loggedInUser.Variables["LastUpdatedTimes"] : new Dictionary<string, object>();
 
                                     if (dictCategoriesAssignments != null)
                                     {
@@ -997,6 +997,7 @@ namespace BraraTor.BL
                 var bytes = File.ReadAllBytes(fileData.FilePath);
                 fileData.FileContent = Convert.ToBase64String(bytes);
                 fileData.FilePath = null;
+                nameValueCollection["FileContent"] = fileData.FileContent;
 
                 var response = await SendPostRequest(LoggerApplication.getURL() + ConstantStrings.URL_UploadFile_App
                     , nameValueCollection, new List<string> { "" }, true, false, null);
@@ -1022,7 +1023,7 @@ namespace BraraTor.BL
                 }
             }
 
-            return null;
+            return uploadResponse;
         }
 
         private async Task<UploadResponse> UploadFile(String fileName, string type, string filePath, int serviceID, int controlID = -1, String requestToken = null, Action<float> ProgressUpdate = null)
