@@ -624,7 +624,7 @@ namespace BraraTor.BL
                     await context.Page.Navigation.DisplayAlert("Sorry!! ", "An error occured while submitting the data. Please load the default page and try again.", "OK");
                     submittingData = false;
                 });
-                return submittingData;
+                return false;
             }
             submittingData = false;
 			return false;
