@@ -179,10 +179,9 @@ namespace Miracle.Expressions.Compiler.Parts
             else if (context is IDictionary)
             {
                 var bindingContext = context as IDictionary;
-                // The key is converted to the dictionary's first generic argument, so this branch
-                // expects a generic dictionary; a non-generic IDictionary has no type arguments to
-                // read.
-                var key = index.ToType(context.GetType().GenericTypeArguments[0]);
+                // The key is converted to the dictionary's first generic argument; a non-generic
+                // IDictionary has no type arguments, so its key is the index as is.
+                var key = context.GetType().GenericTypeArguments.Length > 0 ? index.ToType(context.GetType().GenericTypeArguments[0]) : index;
 
                 if (setValue != null)
                 {
