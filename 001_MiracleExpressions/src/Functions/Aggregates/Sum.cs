@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Miracle.Expressions.Compiler.Parts;
 
@@ -16,12 +17,12 @@ namespace Miracle.Expressions.Functions.Aggregates
                 if (current is string)
                 {
                     // A numeric string is parsed and added as a double; a non-numeric one throws.
-                    return double.Parse((string)current)+ (running!=null? (double)running :0);
+                    return double.Parse((string)current)+ (running!=null? Convert.ToDouble(running) :0);
                 }
                 if (current is bool)
                 {
                     // Booleans combine as logical OR: any true item makes the sum true.
-                    return ((((bool)current?1:0) + (running!=null?(((bool)running)?1:0):0))>0?1:0)!=0;
+                    return ((((bool)current?1:0) + (running!=null?(Convert.ToBoolean(running)?1:0):0))>0?1:0)!=0;
                 }
                 if (current is byte)
                 {
@@ -38,15 +39,15 @@ namespace Miracle.Expressions.Functions.Aggregates
                 }
                 if (current is long)
                 {
-                    return ((long)current) + (running!=null? (long)running : 0);
+                    return ((long)current) + (running!=null? Convert.ToInt64(running) : 0);
                 }
                 if (current is double)
                 {
-                    return ((double)current) + (running!=null? (double)running : 0);
+                    return ((double)current) + (running!=null? Convert.ToDouble(running) : 0);
                 }
                 if (current is float)
                 {
-                    return ((float)current) + (running!=null?(float)running:0);
+                    return ((float)current) + (running!=null?Convert.ToSingle(running):0);
                 }
             }
             // Null or unsupported items leave the total unchanged; an empty start gives 0.
