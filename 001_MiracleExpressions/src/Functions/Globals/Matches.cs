@@ -42,7 +42,7 @@ namespace Miracle.Expressions.Functions.Globals
                     // Option letters: m multiline, i ignore case, w ignore pattern whitespace, s
                     // singleline, r right to left, e explicit capture. Other letters are ignored,
                     // so "ix" acts as "i".
-                    var param = parameters[1].Resolve<string>(expressionData, out _, running);
+                    var param = parameters[1].Resolve<string>(expressionData, out _, running) ?? "";
                     if (param.Contains('m')) regexOptions |= RegexOptions.Multiline;
                     if (param.Contains('i')) regexOptions |= RegexOptions.IgnoreCase;
                     if (param.Contains('w')) regexOptions |= RegexOptions.IgnorePatternWhitespace;
