@@ -41,7 +41,7 @@ namespace Miracle.Expressions.Functions.Globals
                 {
                     // Uses the same option letters as Matches: m, i, w, s, r, e; unknown letters
                     // have no effect.
-                    var param = parameters[2].Resolve<string>(expressionData, out _, running);
+                    var param = parameters[2].Resolve<string>(expressionData, out _, running) ?? "";
                     if (param.Contains('m')) regexOptions |= RegexOptions.Multiline;
                     if (param.Contains('i')) regexOptions |= RegexOptions.IgnoreCase;
                     if (param.Contains('w')) regexOptions |= RegexOptions.IgnorePatternWhitespace;
