@@ -38,6 +38,7 @@ namespace BraraTor.Tests.Libs
             public DateTime Day { get; set; } = DateTime.Now;
             public Row Child { get; set; } = new Row { Name = "kid" };
             public Bag Bag { get; } = new Bag();
+            public Hashtable Table { get; } = new Hashtable { ["k"] = "v" };
             public ObservableCollection<string> L { get; } = new ObservableCollection<string>();
             public List<Row> Rows { get; set; } = new List<Row> {
                 new Row { Cat = "x", Name = "a", N = 1, H = 1 },
@@ -58,6 +59,7 @@ namespace BraraTor.Tests.Libs
         [Theory]
         [InlineData("Child.Name", "kid")]
         [InlineData("Arr[1]", "20")]
+        [InlineData("Table[\"k\"]", "v")]
         [InlineData("Arr[0] * 2 + 1 > 20 & \"world\" ~ S", "True")]
         [InlineData("U + 1", "4000000001")]
         [InlineData("Arr[0]{10 = \"ten\", #default = \"other\"}", "ten")]
@@ -90,6 +92,8 @@ namespace BraraTor.Tests.Libs
         [InlineData("Math_Sum(\"12\", 3)", "15")]
         [InlineData("Math_Max(\"12\", 3)", "12")]
         [InlineData("Arr[0].Percent(30, 1)", "33.3")]
+        [InlineData("S.Matches(\"world\", Missing)", "True")]
+        [InlineData("S.RegexpReplace(\"o\", \"0\", Missing)", "hell0(w0rld)")]
         public void Functions(string expression, string expected)
         {
             Assert.Equal(expected, Eval(expression));
@@ -101,6 +105,10 @@ namespace BraraTor.Tests.Libs
         [InlineData("Rows.GroupBy(Cat, GroupConcat(Name, \"+\"))", "[[x,a+b],[y,c]]")]
         [InlineData("Rows.GroupBy(Cat, Max(N), Min(N))", "[[x,1,1],[y,5,5]]")]
         [InlineData("Rows.GroupBy(Cat, Sum(H))", "[[x,3],[y,3]]")]
+        [InlineData("Rows.OrderBy(Name desc).GroupBy(Cat, Sum(N * 1.5))", "[[y,7.5],[x,1.5]]")]
+        [InlineData("Rows.OrderBy(Name desc).GroupBy(Cat, Sum(N * U))", "[[y,20000000000],[x,4000000000]]")]
+        [InlineData("Rows.OrderBy(Name desc).GroupBy(Cat, Sum(N.ToString()))", "[[y,5],[x,1]]")]
+        [InlineData("Rows.OrderBy(Name desc).GroupBy(Cat, Sum(N{1 = true, 5 = false}))", "[[y,False],[x,True]]")]
         [InlineData("Addresses.GroupBy(Cat, Name, Count(Name))", "[[Main St,5,Oslo,1],[Main St,5,Oslo,1]]")]
         [InlineData("Tags.Join(Tags)", "[[p,p],[p,q],[q,p],[q,q]]")]
         [InlineData("Tags.FullJoin(Tags2, left = right)", "[[p,],[q,q],[,r]]")]
