@@ -136,6 +136,11 @@ namespace BraraTor.Tests.Data
             Assert.Equal("1", row.ID);
             Assert.Equal("bolts", row.Data["name"]);
             Assert.Empty(await db.LoadEntityData(new LoginUserDO { AppID = "105", LoginID = "other" }, entity));
+
+            // the async save is done when its task is
+            entity.Data.Add(new AppEntityDataDO(entity, user, new Dictionary<string, object> { { "ID", 3 }, { "name", "washers" } }));
+            await db.SaveEntityData(entity, user);
+            Assert.Equal(2, (await db.LoadEntityData(user, entity)).Count);
         }
 
         [Fact]

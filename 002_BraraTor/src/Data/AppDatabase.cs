@@ -265,9 +265,9 @@ namespace BraraTor.Data
         public async Task SaveEntityData(AppEntityDO entity, LoginUserDO loggedInUser)
         {      
 
-            // The work is started and not awaited, so the returned task completes before any row
-            // is written and exceptions inside are not seen by the caller.
-            Task.Factory.StartNew(() => {
+            // The work is awaited, so the returned task completes only after the rows are written
+            // and carries any exception thrown inside to the caller.
+            await Task.Factory.StartNew(() => {
 
                 if (entity.Data != null)
                 {
