@@ -144,6 +144,34 @@ namespace BraraTor.Tests.Data
         }
 
         [Fact]
+        public async Task AGeoLocatorIsLoadedBackWithItsLatitudeAndLongitudeBoxes()
+        {
+            var db = await AppDatabase.GetInstance();
+            var geo = new GeoLocatorControlDO
+            {
+                ID = 1092, PageID = 1091, ParentID = 1090,
+                MapButtonControlDO = new ButtonControlDO { ID = 1093, PageID = 1091, Type = "map" },
+                LatitudeTextboxControlDO = new TextBoxControlDO { ID = 1094, PageID = 1091 },
+                LongitudeTextboxControlDO = new TextBoxControlDO { ID = 1095, PageID = 1091 }
+            };
+            var page = new PageDO { PageID = 1091, AppID = 109, AppPageID = 109, Connectors = new List<PageConnectorDO>(), Actions = new List<ActionDO>(), PageLayouts = new List<PageLayoutDO> { new PageLayoutDO { ID = 1090, PageID = 1091, ParentID = 1091, PageControls = new List<ControlDO> { geo } } } };
+            await db.SaveAppMetaData(new AppMetaDataDO
+            {
+                AppID = 109,
+                App = new AppInfoDO { AppID = 109 },
+                AppPages = new List<AppPageDO> { new ContentPageDO { AppID = 109, AppPageID = 109, Page = page } },
+                AppCategories = new ObservableCollection<AppCategoryDO>(),
+                AppSettings = new ObservableCollection<AppSettingDO>(),
+                AppEntities = new ObservableCollection<AppEntityDO>(),
+                Assets = new ObservableCollection<AssetDO>()
+            }, true);
+
+            var back = (GeoLocatorControlDO)((ContentPageDO)Assert.Single((await db.LoadOfflineBasicAppMetaData(109)).AppPages)).Page.PageLayouts[0].PageControls[0];
+            Assert.Equal(1094, back.LatitudeTextboxControlDO.ID);
+            Assert.Equal(1095, back.LongitudeTextboxControlDO.ID);
+        }
+
+        [Fact]
         public async Task FileDatabaseSavesAndLoadsTheAppMetadataAndItsPages()
         {
             var filedb = MiracleFileDatabase.GetInstance();

@@ -85,7 +85,7 @@ namespace BraraTor.Data
             {
                 (parent as GeoLocatorControlDO).MapButtonControlDO = pageControls.Where(item => item is ButtonControlDO && (item as ButtonControlDO).Type == "map").FirstOrDefault() as ButtonControlDO;
                 (parent as GeoLocatorControlDO).LatitudeTextboxControlDO = pageControls.Where(item => item is TextBoxControlDO).FirstOrDefault() as TextBoxControlDO;
-                (parent as GeoLocatorControlDO).LongitudeTextboxControlDO = pageControls.Where(item => item is TextBoxControlDO).FirstOrDefault() as TextBoxControlDO;
+                (parent as GeoLocatorControlDO).LongitudeTextboxControlDO = pageControls.Where(item => item is TextBoxControlDO).Skip(1).FirstOrDefault() as TextBoxControlDO;
             }
 
             else if (parent is UploaderControlDO)
