@@ -47,7 +47,8 @@ namespace BraraTor.Tests.UI
                             Control(new TextBoxControlDO(), 3, "txtNotes", required: true),
                             Control(new ButtonControlDO { Text = "Save" }, 4, "btnSave", action: new ActionDO { ID = 40, ActionName = "Save", ActionType = "click", Triggers = new ObservableCollection<TriggerDO>() }),
                             Control(new LabelControlDO { Text = "Notes", FontName = "Arial", FontStyle = "" }, 5, "lblNotes"),
-                            Control(new StepperControlDO { Minimum = 150, Maximum = 300, Value = 200, Increment = 10 }, 6, "stpVisitors")
+                            Control(new StepperControlDO { Minimum = 150, Maximum = 300, Value = 200, Increment = 10 }, 6, "stpVisitors"),
+                            Control(new GeoLocatorControlDO { LatitudeTextboxControlDO = (TextBoxControlDO)Control(new TextBoxControlDO(), 8, "txtLatitude") }, 7, "geoSite")
                         }
                     }
                 }
@@ -85,11 +86,15 @@ namespace BraraTor.Tests.UI
         [Fact]
         public void ControlsRenderAsViewsWithTheirIdentifiersAndBoundValues()
         {
-            Assert.Equal(new[] { "lblTitle", "txtCustomer", "txtNotes", "btnSave", "lblNotes", "stpVisitors" }, context.Controls.Keys);
+            Assert.Equal(new[] { "lblTitle", "txtCustomer", "txtNotes", "btnSave", "lblNotes", "stpVisitors", "geoSite" }, context.Controls.Keys);
             Assert.All(context.Controls, c => Assert.Equal(c.Key, c.Value.AutomationId));
             Assert.Equal("Visit report", ((MiracleLabel)context.Controls["lblTitle"]).Text);
             Assert.Equal("Ada", ((MiracleEntry)context.Controls["txtCustomer"]).Text);
             Assert.Equal("Save", ((MiracleButton)context.Controls["btnSave"]).Text);
+            // a location without a map button or longitude box has no value
+            var geo = (MiracleGeoLocator)context.Controls["geoSite"];
+            geo.SetValue("51.5,-0.1");
+            Assert.Null(geo.GetValue());
             Assert.Equal("Visit", page.Title);
         }
 

@@ -100,13 +100,13 @@ namespace BraraTor.Data.DO
             {
 
             }
-            // The map button and both text boxes are rendered with no null checks, so a definition
-            // must supply all three.
-            geoLocator.MapButton = (MiracleButton)MapButtonControlDO.RenderView(metaData, context);
+            // The map button and either text box may be missing from the definition and are then
+            // left unset.
+            geoLocator.MapButton = (MiracleButton)MapButtonControlDO?.RenderView(metaData, context);
             geoLocator.ButtonPosition = this.ButtonPosition;
 
-            geoLocator.LatitudeTextbox = (MiracleEntry)LatitudeTextboxControlDO.RenderView(metaData, context);
-            geoLocator.LongitudeTextbox = (MiracleEntry)LongitudeTextboxControlDO.RenderView(metaData, context);
+            geoLocator.LatitudeTextbox = (MiracleEntry)LatitudeTextboxControlDO?.RenderView(metaData, context);
+            geoLocator.LongitudeTextbox = (MiracleEntry)LongitudeTextboxControlDO?.RenderView(metaData, context);
 
             geoLocator.ProcessControl();
             geoLocator.Padding = GetThickness(Padding);
@@ -119,12 +119,15 @@ namespace BraraTor.Data.DO
             }
             if (context.ReadOnly)
             {
-                // Read-only mode disables both buttons; RefreshButton may be unset above.
+                // Read-only mode disables both buttons; either may be unset above.
                 if (geoLocator.RefreshButton != null)
                 {
                     geoLocator.RefreshButton.IsEnabled = false;
                 }
-                geoLocator.MapButton.IsEnabled = false;
+                if (geoLocator.MapButton != null)
+                {
+                    geoLocator.MapButton.IsEnabled = false;
+                }
             }
 
             return new ViewRendereResult() { View = geoLocator };

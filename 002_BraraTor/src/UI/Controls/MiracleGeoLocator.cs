@@ -28,8 +28,15 @@ namespace BraraTor.UI.Controls
         public void ProcessControl()
         {
             Orientation = StackOrientation.Vertical;
-            var fields = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { LatitudeTextbox, LongitudeTextbox } };
-            LatitudeTextbox.HorizontalOptions = LongitudeTextbox.HorizontalOptions = LayoutOptions.FillAndExpand;
+            var fields = new StackLayout { Orientation = StackOrientation.Horizontal };
+            foreach (var textbox in new[] { LatitudeTextbox, LongitudeTextbox })
+            {
+                if (textbox != null)
+                {
+                    textbox.HorizontalOptions = LayoutOptions.FillAndExpand;
+                    fields.Children.Add(textbox);
+                }
+            }
             var buttons = new StackLayout { Orientation = StackOrientation.Horizontal };
             if (RefreshButton != null)
             {
@@ -62,8 +69,10 @@ namespace BraraTor.UI.Controls
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        LatitudeTextbox.Text = position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        LongitudeTextbox.Text = position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        if (LatitudeTextbox != null)
+                            LatitudeTextbox.Text = position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        if (LongitudeTextbox != null)
+                            LongitudeTextbox.Text = position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     });
                 }
             }
@@ -94,7 +103,7 @@ namespace BraraTor.UI.Controls
 
         public object GetValue()
         {
-            if (string.IsNullOrEmpty(LatitudeTextbox.Text) || string.IsNullOrEmpty(LongitudeTextbox.Text))
+            if (string.IsNullOrEmpty(LatitudeTextbox?.Text) || string.IsNullOrEmpty(LongitudeTextbox?.Text))
                 return null;
             return LatitudeTextbox.Text + "," + LongitudeTextbox.Text;
         }
@@ -102,8 +111,10 @@ namespace BraraTor.UI.Controls
         public void SetValue(object value)
         {
             var parts = value == null ? new string[0] : value.ToString().Split(',');
-            LatitudeTextbox.Text = parts.Length == 2 ? parts[0].Trim() : null;
-            LongitudeTextbox.Text = parts.Length == 2 ? parts[1].Trim() : null;
+            if (LatitudeTextbox != null)
+                LatitudeTextbox.Text = parts.Length == 2 ? parts[0].Trim() : null;
+            if (LongitudeTextbox != null)
+                LongitudeTextbox.Text = parts.Length == 2 ? parts[1].Trim() : null;
         }
     }
 }
