@@ -397,7 +397,8 @@ namespace BraraTor.BL
                         foreach (var dict in kvp.Value)                                      //Loops in traversing individual entity
                         {
                             // Keeps the first primary key field found. If the row has none,
-                            // primaryKey keeps its value from an earlier row.
+                            // no key is used.
+                            primaryKey = new KeyValuePair<AppEntityFieldDO, List<object>>();
                             foreach (KeyValuePair<AppEntityFieldDO, List<object>> idKv in dict)
                             {
                                 if (idKv.Key.IsPrimaryKey)
