@@ -552,6 +552,7 @@ namespace BraraTor.BL
 
                                     var logUSer = new Action(async () =>
                                     {
+                                        MessagingCenter.Unsubscribe<MMPMessage.logoutMessage>(this, "logoutMessage");
                                         LoginPage loginPage = AppPageCache.GetCachedPageByName("LOGIN", "APP_VIEW");
 
                                         loginPage.Username = loggedInUser.username;
@@ -707,7 +708,7 @@ namespace BraraTor.BL
             //has a ForceOpenDraftIfAvailable flag
             //else we will show the popup for submission
             var entityID = pendingDO.EntityID;
-            var entity = metaData.AppEntities[entityID] as AppEntityDO;
+            var entity = metaData.AppEntities.FirstOrDefault(e => e.ID == entityID) as AppEntityDO;
 
             //if there is a lock on the form, we will not ask for submission
             if (entity.LockRecord == false)
