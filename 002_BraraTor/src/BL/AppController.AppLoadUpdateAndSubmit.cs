@@ -407,7 +407,7 @@ namespace BraraTor.BL
                             {
                                 // The cached-data flag stays false when nothing was fetched, so a
                                 // logged-in user then sees the offline data warning.
-                                isCacheSubmissionDataStatus = await dataContext.SaveAppDataAsync(fetchData).ConfigureAwait(false);
+                                isCacheSubmissionDataStatus = await dataContext.SaveAppDataAsync(fetchData);
                                 await Task.Run(() =>
                                 {
                                     loggedInUser.Save();
@@ -602,8 +602,7 @@ namespace BraraTor.BL
                     }
                     catch (Exception ex)
                     {
-                        // The caught exception is dropped. FailHandler gets errorMessage, which is
-                        // never set, so it is always empty.
+                        errorMessage = ex.Message;
                         FailHandler(errorMessage);
                     }
                 }, uiTaskScheduler);
