@@ -848,7 +848,7 @@ namespace BraraTor.BL
                                         #region PreProcessing ALT
                                         if ((localDBFiles != null) && (localDBFiles.Count() > 0))
                                         {
-                                            for (int fileCount = 0; fileCount < firstApiFilesCount; fileCount++)
+                                            for (int fileCount = 0; fileCount < filterNames.Count; fileCount++)
                                             {
                                                 dictFilterDataEventHandlers = new Dictionary<string, Func<Dictionary<string, object>[], Task>>();
 
